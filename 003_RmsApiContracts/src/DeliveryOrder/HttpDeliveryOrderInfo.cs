@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+using RmsApi.Contracts.Orders;
+
+namespace RmsApi.Contracts.DeliveryOrder
+{
+    /// <summary>
+    /// Same base fields, but with the HTTP customer shape under the same "customer" name.
+    /// </summary>
+    public sealed class HttpDeliveryOrderInfo : BaseDeliveryOrderInfo
+    {
+        [DataMember(IsRequired = false, Name="customer")]
+        public HttpCustomer Customer { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using RmsApi.Contracts.MobileDelivery;
+
+namespace RmsApi.Contracts.DeliverySettings.DeliveryRestrictions
+{
+    /// <summary>
+    /// Named delivery zone outlined by an ordered list of coordinate points.
+    /// </summary>
+    [DataContract]
+    public class DeliveryZone
+    {
+        [DataMember(Name = "name", IsRequired = true)]
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Point order defines the outline; reordering the points changes the shape.
+        /// </summary>
+        [DataMember(Name = "coordinates", IsRequired = true)]
+        public List<CoordinatesInfo> Coordinates { get; set; }
+    }
+}

@@ -1,0 +1,90 @@
+namespace jalneLio.Common.PC.Cache
+{
+    using System;
+    using System.Threading;
+    using jalneLio.Common;
+    using jalneLio.Common.PC;
+
+    /// <summary>
+    /// Wraps a one-hour sliding cache with no explicit memory limit. Reads and writes go through a
+    /// reader-writer lock.
+    /// </summary>
+    public class ThreadSafeMemoryCache<T>
+    {
+        private readonly MemoryCacheValueTypeWrapper<T> cache;
+        private readonly ReaderWriterLockSlim cacheLock = new ReaderWriterLockSlim();
+
+        public ThreadSafeMemoryCache()
+        {
+            this.cache = new MemoryCacheValueTypeWrapper<T>(string.Empty, new CachePolicyOneHour(), 0);
+        }
+
+        public T Get(string key)
+        {
+            cacheLock.EnterReadLock();
+            try
+            {
+                return cache.Get(key);
+            }
+            finally
+            {
+                cacheLock.ExitReadLock();
+            }
+        }
+
+        public T GetOrAdd(string key, Func<string, T> func)
+        {
+            cacheLock.EnterUpgradeableReadLock();
+            try
+            {
+                var cached = cache.Get(key);
+                if (cached != null)
+                {
+                    // With a value-type T the check against null is always true, so a stored
+                    // default value also counts as a hit.
+                    return cached;
+                }
+
+                // Re-checked under the write lock because another thread may have filled the entry
+                // while this one was waiting.
+                cacheLock.EnterWriteLock();
+                try
+                {
+                    cached = cache.Get(key);
+                    if (cached != null)
+                    {
+                        return cached;
+                    }
+
+                    // The factory runs while the write lock is held, which blocks all readers
+                    // until it returns.
+                    var returnVal = func(key);
+                    cache.Set(key, returnVal);
+
+                    return returnVal;
+                }
+                finally
+                {
+                    cacheLock.ExitWriteLock();
+                }
+            }
+            finally
+            {
+                cacheLock.ExitUpgradeableReadLock();
+            }
+        }
+
+        public void Clear()
+        {
+            cacheLock.EnterWriteLock();
+            try
+            {
+                cache.Clear();
+            }
+            finally
+            {
+                cacheLock.ExitWriteLock();
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace midaRex.Pos.Dal.Hibernate.Mappings.MsSql
+{
+    public class PosMappingsMsSql
+    {
+        public PosMappingsMsSql()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace jalneLio.Domain.BO.Crm
+{
+	/// <summary>
+	/// Email reuses MessageType.Email, so these numbers do not match MessageType.
+	/// </summary>
+	public enum MessageSentEventType : byte
+	{
+		Email = MessageType.Email,
+
+		AppleWalletPush = 1,
+
+		GooglePayPush = 2
+	}
+}

@@ -1,0 +1,14 @@
+namespace jalneLio.Domain.BO.Monitoring
+{
+	/// <summary>
+	/// Stored as a byte; state of credential application on a POS client.
+	/// </summary>
+	public enum RmqCredentialApplicationState : byte
+	{
+		Pending = 0,
+
+		Applied = 1,
+
+		Rejected = 2
+	}
+}

@@ -1,0 +1,10 @@
+namespace jalneLio.Domain.BO.Transaction
+{
+	/// <summary>
+	/// Transactions that carry an optional count.
+	/// </summary>
+	public interface IIntegerTransaction
+	{
+		int? Count { get; }
+	}
+}

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace jalneLio.Common.Enums
+{
+    /// <summary>
+    /// Members are implicit, so CronJobType is 0 and IntervalJobType is 1.
+    /// </summary>
+    [DataContract]
+    public enum JobScheduleType
+    {
+        [EnumMember]
+        CronJobType, //jobSchedule declared using cron expression
+
+        [EnumMember]
+        IntervalJobType //Calendar Interval Scheduler
+    }
+}

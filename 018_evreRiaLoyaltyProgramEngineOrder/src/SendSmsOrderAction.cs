@@ -1,0 +1,16 @@
+namespace evreRia.LoyaltyProgramEngine.Orders
+{
+    using global::LoyaltyProgramEngine;
+    using global::LoyaltyProgramEngine.Operations;
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// SMS sending adapted to orders; the order context goes to the generic action.
+    /// </summary>
+    public class SendSmsOrderAction : global::LoyaltyProgramEngine.Actions.SendSmsAction, IOrderRelatedAction
+    {
+
+        public IEnumerable<BaseOperation> BuildOperations(OrderRelatedLoyaltyEngineContext context, OperationFactory factory)
+        => base.GetOperations(context, factory);
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using NHibernate;
+
+namespace jalneLio.Common.Hibernate.DAL
+{
+	public abstract class EmptySessionNotificationListener : ISessionNotificationListener
+	{
+		public virtual void OnSaveOrUpdate(ISession session, object entity, Guid id, object[] currentState, object[] previousState, string[] propertyNames, NHibernate.Type.IType[] types)
+		{
+		}
+
+		public virtual void OnRevisionSet(object entity, long revision)
+		{
+		}
+
+		public virtual void OnDelete(ISession session, object entity, Guid id)
+		{
+		}
+
+		public virtual void OnPostFlush(object[] entities)
+		{
+		}
+
+		public virtual void AfterTransactionCompletion(ITransaction tx)
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Quarimex.Pos.Domain.BO.ExchangeState
+{
+    /// <summary>
+    /// Import state for guest loyalty counters.
+    /// </summary>
+    public class GuestLoyaltyCounterExchangeState : ExchangeState
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace jalneLio.Service.Contracts.Api.Data.Customer
+{
+	[DataContract]
+	public class ChangeCategoryForCustomerResponse
+	{
+		public ChangeCategoryForCustomerResponse() { }
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace jalneLio.Service.Contracts.Api.Data.Nomenclature
+{
+	/// <summary>
+	/// Category entry in an upload; IsDeleted defaults to false when omitted.
+	/// </summary>
+	[DataContract]
+	public class ProductCategoryUpload
+	{
+		[DataMember(Name = "id", IsRequired = true)]
+		public Guid Id { get; set; }
+
+		[DataMember(Name = "name", IsRequired = true)]
+		public string Name { get; set; }
+
+		[DataMember(Name = "isDeleted", IsRequired = false)]
+		public bool IsDeleted { get; set; }
+	}
+}

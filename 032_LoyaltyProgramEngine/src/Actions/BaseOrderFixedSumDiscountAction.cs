@@ -1,0 +1,6 @@
+namespace LoyaltyProgramEngine.Actions
+{
+    public abstract class BaseOrderFixedSumDiscountAction : BaseAction<OrderFixedSumDiscountActionSettings>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LoyaltyProgramEngine.Actions
+{
+	/// <summary>
+	/// Base for wallet payment actions configured by PaymentActionSettings.
+	/// </summary>
+	public abstract class BasePaymentAction : BaseAction<PaymentActionSettings>
+	{
+	}
+}

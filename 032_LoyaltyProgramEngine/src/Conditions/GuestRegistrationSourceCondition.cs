@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+using LoyaltyProgramEngine.Context;
+using daldeZa.Common.Attributes;
+using jalneLio.Common.Enums;
+using jalneLio.Common.Extensions;
+using Brarovo.Framework.Common;
+using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
+
+namespace LoyaltyProgramEngine.Conditions
+{
+    public class BaseGuestRegistrationSourceCondition: BaseCondition<GuestRegistrationSourceConditionSettings>
+    {
+        /// <summary>
+        /// A null list prints as "none" so log messages stay readable.
+        /// </summary>
+        protected static string JoinConditionCategories(List<SourceOfChange> conditionCategories)
+        {
+            return conditionCategories == null
+                ? "none"
+                : string.Join(", ", conditionCategories.Select(e => e.ToString("G")));
+        }
+    }
+
+    [DataContract]
+    public sealed class GuestRegistrationSourceConditionSettings : IActionConditionSettings
+    {
+        [DataMember]
+        public List<SourceOfChange> AcceptedSources { get; } = new List<SourceOfChange>();
+    }
+
+    /// <summary>
+    /// Satisfied when the guest's registration source is one of the accepted sources.
+    /// </summary>
+    public class GuestRegistrationSourceCondition: BaseGuestRegistrationSourceCondition
+    {
+        public IConditionCheckResult CheckCondition(IGuestContext context)
+        {
+            if(!context.GuestId.HasValue)
+            {
+                return ConditionCheckResult.NotSatisfied.GuestNotSet;
+            }
+            var acceptedSources = settings.CurrentSettings.AcceptedSources;
+            
+            // No accepted sources configured means any source passes.
+            if(acceptedSources.IsNullOrEmpty())
+            {
+                return ConditionCheckResult.GetSatisfied();
+            }
+
+            bool isSatisfied = acceptedSources.Any(x => x == context.RegistrationSource);
+
+            if(!isSatisfied)
+            {
+                return ConditionCheckResult.GetNotSatisfied(
+                    $"Guest's registration source  {context.RegistrationSource} " +
+                    $"is not on the list of accepted sources: {JoinConditionCategories(acceptedSources)}");
+            }
+            return ConditionCheckResult.GetSatisfied();
+        }
+    }
+}

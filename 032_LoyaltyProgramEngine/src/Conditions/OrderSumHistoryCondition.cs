@@ -1,0 +1,25 @@
+using LoyaltyProgramEngine.Context;
+using LoyaltyProgramEngine.Context.Counter;
+using LoyaltyProgramEngine.Conditions.Shared;
+using daldeZa.Common.Attributes;
+using jalneLio.Common.Exceptions;
+using jalneLio.Common.Extensions;
+using jalneLio.Common.QueryParams;
+using Brarovo.Framework.Common;
+using IGuestCounterLoyaltyContext = LoyaltyProgramEngine.Context.IGuestCounterLoyaltyContext;
+using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
+
+namespace LoyaltyProgramEngine.Conditions
+{
+    public abstract class BaseOrderSumHistoryCondition : BaseCondition<OrderSumConditionHistorySettings>
+    {
+    }
+
+    /// <summary>
+    /// Adds a history period to the order-sum settings for checks over past order sums.
+    /// </summary>
+    public sealed class OrderSumConditionHistorySettings: OrderSumConditionSettings
+    {
+        public OrderHistoryPeriod Period;
+    }
+}

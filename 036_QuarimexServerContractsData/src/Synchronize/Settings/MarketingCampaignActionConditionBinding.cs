@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using MessagePack;
+
+namespace Quarimex.Server.Contracts.Data.Synchronize.Settings
+{
+	/// <summary>
+	/// Links actions to conditions within a section of a campaign.
+	/// </summary>
+	[DataContract, MessagePackObject]
+	public class MarketingCampaignActionConditionBinding
+	{
+		[Key(0), DataMember(Name = "id", IsRequired = true)]
+		public System.Guid Id { get; set; }
+
+		[Key(1), DataMember(Name = "actions", IsRequired = true)]
+		public IList<MarketingCampaignAction> Actions { get; set; }
+
+		[Key(2), DataMember(Name = "conditions", IsRequired = true)]
+		public IList<MarketingCampaignCondition> Conditions { get; set; }
+
+		/// <summary>
+		/// Priority and StopFurtherExecution together let one binding stop the ones after it.
+		/// </summary>
+		[Key(3), DataMember(Name = "priority", IsRequired = true)]
+		public int Priority { get; set; }
+
+		[Key(4), DataMember(Name = "stopFurtherExecution", IsRequired = true)]
+		public bool StopFurtherExecution { get; set; }
+
+		[Key(5), DataMember(Name = "section", IsRequired = true)]
+		public ActionConditionSection Section { get; set; }
+	}
+}

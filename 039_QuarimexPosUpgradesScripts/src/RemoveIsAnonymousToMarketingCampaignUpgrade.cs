@@ -1,0 +1,15 @@
+using jalneLio.Common.DBManagement;
+using jalneLio.Common.Domain.DAL.Session;
+
+namespace Quarimex.Pos.Upgrades.Scripts
+{
+    public sealed class RemoveIsAnonymousToMarketingCampaignUpgrade : AbstractUpgradeScriptWithBefore
+    {
+        protected override void UpgradeBeforeSchemaUpdated()
+        {
+            // Runs before the schema update, so the column is gone before the mapping is applied.
+            if (ColumnExists("MarketingCampaign", "IsAnonymous"))
+                DropColumn("MarketingCampaign", "IsAnonymous");
+        }
+    }
+}

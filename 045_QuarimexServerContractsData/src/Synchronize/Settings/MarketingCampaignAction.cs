@@ -1,0 +1,27 @@
+using System;
+using System.Runtime.Serialization;
+using MessagePack;
+
+namespace Quarimex.Server.Contracts.Data.Synchronize.Settings {
+
+    /// <summary>
+    /// An action carries its own type name and a settings string that is stored as text. Both are
+    /// left for the receiver to interpret.
+    /// </summary>
+    [DataContract]
+    [MessagePackObject()]
+    public class MarketingCampaignAction {
+
+        [Key(0)]
+        [DataMember(Name = "id", IsRequired = true)]
+        public virtual Guid Id { get; set; }
+
+        [Key(1)]
+        [DataMember(Name = "typeName", IsRequired = true)]
+        public virtual string TypeName { get; set; }
+
+        [Key(2)]
+        [DataMember(Name = "settings", IsRequired = true)]
+        public virtual string Settings { get; set; }
+    }
+}

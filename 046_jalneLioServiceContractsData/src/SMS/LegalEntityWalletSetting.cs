@@ -1,0 +1,23 @@
+using System.Runtime.Serialization;
+
+namespace jalneLio.Service.Contracts.Data.SMS
+{
+    /// <summary>
+    /// Настройка кошелька юр. лица для отправки СМС об операциях с картами гостей
+    /// </summary>
+    [DataContract]
+    public sealed class LegalEntityWalletSetting
+    {
+        /// <summary>
+        /// Тип кошелька
+        /// </summary>
+        [DataMember(IsRequired = true)]
+        public LegalEntityWalletType WalletType { get; set; }
+
+        /// <summary>
+        /// Отправитель смс
+        /// </summary>
+        [DataMember(IsRequired = true)]
+        public string Sender { get; set; }
+    }
+}

@@ -1,0 +1,38 @@
+using jalneLio.Common.DBManagement;
+using jalneLio.Common.Object;
+using NHibernate;
+
+namespace Quarimex.Pos.Upgrades.Scripts
+{
+    [UpgradeScript(IsSystem = false)]
+    internal sealed class RecreateGuestPhoneUniqueIndexUpgrade : AbstractPosUpgradeScript
+    {
+        public override bool RunOnFreshDb => true;
+
+        public override string Code => base.Code + "v1";
+
+        protected override void UpgradeAfterSchemaUpdated()
+        {
+            // The old index goes first so that marking duplicates dirty cannot collide with it,
+            // and it is rebuilt below with a dirty filter.
+            DropIndexSafe("UNQ_Guest_Phone", "Guest");
+
+            //нужно перевести все гости с одинаковыми телефонами в состояние dirty, чтоб они перезагрузились из сервера
+            CurrentSessionManager.RunTransacted(session => 
+            {
+                // Only deleted guests sharing a phone with another row are marked dirty, so they
+                // drop out of the unique filter below.
+                session.CreateSQLQuery(@"update Guest set IsDirty = 1 where IsDeleted = 1 and Phone in (
+select Phone from Guest
+where Phone is not null
+group by Phone
+having count(1) > 1
+)").ExecuteUpdate();
+            });
+
+            // Dirty or deleted rows may repeat a phone; live clean rows must hold unique phones or
+            // creation fails.
+            CreateIndexIncludeColumns("UNQ_Guest_Phone", "Guest", true, new[] { "Phone" }, filterSql: "Phone IS NOT NULL AND IsDirty = 0 AND isDeleted = 0");
+        }
+    }
+}

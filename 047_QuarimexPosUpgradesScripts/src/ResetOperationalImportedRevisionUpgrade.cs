@@ -1,0 +1,15 @@
+using jalneLio.Common.DBManagement;
+using jalneLio.Common.Object;
+
+namespace Quarimex.Pos.Upgrades.Scripts
+{
+    [UpgradeScript(IsSystem = false)]
+    internal sealed class ResetOperationalImportedRevisionUpgrade : AbstractPosUpgradeScript
+    {
+        protected override void UpgradeAfterSchemaUpdated()
+        {
+            // Forces operational data to be imported again.
+            ResetExchangeState(OperationalExchange, ExchangeDirection.Import);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using jalneLio.Common.DBManagement;
+using jalneLio.Common.Object;
+
+namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
+{
+	[UpgradeScript(IsSystem = false)]
+    internal sealed class CreateIndexesForGuestCategoryMasksUpgrade : AbstractPosUpgradeScript
+    {
+        /// <summary>
+        /// Has only the fresh-database flag and runs no statements of its own.
+        /// </summary>
+        public override bool RunOnFreshDb => true;
+    }
+}

@@ -1,0 +1,15 @@
+using jalneLio.Common.DBManagement;
+using jalneLio.Common.Object;
+
+namespace Quarimex.Pos.Upgrades.Scripts
+{
+    [UpgradeScript(IsSystem = false)]
+    internal sealed class SetOrderItemCollectionIdUpgrade : AbstractPosUpgradeScript
+    {
+        protected override void UpgradeAfterSchemaUpdated()
+        {
+            // Each row gets its own new GUID; rows already set keep theirs.
+            CurrentSessionManager.ExecuteNativeUpdate("update OrderItem set CollectionId = NEWID() where CollectionId is null");
+        }
+    }
+}

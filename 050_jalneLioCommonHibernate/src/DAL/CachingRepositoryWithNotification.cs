@@ -1,0 +1,38 @@
+using System;
+using jalneLio.Common.Domain.BO.DB;
+using jalneLio.Common.Domain.DAL;
+using NHibernate;
+
+namespace jalneLio.Common.Hibernate.DAL
+{
+	public class CachingRepositoryWithNotification<T> : CachingRepository<T>, IRepositoryWithNotification<T>
+		where T: class, IEntity
+	{
+		public event EventHandler<ChangeEntityEventArgs<T>> EntityChanged;
+
+		public void OnEntityChanged(ChangeEntityEventArgs<T> e)
+		{
+			var handler = EntityChanged;
+			if (handler != null)
+			{
+				handler( this, e );
+			}
+		}
+
+		public CachingRepositoryWithNotification( IRepository<T> repository ) : base( repository ) { }
+
+		public override TSubClass Add<TSubClass>( ISession session, TSubClass entity )
+		{
+			var result = base.Add(session, entity);
+
+			OnEntityChanged( new ChangeEntityEventArgs<T>( entity ) );
+			return result;
+		}
+
+		public override void Update( ISession session, T entity )
+		{
+			base.Update(session, entity);
+			OnEntityChanged( new ChangeEntityEventArgs<T>( entity ) );
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using System;
+using jalneLio.Common.Domain.BO.DB;
+using jalneLio.Common.Domain.BO.Orders;
+
+namespace Quarimex.Pos.Domain.BO.Transaction
+{
+    /// <summary>
+    /// The base for transactions that move an amount, with an optional order.
+    /// </summary>
+    public abstract class MoneyTransaction: Transaction
+    {
+        protected MoneyTransaction()
+        {
+        }
+
+        protected MoneyTransaction(Guid orderId, DateTimeOffset createdOn, decimal sum, Guid? terminalGroupId) : base(orderId, createdOn, terminalGroupId)
+        {
+            Sum = sum;
+        }
+
+        /// <summary>
+        /// Use this overload for records with no order. OrderId then stays null.
+        /// </summary>
+        protected MoneyTransaction(DateTimeOffset createdOn, decimal sum, Guid? terminalGroupId) : base(createdOn, terminalGroupId)
+        {
+            Sum = sum;
+        }
+
+        public virtual decimal Sum
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// This hides Transaction.ActionId, so the value depends on the static type of the
+        /// reference.
+        /// </summary>
+        public virtual Guid? ActionId { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using LoyaltyProgramEngine;
+using LoyaltyProgramEngine.Conditions;
+
+namespace evreRia.LoyaltyProgramEngine.Orders
+{
+    /// <summary>
+    /// Exposes the birthday check for orders. The context and campaign info both pass unchanged to
+    /// the inherited CheckCondition.
+    /// </summary>
+    public class BirthdayOrderCondition : BirthdayCondition, IOrderRelatedCondition
+    {
+        public IConditionCheckResult Check(OrderRelatedLoyaltyEngineContext context,
+            MarketingCampaignInfo campaignInfo)
+        {
+            return CheckCondition(context, campaignInfo);
+        }
+    }
+}

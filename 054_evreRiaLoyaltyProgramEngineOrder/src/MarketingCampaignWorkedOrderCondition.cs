@@ -1,0 +1,19 @@
+using LoyaltyProgramEngine;
+using LoyaltyProgramEngine.Conditions;
+
+namespace evreRia.LoyaltyProgramEngine.Orders
+{
+    /// <summary>
+    /// Exposes the campaign-worked check for orders. campaignInfo is accepted for the interface,
+    /// but only the order context reaches CheckCondition.
+    /// </summary>
+    public class MarketingCampaignWorkedOrderCondition : MarketingCampaignWorkedCondition,
+                                                    IOrderRelatedCondition
+    {
+        public IConditionCheckResult Check(OrderRelatedLoyaltyEngineContext context,
+            MarketingCampaignInfo campaignInfo)
+        {
+            return CheckCondition(context);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using LoyaltyProgramEngine;
+using LoyaltyProgramEngine.Actions;
+using LoyaltyProgramEngine.Context;
+using LoyaltyProgramEngine.Context.Action;
+using LoyaltyProgramEngine.Operations;
+
+namespace evreRia.LoyaltyProgramEngine.Orders
+{
+    /// <summary>
+    /// Adapts the SMS notification action to orders. The order context is handed unchanged to the
+    /// inherited GetOperations, which builds the operations.
+    /// </summary>
+    public class SendSmsOrderAction : SendSmsAction, IOrderRelatedAction
+    {
+        public IEnumerable<BaseOperation> BuildOperations(OrderRelatedLoyaltyEngineContext context,
+            OperationFactory factory)
+        {
+            return GetOperations(context, factory);
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+
+using Quarimex.Server.Contracts.Data;
+using Quarimex.Server.Contracts.Data.Synchronize.Settings;
+
+using Quarimex.Pos.Domain.BO;
+
+using jalneLio.Common;
+
+namespace Quarimex.Pos.Converters.Settings
+{
+ public static class OrganizationSettingsConverter
+ {
+  /// <summary>
+  /// Copies server settings onto the local settings object in place; both arguments are required
+  /// and every listed field is overwritten, including with nulls from the server.
+  /// </summary>
+  public static void UpdateFromDto(this Domain.BO.OrganizationSettings bo, Quarimex.Server.Contracts.Data.Synchronize.Settings.OrganizationSettings dto)
+  {
+   if (bo == null)
+    throw new ArgumentNullException(nameof(bo));
+   if (dto == null)
+    throw new ArgumentNullException(nameof(dto));
+
+   bo.OrganizationId = dto.Id;
+   bo.Name = dto.Name;
+
+   bo.CurrencyIsoName = dto.CurrencyIsoName;
+
+   bo.MinimumDenomination = dto.MinimumDenomination;
+   bo.DecimalPartLength = dto.DecimalPartLength;
+   bo.GuestsCheckinMode = GetCheckinModeFromDto(dto.GuestsCheckinMode);
+   bo.PosSyncMode = dto.PosSyncMode;
+   bo.GuestCategoryMasksMode = EnumUtils.Convert<Server.Contracts.Data.GuestCategoryMasksMode, Domain.BO.GuestCategoryMasksMode>(dto.GuestCategoryMasksMode);
+
+   bo.EncryptionEnabled = dto.EncryptionEnabled;
+   bo.UseExternalPayDesk = dto.UseExternalPayDesk;
+   bo.RequestNewGuestsDataFromMain = dto.RequestNewGuestsDataFromMain;
+   bo.OrganizationTimeZoneId = dto.OrganizationTimeZoneId;
+   bo.PatternOrganizationTimeZoneId = dto.PatternOrganizationTimeZoneId;
+   bo.AllowRegistrationOnlyForCardMasksMatchingGuests = dto.AllowRegistrationOnlyForCardMasksMatchingGuests;
+  }
+
+  /// <summary>
+  /// Maps the server check-in flags one by one and clears each after mapping, so anything left over
+  /// is a flag with no local counterpart.
+  /// </summary>
+  internal static Domain.BO.GuestsCheckinMode GetCheckinModeFromDto(Server.Contracts.Data.GuestsCheckinMode guestsCheckinMode)
+  {
+   // AllowDuplicates is the starting value, so an input of None maps to it.
+   var result = Domain.BO.GuestsCheckinMode.AllowDuplicates;
+   if (guestsCheckinMode.HasFlag(Server.Contracts.Data.GuestsCheckinMode.AddPhoneDuplicateOnEmailDuplicate))
+   {
+    result |= Domain.BO.GuestsCheckinMode.AddPhoneDuplicateOnEmailDuplicate;
+    guestsCheckinMode ^= Server.Contracts.Data.GuestsCheckinMode.AddPhoneDuplicateOnEmailDuplicate;
+   }
+
+   if (guestsCheckinMode.HasFlag(Server.Contracts.Data.GuestsCheckinMode.AddEmailDuplicateOnPhoneDuplicate))
+   {
+    result |= Domain.BO.GuestsCheckinMode.AddEmailDuplicateOnPhoneDuplicate;
+    guestsCheckinMode ^= Server.Contracts.Data.GuestsCheckinMode.AddEmailDuplicateOnPhoneDuplicate;
+   }
+
+   // Fails instead of silently dropping an unknown flag; for example, a value with both known
+   // flags plus one unknown bit throws here.
+   if (guestsCheckinMode != Server.Contracts.Data.GuestsCheckinMode.None)
+       throw new ArgumentOutOfRangeException(nameof(guestsCheckinMode), $"checkinMode contains nonconvertible flag: {guestsCheckinMode}");
+
+   return result;
+  }
+ }
+}
