@@ -1,0 +1,11 @@
+namespace jalneLio.Common.Enums
+{
+    public enum ProgramType
+    {
+        Money = 0,
+        Bonus = 1,
+        Product = 2,
+        Discount = 3,
+        Certificate = 4
+    }
+}
