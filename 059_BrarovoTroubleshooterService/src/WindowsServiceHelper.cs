@@ -72,7 +72,8 @@ namespace Brarovo.Troubleshooter.Service
             {
                 T serviceLoaderInstance = new T();
 
-                if (Environment.UserInteractive)
+                // Mono reports UserInteractive false always; outside Windows the console is the way to run.
+                if (Environment.UserInteractive || Environment.OSVersion.Platform == PlatformID.Unix)
                 {
                     Console.Error.WriteLine();
                     Console.WriteLine();

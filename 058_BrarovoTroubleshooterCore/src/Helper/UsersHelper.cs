@@ -36,7 +36,7 @@ namespace Brarovo.Troubleshooter.Core.Helper
 			StringBuilder strBuilder = new StringBuilder(260);
 			//Проверяем, что мы в 64-разрядной ОС и 32-разрядный сервис
 			if (
-				Environment.Is64BitOperatingSystem && GetSystemWow64Directory(strBuilder, (uint) strBuilder.Capacity) != 0)
+				Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.Is64BitOperatingSystem && GetSystemWow64Directory(strBuilder, (uint) strBuilder.Capacity) != 0)
 			{
 				//SysWOW64, исключение для 64-разрядного симулятора службы 
 				allSidsWithLocalProfile.Add(fakeSysWOW64UserSID,

@@ -1,0 +1,17 @@
+namespace Brarovo.Framework.Common
+{
+    public static class ObjectExtensions
+    {
+        /// <summary>ToString of the value, or null for a null value.</summary>
+        public static string NullSafeToString<T>(this T value)
+        {
+            return value == null ? null : value.ToString();
+        }
+
+        /// <summary>True when the value equals none of the given values.</summary>
+        public static bool NotIn<T>(this T value, params T[] values)
+        {
+            return !System.Linq.Enumerable.Contains(values, value);
+        }
+    }
+}
