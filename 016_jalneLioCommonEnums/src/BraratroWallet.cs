@@ -45,6 +45,8 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         Reserved2 = 6,
         [EnumMember]
-        Reserved3 = 7
+        Reserved3 = 7,
+        [EnumMember]
+        NotExist = 8
     }
 }

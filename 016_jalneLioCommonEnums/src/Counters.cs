@@ -86,6 +86,7 @@ namespace jalneLio.Common.Enums
     [Flags]
     public enum CounterPeriodsMask
     {
+        None = 0,
         AllTime = 1 << 0,
         Day = 1 << 1,
         Week = 1 << 2,

@@ -10,7 +10,8 @@ namespace jalneLio.Common.Domain
 		LocalDb,
 		MsSql,
 		Sqlite,
-		PostgreSql
+		PostgreSql,
+		SqlAzure
 	}
 
 	/// <summary>

@@ -8,7 +8,7 @@ namespace jalneLio.Common {
 	/// Singleton lookup that prefers the override source over the config section; until a source is
 	/// set, only the section is consulted.
 	/// </summary>
-	public class ConfigHelper {
+	public partial class ConfigHelper {
 		private IPropertyPlaceholderSource source;
 
 		private ConfigHelper() {

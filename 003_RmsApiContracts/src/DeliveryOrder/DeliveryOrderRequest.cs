@@ -1,5 +1,5 @@
 using System.Runtime.Serialization;
-using RmsApi.Contracts.DeliveryOrder.Discount;
+using jalneLio.Service.Contracts.Api.Data.LoyaltyResult;
 using RmsApi.Contracts.Orders;
 
 namespace RmsApi.Contracts.DeliveryOrder

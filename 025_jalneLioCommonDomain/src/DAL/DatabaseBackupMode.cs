@@ -12,6 +12,7 @@ namespace jalneLio.Common.Domain.DAL
 		Skip = 1,
 		BackupOnly = 2,
 		CopyOnly = 4,
-		BackupOrCopy = BackupOnly | CopyOnly
+		BackupOrCopy = BackupOnly | CopyOnly,
+		Full = 8
 	}
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using jalneLio.Service.Contracts.Api.Data.Address;
+using jalneLio.Service.Contracts.Front.Data;
 using jalneLio.Service.Contracts.Api.Data.RmsExchange.Replication;
 
 namespace jalneLio.Service.Contracts.Api.Data.Cities {

@@ -5,6 +5,8 @@ using RmsApi.Contracts.Orders;
 
 namespace jalneLio.Service.Contracts.Api.Data.LoyaltyResult
 {
+    using Customer = RmsApi.Contracts.Orders.Customer;
+
     /// <summary>
     /// Input for calculating check-in loyalty results on a delivery order.
     /// </summary>

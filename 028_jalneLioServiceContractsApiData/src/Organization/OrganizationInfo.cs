@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using jalneLio.Common.Enums;
 
 namespace jalneLio.Service.Contracts.Api.Data.Organization
 {

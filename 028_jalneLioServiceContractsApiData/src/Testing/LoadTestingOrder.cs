@@ -4,6 +4,8 @@ using jalneLio.Service.Contracts.Api.Data.Order;
 
 namespace jalneLio.Service.Contracts.Api.Data.Testing
 {
+    using Customer = jalneLio.Service.Contracts.Api.Data.Customers.Customer;
+
     /// <summary>
     /// Pairs one order with its customer for a load-test run.
     /// </summary>

@@ -3,6 +3,7 @@ using System.Web.Caching;
 
 namespace jalneLio.Common.Cache
 {
+  using Cache = System.Web.Caching.Cache;
   // ReSharper disable once InheritdocConsiderUsage
   public abstract class RememberOnGetCache<TKey, TValue> : WebCacheWrapper<TKey, TValue>
     where TValue : class

@@ -4,6 +4,7 @@ using System.Web.Caching;
 
 namespace jalneLio.Common.Cache
 {
+  using Cache = System.Web.Caching.Cache;
   public class WebCacheWrapper<TKey, TValue> : IKeyValue<TKey, TValue> where TValue : class
   {
     private readonly string cacheKey;

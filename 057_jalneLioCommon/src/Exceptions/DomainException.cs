@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using jalneLio.Common.Exceptions.Custom;
 
 namespace jalneLio.Common.Exceptions
 {

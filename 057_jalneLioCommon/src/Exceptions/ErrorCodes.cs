@@ -144,6 +144,14 @@ namespace jalneLio.Common.Exceptions
         [ErrorCodesContainer("Validation"), ErrorCodeDescription("Sum for change must be positive.", HttpStatusCode.BadRequest)]
         WrongChangeUserBalanceSum = 131,
 
+        /// <summary>Дата рождения не в формате yyyy-MM-dd.</summary>
+        [ErrorCodesContainer("Validation"), ErrorCodeDescription("Birthday is invalid", HttpStatusCode.BadRequest)]
+        BirthdayIsInvalid = 132,
+
+        /// <summary>Слишком длинные пользовательские данные.</summary>
+        [ErrorCodesContainer("Validation"), ErrorCodeDescription("User data is too long", HttpStatusCode.BadRequest)]
+        UserDataIsTooLong = 133,
+
         // "Карта" - 201-299
         /// <summary>Карта принадлежит другому пользователю.</summary>
         [ErrorCodesContainer("Card"), ErrorCodeDescription("Card belongs to another user", HttpStatusCode.BadRequest)]
@@ -161,6 +169,10 @@ namespace jalneLio.Common.Exceptions
         /// <summary>По номеру карты не обнаружено карт.</summary>
         [ErrorCodesContainer("Card"), ErrorCodeDescription("Can not find card by number", HttpStatusCode.BadRequest)]
         CanNotFindByNumber = 204,
+
+        /// <summary>Неверные данные запроса по карте.</summary>
+        [ErrorCodesContainer("Card"), ErrorCodeDescription("Invalid card request data", HttpStatusCode.BadRequest)]
+        CardInvalidRequestData = 205,
 
         // "RabbitMq" 301-399
         /// <summary>rabbitMq queue с указанным названием не найдена.</summary>
@@ -335,6 +347,18 @@ namespace jalneLio.Common.Exceptions
         /// <summary>Превышено допустимое количество логинов на компанию.</summary>
         [ErrorCodesContainer("Common"), ErrorCodeDescription("Logins limit per company is exceeded", HttpStatusCode.BadRequest)]
         TooManyLoginsPerCompany = 818,
+
+        /// <summary>Организации с указанным crm id не найдены.</summary>
+        [ErrorCodesContainer("Common"), ErrorCodeDescription("Organizations with the crm id not found", HttpStatusCode.BadRequest)]
+        CrmIdNotFound = 819,
+
+        /// <summary>Настройки не заданы или заданы неверно.</summary>
+        [ErrorCodesContainer("Common"), ErrorCodeDescription("Invalid configuration", HttpStatusCode.BadRequest)]
+        InvalidConfiguration = 820,
+
+        /// <summary>Внутренняя ошибка сервера.</summary>
+        [ErrorCodesContainer("Common"), ErrorCodeDescription("Server error", HttpStatusCode.InternalServerError)]
+        ServerError = 821,
 
         // SMS 901-1000
 

@@ -7,7 +7,7 @@ namespace jalneLio.Common.Domain.BO.DB
     /// <summary>
     /// Базовая сущность. ID - Guid.
     /// </summary>
-    public abstract class BaseEntity : BaseGenericEntity<Guid>
+    public abstract class BaseEntity : BaseGenericEntity<Guid>, IEntity
     {
         protected BaseEntity()
         {

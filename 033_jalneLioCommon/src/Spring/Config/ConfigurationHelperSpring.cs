@@ -101,7 +101,7 @@ namespace jalneLio.Common.Spring.Config
                 // Loggers obtained earlier, including this class's static log, were created by the
                 // previous manager.
                 log.Debug("DaldeZaLogManager will be changed to " + logManager.GetType());
-                DaldeZaLogManager.SetLogManager(logManager);
+                DaldeZaLogManager.SetLogManager(logManager, false);
             }
         }
 

@@ -97,6 +97,20 @@ namespace jalneLio.Common.Logging.Sentry
       get { return false; }
     }
 
+    public ILogDebug IfDebug => null;
+
+    public void Trace([NotNull] string message)
+    {
+    }
+
+    public void Trace([NotNull] string messageTemplate, params object[] propertyValues)
+    {
+    }
+
+    public bool IsTraceEnabled => false;
+
+    public ILogInfo IfInfo => IsInfoEnabled ? this : null;
+
     public bool IsInfoEnabled { get; set; }
 
     public void Info([NotNull] string message)

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 
 namespace Brarovo.Framework.Common.Currency
 {
@@ -31,6 +33,46 @@ namespace Brarovo.Framework.Common.Currency
         public static void SetCase(string[] cases, Case c, string resourceName)
         {
             cases[(int) c] = resourceName;
+        }
+
+        /// <summary>
+        /// The money with the currency's own decimal places and minimum denomination, e.g.
+        /// "1,234.50 р." (digits after the point only where the currency shows them).
+        /// </summary>
+        public static string MoneyToString(this decimal money, ICurrency currency)
+        {
+            return MoneyToString(money, currency, currency.FractionalDigits, currency.MinimumDenomination);
+        }
+
+        /// <summary>
+        /// The money rounded to the minimum denomination (when there is one) and shown with
+        /// decimalPartLength digits after the point, followed (or preceded) by the currency's short
+        /// name when the currency is shown.
+        /// </summary>
+        public static string MoneyToString(this decimal money, ICurrency currency, int decimalPartLength, decimal minimumDenomination)
+        {
+            if (minimumDenomination > 0)
+            {
+                money = Math.Round(money / minimumDenomination, MidpointRounding.AwayFromZero) * minimumDenomination;
+            }
+
+            var digits = currency != null && !currency.ShowFractionalPart ? 0 : Math.Max(decimalPartLength, 0);
+            var sum = money.ToString("N" + digits, CultureInfo.CurrentCulture);
+            if (currency == null || !currency.ShowCurrency || string.IsNullOrEmpty(currency.ShortName))
+            {
+                return sum;
+            }
+
+            return currency.ShowCurrencyAfterSum ? sum + " " + currency.ShortName : currency.ShortName + " " + sum;
+        }
+
+        /// <summary>
+        /// Names the currency with everything that tells it apart from others: ISO name, short name
+        /// and decimal places.
+        /// </summary>
+        public static string GetFullName(ICurrency currency)
+        {
+            return $"{currency.IsoName}|{currency.ShortName}|{currency.FractionalDigits}|{currency.MinimumDenomination}";
         }
 
         /// <summary>

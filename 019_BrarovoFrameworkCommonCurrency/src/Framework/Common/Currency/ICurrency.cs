@@ -14,5 +14,7 @@ namespace Brarovo.Framework.Common.Currency
         bool ShowCurrency { get; }
         bool ShowCurrencyAfterSum { get; }
         CurrencyHelper.CurrencyCasesInfo CasesInfo { get; }
+        int FractionalDigits { get; }
+        decimal MinimumDenomination { get; }
     }
 }

@@ -1,0 +1,17 @@
+// Stand-in for Spring.NET's Spring.Objects.Factory.IFactoryObject (Spring.NET is not served on NuGet).
+using System;
+
+namespace Spring.Objects.Factory
+{
+    /// <summary>
+    /// A defined object that stands for the object it makes: looking up its name gives the product.
+    /// </summary>
+    public interface IFactoryObject
+    {
+        object GetObject();
+
+        Type ObjectType { get; }
+
+        bool IsSingleton { get; }
+    }
+}

@@ -1,0 +1,47 @@
+using System.Threading;
+using jalneLio.Common.PC.Cache;
+using Xunit;
+
+namespace Common.Tests
+{
+    public class PcCacheTests
+    {
+        [Fact]
+        public void AbsoluteExpiryKeepsTheValueUntilItsDeadlineThenRecomputes()
+        {
+            // Half a second from each Add.
+            var cache = new MemoryCacheWrapper<string>("pc-cache-test", new AbsoluteExpirationPolicyBuilder(1.0 / 120), 0);
+
+            Assert.Equal("first", cache.GetOrAdd("key", () => "first"));
+            Assert.Equal("first", cache.GetOrAdd("key", () => "second"));
+
+            Thread.Sleep(1500);
+
+            Assert.False(cache.Contains("key"));
+            Assert.Equal("third", cache.GetOrAdd("key", () => "third"));
+        }
+
+        [Fact]
+        public void ThreadSafeCacheRunsTheFactoryOncePerKeyUntilRemoved()
+        {
+            var cache = new ThreadSafeMemoryCache<string>();
+            var calls = 0;
+
+            string Factory(string key)
+            {
+                Interlocked.Increment(ref calls);
+                return key.ToUpperInvariant();
+            }
+
+            Assert.Equal("A", cache.GetOrAdd("a", Factory));
+            Assert.Equal("A", cache.GetOrAdd("a", Factory));
+            Assert.Equal(1, calls);
+
+            cache.Remove("a");
+
+            Assert.False(cache.Contains("a"));
+            Assert.Equal("A", cache.GetOrAdd("a", Factory));
+            Assert.Equal(2, calls);
+        }
+    }
+}
