@@ -76,7 +76,10 @@ namespace jalneLio.Common.Enums
     public enum CustomCounterType
     {
         [EnumMember]
-        Days
+        Days,
+
+        [EnumMember]
+        SlicePeriod
     }
 
     /// <summary>

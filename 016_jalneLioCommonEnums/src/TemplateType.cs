@@ -25,6 +25,11 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         BraratroWebPromotionsProgram,
         [EnumMember]
-        BraratroWebNthDishPromotionsProgram
+        BraratroWebNthDishPromotionsProgram,
+        /// <summary>
+        /// A program that comes from an external system.
+        /// </summary>
+        [EnumMember]
+        External
     }
 }

@@ -123,7 +123,7 @@ namespace jalneLio.Common.Http
             }
             catch (Exception e)
             {
-                throw new ApiException(e.Message, errorCode);
+                throw new ApiException(e.Message, (ErrorCodes)errorCode);
             }
         }
     }

@@ -9,7 +9,7 @@ namespace jalneLio.Service.Contracts.CompanyExport
 	/// optional.
 	/// </summary>
 	[DataContract]
-	public class ImageInfo : Data.CompanyExportDataContract
+	public class ImageInfo : jalneLio.Service.Contracts.Data.CompanyExportDataContract
 	{
 		private static readonly string[] propertyNames = new string[] { "Id", "Revision", "ExternalId", "Url", "UploadDate", "ProductId", "HierarchyLevelId", "OrganizationId" };
 		/// <summary>

@@ -9,7 +9,7 @@ namespace jalneLio.Service.Contracts.CompanyExport
 	/// LastModifiedHash.
 	/// </summary>
 	[DataContract]
-	public class JalneLioLoginEntry : Data.CompanyExportDataContract
+	public class JalneLioLoginEntry : jalneLio.Service.Contracts.Data.CompanyExportDataContract
 	{
 		/// <summary>
 		/// The names array, the types dictionary and the switch in GetPropertyValue must list the

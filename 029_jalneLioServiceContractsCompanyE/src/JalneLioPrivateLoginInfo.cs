@@ -13,7 +13,7 @@ namespace jalneLio.Service.Contracts.CompanyExport
 	/// entry through LoginEntryId and to a specific login info through SpecificLoginInfoId.
 	/// </summary>
 	[DataContract]
-	public class JalneLioPrivateLoginInfo : Data.CompanyExportDataContract
+	public class JalneLioPrivateLoginInfo : jalneLio.Service.Contracts.Data.CompanyExportDataContract
 	{
 		/// <summary>
 		/// This is the longest name list in the set. The order here is what GetPropertyNames

@@ -10,7 +10,7 @@ namespace jalneLio.Service.Contracts.CompanyExport
 	/// Export record for a legal entity, covering its requisites, currency and SMS settings.
 	/// </summary>
 	[DataContract]
-	public class LegalEntity : Data.CompanyExportDataContract
+	public class LegalEntity : jalneLio.Service.Contracts.Data.CompanyExportDataContract
 	{
 		/// <summary>
 		/// Twenty-eight fields are listed. Every entry must have a matching key in PropertyTypes

@@ -9,17 +9,17 @@ namespace jalneLio.Service.Contracts.CompanyExport
 	/// inherited Id and Revision.
 	/// </summary>
 	[DataContract]
-	public class LoyaltyCounter : Data.CompanyExportDataContract
+	public class LoyaltyCounter : jalneLio.Service.Contracts.Data.CompanyExportDataContract
 	{
 		private static readonly string[] propertyNames = new string[] { "Id", "Revision", "Period", "CompanyId" };
 		/// <summary>
 		/// Period is declared with its fully qualified enum type, so the entry here must name the
 		/// same type as the property.
 		/// </summary>
-		private static readonly IReadOnlyDictionary<string, Type> PropertyTypes = new Dictionary<string, Type> { { "Id", typeof(Guid) }, { "Revision", typeof(long) }, { "Period", typeof(Common.Enums.CounterPeriod) }, { "CompanyId", typeof(short) } };
+		private static readonly IReadOnlyDictionary<string, Type> PropertyTypes = new Dictionary<string, Type> { { "Id", typeof(Guid) }, { "Revision", typeof(long) }, { "Period", typeof(jalneLio.Common.Enums.CounterPeriod) }, { "CompanyId", typeof(short) } };
 
 		[DataMember]
-		public Common.Enums.CounterPeriod Period { get; set; }
+		public jalneLio.Common.Enums.CounterPeriod Period { get; set; }
 
 		[DataMember]
 		public short CompanyId { get; set; }

@@ -10,7 +10,7 @@ namespace jalneLio.Service.Contracts.CompanyExport
 	/// Export record for a guest card linked to a specific login info.
 	/// </summary>
 	[DataContract]
-	public class MagnetCard : Data.CompanyExportDataContract
+	public class MagnetCard : jalneLio.Service.Contracts.Data.CompanyExportDataContract
 	{
 		private static readonly string[] propertyNames = new string[] { "Id", "Revision", "SpecificLoginInfoId", "Track", "Number", "ValidToDate", "Type", "IsDeleted", "CompanyId" };
 		/// <summary>

@@ -330,11 +330,11 @@ namespace jalneLio.Common.Hibernate
 		{
 			switch (filter.Operator)
 			{
-				case FilterOperator.Less:
+				case FilterOperator.IsLessThan:
 					return criteria.Add(Restrictions.Lt(property, filter.Value));
-				case FilterOperator.LessEqual:
+				case FilterOperator.IsLessThanOrEqualTo:
 					return criteria.Add(Restrictions.Le(property, filter.Value));
-				case FilterOperator.Equal:
+				case FilterOperator.IsEqualTo:
 					if (!isStringProperty)
 					{
 						return criteria.Add(Restrictions.Eq(property, filter.Value));
@@ -342,7 +342,7 @@ namespace jalneLio.Common.Hibernate
 					// String equality is case-insensitive on every engine, through InsensitiveLike
 					// with an exact match.
 					return criteria.Add(Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Exact));
-				case FilterOperator.NotEqual:
+				case FilterOperator.IsNotEqualTo:
 					if (isStringProperty)
 					{
 						// NULL columns are kept explicitly. A plain NOT on a NULL comparison is
@@ -350,11 +350,11 @@ namespace jalneLio.Common.Hibernate
 						return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Exact))));
 					}
 					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.Eq(property, filter.Value))));
-				case FilterOperator.GreaterEqual:
+				case FilterOperator.IsGreaterThanOrEqualTo:
 					return criteria.Add(Restrictions.Ge(property, filter.Value));
-				case FilterOperator.Greater:
+				case FilterOperator.IsGreaterThan:
 					return criteria.Add(Restrictions.Gt(property, filter.Value));
-				case FilterOperator.StartWith:
+				case FilterOperator.StartsWith:
 					// Pattern matching ignores case only on PostgreSQL. Other engines use a plain
 					// LIKE and keep whatever collation the column has.
 					if (HibernateUtil.IsPostgres())
@@ -362,7 +362,7 @@ namespace jalneLio.Common.Hibernate
 						return criteria.Add(Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Start));
 					}
 					return criteria.Add(Restrictions.Like(property, filter.Value?.ToString(), MatchMode.Start));
-				case FilterOperator.EndWith:
+				case FilterOperator.EndsWith:
 					if (HibernateUtil.IsPostgres())
 					{
 						return criteria.Add(Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.End));
@@ -374,7 +374,7 @@ namespace jalneLio.Common.Hibernate
 						return criteria.Add(Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Anywhere));
 					}
 					return criteria.Add(Restrictions.Like(property, filter.Value?.ToString(), MatchMode.Anywhere));
-				case FilterOperator.In:
+				case FilterOperator.IsContainedIn:
 					// Accepts an object array or any ICollection. Other value types, including
 					// null, throw an ArgumentException.
 					if (!(filter.Value is object[] array))
@@ -386,31 +386,31 @@ namespace jalneLio.Common.Hibernate
 						return criteria.Add(Restrictions.In(property, inCollection));
 					}
 					return criteria.Add(Restrictions.In(property, array));
-				case FilterOperator.NotEqualNullable:
+				case FilterOperator.DateIsNotEqual:
 					// With nullable set, the resulting criterion is "column is NULL or NOT (column
 					// op value)" rather than the comparison itself.
 					return AddNullableCriterion(criteria, Restrictions.Eq, property, filter, nullable: true);
-				case FilterOperator.EqualNullable:
+				case FilterOperator.DateIsEqual:
 					return AddNullableCriterion(criteria, Restrictions.Eq, property, filter, nullable: false);
-				case FilterOperator.GreaterEqualNullable:
+				case FilterOperator.DateIsGreaterThanOrEqualTo:
 					return AddNullableCriterion(criteria, Restrictions.Ge, property, filter, nullable: true);
-				case FilterOperator.LessNullable:
+				case FilterOperator.DateIsLessThan:
 					return AddNullableCriterion(criteria, Restrictions.Lt, property, filter, nullable: true);
 				case FilterOperator.IsNull:
 					return criteria.Add(Restrictions.IsNull(property));
-				case FilterOperator.BitwiseMultiply:
+				case FilterOperator.BitwiseMultiplyNotZero:
 					return criteria.Add(GetBitwiseMultiplyCriterion(property, filter));
-				case FilterOperator.NotBitwiseMultiply:
+				case FilterOperator.BitwiseMultiplyZero:
 					return criteria.Add(Restrictions.Not(GetBitwiseMultiplyCriterion(property, filter)));
-				case FilterOperator.IsNotNull:
+				case FilterOperator.IsSet:
 					return criteria.Add(Restrictions.IsNotNull(property));
-				case FilterOperator.HasNoValue:
+				case FilterOperator.IsNotSet:
 					return criteria.Add(Restrictions.IsNull(property));
-				case FilterOperator.StartsWithCaseSensitive:
+				case FilterOperator.NotStartsWith:
 					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Start))));
-				case FilterOperator.ContainsCaseSensitive:
+				case FilterOperator.NotContains:
 					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Anywhere))));
-				case FilterOperator.EndsWithCaseSensitive:
+				case FilterOperator.NotEndsWith:
 					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.End))));
 				default:
 					// Any operator not listed here throws, so a new FilterOperator value needs its

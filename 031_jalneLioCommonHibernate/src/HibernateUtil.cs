@@ -26,7 +26,6 @@ using NHibernate.Transform;
 using NHibernate.Type;
 using NHibernate.Util;
 using Brarovo.Framework.Common;
-using Brarovo.Framework.Data;
 
 // ReSharper disable once CheckNamespace
 namespace jalneLio.Common.Hibernate
@@ -148,7 +147,7 @@ namespace jalneLio.Common.Hibernate
 			return (bool)(value ?? false);
 		}
 
-		public static string GetTableNameForType(ISession session, Type type)
+		public static string GetTableNameForType(this ISession session, Type type)
 		{
 			if (session == null)
 				throw new ArgumentNullException(nameof(session));
@@ -168,7 +167,24 @@ namespace jalneLio.Common.Hibernate
 
 			// The cache holds the unquoted root table name; if two threads race here, both compute
 			// the same value and the later write wins.
-			return TableNamesCache[type] = persister.RootTableName;
+			return TableNamesCache[type] = ((ILockable)persister).RootTableName;
+		}
+
+		/// <summary>
+		/// The discriminator value the mapping gives the (sub)class, e.g. for a dtype column.
+		/// </summary>
+		public static string GetDiscriminatorValue(ISession session, Type type)
+		{
+			if (session == null)
+				throw new ArgumentNullException(nameof(session));
+
+			var factory = (ISessionFactoryImplementor)session.SessionFactory;
+			var entityName = factory.TryGetGuessEntityName(GetType(type));
+			if (string.IsNullOrEmpty(entityName))
+				throw new ArgumentException(string.Format("'{0}' not mapped.", type.Name));
+
+			var persister = (NHibernate.Persister.Entity.IQueryable)factory.GetEntityPersister(entityName);
+			return Convert.ToString(persister.DiscriminatorValue, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public static string GetTableNameByTypeForSql(ISession session, Type type)
@@ -440,7 +456,7 @@ namespace jalneLio.Common.Hibernate
 			string multiplyTemplate;
 			switch (dbType)
 			{
-				case DbTypes.SQLite:
+				case DbTypes.Sqlite:
 					multiplyTemplate = $"({{alias}}.{columnName} & {value})";
 					break;
 				case DbTypes.PostgreSql:
@@ -901,7 +917,7 @@ namespace jalneLio.Common.Hibernate
 			{
 			    // Entities with a Guid id supply it directly as the row identifier; other entries
 			    // use the base list logic.
-			    if (entry is IWithId<Guid> withGuidId)
+			    if (entry is IIdEntity<Guid> withGuidId)
 			        return withGuidId.Id;
 
 			    return base.GetIdentifier(entry, i);
@@ -920,8 +936,8 @@ namespace jalneLio.Common.Hibernate
 				// together in Dispose, so the wrapper has to be disposed, typically with a using
 				// block.
 				session.EnterBulkOperation();
-				session.SetFlushAfterChangeEnabled(state: false);
-				session.SetLogOnAddOrUpdateEnabled(state: false);
+				session.SetFlushAfterChangeEnabled(enabled: false);
+				session.SetLogOnAddOrUpdateEnabled(enabled: false);
 			}
 
 			public void Dispose()
@@ -942,12 +958,12 @@ namespace jalneLio.Common.Hibernate
 				{
 					if (session.ExitBulkOperation() == 0)
 					{
-						session.SetFlushAfterChangeEnabled(state: true);
+						session.SetFlushAfterChangeEnabled(enabled: true);
 						// Bulk mode is counted, so nested wrappers are allowed: only the outermost
 						// exit, when the count returns to zero, turns flush-after-change and
 						// add/update logging back on. An inner wrapper leaves them off for the
 						// enclosing one.
-						session.SetLogOnAddOrUpdateEnabled(state: true);
+						session.SetLogOnAddOrUpdateEnabled(enabled: true);
 					}
 				}
 			}

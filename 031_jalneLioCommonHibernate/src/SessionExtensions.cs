@@ -221,6 +221,31 @@ namespace jalneLio.Common.Hibernate
             SingletonInitLocks.Clear();
         }
 
+        /// <summary>
+        /// Loads the singleton by its cached Id and applies the updater to it. False when no Id is
+        /// cached for the type or the row with that Id is gone (the cached Id is then dropped).
+        /// </summary>
+        private static bool TryGetAndUpdateIfNeededSingletonById<TEntity>(
+            ISession session,
+            Action<TEntity> singletonUpdater,
+            out TEntity singleton)
+            where TEntity : class, IEntity
+        {
+            singleton = null;
+            if ( !SingletonIds.TryGetValue( typeof( TEntity ), out var singletonId ) || singletonId == Guid.Empty )
+                return false;
+
+            singleton = session.Get<TEntity>( singletonId );
+            if ( singleton is null )
+            {
+                SingletonIds.TryRemove( typeof( TEntity ), out _ );
+                return false;
+            }
+
+            TryUpdateSingleton( session, singleton, singletonUpdater );
+            return true;
+        }
+
         private static bool TryUpdateSingleton<TEntity>(
             ISession session,
             TEntity singleton,

@@ -138,7 +138,7 @@ namespace jalneLio.Base.Configuration
                 var logManager = (ILogManager)loggingSpringContext.GetObject(SpringLogManagerObjectName);
 
                 log.Debug("DaldeZaLogManager will be changed to " + logManager.GetType());
-                DaldeZaLogManager.SetLogManager(logManager);
+                DaldeZaLogManager.SetLogManager(logManager, false);
             }
         }
 
@@ -192,7 +192,7 @@ namespace jalneLio.Base.Configuration
                 var logManager = ServiceLocator.Current.GetInstance<ILogManager>();
 
                 log.Debug("DaldeZaLogManager will be changed to " + logManager.GetType());
-                DaldeZaLogManager.SetLogManager(logManager);
+                DaldeZaLogManager.SetLogManager(logManager, false);
             }
             catch (ActivationException)
             {

@@ -50,7 +50,7 @@ namespace daldeZa.SQLite
 
 			// The database is created just by opening a connection to the master connection string
 			// and disposing it at once.
-			using (new global::SQLite.SQLiteConnection(MasterConnectionString, true))
+			using (new global::SQLite.SQLiteConnection(new DbConnectionStringBuilder { ConnectionString = MasterConnectionString }["Data Source"].ToString(), true))
 			{
 				Log.Info("Master connection established: " + GetConnectionStringForLog(MasterConnectionString) + ".");
 			}

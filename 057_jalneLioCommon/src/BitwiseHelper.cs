@@ -7,5 +7,11 @@ namespace jalneLio.Common
         {
             return value != 0 && (value & (value - 1)) == 0;
         }
+
+        /// <summary>The same check for 64-bit masks.</summary>
+        public static bool CheckOnlyOneBitIsSet(long value)
+        {
+            return value != 0 && (value & (value - 1)) == 0;
+        }
     }
 }

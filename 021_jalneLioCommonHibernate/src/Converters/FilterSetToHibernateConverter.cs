@@ -117,69 +117,69 @@ namespace jalneLio.Common.Hibernate.Converters {
 			}
 
 			// Only IsNull and IsNotNull accept a null value.
-			if(value == null && filter.Operator != FilterOperator.IsNotNull && filter.Operator != FilterOperator.IsNull)
+			if(value == null && filter.Operator != FilterOperator.IsSet && filter.Operator != FilterOperator.IsNull)
 				throw new ArgumentNullException("Filter value for field '" + filter.Name + "' is null.");
 			switch(filter.Operator) {
-				case FilterOperator.Less:
+				case FilterOperator.IsLessThan:
 					return Restrictions.Lt(name, value);
-				case FilterOperator.LessOrEqual:
+				case FilterOperator.IsLessThanOrEqualTo:
 					return Restrictions.Le(name, value);
-				case FilterOperator.Eq:
+				case FilterOperator.IsEqualTo:
 					// An unparsable Guid compared with Eq becomes an equality test against null.
 					if(type == typeof(Guid) && value is string)
 						return Restrictions.Eq(name, null);
 					return Restrictions.Eq(name, value);
-				case FilterOperator.Ne:
+				case FilterOperator.IsNotEqualTo:
 					// An unparsable Guid compared with Ne is built from a freshly generated Guid,
 					// so in practice it matches every row.
 					if(type == typeof(Guid) && value is string)
 						return Restrictions.Not(Restrictions.Eq(name, Guid.NewGuid()));
 					return Restrictions.Not(Restrictions.Eq(name, value));
-				case FilterOperator.GreaterOrEqual:
+				case FilterOperator.IsGreaterThanOrEqualTo:
 					return Restrictions.Ge(name, value);
-				case FilterOperator.Greater:
+				case FilterOperator.IsGreaterThan:
 					return Restrictions.Gt(name, value);
 				case FilterOperator.StartsWith:
 					return RestrictionStartsWith(name, type, value);
-				case FilterOperator.IEndsWith:
+				case FilterOperator.EndsWith:
 					return RestrictionEndsWith(name, type, value);
 				case FilterOperator.Contains:
 					return RestrictionContains(name, type, value);
-				case FilterOperator.InValues:
+				case FilterOperator.IsContainedIn:
 					return Restrictions.In(name, new[] {value});
-				case FilterOperator.EqDateWithoutTime:
+				case FilterOperator.DateIsNotEqual:
 					// The date operators compare against the whole day, from the given value up to
 					// the same time one day later.
 					if(!(value is DateTime))
 						throw new ArgumentException(
 							string.Format("Filter value must be DateTime for field '{0}' and operator '{1}'.", name,
-								FilterOperator.EqDateWithoutTime));
+								FilterOperator.DateIsNotEqual));
 					var equalsValue = (DateTime)value;
 					// Despite the operator name, this matches values outside that one-day window.
 					return Restrictions.Or(Restrictions.Lt(name, equalsValue), Restrictions.Ge(name, equalsValue.AddDays(1)));
-				case FilterOperator.NotEqDateWithoutTime:
+				case FilterOperator.DateIsEqual:
 					if(!(value is DateTime))
 						throw new ArgumentException(
 							string.Format("Filter value must be DateTime for field '{0}' and operator '{1}'.", name,
-								FilterOperator.NotEqDateWithoutTime));
+								FilterOperator.DateIsEqual));
 					var notEqualsValue = (DateTime)value;
 					// Despite the operator name, this matches values inside that one-day window.
 					return Restrictions.And(Restrictions.Ge(name, notEqualsValue), Restrictions.Lt(name, notEqualsValue.AddDays(1)));
-				case FilterOperator.LessDateWithoutTime:
+				case FilterOperator.DateIsLessThan:
 					if(!(value is DateTime))
 						throw new ArgumentException(
 							string.Format("Filter value must be DateTime for field '{0}' and operator '{1}'.", name,
-								FilterOperator.LessDateWithoutTime));
+								FilterOperator.DateIsLessThan));
 					var lessValue = (DateTime)value;
 					return Restrictions.Lt(name, lessValue);
-				case FilterOperator.GreaterDateWithoutTime:
+				case FilterOperator.DateIsGreaterThanOrEqualTo:
 					if(!(value is DateTime))
 						throw new ArgumentException(
 							string.Format("Filter value must be DateTime for field '{0}' and operator '{1}'.", name,
-								FilterOperator.GreaterDateWithoutTime));
+								FilterOperator.DateIsGreaterThanOrEqualTo));
 					var greaterValue = (DateTime)value;
 					return Restrictions.Ge(name, greaterValue);
-				case FilterOperator.IsNotNull:
+				case FilterOperator.IsSet:
 					return Restrictions.IsNotNull(name);
 				case FilterOperator.IsNull:
 					return Restrictions.IsNull(name);
@@ -187,7 +187,7 @@ namespace jalneLio.Common.Hibernate.Converters {
 					return Restrictions.Not(RestrictionStartsWith(name, type, value));
 				case FilterOperator.NotContains:
 					return Restrictions.Not(RestrictionContains(name, type, value));
-				case FilterOperator.NotIEndsWith:
+				case FilterOperator.NotEndsWith:
 					return Restrictions.Not(RestrictionEndsWith(name, type, value));
 				default:
 					throw new ArgumentOutOfRangeException("Unsupported operation '" + filter.Operator.ToString() + "' applied to field '" + name + "'.");

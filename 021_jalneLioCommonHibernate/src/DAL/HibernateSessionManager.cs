@@ -19,7 +19,6 @@ using NHibernate.Engine;
 using NHibernate.Event;
 using NHibernate.Linq;
 using NHibernate.Type;
-using Brarovo.Components.Changing;
 using Brarovo.Framework.Common;
 using HibernateException = NHibernate.HibernateException;
 using IDbCommand = System.Data.IDbCommand;
@@ -239,7 +238,7 @@ namespace jalneLio.Common.Hibernate.DAL
             try
             {
                 var session = GetOrCreateSession();
-                var sessionContext = new SessionContext(session);
+                var sessionContext = new SessionContext(session, false, false);
                 OnContextStarted(sessionContext);
                 try
                 {
@@ -326,7 +325,7 @@ namespace jalneLio.Common.Hibernate.DAL
             try
             {
                 var session = GetOrCreateSession();
-                var sessionContext = new SessionContext(session);
+                var sessionContext = new SessionContext(session, true, false);
                 OnContextStarted(sessionContext);
                 try
                 {
@@ -403,7 +402,7 @@ namespace jalneLio.Common.Hibernate.DAL
             // depth counter or the current session.
             var session = OpenSession();
             session.BeginTransaction();
-            var sessionContext = new SessionContext(session);
+            var sessionContext = new SessionContext(session, false, false);
             OnContextStarted(sessionContext);
             try
             {
@@ -434,6 +433,43 @@ namespace jalneLio.Common.Hibernate.DAL
                 session.Close();
             }
         }
+        /// <summary>
+        /// Same as CallInNewTransaction, but the transaction is rolled back instead of committed.
+        /// </summary>
+        public TResult CallInNewTransactionWithoutCommit<TResult>(Func<ISession, TResult> func)
+        {
+            var session = OpenSession();
+            session.BeginTransaction();
+            var sessionContext = new SessionContext(session, false, false);
+            OnContextStarted(sessionContext);
+            try
+            {
+                return func(session);
+            }
+            finally
+            {
+                try
+                {
+                    RollbackTransaction(session);
+                }
+                finally
+                {
+                    OnContextEnded(sessionContext);
+                    OnSessionClosing(session);
+                    session.Close();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The open session of the current transacted call on this async flow, if any.
+        /// </summary>
+        public bool TryGetCurrentSession(out ISession currentSession)
+        {
+            currentSession = this.currentSession.Value?.IsOpen == true ? this.currentSession.Value : null;
+            return currentSession != null;
+        }
+
         #region Native queries executors
         public int ExecuteNativeUpdate(string query, params object[] parameters)
         {
@@ -729,7 +765,7 @@ namespace jalneLio.Common.Hibernate.DAL
 
             // All entities changed in one transaction get the same revision until
             // AfterTransactionCompletion resets it.
-            long revision = RevisionGenerator.GetOrInitRevision(changeableRevisionEntity);
+            long revision = RevisionGenerator.GetOrInitRevision(this.SessionManager.GetOrCreateSession(), changeableRevisionEntity);
             // Writing into the state array is what NHibernate persists; returning true tells it
             // the state was modified.
             SetValue(currentState, propertyNames, "Revision", revision);
@@ -845,7 +881,7 @@ namespace jalneLio.Common.Hibernate.DAL
             SetOwnerRevision(collection);
         }
 
-        static void SetOwnerRevision(object collection)
+        void SetOwnerRevision(object collection)
         {
             // This cast assumes NHibernate passes an IPersistentCollection; any other type throws
             // InvalidCastException.
@@ -855,7 +891,7 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 // When a collection changes, its owner gets the transaction's revision even if
                 // none of the owner's own columns changed.
-                owner.Revision = RevisionGenerator.GetOrInitRevision(owner);
+                owner.Revision = RevisionGenerator.GetOrInitRevision(this.SessionManager.GetOrCreateSession(), owner);
             }
         }
 

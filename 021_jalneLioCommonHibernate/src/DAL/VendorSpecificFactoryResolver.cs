@@ -59,10 +59,12 @@ namespace jalneLio.Common.Hibernate.DAL
             IVendorSpecificFactory r;
             switch (DbType)
             {
-                case DbTypes.Postgres:
+                case DbTypes.PostgreSql:
                     r = vendorSpecificFactories.Single(x => x.DbType == DbType);
                     break;
                 case DbTypes.MsSql:
+                case DbTypes.LocalDb:
+                case DbTypes.Sqlite:
                     r = vendorSpecificFactories.Single(x => x.DbType == DbType);
                     break;
                 // Any type other than Postgres or MsSql fails on first use, not at construction.

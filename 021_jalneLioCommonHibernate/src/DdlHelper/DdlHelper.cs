@@ -390,6 +390,31 @@ namespace jalneLio.Common.Hibernate.DdlHelper
             return shortName;
         }
 
+        int IDdlHelper.MaxDbObjectNameLength => MaxDbObjectNameLength;
+
+        public virtual void DropColumnDefaultValue(ISessionManager sessionManager, string table, string column)
+        {
+            ChangeColumnDefaultValue(sessionManager, table, column, null);
+        }
+
+        public abstract void ResetIndentCounter<T>(ISessionManager sessionManager, string tableName, string columnName) where T : struct;
+
+        /// <summary>
+        /// Major.minor version of the database server; 0 where the vendor does not tell it.
+        /// </summary>
+        public virtual decimal GetServerVersion(ISessionManager sessionManager)
+        {
+            return 0.0M;
+        }
+
+        protected static void ValidateNameLength(string name)
+        {
+            if (name != null && name.Length > MaxDbObjectNameLength)
+            {
+                throw new InvalidOperationException($"Name '{name}' exceeds {MaxDbObjectNameLength} limit.");
+            }
+        }
+
         protected static string PrepareName(string name)
         {
             return SqlQueryHelper.PrepareName(name);

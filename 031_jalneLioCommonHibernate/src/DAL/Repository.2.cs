@@ -28,7 +28,7 @@ namespace jalneLio.Common.Hibernate.DAL
 
         private readonly bool entityImplementsIDeletable = typeof(ILogicallyDeletable).IsAssignableFrom(typeof(T));
 
-        private readonly ICriterion deletionCriterion = HibernateUtil.GetDeletionCriterion();
+        private readonly ICriterion deletionCriterion = HibernateUtil.GetDeletionCriterion(null, false);
 
         public Repository()
         {
@@ -327,7 +327,7 @@ namespace jalneLio.Common.Hibernate.DAL
                             query = query.Where(deletionCriterion);
                         }
                         return query.GetEntitiesByIds<T, TKey>(session, ids, e => e.Id,
-                            propertyName: nameof(IEntity<TKey>.Id));
+                            columnName: nameof(IEntity<TKey>.Id));
                     }
             }
         }
@@ -340,7 +340,7 @@ namespace jalneLio.Common.Hibernate.DAL
                 case 0:
                     return new List<TResult>();
                 case 1:
-                    return TryGetByIdReturnAsList(session, ids.First(), includeDeleted, selectProjection, modifyQuery);
+                    return TryGetByIdReturnAsList<TResult>(session, ids.First(), includeDeleted, selectProjection, modifyQuery);
                 default:
                     {
                         Log.Debug("Entities " + typeof(T).Name + " requested by ids.");

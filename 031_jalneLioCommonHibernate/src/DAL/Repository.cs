@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Domain.DAL;
+using jalneLio.Common.Logging;
 
 namespace jalneLio.Common.Hibernate.DAL
 {

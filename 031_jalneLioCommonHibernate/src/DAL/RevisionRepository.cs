@@ -11,7 +11,7 @@ using JetBrains.Annotations;
 using NHibernate;
 using NHibernate.Criterion;
 using NHibernate.Transform;
-using static jalneLio.Common.Hibernate.DAL.HibernateExtensions;
+using static jalneLio.Common.Hibernate.HibernateExtensions;
 
 namespace jalneLio.Common.Hibernate.DAL
 {

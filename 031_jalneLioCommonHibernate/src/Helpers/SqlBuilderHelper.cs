@@ -134,7 +134,7 @@ namespace jalneLio.Common.Hibernate.Helpers
             var value = filterElement.Value;
             // Null values yield an empty condition, except for the operators that test for null
             // and take no parameter.
-            if (value == null && filterOperator != FilterOperator.IsEmpty && filterOperator != FilterOperator.IsNotEmptyEnum && filterOperator != FilterOperator.IsEmptyEnum) return string.Empty;
+            if (value == null && filterOperator != FilterOperator.IsNull && filterOperator != FilterOperator.IsSet && filterOperator != FilterOperator.IsNotSet) return string.Empty;
 
             if (!string.IsNullOrEmpty(tableAlias))
                 fieldName = tableAlias.EndsWith(".") ? tableAlias + fieldName : tableAlias + "." + fieldName;
@@ -146,12 +146,12 @@ namespace jalneLio.Common.Hibernate.Helpers
                     filterElement.Value = "%" + value + "%";
                     return fieldName + " " + LikeOperator + " " + parameterPrefix + parameterName;
                 }
-                case FilterOperator.DoesNotContain:
+                case FilterOperator.EndsWith:
                 {
                     filterElement.Value = "%" + value;
                     return fieldName + " " + LikeOperator + " " + parameterPrefix + parameterName;
                 }
-                case FilterOperator.BeginsWith:
+                case FilterOperator.StartsWith:
                 {
                     filterElement.Value = value+ "%";
                     return fieldName + " " + LikeOperator + " " + parameterPrefix + parameterName;
@@ -161,7 +161,7 @@ namespace jalneLio.Common.Hibernate.Helpers
                     string applyValue = ApplyCaseInsensitivityToFieldName(fieldName, fieldType, filterElement.Value);
                     return applyValue + " = " + parameterPrefix + parameterName;
                 }
-                case FilterOperator.DoesNotEqualTo:
+                case FilterOperator.IsNotEqualTo:
                 {
                     string applyValue = ApplyCaseInsensitivityToFieldName(fieldName, fieldType, filterElement.Value);
                     // NULL <> x is not true in SQL, so rows with NULL are added explicitly to
@@ -184,64 +184,64 @@ namespace jalneLio.Common.Hibernate.Helpers
                 {
                     return fieldName + " > " + parameterPrefix + parameterName;
                 }
-                case FilterOperator.IsContainedInList:
+                case FilterOperator.IsContainedIn:
                 {
                     return fieldName + " IN (" + parameterPrefix + parameterName + ")";
                 }
-                case FilterOperator.Date_IsEqualTo:
+                case FilterOperator.DateIsEqual:
                 {
                     return "CAST(" + fieldName + " as date) = CAST(" + parameterPrefix + parameterName + " as date)";
                 }
-                case FilterOperator.Date_IsNotEqualTo:
+                case FilterOperator.DateIsNotEqual:
                 {
                     return "(" + fieldName + " IS NULL OR CAST(" + fieldName + " as date) != CAST(" + parameterPrefix + parameterName + " as date))";
                 }
-                case FilterOperator.Date_IsBetweenOrEqual_FirstParam:
+                case FilterOperator.DateIsGreaterThanOrEqualTo:
                 {
                     // >=
                     return "CAST(" + fieldName + " as date) >= CAST(" + parameterPrefix + parameterName + " as date)";
                 }
-                case FilterOperator.Date_IsBetweenOrEqual_SecondParam:
+                case FilterOperator.DateIsLessThan:
                 {
                     // <
                     return "CAST(" + fieldName + " as date) < CAST(" + parameterPrefix + parameterName + " as date)";
                 }
-                case FilterOperator.IsEmpty:
+                case FilterOperator.IsNull:
                 {
                     usesParameter = false;
                     return fieldName + " IS NULL";
                 }
-                case FilterOperator.HasFlag:
+                case FilterOperator.BitwiseMultiplyNotZero:
                 {
                     return "((" + fieldName + " & " + parameterPrefix + parameterName + ") != 0)";
                 }
-                case FilterOperator.NotHasFlag:
+                case FilterOperator.BitwiseMultiplyZero:
                 {
                     return "((" + fieldName + " & " + parameterPrefix + parameterName + ") = 0)";
                 }
-                case FilterOperator.IsNotEmptyEnum:
+                case FilterOperator.IsSet:
                 {
                     usesParameter = false;
                     return fieldName + $" IS NOT NULL";
                 }
-                case FilterOperator.IsEmptyEnum:
+                case FilterOperator.IsNotSet:
                 {
                     usesParameter = false;
                     return fieldName + $" IS NULL";
                 }
-                case FilterOperator.FieldDoesNotStartFrom:
+                case FilterOperator.NotStartsWith:
                 {
                     filterElement.Value = $"{value}%";
                     // Null or empty fields count as not matching the pattern, so they are included
                     // in the result.
                     return $"(COALESCE({fieldName},'') = '' OR {fieldName} NOT {LikeOperator} {parameterPrefix}{parameterName})";
                 }
-                case FilterOperator.FieldDoesNotContain:
+                case FilterOperator.NotContains:
                 {
                     filterElement.Value = $"%{value}%";
                     return $"(COALESCE({fieldName},'') = '' OR {fieldName} NOT {LikeOperator} {parameterPrefix}{parameterName})";
                 }
-                case FilterOperator.FieldNotConducted:
+                case FilterOperator.NotEndsWith:
                 {
                     filterElement.Value = $"%{value}";
                     return $"(COALESCE({fieldName},'') = '' OR {fieldName} NOT {LikeOperator} {parameterPrefix}{parameterName})";

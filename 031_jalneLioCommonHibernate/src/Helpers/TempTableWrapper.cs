@@ -170,7 +170,7 @@ namespace jalneLio.Common.Hibernate.Helpers
 
             // On SQL Server the rows go through SqlBulkCopy; every other database uses the
             // parameterised batch inserts below.
-            var bulksCopyWriteToServerActive = DbType == DbTypes.SQLServer;
+            var bulksCopyWriteToServerActive = DbType == DbTypes.MsSql;
 
             if (bulksCopyWriteToServerActive)
             {
@@ -313,23 +313,23 @@ namespace jalneLio.Common.Hibernate.Helpers
         {
             if (typeof(T) == typeof(Guid))
             {
-                return DbType.Guid;
+                return System.Data.DbType.Guid;
             }
             if (typeof(T) == typeof(byte))
             {
-                return DbType.Byte;
+                return System.Data.DbType.Byte;
             }
             if (typeof(T) == typeof(short))
             {
-                return DbType.Int16;
+                return System.Data.DbType.Int16;
             }
             if (typeof(T) == typeof(int))
             {
-                return DbType.Int32;
+                return System.Data.DbType.Int32;
             }
             if (typeof(T) == typeof(long))
             {
-                return DbType.Int64;
+                return System.Data.DbType.Int64;
             }
 
             throw new NotSupportedException($"Type {typeof(T)} is not supported.");

@@ -66,7 +66,7 @@ namespace jalneLio.Common.Hibernate.Helpers
         {
             if(collation != null) return;
 
-            if(DbType != DbTypes.SqlServer)
+            if(DbType != DbTypes.MsSql)
             {
                 collation = string.Empty;
                 return;

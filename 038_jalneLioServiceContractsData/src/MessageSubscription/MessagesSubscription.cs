@@ -75,7 +75,7 @@ namespace jalneLio.Service.Contracts.Data.MessageSubscription
         /// </summary>
         [ProtoMember(9, IsRequired = false)]
         [DataMember(IsRequired = false)]
-        public Common.Enums.WalletNotificationType WalletNotificationType { get; set; }
+        public jalneLio.Common.Enums.WalletNotificationType WalletNotificationType { get; set; }
 
         /// <summary>
         /// Id вебхука, для отправки.
@@ -201,7 +201,7 @@ namespace jalneLio.Service.Contracts.Data.MessageSubscription
         /// </summary>
         [ProtoMember(27, IsRequired = false)]
         [DataMember(IsRequired = false)]
-        public Common.Enums.RepeatType? RepeatType { get; set; }
+        public jalneLio.Common.Enums.RepeatType? RepeatType { get; set; }
 
         /// <summary>
         /// Номер дня в месяце для повторения рассылки.
@@ -215,7 +215,7 @@ namespace jalneLio.Service.Contracts.Data.MessageSubscription
         /// </summary>
         [ProtoMember(29, IsRequired = false)]
         [DataMember(IsRequired = false)]
-        public Common.Enums.DaysOfWeek? DaysOfWeek { get; set; }
+        public jalneLio.Common.Enums.DaysOfWeek? DaysOfWeek { get; set; }
 
         /// <summary>
         /// День для повтора рассылки (ежегодно).
@@ -264,7 +264,7 @@ namespace jalneLio.Service.Contracts.Data.MessageSubscription
         /// </summary>
         [ProtoMember(36, IsRequired = false)]
         [DataMember(IsRequired = false)]
-        public Common.Enums.GuestCategoriesSelectType? GuestCategoriesSelectType { get; set; }
+        public jalneLio.Common.Enums.GuestCategoriesSelectType? GuestCategoriesSelectType { get; set; }
 
         /// <summary>
         /// Гости без категорий.

@@ -2,6 +2,7 @@ using System;
 using JetBrains.Annotations;
 using System.Runtime.Serialization;
 using jalneLio.Common.Enums;
+using jalneLio.Service.Contracts.Data.Guests;
 using Newtonsoft.Json;
 
 namespace jalneLio.Service.Contracts.Data.Push

@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using jalneLio.Common.Enums.ScheduledTasks;
+using jalneLio.Service.Contracts.Data.ScheduledTask;
 using jalneLio.Service.Contracts.CommonGrpc.Data;
 using ProtoBuf;
 

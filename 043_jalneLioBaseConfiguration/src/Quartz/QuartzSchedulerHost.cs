@@ -125,7 +125,7 @@ namespace jalneLio.Base.Configuration.Quartz
             // Blocks on each async call; runs only for logging.
             var jobKeys = Scheduler.GetJobKeys(GroupMatcher<JobKey>.AnyGroup()).Result.OrderBy(k => k.Name);
 
-            var successStatistics = schedulerInfo.SuccessStatistics.GetByDate(SystemTime.Now);
+            var successStatistics = schedulerInfo.SuccessStatistics.GetByDate(jalneLio.Common.SystemTime.Now);
 
             foreach (var jobKey in jobKeys)
             {

@@ -118,7 +118,7 @@ namespace jalneLio.Base.Configuration.Quartz
 				.Result
 				.OrderBy(k => k.Name);
 
-			var successStatisticsDict = schedulerInfo.SuccessStatistics.GetByDate(SystemTime.Now);
+			var successStatisticsDict = schedulerInfo.SuccessStatistics.GetByDate(jalneLio.Common.SystemTime.Now);
 
 			foreach (var jobKey in jobKeys)
 			{

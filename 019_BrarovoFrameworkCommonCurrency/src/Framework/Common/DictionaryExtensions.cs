@@ -25,5 +25,30 @@ namespace Brarovo.Framework.Common
         {
             return dictionary.GetOrAdd(key, _ => valueFactory());
         }
+
+        /// <summary>
+        /// Adds the value under a new key, or replaces the value under an existing key with what
+        /// update makes of it.
+        /// </summary>
+        public static void AddOrUpdate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue addValue, Func<TValue, TValue> update)
+        {
+            dictionary[key] = dictionary.TryGetValue(key, out var value) ? update(value) : addValue;
+        }
+
+        /// <summary>
+        /// Adds the value made by create under a new key, or changes the value under an existing key
+        /// in place.
+        /// </summary>
+        public static void AddOrModify<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> create, Action<TValue> modify)
+        {
+            if (dictionary.TryGetValue(key, out var value))
+            {
+                modify(value);
+            }
+            else
+            {
+                dictionary.Add(key, create());
+            }
+        }
     }
 }

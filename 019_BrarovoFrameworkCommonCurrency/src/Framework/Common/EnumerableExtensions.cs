@@ -27,6 +27,14 @@ namespace Brarovo.Framework.Common
 		}
 
 		/// <summary>
+		/// The items as text for logs, comma separated: "a, b, c"; a null sequence gives "null".
+		/// </summary>
+		public static string AsString<T>(this IEnumerable<T> source)
+		{
+			return source == null ? "null" : string.Join(", ", source);
+		}
+
+		/// <summary>
 		/// True for a null or empty sequence.
 		/// </summary>
 		public static bool IsNullOrEmpty<T>(this IEnumerable<T> source)

@@ -17,15 +17,15 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		[IgnoreMember]
 		private readonly int? entitiesCountInBatch;
 
-		[Key(key: 0)]
+		[Key(0)]
 		[DataMember(Name = "entityType", IsRequired = true)]
 		public readonly BatchedEntityType EntityType;
 
-		[Key(key: 1)]
+		[Key(1)]
 		[DataMember(Name = "knownRevision", IsRequired = true)]
 		public readonly long KnownRevision;
 
-		[Key(key: 2)]
+		[Key(2)]
 		[DataMember(Name = "entityId", IsRequired = true)]
 		public readonly Guid? EntityId;
 

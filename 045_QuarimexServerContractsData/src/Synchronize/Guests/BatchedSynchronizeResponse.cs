@@ -25,18 +25,18 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 			// Для сериализации
 		}
 
-		[Key(key: 0)]
+		[Key(0)]
 		[DataMember(Name = "bindings", IsRequired = true)]
 		public GuestBinding[] Bindings { get; internal set; }
 
-		[Key(key: 1)]
+		[Key(1)]
 		[DataMember(Name = "entitiesInfo", IsRequired = true)]
 		public BatchKnownEntitiesInfo[] EntitiesInfo { get; internal set; }
 
 		/// <summary>
 		/// Nested responses of the same type; key 18 is the highest index used here.
 		/// </summary>
-		[Key(key: 18)]
+		[Key(18)]
 		[DataMember(Name = "unconfirmedGuests", IsRequired = true)]
 		public BatchedSynchronizeResponse[] UnconfirmedGuests { get; internal set; }
 
@@ -71,11 +71,11 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 			UnconfirmedGuests = unconfirmedGuests ?? Array.Empty<BatchedSynchronizeResponse>();
 		}
 
-		[Key(key: 3)]
+		[Key(3)]
 		[DataMember(Name = "guests", IsRequired = true)]
 		public Guest[] Guest { get; internal set; }
 
-		[Key(key: 4)]
+		[Key(4)]
 		[DataMember(Name = "guestStatisticses", IsRequired = true)]
 		public GuestStatistics[] GuestStatistics { get; internal set; }
 
@@ -87,11 +87,11 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		[DataMember(Name = "categoryBindings", IsRequired = true)]
 		public GuestCategoryBindings[] CategoryBindingOld { get; internal set; }
 
-		[Key(key: 5)]
+		[Key(5)]
 		[DataMember(Name = "guestCategoryBindings", IsRequired = true)]
 		public GuestCategoryBinding[] CategoryBinding { get; internal set; }
 
-		[Key(key: 6)]
+		[Key(6)]
 		[DataMember(Name = "magnetCards", IsRequired = true)]
 		public MagnetCard[] MagnetCard { get; internal set; }
 
@@ -115,23 +115,23 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		/// Same type name as the legacy counter in a different namespace, so the CountersV2
 		/// qualifier is required.
 		/// </summary>
-		[Key(key: 7)]
+		[Key(7)]
 		[DataMember(Name = "guestCountersNumV2", IsRequired = true)]
 		public CountersV2.GuestCounterNum[] GuestCounterV2 { get; internal set; }
 
-		[Key(key: 8)]
+		[Key(8)]
 		[DataMember(Name = "guestWalletCountersNumV2", IsRequired = true)]
 		public CountersV2.UserWalletCounterNum[] UserWalletCounterV2 { get; internal set; }
 
-		[Key(key: 9)]
+		[Key(9)]
 		[DataMember(Name = "certificateSeries", IsRequired = true)]
 		public CertificateSeries[] CertificateSeries { get; internal set; }
 
-		[Key(key: 10)]
+		[Key(10)]
 		[DataMember(Name = "certificates", IsRequired = true)]
 		public Certificate[] Certificates { get; internal set; }
 
-		[Key(key: 11)]
+		[Key(11)]
 		[DataMember(Name = "guestLoyaltyCounters", IsRequired = true)]
 		public GuestLoyaltyCounter[] GuestLoyaltyCounter { get; internal set; }
 
@@ -147,11 +147,11 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		/// <summary>
 		///     Notion of serie with all available information, must contain all coupons
 		/// </summary>
-		[Key(key: 12)]
+		[Key(12)]
 		[DataMember(Name = "series", IsRequired = true)]
 		public CouponSeries[] CouponSeries { get; internal set; }
 
-		[Key(key: 13)]
+		[Key(13)]
 		[DataMember(Name = "coupons", IsRequired = true)]
 		public Coupon[] Coupons { get; internal set; }
 
@@ -159,11 +159,11 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		/// Uses the UserWallet formatter layout when serialized through a resolver that picks it
 		/// up.
 		/// </summary>
-		[Key(key: 14)]
+		[Key(14)]
 		[DataMember(Name = "userWallets", IsRequired = true)]
 		public UserWallet[] WalletBalance { get; internal set; }
 
-		[Key(key: 15)]
+		[Key(15)]
 		[DataMember(Name = "cardMasks", IsRequired = true)]
 		public CardMask[] CardMask { get; internal set; }
 
@@ -171,11 +171,11 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		/// Still carried in binary at key 16 alongside the V2 list at key 17.
 		/// </summary>
 		[Obsolete(message: "Use V2 instead")]
-		[Key(key: 16)]
+		[Key(16)]
 		[DataMember(Name = "guestReferrers", IsRequired = true)]
 		public GuestReferrer[] GuestReferrers { get; internal set; }
 
-		[Key(key: 17)]
+		[Key(17)]
 		[DataMember(Name = "guestReferrersV2", IsRequired = true)]
 		public GuestReferrer[] GuestReferrersV2 { get; internal set; }
 

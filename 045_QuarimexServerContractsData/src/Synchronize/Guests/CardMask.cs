@@ -11,22 +11,22 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 	[DataContract]
 	public class CardMask
 	{
-		[Key(key: 0)]
+		[Key(0)]
 		[DataMember(Name = "id", IsRequired = true)]
 		public Guid Id { get; set; }
 
-		[Key(key: 1)]
+		[Key(1)]
 		[DataMember(Name = "mask", IsRequired = true)]
 		public string Mask { get; set; }
 
-		[Key(key: 2)]
+		[Key(2)]
 		[DataMember(Name = "isDeleted", IsRequired = true)]
 		public bool IsDeleted { get; set; }
 
 		/// <summary>
 		/// All four members are required in the data contract, including this one.
 		/// </summary>
-		[Key(key: 3)]
+		[Key(3)]
 		[DataMember(Name = "sortOrder", IsRequired = true)]
 		public int SortOrder { get; set; }
 	}

@@ -1,5 +1,4 @@
 using System;
-using Quarimex.Server.Contracts.Helpers;
 using System.Runtime.Serialization;
 
 namespace Quarimex.Server.Contracts.Data.Synchronize.Operational

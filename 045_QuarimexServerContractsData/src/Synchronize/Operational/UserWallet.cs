@@ -51,34 +51,34 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Operational
 		///     Main Id.
 		/// </summary>
 		[DataMember(Name = "id")]
-		[Key(key: 0)]
+		[Key(0)]
 		public Guid Id { get; protected set; }
 
 		/// <summary>
 		///     Wallet Id.
 		/// </summary>
 		[DataMember(Name = "walletId")]
-		[Key(key: 1)]
+		[Key(1)]
 		public Guid WalletId { get; protected set; }
 
 		/// <summary>
 		///     Balance for this wallet (Current amount of balance).
 		/// </summary>
 		[DataMember(Name = "balance")]
-		[Key(key: 2)]
+		[Key(2)]
 		public decimal Balance { get; protected set; }
 
 		/// <summary>
 		///     Guest reference.
 		/// </summary>
 		[DataMember(Name = "mainServerGuestId")]
-		[Key(key: 3)]
+		[Key(3)]
 		public Guid? MainServerGuestId { get; set; }
 
 		/// <summary>
 		///     Мягкое удаление. Если на кассу поступит такой объект, его надо удалить.
 		/// </summary>
-		[Key(key: 4)]
+		[Key(4)]
 		[DataMember(Name = "isDeleted", IsRequired = false)]
 		public bool IsDeleted { get; protected set; }
 
@@ -93,7 +93,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Operational
 		/// <summary>
 		///     Id of POS client this guest is linked to
 		/// </summary>
-		[Key(key: 5)]
+		[Key(5)]
 		[DataMember(Name = "posGuestId")]
 		public Guid? PosGuestId { get; protected set; }
 

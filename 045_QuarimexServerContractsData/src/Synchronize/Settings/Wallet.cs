@@ -29,7 +29,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Settings
             
             // IsInteger is derived from the program type: only an Account program yields true. It
             // is not on the MessagePack wire, so a deserialized wallet always has it false.
-            IsInteger = programType == ProgramType.Account;
+            IsInteger = programType == ProgramType.Product;
             CustomBonusName = customBonusName;
         }
         

@@ -11,6 +11,13 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Transaction
         {
         }
 
+        protected MoneyWalletTransaction(Guid id, Guid walletId, decimal sum, decimal? balanceBefore, DateTimeOffset createdOn, Guid? terminalGroupId)
+            : base(id, sum, createdOn, terminalGroupId: terminalGroupId)
+        {
+            WalletId = walletId;
+            BalanceBefore = balanceBefore;
+        }
+
         [DataMember(Name = "walletId")]
         public Guid WalletId { get; set; }
 
@@ -50,7 +57,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Transaction
         /// </summary>
         public int? TryGetRefillCountBySum(ProgramType programType)
         {
-			if (programType != ProgramType.Program)
+			if (programType != ProgramType.Product)
 			{
                 return null;
 			}

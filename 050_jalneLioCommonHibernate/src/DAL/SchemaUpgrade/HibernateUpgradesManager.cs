@@ -149,7 +149,7 @@ namespace jalneLio.Common.Hibernate.DAL.SchemaUpgrade
         /// </summary>
         private DBVersion TryGetDbVersion()
         {
-            if (!sessionManager.CallTransacted(session => Dialect is PostgreSQL83Dialect
+            if (!sessionManager.CallTransacted(session => Dialect is PostgreSQL83Dialect || Dialect is SQLiteDialect
                 ? new DatabaseMetadata(session.Connection, Dialect).GetTableMetadata("DBVersion", null, null, false) != null
                 : session.CreateSQLQuery("SELECT 1 FROM dbo.sysobjects WHERE id = OBJECT_ID(:name)").SetString("name", "DBVersion").UniqueResult<int>() != 0))
             {

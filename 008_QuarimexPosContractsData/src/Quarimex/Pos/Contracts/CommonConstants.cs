@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Security.Cryptography;
+using Quarimex.Pos.Contracts.Data;
 
 namespace Quarimex.Pos.Contracts
 {

@@ -1,4 +1,3 @@
-using daldeZa.Common.Domain;
 using jalneLio.Common.Domain.DAL;
 
 

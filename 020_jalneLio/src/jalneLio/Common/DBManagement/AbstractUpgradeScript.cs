@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using daldeZa.Common.Domain;
 using jalneLio.Common.Domain;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Hibernate;
@@ -9,7 +8,6 @@ using jalneLio.Common.Logging;
 using NHibernate;
 using NHibernate.Dialect;
 using NHibernate.Mapping;
-using daldeZa.Common.Domain.Model;
 
 
 namespace jalneLio.Common.DBManagement {
@@ -49,6 +47,13 @@ namespace jalneLio.Common.DBManagement {
 
 		protected ISessionManager CurrentSessionManager {
 			get { return sessionManager ?? throw new InvalidOperationException("sessionManager is not initialized"); }
+		}
+
+		/// <summary>
+		/// The database that holds the Quartz tables; the upgraded database itself unless overridden.
+		/// </summary>
+		protected virtual ISessionManager QuartzSessionManager {
+			get { return CurrentSessionManager; }
 		}
 
 		protected IMetaTablesHelper MetaTablesHelper {

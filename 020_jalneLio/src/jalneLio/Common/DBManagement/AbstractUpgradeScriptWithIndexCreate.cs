@@ -1,7 +1,5 @@
 using System;
-using daldeZa.Common.Domain;
 using jalneLio.Common.Hibernate;
-using daldeZa.Common.Domain.Model;
 using jalneLio.Common.Domain;
 
 
@@ -72,7 +70,7 @@ namespace jalneLio.Common.DBManagement
 				Log.Warn("Table " + tableName + " already has clustered index.");
 				return;
 			}
-			DdlHelper.CreateIndex(CurrentSessionManager, indexName, tableName, clustered, unique, columnNames);
+			DdlHelper.CreateIndex(CurrentSessionManager, indexName, tableName, clustered, unique, columnNames, null, null);
 		}
 
 		/// <summary>
@@ -110,7 +108,7 @@ namespace jalneLio.Common.DBManagement
             if (IsAllowToCreateIndex(indexName, tableName, indexColumnNames))
             {
                 DdlHelper.CreateIndex(CurrentSessionManager, indexName, tableName, false, false, indexColumnNames,
-                    includedColumnNames);
+                    includedColumnNames, null);
             }
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using daldeZa.Common.Domain.Model;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Logging;
 using NHibernate;

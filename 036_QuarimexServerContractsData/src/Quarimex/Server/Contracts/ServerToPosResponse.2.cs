@@ -48,7 +48,7 @@ namespace Quarimex.Server.Contracts
 		{
 			// A maintenance response leaves IsError false and ErrorText null, so clients that only
 			// check IsError treat it as a success with no body.
-			return new ServerToPosResponse { Status = ResponseStatus.MaintenanceOnServer };
+			return new ServerToPosResponse { Status = ResponseStatus.Maintenance };
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Loyalty.Common.Limits;
 using jalneLio.Common;
+using jalneLio.Common.Enums.Api;
 using jalneLio.Service.Contracts.Data.BizSettings;
 using jalneLio.Service.Contracts.Data.BizSettings.CompanyExport;
 using jalneLio.Service.Contracts.Data.BizSettings.CompanyImport;

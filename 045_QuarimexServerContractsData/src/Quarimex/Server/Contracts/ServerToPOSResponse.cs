@@ -92,7 +92,7 @@ namespace Quarimex.Server.Contracts
         {
             return new ServerToPOSResponse()
             {
-                Status = ResponseStatus.MaintenanceOnServer
+                Status = ResponseStatus.Maintenance
             };
         }
 

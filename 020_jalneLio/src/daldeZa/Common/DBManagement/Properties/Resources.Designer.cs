@@ -31,5 +31,11 @@ namespace daldeZa.Common.DBManagement.Properties {
                 resourceCulture = value;
             }
         }
+
+        internal static string CreateQuartzTables {
+            get {
+                return ResourceManager.GetString("CreateQuartzTables", resourceCulture);
+            }
+        }
     }
 }

@@ -1,0 +1,18 @@
+namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
+{
+    /// <summary>
+    /// Kind of entity in a batch of the uniform synchronization.
+    /// </summary>
+    public enum BatchedEntityType
+    {
+        Guest,
+        MagnetCard,
+        GuestToPosLink,
+        GuestLink,
+        Order,
+        PosClientInfo,
+        UserWallet,
+        WalletsBalance,
+        WalletsBalanceNew
+    }
+}

@@ -1,0 +1,4 @@
+using Xunit;
+
+// DaldeZaLogManager is process-wide; tests that set it must not overlap.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]

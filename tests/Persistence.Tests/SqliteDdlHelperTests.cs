@@ -1,0 +1,27 @@
+using Xunit;
+
+namespace Persistence.Tests
+{
+	public class SqliteDdlHelperTests
+	{
+		[Fact]
+		public void DropColumnWithConstraints_RewritesTheTableSqlWithoutTheColumnAndKeepsRowsAndIndexes()
+		{
+			using (var db = new SqliteTestDatabase())
+			{
+				var sessionManager = db.SessionManager;
+				sessionManager.ExecuteNativeUpdate("CREATE TABLE Item (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, Amount INTEGER CHECK (Amount >= 0), Note TEXT)");
+				sessionManager.ExecuteNativeUpdate("CREATE INDEX IX_Item_Name ON Item (Name)");
+				sessionManager.ExecuteNativeUpdate("INSERT INTO Item (Id, Name, Amount, Note) VALUES (1, 'tea', 5, 'hot')");
+
+				db.Factory.GetDdlHelper().DropColumnWithConstraints(sessionManager, "Item", "Amount");
+
+				var tableSql = sessionManager.ExecuteNativeGetUniqueResult<string>("SELECT sql FROM sqlite_master WHERE type = 'table' AND name = 'Item'");
+				Assert.DoesNotContain("Amount", tableSql);
+				Assert.Contains("Name TEXT NOT NULL", tableSql);
+				Assert.Equal("tea|hot", sessionManager.ExecuteNativeGetUniqueResult<string>("SELECT Name || '|' || Note FROM Item WHERE Id = 1"));
+				Assert.True(sessionManager.CallTransacted(s => db.Factory.GetMetaTablesHelper().IndexExistsForTable(s, "IX_Item_Name", "Item")));
+			}
+		}
+	}
+}
