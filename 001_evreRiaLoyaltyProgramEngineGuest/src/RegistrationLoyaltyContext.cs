@@ -42,7 +42,7 @@ namespace evreRia.LoyaltyProgramEngine.GuestRegistration
         /// </summary>
         public bool IsOffline { get; } = false;
 
-        public DiscountsMode DiscountsMode { get; } = DiscountsMode.AUTOMATIC;
+        public DiscountsMode DiscountsMode { get; } = DiscountsMode.None;
 
         public Guid? GuestId => Guest?.Id;
 
@@ -80,7 +80,7 @@ namespace evreRia.LoyaltyProgramEngine.GuestRegistration
                 if (!Guest.LastVisitDate.HasValue)
                     return notSentLastOrderDate;
 
-                return (DateTimeOffset)Guest.LastVisitDate.Value.Max(notSentLastOrderDate.Value.DateTime);
+                return (DateTimeOffset)DateTimeUtils.Max(Guest.LastVisitDate.Value, notSentLastOrderDate.Value.DateTime);
             }
         }
         public DateTimeOffset? GuestRegisteredDate => Guest?.RegisteredDate;
@@ -104,7 +104,7 @@ namespace evreRia.LoyaltyProgramEngine.GuestRegistration
                 if (!Guest.FirstOrderDate.HasValue)
                     return notSentFirstOrder;
 
-                return (DateTimeOffset)Guest.FirstOrderDate.Value.Min(notSentFirstOrder.Value.DateTime);
+                return (DateTimeOffset)DateTimeUtils.Min(Guest.FirstOrderDate.Value, notSentFirstOrder.Value.DateTime);
             }
         }
 

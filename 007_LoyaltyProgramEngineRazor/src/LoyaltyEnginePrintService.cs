@@ -13,6 +13,7 @@ using LoyaltyProgramEngine.WalletOperations;
 using Brarovo.Framework.Common;
 
 using ChequeAndNotificationBase = LoyaltyProgramEngine.Razor.Models.Cheques.ChequeAndNotificationBase;
+using ChequeGenerationMode = LoyaltyProgramEngine.Context.ChequeGenerationMode;
 
 namespace LoyaltyProgramEngine.Razor
 {
@@ -87,7 +88,7 @@ namespace LoyaltyProgramEngine.Razor
             }
 
             ConvertContext convertContext = new ConvertContext(((ILoyaltyContext)engineContext).Organization.Currency);
-            PaymentActionNotification paymentActionNotification = PaymentActionNotification.Create((IChequeContext)engineContext, convertContext, operation, operation.SmsTemplate);
+            PaymentActionNotification paymentActionNotification = PaymentActionNotification.Create(engineContext, convertContext, operation, operation.SmsTemplate);
             // Renders with the operation's SMS template passed directly, the same one given to the
             // model.
             return printService.RunTemplateSafe(paymentActionNotification, operation.SmsTemplate);
@@ -178,7 +179,7 @@ namespace LoyaltyProgramEngine.Razor
             }
 
             ConvertContext convertContext = new ConvertContext(((ILoyaltyContext)engineContext).Organization.Currency);
-            PaymentActionNotification paymentActionNotification = PaymentActionNotification.Create((IChequeContext)engineContext, convertContext, operation, operation.PushTemplate);
+            PaymentActionNotification paymentActionNotification = PaymentActionNotification.Create(engineContext, convertContext, operation, operation.PushTemplate);
             return printService.RunTemplateSafe(paymentActionNotification, operation.PushTemplate);
         }
 
@@ -286,7 +287,7 @@ namespace LoyaltyProgramEngine.Razor
             // Template previews always use Anonymous mode with a guest present. The wallet cheque
             // models return null in Anonymous mode, but these actions render through the SMS or
             // webhook path below, which does not check the mode.
-            ChequePreviewLoyaltyEngineContext previewContext = new ChequePreviewLoyaltyEngineContext(organization, ChequeGenerationMode.Anonymous, true, this, programType);
+            ChequePreviewLoyaltyEngineContext previewContext = new ChequePreviewLoyaltyEngineContext(organization, ChequeGenerationMode.None, true, this, programType);
             BaseOperation operationForPreview;
             switch (action)
             {
@@ -394,7 +395,7 @@ namespace LoyaltyProgramEngine.Razor
 
             // Anonymous and fiscal anonymous cheques get no wallet insert, because the top-up
             // belongs to a guest. In those modes this returns null, and nothing is printed.
-            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.Anonymous, ChequeGenerationMode.FiscalAnonymous))
+            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.None, ChequeGenerationMode.CashRegister))
             {
                 return null;
             }
@@ -462,7 +463,7 @@ namespace LoyaltyProgramEngine.Razor
                 return null;
             }
 
-            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.Anonymous, ChequeGenerationMode.FiscalAnonymous))
+            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.None, ChequeGenerationMode.CashRegister))
             {
                 return null;
             }
@@ -531,7 +532,7 @@ namespace LoyaltyProgramEngine.Razor
             // The sum comes from the preview context's wallet transactions for this program type
             // and wallet id, and the out value is discarded. This reads the preview guest's Id, so
             // the preview context needs a guest even when withGuest is false.
-            AddMoneyInWalletOperation walletOperationForPreview = new AddMoneyInWalletOperation(previewContext.GetPayFromWalletTransactionsSumOrCount(programType, walletInfo.Id, true, out decimal _), ((ILoyaltyEngineContext)previewContext).Guest.Id, Guid.NewGuid(), false, walletInfo);
+            AddMoneyInWalletOperation walletOperationForPreview = new AddMoneyInWalletOperation(previewContext.GetPayFromWalletTransactionsSumOrCount(programType, walletInfo.Id, true, out decimal _), ((ILoyaltyEngineContext)previewContext).Guest.Id, Guid.NewGuid(), false, walletInfo, false, WalletNotificationType.None, null, false, null, null);
             previewContext.AddOperation((BaseOperation)walletOperationForPreview);
             return walletOperationForPreview;
         }
@@ -547,7 +548,7 @@ namespace LoyaltyProgramEngine.Razor
             PaymentLimit paymentLimitForPreview = PaymentLimit.CreateSimpleLimit(1234.56M, previewContext.OrderItems);
             // ReSharper disable once RedundantArgumentDefaultValue
             return new CanPayFromBalanceOperation(walletInfo, Guid.NewGuid(), balance, paymentLimitForPreview, false, false,
-                new Dictionary<Guid, decimal>(), Guid.NewGuid(), false, false, notificationType: WalletNotificationType.Undefined,
+                new Dictionary<Guid, decimal>(), Guid.NewGuid(), false, false, walletNotificationType: WalletNotificationType.None,
                  null, false, null, null, 1);
         }
     }

@@ -6,6 +6,9 @@ namespace jalneLio.Common.Enums
     public enum ApiClientState
     {
         Allowed = 0,
-        Banned = 1
+        Banned = 1,
+
+        // Names used by jalneLio.Domain.
+        Unblocked = Allowed
     }
 }

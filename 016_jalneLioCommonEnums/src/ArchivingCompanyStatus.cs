@@ -9,6 +9,12 @@ namespace jalneLio.Common.Enums
         InProgress = 1,
         Completed = 2,
         Failed = 3,
-        Aborted = 4
+        Aborted = 4,
+
+        // Names used by jalneLio.Domain; ProcessingPartially: some of the company's data is processed, the rest waits.
+        None = New,
+        InProcess = InProgress,
+        ProcessingCompleted = Completed,
+        ProcessingPartially = 5
     }
 }

@@ -18,6 +18,16 @@ namespace jalneLio.Common.Enums
         TransactionSms = 1 << 11,
         DeliverySms = 1 << 14,
         SystemSms = 1 << 15,
-        All = BlockedNotificationType.PushAll | BlockedNotificationType.SmsAll
+        All = BlockedNotificationType.PushAll | BlockedNotificationType.SmsAll,
+
+        // Names used by jalneLio.Domain.
+        Undefined = None,
+        PushNotificationsAll = PushAll,
+        SmsNotificationsAll = SmsAll,
+        SmsNotificationsOther = OtherSms,
+        SmsNotificationsSubscription = SubscriptionSms,
+        SmsNotificationsApi = ApiSms,
+        SmsNotificationsTransactions = TransactionSms,
+        SmsNotificationsDelivery = DeliverySms
     }
 }

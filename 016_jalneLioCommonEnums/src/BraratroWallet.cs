@@ -47,6 +47,12 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         Reserved3 = 7,
         [EnumMember]
-        NotExist = 8
+        NotExist = 8,
+
+        // Names used by jalneLio.Domain: how the form of the wallet settings was finished.
+        Failed = Error,
+        FinishedByRegistration = 9,
+        FinishedByExternalId = 10,
+        FinishedWithGiveUp = 11
     }
 }

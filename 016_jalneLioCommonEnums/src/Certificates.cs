@@ -17,7 +17,10 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         Manual = 3,
         [EnumMember]
-        Automatic = 4
+        Automatic = 4,
+
+        // Name used by jalneLio.Domain.
+        None = Undefined
     }
 
     [DataContract]
@@ -28,7 +31,10 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         LegalEntity = 1,
         [EnumMember]
-        Organization = 2
+        Organization = 2,
+
+        // No counteragent.
+        None = 3
     }
 
     /// <summary>
@@ -42,7 +48,11 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         Activated = 1,
         [EnumMember]
-        Blocked = 2
+        Blocked = 2,
+
+        // Names used by jalneLio.Domain.
+        New = Inactive,
+        Active = Activated
     }
 
     /// <summary>
@@ -54,6 +64,9 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         SingleUse = 0,
         [EnumMember]
-        MultipleUse = 1
+        MultipleUse = 1,
+
+        // Gift certificate: blocked after its first use.
+        Gift = 2
     }
 }

@@ -32,7 +32,16 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         Reserved = 9,
         [EnumMember]
-        Reserved2 = 10
+        Reserved2 = 10,
+
+        // Packet states as jalneLio.Domain tracks them.
+        NotDefined = 11,
+        AlreadyRegistered = 12,
+        WaitingToBePulled = 13,
+        Failed = 14,
+        ToBeRepeated = 15,
+        FinalizationCompleted = 16,
+        AllowanceExportCompleted = 17
     }
 
     /// <summary>
@@ -105,7 +114,23 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         Reserved2 = 17,
         [EnumMember]
-        Reserved3 = 18
+        Reserved3 = 18,
+
+        // Stages of the export as jalneLio.Domain runs it: export, finalization, allowance; and the statuses reserved for other exporters.
+        NotDefined = 19,
+        InProgress = 20,
+        InFinalization = 21,
+        FinalizationCompleted = 22,
+        FailedFinalization = 23,
+        ReadyForAllowance = 24,
+        InAllowance = 25,
+        FailedAllowance = 26,
+        AllowanceExportCompleted = 27,
+        FailedExportFromOverseer = 28,
+        Cancelled = 29,
+        ReservedForIntegrator = 30,
+        ReservedForRabbit = 31,
+        ReservedForEvolutionDM = 32
     }
 
     /// <summary>
@@ -134,6 +159,11 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         ManuallyCancelled = 8,
         [EnumMember]
-        Aborted = 9
+        Aborted = 9,
+
+        // Import states as jalneLio.Domain tracks them.
+        InProgress = 10,
+        Processed = 11,
+        AllowanceConfirmed = 12
     }
 }

@@ -23,6 +23,11 @@ namespace jalneLio.Common.Enums
         /// <summary>
         /// Завершён (в т.ч. пересчитан).
         /// </summary>
-        [EnumMember] Ready
+        [EnumMember] Ready,
+
+        // Settings not in use.
+        NotEnabled = Disabled,
+        // A new setting: its counters are still to be calculated.
+        Default = InProgress
     }
 }

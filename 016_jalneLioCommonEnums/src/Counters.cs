@@ -34,7 +34,11 @@ namespace jalneLio.Common.Enums
         OrdersCount = 2,
 
         [EnumMember]
-        PayFromWallet = 3
+        PayFromWallet = 3,
+
+        // All-time totals kept in the archive.
+        AllTimeSum = 4,
+        AllTimeVisits = 5
     }
 
     /// <summary>
@@ -69,7 +73,12 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         Custom3 = 11,
         [EnumMember]
-        Custom4 = 12
+        Custom4 = 12,
+
+        // Names used by jalneLio.Domain.
+        DAY = Day,
+        WEEK = Week,
+        MONTH = Month
     }
 
     [DataContract(Name = "customCounterType")]
@@ -79,7 +88,10 @@ namespace jalneLio.Common.Enums
         Days,
 
         [EnumMember]
-        SlicePeriod
+        SlicePeriod,
+
+        // Window in days of the RFM report.
+        RFM = 2
     }
 
     /// <summary>

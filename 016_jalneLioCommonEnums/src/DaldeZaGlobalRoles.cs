@@ -30,7 +30,18 @@ namespace jalneLio.Common.Enums
         /// </summary>
         BraratroBetaTesters = 16,
         AdminOrOperator = BraratroOperators | BraratroAdmins,
-        AdminOrSupportOrOperator = BraratroAdmins | BraratroSupport | BraratroOperators
+        AdminOrSupportOrOperator = BraratroAdmins | BraratroSupport | BraratroOperators,
+
+        // Names used by jalneLio.Domain; the regional operators and the support staff kinds get bits of their own.
+        Nothing = None,
+        Administrator = BraratroAdmins,
+        Operator = BraratroOperators,
+        Support = BraratroSupport,
+        RussiaOperator = 32,
+        BelarusOperator = 64,
+        ExternalSupportVendor = 128,
+        SupportEmployee = 256,
+        SupportUser = 512
     }
 
     /// <summary>

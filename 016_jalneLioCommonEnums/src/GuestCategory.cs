@@ -6,7 +6,10 @@ namespace jalneLio.Common.Enums
         Active = 1,
         NotActive = 2,
         Deleting = 3,
-        Deleted = 4
+        Deleted = 4,
+
+        // Name used by jalneLio.Domain.
+        Inactive = NotActive
     }
 
     public static class GuestCategoryStatusExtensions

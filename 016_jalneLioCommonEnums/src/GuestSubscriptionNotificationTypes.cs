@@ -17,6 +17,8 @@ namespace jalneLio.Common.Enums
         [EnumMember]
         ProgramParticipation = 4,
         [EnumMember]
-        SimplePush = 5
+        SimplePush = 5,
+
+        ResultOfSearchingAGuest = 6
     }
 }

@@ -12,6 +12,10 @@ namespace jalneLio.Common.Enums
         CronJobType, //jobSchedule declared using cron expression
 
         [EnumMember]
-        IntervalJobType //Calendar Interval Scheduler
+        IntervalJobType, //Calendar Interval Scheduler
+
+        // Simple: a plain repeating job; Hangfire: scheduled by Hangfire.
+        Simple = 2,
+        Hangfire = 3
     }
 }

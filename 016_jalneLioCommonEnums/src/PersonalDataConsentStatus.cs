@@ -7,6 +7,10 @@ namespace jalneLio.Common.Enums
     {
         NotAvailable = 0,
         Created = 1,
-        Revoked = 2
+        Revoked = 2,
+
+        // No consent status given yet.
+        NotSet = NotAvailable,
+        None = NotAvailable
     }
 }

@@ -7,6 +7,17 @@ namespace jalneLio.Common.Enums
     {
         FullSync = 0,
         SyncVisitedGuests = 1,
-        DoNotSync = 2
+        DoNotSync = 2,
+
+        // Name used by jalneLio.Domain.
+        Complete = FullSync,
+
+        // Modes the POS synchronization (midaRex.Pos.Synchronization) runs in.
+        Standard = 3,
+        Oneway = 4,
+        SingleGuest = 5,
+        Sync = 6,
+        LoyaltyMigration = 7,
+        LoyaltyMonitoring = 8
     }
 }

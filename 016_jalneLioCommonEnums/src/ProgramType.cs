@@ -6,6 +6,10 @@ namespace jalneLio.Common.Enums
         Bonus = 1,
         Product = 2,
         Discount = 3,
-        Certificate = 4
+        Certificate = 4,
+
+        // Loyalty program whose balance is kept in whole units.
+        LoyaltyProgram = 5,
+        Integer = LoyaltyProgram
     }
 }

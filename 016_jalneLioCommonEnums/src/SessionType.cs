@@ -10,6 +10,12 @@ namespace jalneLio.Common.Enums
 		Short,
 		HalfTime,
 		Reports,
-		ReadOnly
+		ReadOnly,
+
+		// Session of an administrative task.
+		Admin = 6,
+
+		// Session of a task the server starts itself.
+		System = 7
 	}
 }

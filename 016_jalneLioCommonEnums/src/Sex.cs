@@ -15,6 +15,9 @@ namespace jalneLio.Common.Enums
         Male = 1,
 
         [EnumMember]
-        Female = 2
+        Female = 2,
+
+        // Name used by jalneLio.Domain.
+        Unknown = NotSpecified
     }
 }

@@ -7,6 +7,9 @@ namespace jalneLio.Common.Enums
     {
         None = 0,
         SmsOnly = 1,
-        PushOnly = 2
+        PushOnly = 2,
+
+        // Name used by jalneLio.Domain.
+        Nothing = None
     }
 }

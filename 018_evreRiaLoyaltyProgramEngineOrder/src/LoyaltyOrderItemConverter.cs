@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LoyaltyProgramEngine.Context;
-using LoyaltyProgramEngine.Context.Properties;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using jalneLio.Common.Logging;
-using Brarovo.Framework.Common.Products;
 
 namespace evreRia.LoyaltyProgramEngine.Orders
 {

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.Contracts;
 using System.Diagnostics.CodeAnalysis;
+using Brarovo.Framework.Attributes.JetBrains;
 using System.Linq;
 using System.Text;
-using evreRia.LoyaltyProgramEngine.Orders.Actions;
 using evreRia.LoyaltyProgramEngine.Orders.LoyaltyTrace;
 using jalneLio.Common;
 using jalneLio.Common.Exceptions;
@@ -56,7 +55,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders
 			// итоговые операции
 			result.Operations.AddRange(operations);
 			// другие результаты
-			var coupons = context.IsSplitBill ? context.Coupons : loyaltyInfo.AcceptedCoupons;
+			var coupons = context.IsSplitBill ? (IEnumerable<Coupon>)context.Coupons : loyaltyInfo.AcceptedCoupons;
 			CollectionHelper.AddRange(result.ActivatedCoupons, coupons);
 			ProcessChequeComment(loyaltyInfo.ChequeComment, result);
 			var manualConditionInfos = GetManualConditions(context);

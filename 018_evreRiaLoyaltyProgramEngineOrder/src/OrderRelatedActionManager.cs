@@ -46,15 +46,15 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                 }
 
                 var walletInfo = context.GetWalletInfo(satisfiedAction.Value.CampaignInfo.WalletId.Value);
-                if (walletInfo.RefillType != RefillType.Bonus)
+                if (walletInfo.RefillType != RefillType.PaidSum)
                 {
                     continue;
                 }
 
                 switch (walletInfo.ProgramType)
                 {
-                    case ProgramType.Discount:
-                    case ProgramType.Balance:
+                    case ProgramType.Bonus:
+                    case ProgramType.Money:
                         break;
                     default:
                         continue;

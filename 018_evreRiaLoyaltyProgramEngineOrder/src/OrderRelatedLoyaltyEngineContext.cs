@@ -240,7 +240,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders {
 			return this.Referrer?.Categories.ContainsKey(categoryId) ?? false;
 		}
 
-		public SourceOfChange RegistrationSource => this.Guest?.RegistrationSource ?? SourceOfChange.Invalid;
+		public SourceOfChange RegistrationSource => this.Guest?.RegistrationSource ?? SourceOfChange.Unknown;
 
 		public IEnumerable<ActionConditionBinding<IOrderRelatedAction, IOrderRelatedCondition>> Bindings => this.bindings;
 
@@ -392,13 +392,13 @@ namespace evreRia.LoyaltyProgramEngine.Orders {
 		/// Any program type other than MoneyWallet is stored in the bonus fields.
 		/// </summary>
 		private static decimal GetSumPaidFromWallet(LoyaltyOrderItem item, ProgramType programType) {
-			return programType == ProgramType.MoneyWallet
+			return programType == ProgramType.Money
 				? item.SumPayedByMoneyWallet
 				: item.SumPayedByBonuses;
 		}
 
 		private static void SetSumPaidFromWallet(LoyaltyOrderItem item, ProgramType programType, decimal sum) {
-			if (programType == ProgramType.MoneyWallet) {
+			if (programType == ProgramType.Money) {
 				item.SumPayedByMoneyWallet = sum;
 			}
 			else {
@@ -545,7 +545,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders {
 			return parentEntityType switch {
 				CounterParentEntityType.Guest => CounterGuestOperator.GetCounterValue(parentEntityId, metric,
 				                                                                      period),
-				CounterParentEntityType.PaymentCard => CounterUserWalletOperator.GetCounterValue(parentEntityId, metric, period),
+				CounterParentEntityType.UserWallet => CounterUserWalletOperator.GetCounterValue(parentEntityId, metric, period),
 				_ => throw new ArgumentOutOfRangeException(nameof(parentEntityType), parentEntityType, null)
 			};
 		}
@@ -553,7 +553,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders {
 		public CounterPeriodsMask PeriodsToLogOrderSums { get; }
 
 		public decimal GetLoyaltyCounterValue(Guid guestId, Guid metricId) {
-			return this.CounterGuestLoyaltyOperator.GetCounterValue(guestId, metricId, CounterPeriod.Lifetime);
+			return this.CounterGuestLoyaltyOperator.GetCounterValue(guestId, metricId, CounterPeriod.AllTime);
 		}
 
 		public bool AreCustomCountersEnabled() {

@@ -32,8 +32,8 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                 decimal paidSumCount;
                 // Negated so the base check receives a positive amount when the recorded payment
                 // sum is negative; the out count is not used.
-                return -context.GetPayFromWalletTransactionsSumOrCount(walletId: campaignInfo.WalletId,
-                    ignoreFreeItems: true, paidSumOrCount: out paidSumCount);
+                return -context.GetPayFromWalletTransactionsSumOrCount(programType: null, walletId: campaignInfo.WalletId,
+                    includeHoldSum: true, holdSum: out paidSumCount);
 
             }
 

@@ -24,7 +24,7 @@ namespace LoyaltyProgramEngine
     /// </summary>
     internal interface IPaymentOperationFactory : IOperationFactory
     {
-        (FailedPaymentReason, CanPayFromBalanceOperation) CreatePayFromBalanceOperation(IPaymentBalanceInfo balanceInfo, PaymentLimit limit,
+        (FailedPaymentReason FailedReason, CanPayFromBalanceOperation Operation) CreatePayFromBalanceOperation(IPaymentBalanceInfo balanceInfo, PaymentLimit limit,
             bool ignoreBalance, bool needVerifyGuest, bool sendCustomNotification, WalletNotificationType walletNotificationType, int exchangeRate, string smsTemplate, bool sendCustomPush, Guid? pushEndpointId, string pushTemplate);
     }
 }

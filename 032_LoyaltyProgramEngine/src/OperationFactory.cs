@@ -5,7 +5,6 @@ using jalneLio.Common.Logging;
 using LoyaltyProgramEngine.Conditions;
 using JetBrains.Annotations;
 using LoyaltyProgramEngine.Actions;
-using LoyaltyProgramEngine.Calculation;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Action;
 using LoyaltyProgramEngine.EngineBase;
@@ -423,7 +422,7 @@ namespace LoyaltyProgramEngine
 			// Zero limit is reported as a failure reason instead of an operation.
 			if (limit.Sum == 0)
 			{
-				return (FailedPaymentReason.NoLimit, null);
+				return (FailedPaymentReason.ZeroLimitToPay, null);
 			}
 
 			if (context == null)
@@ -554,7 +553,7 @@ namespace LoyaltyProgramEngine
 			if (context == null) throw new ArgumentNullException(nameof(context));
 
 			// Quantity wallets measure the limit in product count rather than money.
-			var useProductCount = programType == ProgramType.DiscountQuantity;
+			var useProductCount = programType == ProgramType.Product;
 			var realSumToClaim = useProductCount ? limit.Count : sumToClaim;
 			if ((realSumToClaim == 0) || (item.SumForPayment == 0))
 			{

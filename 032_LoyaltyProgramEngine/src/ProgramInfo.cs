@@ -1,4 +1,5 @@
 using Brarovo.Framework.Common.Helpers;
+using LoyaltyProgramEngine.Context;
 
 using System;
 

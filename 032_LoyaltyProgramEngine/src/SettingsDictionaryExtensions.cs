@@ -61,5 +61,26 @@ namespace LoyaltyProgramEngine
 		        .Select(i => new WildcardItem(i.MaskType, i.MaskValue) { UnitsPrice = i.UnitsPrice })
 		        .ToList();
         }
-    }
+    
+        /// <summary>
+        /// Settings from the key/value form of the editor: each key names a property of the settings
+        /// (e.g. "DiscountPercent" = "10"), values are converted to the property's type. Keys that
+        /// name no property are ignored, properties without a key keep their defaults.
+        /// </summary>
+        public static T ToSettings<T>(this Dictionary<string, string> settings) where T : class, new()
+        {
+            if (settings == null || settings.Count == 0)
+            {
+                return new T();
+            }
+
+            var json = new Newtonsoft.Json.Linq.JObject();
+            foreach (var pair in settings)
+            {
+                json[pair.Key] = pair.Value;
+            }
+
+            return json.ToObject<T>() ?? new T();
+        }
+}
 }

@@ -54,11 +54,11 @@ namespace LoyaltyProgramEngine
 			switch (MaskType)
 			{
 				case MaskType.Article:
-					return WildcardHelper.WildcardsMatch(item.ProductCode, MaskValue, trim: false);
+					return WildcardHelper.WildcardsMatch(item.ProductCode, MaskValue, isCaseSensitive: false);
 				case MaskType.Name:
-					return WildcardHelper.WildcardsMatch(item.ProductName, MaskValue, trim: false);
+					return WildcardHelper.WildcardsMatch(item.ProductName, MaskValue, isCaseSensitive: false);
 				case MaskType.Category:
-					return WildcardHelper.WildcardsMatch(item.ProductCategory, MaskValue, trim: false);
+					return WildcardHelper.WildcardsMatch(item.ProductCategory, MaskValue, isCaseSensitive: false);
 			}
 
 			// Any MaskType other than the three handled throws.

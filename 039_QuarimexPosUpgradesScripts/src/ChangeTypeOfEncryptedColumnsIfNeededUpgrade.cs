@@ -1,6 +1,5 @@
 using Quarimex.Pos.Upgrades.Properties;
 using jalneLio.Common.Domain;
-using jalneLio.Common.Domain.DAL.Session;
 using NHibernate;
 using System;
 using System.Collections.Generic;
@@ -49,7 +48,7 @@ namespace Quarimex.Pos.Upgrades.Scripts
                 ChangeColumn(info.TableName, info.ColumnName, $"nvarchar({info.Length})", info.NotNull);
                 foreach (var index in indexes)
                 {
-                    CreateIndex(index.Name, info.TableName, index.Type == IndexInfo.IndexType.NonClustered, index.IsUniqueConstraint, info.ColumnName);
+                    CreateIndex(index.Name, info.TableName, index.Type == IndexInfo.IndexType.Nonclustered, index.IsUniqueConstraint, info.ColumnName);
                 }
             }
             else if (info.PropertyType == typeof(DateTime?) || info.PropertyType == typeof(DateTime))

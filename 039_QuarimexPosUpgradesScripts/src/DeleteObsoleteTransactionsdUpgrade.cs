@@ -1,5 +1,4 @@
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Domain.DAL.Session;
 
 namespace Quarimex.Pos.Upgrades.Scripts
 {

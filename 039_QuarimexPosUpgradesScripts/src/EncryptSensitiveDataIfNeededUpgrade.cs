@@ -8,7 +8,7 @@ using jalneLio.Common.Hibernate.DAL;
 using jalneLio.Common.Hibernate.DAL.UserTypes;
 using NHibernate;
 using NHibernate.Dialect;
-using ColumnInfo = Quarimex.Pos.Upgrades.Scripts.EncryptionUpgradeScriptHelper.EncryptedColumnInfo;
+using ColumnInfo = Quarimex.Pos.Upgrades.EncryptionUpgradeScriptHelper.EncryptedColumnInfo;
 using Properties = Quarimex.Pos.Upgrades.Properties;
 
 namespace Quarimex.Pos.Upgrades.Scripts

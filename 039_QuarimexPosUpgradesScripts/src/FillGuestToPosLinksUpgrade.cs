@@ -15,7 +15,7 @@ namespace Quarimex.Pos.Upgrades.Scripts
             var organizationSettings = CurrentSessionManager.CallTransacted(session => Repositories.OrganizationSettings.GetAll(session).FirstOrDefault());
             // Links are filled only in mail sync mode; without settings nothing is done.
             if (organizationSettings == null ||
-                organizationSettings.PosSyncMode != PosSyncMode.SendMailToServer)
+                organizationSettings.PosSyncMode != PosSyncMode.SyncVisitedGuests)
                 return;
 
             CurrentSessionManager.RunTransacted(session =>
@@ -23,7 +23,7 @@ namespace Quarimex.Pos.Upgrades.Scripts
                 foreach (var guest in Repositories.Guest.GetAll(session))
                 {
                     // Each guest gets a not-transmitted link, so all of them are sent again.
-                    Repositories.GuestToPosLink.AddOrUpdateLink(session, guest, GuestToPosLinkStatus.NotTransmitted);
+                    Repositories.GuestToPosLink.AddOrUpdateLink(session, guest, GuestToPosLinkStatus.Unconfirmed);
                 }
             });
         }

@@ -6,7 +6,7 @@ using Quarimex.Pos.Domain.BO.Coupon;
 using Quarimex.Pos.Domain.BO.ExchangeState;
 using Quarimex.Pos.Domain.BO.Transaction;
 using Quarimex.Pos.Domain.Dal;
-using Quarimex.Pos.Domain.Repositories;
+using Quarimex.Pos.Domain;
 using jalneLio.Common.Hibernate;
 using jalneLio.Common.Hibernate.DAL;
 using NHibernate.Criterion;

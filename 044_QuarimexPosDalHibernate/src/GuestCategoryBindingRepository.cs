@@ -4,7 +4,7 @@ using System.Linq.Expressions;
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
 using Quarimex.Pos.Domain.Dal;
-using Quarimex.Pos.Domain.Repositories;
+using static Quarimex.Pos.Domain.Repositories;
 using jalneLio.Common.Hibernate.DAL;
 using NHibernate.Criterion;
 

@@ -11,7 +11,7 @@ using Quarimex.Pos.Domain.BO;
 using Brarovo.Framework.Common;
 using jalneLio.Common.Hibernate;
 using jalneLio.Common.Hibernate.DAL;
-using jalneLio.Common.Hibernate.NHibernateExtensions;
+using static jalneLio.Common.Hibernate.NHibernateExtensions;
 
 namespace Quarimex.Pos.Dal.Hibernate
 {

@@ -17,7 +17,7 @@ namespace Quarimex.Pos.Dal.Hibernate {
             Projections.Property<GuestToPosLink>(lnk => lnk.Status);
 
         private static readonly GuestToPosLinkStatus[] ReportedToMainStatuses = {
-                                                                                    GuestToPosLinkStatus.ReportedToMain,
+                                                                                    GuestToPosLinkStatus.ReportedUnconfirmed,
                                                                                     GuestToPosLinkStatus.ReportedConfirmed
                                                                                 };
 
@@ -111,8 +111,8 @@ namespace Quarimex.Pos.Dal.Hibernate {
             foreach (Guid serverGuestId in serverGuestIds) {
                 GuestToPosLink link = TryGetByServerGuestId(session, serverGuestId);
                 if (link != null && !ReportedToMainStatuses.Contains(link.Status)) {
-                    link.Status = link.Status == GuestToPosLinkStatus.NotReported
-                                      ? GuestToPosLinkStatus.ReportedToMain
+                    link.Status = link.Status == GuestToPosLinkStatus.Unconfirmed
+                                      ? GuestToPosLinkStatus.ReportedUnconfirmed
                                       : GuestToPosLinkStatus.ReportedConfirmed;
                     Update(session, link);
                 }
@@ -130,12 +130,12 @@ namespace Quarimex.Pos.Dal.Hibernate {
                     // A guest that already has a link is reset to NotReported only when its status
                     // differs, which avoids needless updates. A guest without a link gets a new
                     // NotReported one, so after this call every guest is pending export.
-                    if (link.Status != GuestToPosLinkStatus.NotReported) {
-                        link.Status = GuestToPosLinkStatus.NotReported;
+                    if (link.Status != GuestToPosLinkStatus.Unconfirmed) {
+                        link.Status = GuestToPosLinkStatus.Unconfirmed;
                         Update(session, link);
                     }
                 } else {
-                    Add(session, new GuestToPosLink(guest, GuestToPosLinkStatus.NotReported));
+                    Add(session, new GuestToPosLink(guest, GuestToPosLinkStatus.Unconfirmed));
                 }
             }
         }

@@ -1,6 +1,7 @@
 using Quarimex.Pos.Domain.BO;
 using Quarimex.Pos.Domain.Dal;
 using jalneLio.Common.Domain.DAL;
+using jalneLio.Common.Enums;
 using jalneLio.Common.Hibernate.DAL;
 using NHibernate;
 using NHibernate.Criterion;
@@ -27,7 +28,7 @@ namespace Quarimex.Pos.Dal.Hibernate
 		public long GetExternalProgramsMaxRevision(ISession session)
 		{
 			return session.QueryOver<Program>()
-				.Where(p => p.TemplateType == ProgramTemplateType.ExternalProgram)
+				.Where(p => p.TemplateType == TemplateType.External)
 				.Select(MaxProjection)
 				.ReadOnly()
 				.SingleOrDefault<long?>() ?? 0;
@@ -63,7 +64,7 @@ namespace Quarimex.Pos.Dal.Hibernate
 			// bindings before campaigns, campaigns before programs, so each delete finds its
 			// referenced rows still present. The ids are collected into a temporary table first so
 			// every step works on the same set.
-			return $@"select Id into #programIds from Program where TemplateType = {(int)ProgramTemplateType.ExternalProgram} {dateWhere}
+			return $@"select Id into #programIds from Program where TemplateType = {(int)TemplateType.External} {dateWhere}
 
 delete c from MarketingCampaignCondition c
 join MarketingCampaignActionConditionBinding b on b.Id = c.BindingId

@@ -467,12 +467,12 @@ and t.dtype in ({0})";
                 string propertyName;
                 switch (programType)
                 {
-                    case ProgramType.Sum:
-                    case ProgramType.Percent:
+                    case ProgramType.Money:
+                    case ProgramType.Bonus:
                     case ProgramType.Certificate:
                         propertyName = "Sum";
                         break;
-                    case ProgramType.Count:
+                    case ProgramType.Product:
                         propertyName = "Count";
                         break;
                     case ProgramType.Discount:
@@ -518,12 +518,12 @@ and t.dtype in ({0})";
 
             switch (programType)
             {
-                case ProgramType.Sum:
-                case ProgramType.Percent:
+                case ProgramType.Money:
+                case ProgramType.Bonus:
                     // Sum and Percent come back as money. Count is read as an integer and then
                     // widened to decimal, so a count of 3 returns 3m.
                     return Convert.ToDecimal(query.UniqueResult());
-                case ProgramType.Count:
+                case ProgramType.Product:
                     return Convert.ToInt32(query.UniqueResult());
                 // Certificate has its own revision source, so callers must use
                 // GetNotSentCertificateTransactionsSum.
@@ -761,7 +761,7 @@ and t.dtype in ({0})";
 
             // Only an explicit Count type sums units. A null programType sums money across all
             // program types.
-            if (programType.HasValue && programType.Value == ProgramType.Count)
+            if (programType.HasValue && programType.Value == ProgramType.Product)
             {
                 var payFromBalanceTransactionCount = payFromBalanceTransactionsCriteria
                     .GetExecutableQueryOver(session)
@@ -1096,7 +1096,7 @@ and t.dtype in ({0})";
 
             // Integer counts are added as int and widened to decimal on return, for example 2 + 1
             // returns 3m.
-            if (programType.HasValue && programType.Value == ProgramType.Count)
+            if (programType.HasValue && programType.Value == ProgramType.Product)
             {
                 var holdMoneyTransactionCount = holdMoneyTransactionsCriteria
                     .GetExecutableQueryOver(session)
@@ -1153,12 +1153,12 @@ and t.dtype in ({0})";
             }
             switch (wallet.Program.ProgramType)
             {
-                case ProgramType.Sum:
-                case ProgramType.Percent:
+                case ProgramType.Money:
+                case ProgramType.Bonus:
                     return notExportedPayFromWalletTransactionsUnconfirmedCriteria
                         .Select(Projections.Sum<PayFromBalanceTransactionUnconfirmed>(t => t.Sum))
                         .SingleOrDefault<decimal>();
-                case ProgramType.Count:
+                case ProgramType.Product:
                     return notExportedPayFromWalletTransactionsUnconfirmedCriteria
                         .Select(Projections.Sum<PayFromBalanceTransactionUnconfirmed>(t => t.Count))
                         .SingleOrDefault<int>();

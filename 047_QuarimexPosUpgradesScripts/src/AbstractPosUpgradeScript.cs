@@ -100,5 +100,14 @@ namespace Quarimex.Pos.Upgrades.Scripts
                 .SetString("dtype", dtype)
                 .ExecuteUpdate());
         }
+
+        /// <summary>
+        /// Makes the columns of the table unique together, by a unique index named
+        /// UNQ_table_column1_column2.
+        /// </summary>
+        protected void CreateUnique(string tableName, params string[] columnNames)
+        {
+            CreateIndex("UNQ_" + tableName + "_" + string.Join("_", columnNames), tableName, false, true, columnNames);
+        }
     }
 }

@@ -1,5 +1,4 @@
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Object;
 using NHibernate;
 
 namespace Quarimex.Pos.Upgrades.Scripts
@@ -32,7 +31,7 @@ having count(1) > 1
 
             // Dirty or deleted rows may repeat a phone; live clean rows must hold unique phones or
             // creation fails.
-            CreateIndexIncludeColumns("UNQ_Guest_Phone", "Guest", true, new[] { "Phone" }, filterSql: "Phone IS NOT NULL AND IsDirty = 0 AND isDeleted = 0");
+            CreateIndexIncludeColumns("UNQ_Guest_Phone", "Guest", true, new[] { "Phone" }, null, "Phone IS NOT NULL AND IsDirty = 0 AND isDeleted = 0");
         }
     }
 }

@@ -1,7 +1,6 @@
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Object;
 using NHibernate;
 using System.Linq;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Object;
 using NHibernate;
 
 namespace Quarimex.Pos.Upgrades.Scripts

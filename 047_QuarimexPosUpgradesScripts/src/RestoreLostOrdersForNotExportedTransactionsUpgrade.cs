@@ -1,6 +1,5 @@
 using Quarimex.Pos.Domain;
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Object;
 
 namespace Quarimex.Pos.Upgrades.Scripts
 {

@@ -1,6 +1,5 @@
 using jalneLio.Common.DBManagement;
 using jalneLio.Common.Enums;
-using jalneLio.Common.Object;
 using NHibernate.Linq;
 using System.Linq;
 using Quarimex.Pos.Domain.BO;
@@ -23,8 +22,8 @@ namespace Quarimex.Pos.Upgrades.Scripts
                 ResetExchangeState(SettingsExchange, ExchangeDirection.Import);
                 // UnlimitedProduct gets WriteOffOnly and Product gets Unlim; only rows still
                 // Disabled are touched.
-                session.Query<Program>().Where(x => x.RefillType == RefillType.Disabled && x.ProgramType == ProgramType.UnlimitedProduct).UpdateBuilder().Set(x => x.RefillType, x => RefillType.WriteOffOnly).Update();
-                session.Query<Program>().Where(x => x.RefillType == RefillType.Disabled && x.ProgramType == ProgramType.Product).UpdateBuilder().Set(x => x.RefillType, x => RefillType.Unlim).Update();
+                session.Query<Program>().Where(x => x.RefillType == RefillType.Unspecified && x.ProgramType == ProgramType.Product).UpdateBuilder().Set(x => x.RefillType, x => RefillType.DontRefillWithPayment).Update();
+                session.Query<Program>().Where(x => x.RefillType == RefillType.Unspecified && x.ProgramType == ProgramType.Product).UpdateBuilder().Set(x => x.RefillType, x => RefillType.FullSum).Update();
             });
         }
     }

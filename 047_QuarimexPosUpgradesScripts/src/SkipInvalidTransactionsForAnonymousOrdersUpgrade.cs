@@ -1,4 +1,3 @@
-using jalneLio.Common.Object;
 using jalneLio.Common;
 using jalneLio.Common.DBManagement;
 using System.Linq;

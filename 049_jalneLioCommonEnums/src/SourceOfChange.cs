@@ -43,5 +43,13 @@ namespace jalneLio.Common.Enums
         /// </summary>
         [EnumMember]
         RmsExchange = 5,
+
+        // Names used by jalneLio.Domain; MigrationTool and Wallet: changes by the migration tool and from the wallet pass.
+        Pos = POS,
+        Api = API,
+        DaldeZaWeb = UI,
+        Rms = RmsExchange,
+        MigrationTool = 6,
+        Wallet = 7
     }
 }

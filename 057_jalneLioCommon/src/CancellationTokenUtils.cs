@@ -18,5 +18,11 @@ namespace jalneLio.Common
 
             return timeout > MaxTimeout ? MaxTimeout : timeout;
         }
+
+        /// <summary>The same for a timeout given in milliseconds.</summary>
+        public static TimeSpan GetSafeCancellationTokenTimeout(this int milliseconds)
+        {
+            return GetSafeCancellationTokenTimeout(TimeSpan.FromMilliseconds(milliseconds));
+        }
     }
 }

@@ -46,5 +46,23 @@ namespace jalneLio.Common
             Directory.CreateDirectory(path);
             return path;
         }
+
+        /// <summary>Earliest date of an operation (transaction) the server keeps; archiving and statistics start from it.</summary>
+        public static readonly DateTime MinOperationDateUtc = new DateTime(2010, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        /// <summary>Earliest guest birthday accepted.</summary>
+        public static readonly DateTime MinBirthdayDate = new DateTime(1900, 1, 1);
+
+        /// <summary>Latest guest birthday accepted.</summary>
+        public static DateTime MaxBirthdayDate => DateTime.Today;
+
+        /// <summary>
+        /// Full path of the POS installer that the server hands out when it serves the installer from a
+        /// local file: the "PosInstallerLocation" app setting, else the branded installer name in the
+        /// program's folder.
+        /// </summary>
+        public static readonly Lazy<string> PosInstallerLocation = new Lazy<string>(() =>
+            System.Configuration.ConfigurationManager.AppSettings["PosInstallerLocation"]
+            ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, BrandResourcesHelper.GetString("PosInstallerName")));
     }
 }

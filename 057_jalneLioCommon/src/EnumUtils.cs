@@ -77,6 +77,16 @@ namespace jalneLio.Common
         {
             return ValuesByName.TryGetValue(valueName, out result);
         }
+
+        /// <summary>
+        /// The member with the given name (case-sensitive); an unknown name throws.
+        /// </summary>
+        public static T GetByName(string valueName)
+        {
+            return ValuesByName.TryGetValue(valueName, out var result)
+                ? result
+                : throw new ArgumentOutOfRangeException(nameof(valueName), valueName, "Unknown " + typeof(T).Name + " name.");
+        }
     }
 
     /// <summary>Статический класс для получения элементов объекта типа Enum.</summary>

@@ -27,7 +27,7 @@ namespace LoyaltyProgramEngine.Razor.Models
 		public static OrderItemType Convert(this Context.OrderItem.OrderItemType orderItemType)
 		{
 			switch(orderItemType) {
-			case Context.OrderItem.OrderItemType.Product:
+			case Context.OrderItem.OrderItemType.ProductItem:
 				return OrderItemType.ProductItem;
 			case Context.OrderItem.OrderItemType.CompoundComponent:
 				return OrderItemType.CompoundComponent;
@@ -59,9 +59,9 @@ namespace LoyaltyProgramEngine.Razor.Models
 		public static ChequeGenerationMode Convert(this Context.ChequeGenerationMode chequeGenerationMode)
 		{
 			switch(chequeGenerationMode) {
-				case Context.ChequeGenerationMode.CheckingStatuses:
+				case Context.ChequeGenerationMode.None:
 					throw new System.NotSupportedException();
-				case Context.ChequeGenerationMode.ReceiptBill:
+				case Context.ChequeGenerationMode.Bill:
 					return ChequeGenerationMode.Bill;
 				case Context.ChequeGenerationMode.CashRegister:
 					return ChequeGenerationMode.CashRegister;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
@@ -48,6 +49,47 @@ namespace RabbitMqClient
                 Log.Warn(LogMessageTemplate, QueueNameListener,
                     "Session queue cleanup failed; continuing listener shutdown: " +
                     aggregateException.GetBaseException().Message);
+            }
+        }
+
+        /// <summary>
+        /// Deletes the queues recorded for shutdown, each on a short-lived channel of the
+        /// connection that declared it; stops when the cleanup time is spent.
+        /// </summary>
+        private void CleanupQueuesOnShutdownCore(Stopwatch elapsed)
+        {
+            KeyValuePair<string, RabbitMqConnection>[] queues;
+            lock (consumerChannelsLock)
+            {
+                queues = new List<KeyValuePair<string, RabbitMqConnection>>(shutdownQueues).ToArray();
+                shutdownQueues.Clear();
+            }
+
+            foreach (var queue in queues)
+            {
+                if (elapsed.Elapsed >= ShutdownQueueCleanupTimeout)
+                {
+                    Log.Warn(LogMessageTemplate, QueueNameListener, $"Session queue cleanup ran out of time before the queue '{queue.Key}'.");
+                    return;
+                }
+
+                try
+                {
+                    using (var cleanupChannel = queue.Value.CreateChannel(getFromPool: false))
+                    {
+                        cleanupChannel.Model.ContinuationTimeout = ShutdownQueueRpcTimeout;
+                        cleanupChannel.QueueDelete(queue.Key);
+                    }
+                }
+                catch (Exception exception) when (exception is AlreadyClosedException || exception is InvalidOperationException)
+                {
+                    // The connection is gone or going; the broker drops the auto-delete queue itself.
+                    Log.Debug(LogMessageTemplate, QueueNameListener, $"Session queue '{queue.Key}' was not deleted: {exception.Message}");
+                }
+                catch (Exception exception)
+                {
+                    Log.Warn(LogMessageTemplate, QueueNameListener, $"Session queue '{queue.Key}' was not deleted: {exception.Message}");
+                }
             }
         }
 

@@ -251,7 +251,7 @@ namespace RabbitMqClient
                     exchangeType: ExchangeType.Fanout,
                     routingKey: string.Empty,
                     durable: QueueDurable,
-                    passive: true);
+                    declareExchange: false);
             }
         }
 
@@ -717,18 +717,18 @@ namespace RabbitMqClient
                             QueueDurable,
                             exclusive: false,
                             autoDelete: AutoDelete,
-                            args: null,
-                            exchangeBinding: ExchangeBinding);
+                            arguments: null,
+                            binding: ExchangeBinding);
                         // Prefetch is per consumer (global false). With three consumers and a
                         // prefetch of 1, up to three unacknowledged messages are outstanding.
                         consumerChannel.BasicQos(0, PrefetchCount, false);
                         var consumer = CreateConsumer(consumerChannel.Model);
                         var consumerTag = consumerChannel.BasicConsume(
                             consumer,
-                            queueName: queueName,
+                            queue: queueName,
                             autoAck: false,
                             noLocal: false,
-                            isExclusive: singleExclusiveConsumer);
+                            exclusive: singleExclusiveConsumer);
                         lock (consumerChannelsLock)
                         {
                             consumerTags.Add(consumerTag);

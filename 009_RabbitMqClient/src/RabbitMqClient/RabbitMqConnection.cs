@@ -43,14 +43,15 @@ namespace RabbitMqClient
         internal bool UseAsyncDispatch { get; }
 
         /// Создаёт RMQ-канал.
-        public RabbitMqChannel CreateChannel(bool getFromPool = true)
+        /// Канал потребителя (isConsumer) и временный канал (recoverOnShutdownIfNecessary: false) всегда новые, не из пула.
+        public RabbitMqChannel CreateChannel(bool getFromPool = true, bool isConsumer = false, bool recoverOnShutdownIfNecessary = true)
         {
             if (isDisposing)
             {
                 throw new InvalidOperationException("Connection is being disposed, can't create channel");
             }
 
-            var channel = channelManager.GetChannel(getFromPool);
+            var channel = channelManager.GetChannel(getFromPool && !isConsumer && recoverOnShutdownIfNecessary);
 
             // Успешное выделение канала — признак исправности соединения.
             stateLogger.ReportHealthy();

@@ -12,5 +12,10 @@ namespace RabbitMqClient
 			: base(message ?? innerException.Message, innerException)
 		{
 		}
+
+		public RabbitMqPipeliningOfRequestsForbiddenException(Exception innerException)
+			: this(null, innerException)
+		{
+		}
 	}
 }

@@ -535,7 +535,7 @@ namespace RabbitMqClient
             }
         }
 
-        private static RabbitMqMessage GetResponse(string responseQueueName, RequestBudget budget, string correlationId, RabbitMqConsumer consumer, string legacyResponseCorrelationId = null)
+        private static ConsumerMessage GetResponse(string responseQueueName, RequestBudget budget, string correlationId, RabbitMqConsumer consumer, string legacyResponseCorrelationId = null)
         {
             while (true)
             {

@@ -15,6 +15,7 @@ using jalneLio.Common.Logging;
 using Loyalty.Common.ExternalStorage.Pos.FileUploader;
 using Loyalty.Common.ExternalStorage.Common;
 using Credentials = Amazon.SecurityToken.Model.Credentials;
+using Tag = Amazon.S3.Model.Tag;
 
 namespace Loyalty.Common.ExternalStorage.AmazonS3
 {

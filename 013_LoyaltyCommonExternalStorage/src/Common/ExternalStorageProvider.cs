@@ -486,8 +486,8 @@ namespace Loyalty.Common.ExternalStorage.Common
 
         private static void ValidatePosContainerType(ContainerType containerType)
         {
-            if (containerType != ContainerType.PosInternal
-                && containerType != ContainerType.PosPublic)
+            if (containerType != ContainerType.PosLogs
+                && containerType != ContainerType.PosDb)
             {
                 throw new ArgumentException($"Pos container type has invalid value '{containerType}'.", nameof(containerType));
             }
@@ -495,8 +495,8 @@ namespace Loyalty.Common.ExternalStorage.Common
 
         private static void ValidateImagesContainerType(ContainerType containerType)
         {
-            if (containerType != ContainerType.ImagesInternal
-                && containerType != ContainerType.ImagesPublic)
+            if (containerType != ContainerType.Nomenclature
+                && containerType != ContainerType.Images)
             {
                 throw new ArgumentException($"Image container type has invalid value '{containerType}'.", nameof(containerType));
             }

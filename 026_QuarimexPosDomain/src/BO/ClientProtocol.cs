@@ -1,4 +1,3 @@
-using jalneLio.Common.Hibernate.Types;
 
 namespace Quarimex.Pos.Domain.BO
 {

@@ -1,6 +1,5 @@
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Operations;
-using Brarovo.Framework.Common.Serialization;
 
 namespace LoyaltyProgramEngine.Actions
 {
@@ -30,8 +29,8 @@ namespace LoyaltyProgramEngine.Actions
 			}
 
 			return factory.CreateSendWalletNotificationOperation(
-				notificationType: sendNotificationSettings.Notifications.WalletNotificationType,
-				notificationText: walletNotificationText);
+				walletNotificationType: sendNotificationSettings.Notifications.WalletNotificationType,
+				smsText: walletNotificationText, smsTtl: default);
 		}
 		
 		/// <summary>
@@ -58,7 +57,7 @@ namespace LoyaltyProgramEngine.Actions
 
 			return factory.CreateSendWebHookOperation(
 				subscriptionId: action.SubscriptionId,
-				data: webHookText);
+				webHookText: webHookText, webHookTtl: default);
 		}
 	}
 }

@@ -11,12 +11,12 @@ namespace LoyaltyProgramEngine.Actions
     /// Base for actions with typed settings T, which can be read from JSON or from a key/value
     /// dictionary.
     /// </summary>
-    public abstract class BaseAction<T> : IActionSettingsConverter
+    public abstract class BaseAction<T> : IActionSettingsConverter, IAction
         where T : class, IActionConditionSettings, new()
     {
         protected CampaignItemSettings<T> InternalSettings;
         private string toString;
-        protected abstract T SetSettings(Dictionary<string, string> values);
+        protected virtual T SetSettings(Dictionary<string, string> values) => values.ToSettings<T>();
 
         protected BaseAction()
         {
@@ -26,7 +26,11 @@ namespace LoyaltyProgramEngine.Actions
 
         public Guid Id { get; set; }
 
-        public ICampaignItemSettings Settings => InternalSettings;
+        public CampaignItemSettings<T> Settings => InternalSettings;
+
+        ICampaignItemSettings IAction.Settings => InternalSettings;
+
+        bool IAction.ChangesOrderSum => false;
 
         public string LogDescription => TypeName + ": " + Settings;
 

@@ -9,7 +9,6 @@ using LoyaltyProgramEngine.Actions.OrderUnit;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Operations;
 using LoyaltyProgramEngine.Properties;
-using LoyaltyProgramEngine.Utils;
 using Newtonsoft.Json;
 using Brarovo.Framework.Common;
 
@@ -132,7 +131,7 @@ namespace LoyaltyProgramEngine.Actions
                 comboItemsToContext[itemPriceModificator.Key]
                     .Select(loi => new {Item = loi, DiscountSum = loi.SumForDiscounts - itemPriceModificator.Value/itemPriceModificator.Key.Amount*loi.Amount})
                     .Where(loi => loi.DiscountSum != 0m)
-                    .Select(loi => factory.CreateOrderItemDiscountOperation(loi.Item, loi.DiscountSum)));
+                    .Select(loi => factory.CreateOrderItemDiscountOperation(loi.Item, loi.DiscountSum, ComboSettings.Name)));
         }
 
         public ComboAvailableOperation CreateComboAvailableOperation()
@@ -265,7 +264,7 @@ namespace LoyaltyProgramEngine.Actions
         {
             var weight = 0;
 
-            if (setting.Type == ComboProductType.Molecule)
+            if (setting.Type == ComboProductType.Category)
                 weight += 10;
 
             if (setting.Type == ComboProductType.Group)

@@ -11,6 +11,6 @@ namespace LoyaltyProgramEngine.Actions
 		/// Default for new overdraft actions: overdraft is on, but capped by a limit.
 		/// </summary>
 		internal static OverdraftSettings CreateDefaultOverdraftSettings()
-			=> new OverdraftSettings(OverdraftMode.EnabledWithLimit);
+			=> new OverdraftSettings(OverdraftMode.EnabledWithLimit, null);
 	}
 }

@@ -1,8 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using LoyaltyProgramEngine.Operations;
 using LoyaltyProgramEngine.Context.Action;
-using LoyaltyProgramEngine.Context.Combo;
-using LoyaltyProgramEngine.Utils;
 using Newtonsoft.Json;
 using jalneLio.Common;
 using jalneLio.Common.Logging;

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using LoyaltyProgramEngine.Operations;
 using LoyaltyProgramEngine.Context;
-using LoyaltyProgramEngine.Context.Sum;
 using LoyaltyProgramEngine.Context.Action;
 
 namespace LoyaltyProgramEngine.Actions

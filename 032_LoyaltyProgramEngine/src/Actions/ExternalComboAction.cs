@@ -4,8 +4,6 @@ using System.Linq;
 using LoyaltyProgramEngine.Actions.BaseCombo;
 using LoyaltyProgramEngine.Actions.ExternalCombo;
 using LoyaltyProgramEngine.Context.Action;
-using LoyaltyProgramEngine.Context.Combo;
-using LoyaltyProgramEngine.Utils;
 using Newtonsoft.Json;
 using jalneLio.Common;
 using jalneLio.Common.Logging;
@@ -26,7 +24,7 @@ namespace LoyaltyProgramEngine.Actions
             }
             // With any combo-wide price modification type, per-product amounts are cleared so they
             // cannot conflict with it.
-            if (settings.PriceModificationType != ComboPriceModificationType.None)
+            if (settings.PriceModificationType != ComboPriceModificationType.FixedPrice)
             {
                 foreach (var product in settings.Groups.SelectMany(g => g.Products))
                 {

@@ -5,7 +5,6 @@ using jalneLio.Common.Logging;
 using LoyaltyProgramEngine.Operations;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Action;
-using LoyaltyProgramEngine.Context.Sum;
 using Brarovo.Framework.Common;
 
 namespace LoyaltyProgramEngine.Actions

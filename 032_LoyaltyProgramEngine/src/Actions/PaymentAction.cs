@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using LoyaltyProgramEngine.Actions.Payment;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Operations;
@@ -7,7 +9,6 @@ using System.Text;
 using jalneLio.Common;
 using jalneLio.Common.Enums;
 using jalneLio.Common.Logging;
-using Brarovo.Framework.Common.Enums;
 
 namespace LoyaltyProgramEngine.Actions
 {
@@ -50,6 +51,42 @@ namespace LoyaltyProgramEngine.Actions
 			// Offline status is used only when present and reporting offline; otherwise limits are
 			// checked online.
 			return offlineStatus != null && offlineStatus.IsOffline ? new OfflineLimitStrategy(paymentActionSettings, offlineStatus, context, calculator, context, mcInfo) : (IPaymentLimitStrategy)new OnlineLimitStrategy(paymentActionSettings, calculator, context);
+		}
+
+		/// <summary>
+		/// Offers to pay the order from the guest's wallet of the campaign: the limit comes from the
+		/// online or the offline strategy; a payment that cannot be made reports its reason.
+		/// </summary>
+		public IEnumerable<BaseOperation> GetOperations<T>(T context, OperationFactory factory) where T : IOrderActionContext, IHoldMoneyContext
+		{
+			if (context.GuestId == null || factory.WalletId == null)
+			{
+				return NoOperations;
+			}
+
+			var balanceInfo = context.GetBalanceInfo(context.GuestId, factory.WalletId.Value);
+			if (balanceInfo == null)
+			{
+				return NoOperations;
+			}
+
+			var paymentSettings = InternalSettings.CurrentSettings;
+			var offlineStatus = context.OfflineStatusFunc?.Invoke();
+			var limitStrategy = GetStrategy(context, offlineStatus, balanceInfo.Wallet.IsInteger, paymentSettings, factory.CampaignInfo);
+			LogInfo(context, balanceInfo, offlineStatus, paymentSettings, limitStrategy);
+
+			var items = context.OrderItems.Where(i => !i.Claimed).ToList();
+			var (reason, operation) = limitStrategy.GetOperation(balanceInfo, items, factory, context.Log);
+			if (operation == null)
+			{
+				if (reason != FailedPaymentReason.None)
+				{
+					context.LogEventFunc?.Invoke(reason);
+				}
+				return NoOperations;
+			}
+
+			return new BaseOperation[] { operation };
 		}
 
 		public string GetSmsTemplate()

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Text;
 using jalneLio.Common;
 using LoyaltyProgramEngine.Properties;
-using Brarovo.Framework.Common.Enums;
 
 namespace LoyaltyProgramEngine.Actions
 {

@@ -58,7 +58,7 @@ namespace LoyaltyProgramEngine.Actions
             // With checkQuantity set to true, the item filter also weighs quantities, unlike
             // GetRefillableItems.
             var filteredItems = WildcardHelper.GetAllowedProducts(settings.ProductsFilter, settings.MaskItems, GetOrderItems(context, factory.HasHappyHourOrderItemCondition, factory.HappyHourSatisfiedOrderItems),
-                $"RefillWalletPercentAction {this.Id}", ProgramType.Bonus, checkQuantity: true);
+                $"RefillWalletPercentAction {this.Id}", ProgramType.Bonus, logFilteredOut: true);
             var sum = AdjustRefillSum(filteredItems, context.Order, settings.RefillPercent, walletInfo.RefillType, walletInfo.ProgramType);
             if (sum == 0)
             {
@@ -114,7 +114,7 @@ namespace LoyaltyProgramEngine.Actions
         {
             // In a full refill, any bonus or money-wallet payment anywhere in the order, not just
             // on eligible items, cancels the whole refill.
-            if (refillType == RefillType.FullRefill)
+            if (refillType == RefillType.DontRefillWithPayment)
             {
                 var hasPaymentFromWallet = order.Items.Any(x => x.SumPaidByBonuses > 0 || x.SumPaidByMoneyWallet > 0);
                 if (hasPaymentFromWallet)
@@ -140,20 +140,20 @@ namespace LoyaltyProgramEngine.Actions
         {
             switch (refillType)
             {
-                case RefillType.RefillMoneyWallet:
-                case RefillType.FullRefill:
+                case RefillType.PaidSum:
+                case RefillType.DontRefillWithPayment:
                     switch (programType)
                     {
                         case ProgramType.Bonus:
                             return filteredItems.Sum(i => i.SumPayedByBonuses);
-                        case ProgramType.MoneyWallet:
+                        case ProgramType.Money:
                             return filteredItems.Sum(i => i.SumPayedByMoneyWallet);
                         default:
                             return 0;
                     }
 
-                case RefillType.FillBonus:
-                case RefillType.WithdrawMoneyWallet:
+                case RefillType.Unspecified:
+                case RefillType.FullSum:
                     return 0;
 
                 default:
@@ -171,22 +171,22 @@ namespace LoyaltyProgramEngine.Actions
             var result = filteredItems.Sum(i => i.SumForPayment);
             switch (refillType)
             {
-                case RefillType.WithdrawMoneyWallet:
+                case RefillType.FullSum:
                     result = filteredItems.Sum(i => i.SumForPayment);
                     break;
 
-                case RefillType.RefillMoneyWallet:
+                case RefillType.PaidSum:
                     if (programType == ProgramType.Bonus)
                     {
                         result = filteredItems.Sum(i => i.SumForPayment - i.SumPayedByBonuses);
                     }
-                    else if (programType == ProgramType.MoneyWallet)
+                    else if (programType == ProgramType.Money)
                     {
                         result = filteredItems.Sum(i => i.SumForPayment - i.SumPayedByMoneyWallet);
                     }
                     break;
 
-                case RefillType.FullRefill:
+                case RefillType.DontRefillWithPayment:
                     if (programType == ProgramType.Bonus)
                     {
                         // A full refill zeroes the eligible sum as soon as any eligible item was
@@ -197,7 +197,7 @@ namespace LoyaltyProgramEngine.Actions
                         }
                     }
 
-                    if (programType == ProgramType.MoneyWallet)
+                    if (programType == ProgramType.Money)
                     {
                         if (filteredItems.Sum(i => i.SumPayedByMoneyWallet) > 0)
                         {
@@ -220,7 +220,7 @@ namespace LoyaltyProgramEngine.Actions
             var settings = InternalSettings.CurrentSettings;
 
             var filteredItems = WildcardHelper.GetAllowedProducts(settings.ProductsFilter, settings.MaskItems, GetOrderItems(context, binding.HasHappyHourOrderItemCondition, binding.HappyHourSatisfiedOrderItems),
-                null, ProgramType.Bonus, checkQuantity: false);
+                null, ProgramType.Bonus, logFilteredOut: false);
             return filteredItems;
         }
 

@@ -31,7 +31,7 @@ namespace LoyaltyProgramEngine.Actions
         /// </summary>
         public IEnumerable<BaseOperation> GetOperations(IGuestContext context, OperationFactory factory)
         {
-            Guid? guestId = InternalSettings.CurrentSettings.AffectedGuest == AffectedGuest.WhoseChequeClosed
+            Guid? guestId = InternalSettings.CurrentSettings.AffectedGuest == AffectedGuest.Guest
                                 ? context.GuestId
                                 : context.ReferrerId;
 

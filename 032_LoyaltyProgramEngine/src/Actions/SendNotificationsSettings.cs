@@ -1,6 +1,4 @@
-using jalneLio.Common.AppContext;
 using jalneLio.Common.Enums;
-using jalneLio.Common.Resources;
 using LoyaltyProgramEngine.Properties;
 using Newtonsoft.Json;
 

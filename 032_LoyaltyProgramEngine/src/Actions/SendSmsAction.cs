@@ -60,7 +60,7 @@ namespace LoyaltyProgramEngine.Actions
                 return NoOperations;
             }
             
-            var operation = factory.CreateSendWalletNotificationOperation(WalletNotificationType.Sms, text,InternalSettings.CurrentSettings.SmsTtl);
+            var operation = factory.CreateSendWalletNotificationOperation(WalletNotificationType.SmsOnly, text,InternalSettings.CurrentSettings.SmsTtl);
 
             // The estimated SMS count is added after the operation is created. It is counted on
             // the transliterated text when transliteration is on, since that changes the message

@@ -1,4 +1,4 @@
-namespace LoyaltyProgramEngine.Actions
+namespace LoyaltyProgramEngine
 {
     public enum WhatToPay
     {

@@ -6,7 +6,6 @@ using jalneLio.Common.Enums;
 using LoyaltyProgramEngine.Context.Condition;
 using LoyaltyProgramEngine.Properties;
 using Newtonsoft.Json;
-using Brarovo.Framework.Attributes;
 
 
 namespace LoyaltyProgramEngine.Conditions
@@ -18,7 +17,7 @@ namespace LoyaltyProgramEngine.Conditions
   public abstract class BaseCondition< T > : ICondition, IAppendableToStringBuilder, IActionSettingsConverter where T : class, IActionConditionSettings, new()
   {
     protected CampaignItemSettings< T > settings;
-    protected abstract T SetSettings(Dictionary< string, string > values);
+    protected virtual T SetSettings(Dictionary< string, string > values) => values.ToSettings< T >();
 
     protected BaseCondition()
     {
@@ -28,7 +27,8 @@ namespace LoyaltyProgramEngine.Conditions
     }
 
     public Guid Id { get; set; }
-    public ICampaignItemSettings Settings { get { return settings; } }
+    public CampaignItemSettings< T > Settings { get { return settings; } }
+    ICampaignItemSettings ICondition.Settings { get { return settings; } }
     /// <summary>
     /// Defaults to 1. Subclasses override this to change ordering among conditions.
     /// </summary>
@@ -170,6 +170,18 @@ namespace LoyaltyProgramEngine.Conditions
     public IActionConditionSettings GetSettings( Dictionary< string, string > values )
     {
       return SetSettings( values );
+    }
+
+    /// <summary>
+    /// Fills the settings from the key/value form of the editor: each key names a property of
+    /// the settings, values are converted to its type; other properties keep their values.
+    /// </summary>
+    protected static void InitSettingsProperties( T settings, Dictionary< string, string > values )
+    {
+      var json = new Newtonsoft.Json.Linq.JObject();
+      foreach( var pair in values )
+        json[ pair.Key ] = pair.Value;
+      JsonConvert.PopulateObject( json.ToString(), settings );
     }
 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Condition;
 using jalneLio.Common;
-using Brarovo.Framework.Attributes;
 
 namespace LoyaltyProgramEngine.Conditions
 {

@@ -1,4 +1,3 @@
-using Brarovo.Framework.Attributes;
 
 namespace LoyaltyProgramEngine.Conditions
 {

@@ -1,6 +1,5 @@
 using System;
 using Brarovo.Framework.Common;
-using Brarovo.Framework.Attributes;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Condition;
 

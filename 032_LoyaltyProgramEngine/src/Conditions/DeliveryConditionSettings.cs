@@ -1,4 +1,3 @@
-using Brarovo.Framework.Attributes;
 using System.Collections.Generic;
 
 namespace LoyaltyProgramEngine.Conditions

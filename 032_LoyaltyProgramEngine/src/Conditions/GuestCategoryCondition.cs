@@ -1,7 +1,7 @@
 using System.Linq;
 using LoyaltyProgramEngine.Context;
 using jalneLio.Common.Logging;
-using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
+using MarketingCampaignInfo = LoyaltyProgramEngine.MarketingCampaignInfo;
 
 namespace LoyaltyProgramEngine.Conditions
 {

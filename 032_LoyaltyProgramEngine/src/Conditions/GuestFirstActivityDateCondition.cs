@@ -1,14 +1,10 @@
 using System;
 using LoyaltyProgramEngine.Context;
-using daldeZa.Common.Attributes;
 using jalneLio.Common;
 using jalneLio.Common.Exceptions;
-using jalneLio.Common.Extensions;
-using jalneLio.Common.QueryParams;
 using IGuestExtendedcontext = LoyaltyProgramEngine.Context.IGuestExtendedNotificationsContext;
 using LoyaltyProgramEngine.Context.Condition;
-using jalneLio.Common.LocalizationDescription;
-using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
+using MarketingCampaignInfo = LoyaltyProgramEngine.MarketingCampaignInfo;
 
 namespace LoyaltyProgramEngine.Conditions
 {
@@ -60,7 +56,7 @@ namespace LoyaltyProgramEngine.Conditions
             var guestFirstActivityDays = (int)Math.Floor((SystemTime.NowOffset - guestFirstDate.Value).TotalDays);
             var conditionDays = settings.CurrentSettings.NumberOfDays;
 
-            return CheckSum(guestFirstActivityDays, conditionDays, settings.CurrentSettings.Operation, throws: false, nameof(GuestFirstActivityDateCondition));
+            return CheckSum(guestFirstActivityDays, conditionDays, settings.CurrentSettings.Operation, multiplicityEnabled: false, nameof(GuestFirstActivityDateCondition));
         }
     }
 }

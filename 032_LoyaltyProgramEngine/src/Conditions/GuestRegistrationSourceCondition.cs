@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using LoyaltyProgramEngine.Context;
-using daldeZa.Common.Attributes;
 using jalneLio.Common.Enums;
-using jalneLio.Common.Extensions;
 using Brarovo.Framework.Common;
-using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
+using MarketingCampaignInfo = LoyaltyProgramEngine.MarketingCampaignInfo;
 
 namespace LoyaltyProgramEngine.Conditions
 {

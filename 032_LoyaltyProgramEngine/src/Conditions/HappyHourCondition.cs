@@ -8,15 +8,12 @@ using LoyaltyProgramEngine.Conditions.HappyHour;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Condition;
 using LoyaltyProgramEngine.Exceptions;
-using daldeZa.Common.Attributes;
-using daldeZa.Common.Localization;
 using jalneLio.Common;
 using jalneLio.Common.Enums;
 using jalneLio.Common.Logging;
 using Brarovo.Framework.Common;
 using OrderItem = LoyaltyProgramEngine.Context.OrderItem;
-using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
-using TimeZone = LoyaltyProgramEngine.Actions.Types.TimeZone;
+using MarketingCampaignInfo = LoyaltyProgramEngine.MarketingCampaignInfo;
 
 namespace LoyaltyProgramEngine.Conditions
 {
@@ -77,7 +74,7 @@ namespace LoyaltyProgramEngine.Conditions
             }
             // A fixed zone with no configured id falls back to the zone derived from the current
             // UI culture.
-            if(setting.TimeZoneSource == TimeZoneSource.Fixed)
+            if(setting.TimeZoneSource == TimeZoneSource.FixedTimeZone)
             {
                 setting.FixedTimeZoneId = values.TryGetValue("FixedTimeZoneId", out string fixedTimeZoneId)
                     ? fixedTimeZoneId
@@ -288,16 +285,16 @@ namespace LoyaltyProgramEngine.Conditions
                 case null:
                     timeZoneId = null;
                     break;
-                case TimeZoneSource.None:
+                case TimeZoneSource.Default:
                     timeZoneId = null;
                     break;
-                case TimeZoneSource.Pattern:
+                case TimeZoneSource.Company:
                     timeZoneId = context.Organization.PatternOrganizationTimeZoneId;
                     break;
                 case TimeZoneSource.Organization:
                     timeZoneId = context.Organization.OrganizationTimeZoneId;
                     break;
-                case TimeZoneSource.Fixed:
+                case TimeZoneSource.FixedTimeZone:
                     timeZoneId = CurrentSettings.FixedTimeZoneId ?? throw new NullReferenceException("FixedTimeZone value not defined.");
                     break;
                 default:

@@ -1,12 +1,9 @@
 using System;
 using LoyaltyProgramEngine.Context;
-using daldeZa.Common.Attributes;
 using jalneLio.Common;
-using jalneLio.Common.QueryParams;
 using IGuestExtendedcontext = LoyaltyProgramEngine.Context.IGuestExtendedNotificationsContext;
 using LoyaltyProgramEngine.Context.Condition;
-using jalneLio.Common.LocalizationDescription;
-using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
+using MarketingCampaignInfo = LoyaltyProgramEngine.MarketingCampaignInfo;
 
 namespace LoyaltyProgramEngine.Conditions
 {
@@ -35,7 +32,7 @@ namespace LoyaltyProgramEngine.Conditions
             int guestLastVisitDays = (int)Math.Floor((SystemTime.NowOffset - context.GuestLastVisitDate.Value).TotalDays);
             int conditionDays = settings.CurrentSettings.NumberOfDays;
 
-            return CheckSum(guestLastVisitDays, conditionDays, settings.CurrentSettings.Operation, throws:false, nameof(LastVisitDateCondition));
+            return CheckSum(guestLastVisitDays, conditionDays, settings.CurrentSettings.Operation, multiplicityEnabled: false, nameof(LastVisitDateCondition));
         }
     }
 }

@@ -1,8 +1,7 @@
 using System;
 using LoyaltyProgramEngine.Context;
-using daldeZa.Common.Attributes;
 using IManualConditionsContext = LoyaltyProgramEngine.Context.IManualConditionsContext;
-using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
+using MarketingCampaignInfo = LoyaltyProgramEngine.MarketingCampaignInfo;
 
 namespace LoyaltyProgramEngine.Conditions
 {

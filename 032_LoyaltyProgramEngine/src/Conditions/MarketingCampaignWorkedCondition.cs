@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LoyaltyProgramEngine.Context;
-using daldeZa.Common.Attributes;
 using jalneLio.Common;
-using jalneLio.Common.Extensions;
 using Brarovo.Framework.Common;
-using EmployeesFilter = LoyaltyProgramEngine.Actions.Settings.Controls.EmployeesFilter;
-using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
-using MarketingCampaignInfoLI = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
-using LCDString = jalneLio.Common.LocalizationDescription;
+using MarketingCampaignInfo = LoyaltyProgramEngine.MarketingCampaignInfo;
+using MarketingCampaignInfoLI = LoyaltyProgramEngine.MarketingCampaignInfo;
 
 
 namespace LoyaltyProgramEngine.Conditions
@@ -41,5 +38,18 @@ namespace LoyaltyProgramEngine.Conditions
         /// The base priority is 5. For example, an AdditionalPriority of 2 gives 7.
         /// </summary>
         public override int Priority => 5 + settings.CurrentSettings.AdditionalPriority;
+
+        /// <summary>
+        /// Satisfied when one of the campaigns of the settings has already worked in this run.
+        /// </summary>
+        public IConditionCheckResult CheckCondition(IMultiCampaignsContext context)
+        {
+            var current = settings.CurrentSettings;
+            var worked = context.WorkedMarketingCampaigns.Any(mc =>
+                mc.Id == current.MarketingCampaignId || current.MarketingCampaignIds.Contains(mc.Id));
+            return worked
+                ? ConditionCheckResult.GetSatisfied(1)
+                : ConditionCheckResult.GetNotSatisfied($"{nameof(MarketingCampaignWorkedCondition)}: campaigns have not worked");
+        }
     }
 }

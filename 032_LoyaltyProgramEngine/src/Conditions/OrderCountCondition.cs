@@ -1,16 +1,11 @@
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Counter;
-using daldeZa.Common.Attributes;
 using jalneLio.Common;
 using jalneLio.Common.Exceptions;
-using jalneLio.Common.Extensions;
-using jalneLio.Common.QueryParams;
 using IGuestCounterLoyaltyContext = LoyaltyProgramEngine.Context.IGuestCounterLoyaltyContext;
 using LoyaltyProgramEngine.Context.Condition;
-using jalneLio.Common.LocalizationDescription;
-using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
+using MarketingCampaignInfo = LoyaltyProgramEngine.MarketingCampaignInfo;
 using Brarovo.Framework.Common;
-using Strings = daldeZa.Common.LocalizationDescription;
 
 namespace LoyaltyProgramEngine.Conditions
 {

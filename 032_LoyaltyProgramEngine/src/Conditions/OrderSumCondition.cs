@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using LoyaltyProgramEngine.Actions;
-using LoyaltyProgramEngine.ConditionStrategies;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Action;
 using LoyaltyProgramEngine.Context.Condition;

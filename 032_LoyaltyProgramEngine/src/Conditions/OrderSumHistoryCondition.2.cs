@@ -1,5 +1,4 @@
 using LoyaltyProgramEngine.Actions;
-using LoyaltyProgramEngine.ConditionStrategies;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Condition;
 using LoyaltyProgramEngine.Context.Counter;

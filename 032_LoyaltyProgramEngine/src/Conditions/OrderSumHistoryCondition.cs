@@ -1,13 +1,9 @@
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Counter;
-using LoyaltyProgramEngine.Conditions.Shared;
-using daldeZa.Common.Attributes;
 using jalneLio.Common.Exceptions;
-using jalneLio.Common.Extensions;
-using jalneLio.Common.QueryParams;
 using Brarovo.Framework.Common;
 using IGuestCounterLoyaltyContext = LoyaltyProgramEngine.Context.IGuestCounterLoyaltyContext;
-using MarketingCampaignInfo = LoyaltyProgramEngine.Actions.Settings.MarketingCampaignInfo;
+using MarketingCampaignInfo = LoyaltyProgramEngine.MarketingCampaignInfo;
 
 namespace LoyaltyProgramEngine.Conditions
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LoyaltyProgramEngine.ConditionStrategies;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Condition;
 using LoyaltyProgramEngine.Context.Counter;
@@ -9,7 +8,7 @@ using LoyaltyProgramEngine.Helpers;
 using LoyaltyProgramEngine.Operations;
 using Newtonsoft.Json;
 using Brarovo.Framework.Common;
-using static LoyaltyProgramEngine.ConditionStrategies.ConditionCheckResult;
+using static LoyaltyProgramEngine.Conditions.ConditionCheckResult;
 
 namespace LoyaltyProgramEngine.Conditions
 {

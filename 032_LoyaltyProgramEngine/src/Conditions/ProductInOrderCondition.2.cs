@@ -91,7 +91,7 @@ namespace LoyaltyProgramEngine.Conditions
 			{
 				sum = enumerable.Sum((LoyaltyOrderItem i) => i.Amount);
 			}
-			return CheckSum(sum, currentSettings.ItemsCount, currentSettings.CheckedType.Value, currentSettings.MultiplicityEnabled);
+			return CheckSum(sum, currentSettings.ItemsCount, currentSettings.CheckedType.Value, currentSettings.MultiplicityEnabled, nameof(ProductInOrderCondition));
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LoyaltyProgramEngine.ConditionStrategies;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Condition;
 using LoyaltyProgramEngine.Helpers;
@@ -17,7 +16,7 @@ namespace LoyaltyProgramEngine.Conditions
             if (values == null)
                 return result;
 
-            InitSettingsProperties(values, result);
+            InitSettingsProperties(result, values);
 
             return result;
         }

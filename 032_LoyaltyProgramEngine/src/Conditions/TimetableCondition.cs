@@ -46,7 +46,7 @@ namespace LoyaltyProgramEngine.Conditions
 					return ConditionCheckResult.GetSatisfied();
 				case TimetableMode.Weekly:
 					return ConditionCheckResult.GetResult(
-						settings.CurrentSettings.DaysOfWeek.HasFlag(SystemTime.Now.DayOfWeek.ToDaysOfWeek()),
+						settings.CurrentSettings.DaysOfWeek.HasFlag(jalneLio.Common.Enums.DaysOfWeekExtensions.ToDaysOfWeek(SystemTime.Now.DayOfWeek)),
 						"Weekly condition is set to {0}, today is {1}",
 						settings.CurrentSettings.DaysOfWeek,
 						SystemTime.Now.DayOfWeek);

@@ -1,5 +1,6 @@
 using jalneLio.Common.Enums;
 using Iesi.Collections.Generic;
+using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Operations;
 using LoyaltyProgramEngine.WalletOperations;
 using Newtonsoft.Json;
@@ -7,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 
-namespace LoyaltyProgramEngine.Context
+namespace LoyaltyProgramEngine
 {
 	/// <summary>
 	/// Overall loyalty outcome for an order. Collections start empty; the list properties cannot be

@@ -1,7 +1,7 @@
 using System;
 using Brarovo.Framework.Common.Helpers;
 
-namespace LoyaltyProgramEngine.Context
+namespace LoyaltyProgramEngine
 {
 	/// <summary>
 	/// Campaign identity with its active flag, period and optional program.

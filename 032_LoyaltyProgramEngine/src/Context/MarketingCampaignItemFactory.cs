@@ -8,7 +8,7 @@ using LoyaltyProgramEngine.Actions;
 using LoyaltyProgramEngine.Context.Action;
 using LoyaltyProgramEngine.Context.Condition;
 
-namespace LoyaltyProgramEngine.Context
+namespace LoyaltyProgramEngine
 {
     /// <summary>
     /// Creates conditions and actions from a type name by its parameterless constructor, caching a

@@ -24,7 +24,7 @@ namespace LoyaltyProgramEngine.Context
 
             // Only CurrencyCertificateProgram yields a CertificateInfo. Every other program type,
             // integer bonus programs included, becomes a UserWalletInfo.
-            if (wallet.ProgramType == ProgramType.CurrencyCertificateProgram)
+            if (wallet.ProgramType == ProgramType.Certificate)
             {
                 return new CertificateInfo(id, wallet, balance);
             }

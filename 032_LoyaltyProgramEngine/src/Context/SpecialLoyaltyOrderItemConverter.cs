@@ -103,7 +103,7 @@ namespace LoyaltyProgramEngine.Context
                 // Only modifiers with a positive SumForDiscounts whose parent is one of Items are
                 // taken, so free modifiers are skipped. Each call appends without removing
                 // duplicates.
-                PayModifiers.AddRange(sources.Where(s => s.SumForDiscounts > 0 && s.ParentId == item.Id && s.Type.In(OrderItem.OrderItemType.CommonModifier, OrderItem.OrderItemType.Modifier)));
+                CollectionHelper.AddRange(PayModifiers, sources.Where(s => s.SumForDiscounts > 0 && s.ParentId == item.Id && s.Type.In(OrderItem.OrderItemType.CommonModifier, OrderItem.OrderItemType.Modifier)));
             }
         }
 

@@ -24,7 +24,7 @@ namespace LoyaltyProgramEngine.Context
         /// <param name="refillType">Тип пополнения</param>
         /// <param name="customBonusName">Название кастомного бонуса (биллинг)</param>
         public WalletInfo(Guid id, [NotNull] string programName, ProgramType programType, bool isActive,
-                          RefillType refillType = RefillType.NonRefillable, string customBonusName = null)
+                          RefillType refillType = RefillType.Unspecified, string customBonusName = null)
         {
             // The values are stored as passed, with no null check on programName.
             Id = id;
@@ -73,7 +73,7 @@ namespace LoyaltyProgramEngine.Context
         /// <summary>
         /// Признак того, что кошелек не предназначен для хранения дробных значений
         /// </summary>
-        public bool IsInteger => ProgramType == ProgramType.IntegerBonusProgram;
+        public bool IsInteger => ProgramType == ProgramType.Product;
 
         /// <summary>
         /// The string is built on the first read and never reset, so it relies on Id not changing

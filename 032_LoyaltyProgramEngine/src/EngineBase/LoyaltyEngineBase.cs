@@ -6,7 +6,7 @@ using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Action;
 using LoyaltyProgramEngine.Context.Condition;
 using LoyaltyProgramEngine.EngineBase.Binding;
-using LoyaltyProgramEngine.Context.Guest;
+using jalneLio.Common.Logging;
 
 
 namespace LoyaltyProgramEngine.EngineBase

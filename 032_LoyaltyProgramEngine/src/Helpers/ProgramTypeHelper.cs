@@ -38,18 +38,18 @@ namespace LoyaltyProgramEngine.Helpers
 		{
 			switch (programType)
 			{
-				case ProgramType.Ruble:
+				case ProgramType.Money:
 					return CurrencyHelper.MoneyToString(money, currency);
 				case ProgramType.Bonus:
 					return CurrencyHelper.MoneyToString(money,
 						GetBonusCurrency(currency, useLocalizedBonusCurrency, customBonusName));
 				// The amount is a number of products here, so no currency is applied and the
 				// currency arguments are ignored.
-				case ProgramType.DiscountByProducts:
+				case ProgramType.Product:
 					return string.Format(
 						Properties.Resources.AmountOfProducts,
 						money);
-				case ProgramType.WithdrawDiscount:
+				case ProgramType.Discount:
 					return CurrencyHelper.MoneyToString(money, currency);
 				default:
 					throw new ArgumentOutOfRangeException(nameof(programType), programType,
@@ -72,18 +72,18 @@ namespace LoyaltyProgramEngine.Helpers
 		{
 			switch (programType)
 			{
-				case ProgramType.Ruble:
+				case ProgramType.Money:
 					return CurrencyHelper.MoneyToString(money, currency, decimalPartLength,
 						minimumDenomination);
 				case ProgramType.Bonus:
 					return CurrencyHelper.MoneyToString(money,
 						GetBonusCurrency(currency, useLocalizedBonusCurrency, customBonusName), decimalPartLength,
 						minimumDenomination);
-				case ProgramType.DiscountByProducts:
+				case ProgramType.Product:
 					return string.Format(
 						Properties.Resources.AmountOfProducts,
 						money);
-				case ProgramType.WithdrawDiscount:
+				case ProgramType.Discount:
 					return CurrencyHelper.MoneyToString(money, currency, decimalPartLength, minimumDenomination);
 				default:
 					throw new ArgumentOutOfRangeException(nameof(programType), programType,

@@ -28,8 +28,8 @@ namespace LoyaltyProgramEngine.Helpers
 				+ context.GetDecimalCounterValue(
 					CounterParentEntityType.UserWallet,
 					userWalletId,
-					CounterMetric.MonetaryAmount,
-					CounterPeriod.EVER);
+					CounterMetric.RefillWalletCount,
+					CounterPeriod.Day);
 		}
 	}
 }

@@ -5,7 +5,6 @@ using jalneLio.Common.Enums;
 using jalneLio.Common.Logging;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Properties;
-using LoyaltyProgramEngine.Utils;
 using Brarovo.Framework.Common;
 
 namespace LoyaltyProgramEngine.Helpers
@@ -97,7 +96,7 @@ namespace LoyaltyProgramEngine.Helpers
         /// items that match no mask and keeps combo items. DiscountByProducts matches by product
         /// item only.
         /// </summary>
-        public static LoyaltyOrderItem[] GetAllowedProducts(WhatToPay productFilter, ICollection<WildcardItem> masks, ICollection<LoyaltyOrderItem> items, string actionDescription = null, ProgramType programType = ProgramType.Bonus, bool logFilteredOut = true)
+        public static LoyaltyOrderItem[] GetAllowedProducts(this WhatToPay productFilter, ICollection<WildcardItem> masks, ICollection<LoyaltyOrderItem> items, string actionDescription = null, ProgramType programType = ProgramType.Bonus, bool logFilteredOut = true)
         {
             LoyaltyOrderItem[] itemsToQuery;
             switch (productFilter)
@@ -106,7 +105,7 @@ namespace LoyaltyProgramEngine.Helpers
                     itemsToQuery = items.ToArray();
                     break;
                 case WhatToPay.OnlySelected:
-                    if (programType == ProgramType.DiscountByProducts)
+                    if (programType == ProgramType.Product)
                     {
                         itemsToQuery = items.Where(item => masks.Any(wi => wi.MatchProductItem(item) && item.ComboInformation == null)).ToArray();
                     }

@@ -118,12 +118,12 @@ namespace LoyaltyProgramEngine.Operations
         /// <summary>
         /// Идентификатор кошелька
         /// </summary>
-        public Guid? UserWalletId => Wallet.ProgramType == ProgramType.MoneyCertificates ? (Guid?) null : BalanceSourceId;
+        public Guid? UserWalletId => Wallet.ProgramType == ProgramType.Certificate ? (Guid?) null : BalanceSourceId;
 
         /// <summary>
         /// Идентификатор сертификата
         /// </summary>
-        public Guid? CertificateId => Wallet.ProgramType == ProgramType.MoneyCertificates ? (Guid?) BalanceSourceId : null;
+        public Guid? CertificateId => Wallet.ProgramType == ProgramType.Certificate ? (Guid?) BalanceSourceId : null;
 
         /// <summary>
         /// Разрешен ли баланс ниже нуля?
@@ -170,7 +170,7 @@ namespace LoyaltyProgramEngine.Operations
             // under an English culture.
             base.AppendToStringBuilder(sb).Append(",limit ")
                 .AppendToStringBuilder(PaymentLimit)
-                .Append(" from ", Wallet.ProgramType == ProgramType.MoneyCertificates ? "certificate " : "wallet ", BalanceSourceIdString)
+                .Append(" from ", Wallet.ProgramType == ProgramType.Certificate ? "certificate " : "wallet ", BalanceSourceIdString)
                 .Append(",allow minus ", AllowMinusBalance.ToString())
                 .Append(",real ", RealBalance.ToString("N"));
             // The marker is appended directly after the balance, with no separator.

@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using jalneLio.Common;
 using LoyaltyProgramEngine.Conditions;
 
 namespace LoyaltyProgramEngine.Operations

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Text;
+using jalneLio.Common;
 using LoyaltyProgramEngine.Actions;
 using LoyaltyProgramEngine.Actions.BaseCombo;
 

@@ -1,7 +1,6 @@
 using jalneLio.Common;
 using jalneLio.Common.Enums;
 using jalneLio.Common.Logging;
-using LoyaltyProgramEngine.Calculation;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Operations;
 

@@ -3,6 +3,7 @@ using JetBrains.Annotations;
 using System.Runtime.Serialization;
 using jalneLio.Common.Enums;
 using jalneLio.Service.Contracts.Data.Guests;
+using SenderType = jalneLio.Common.Enums.SenderType;
 using Newtonsoft.Json;
 
 namespace jalneLio.Service.Contracts.Data.Push

@@ -1,6 +1,5 @@
 using jalneLio.Common.DBManagement;
 using jalneLio.Common.Enums;
-using jalneLio.Common.Object;
 
 namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
 {
@@ -11,12 +10,12 @@ namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
 
         protected override void UpgradeAfterSchemaUpdated()
         {
-            // Period must lie between the Day and Lifetime enum values inclusive, so enum order
-            // must keep those at the ends.
+            // Period must lie between the Custom0 and Custom4 values inclusive, so enum order
+            // must keep the custom periods together.
             CreateCheckConstraint(
                 "CNS_CustomCounterSettings_Period",
                 "CustomCounterSettings",
-                string.Format("{0} >= {1} AND {2} <= {3}", "Period", (int)CustomCounterPeriod.Day, "Period", (int)CustomCounterPeriod.Lifetime)
+                string.Format("{0} >= {1} AND {2} <= {3}", "Period", (int)CounterPeriod.Custom0, "Period", (int)CounterPeriod.Custom4)
             );
         }
     }

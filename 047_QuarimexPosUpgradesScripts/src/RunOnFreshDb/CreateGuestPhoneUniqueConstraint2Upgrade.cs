@@ -1,6 +1,5 @@
 using NHibernate;
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Object;
 
 namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
 {
@@ -27,7 +26,7 @@ namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
 
 				// Unique only among non-deleted rows with a phone; deleted guests may share
 				// numbers.
-				CreateIndexIncludeColumns("UNQ_Guest_Phone", "Guest", true, new[] { "Phone" }, filterSql: "Phone IS NOT NULL AND IsDeleted = 0");
+				CreateIndexIncludeColumns("UNQ_Guest_Phone", "Guest", true, new[] { "Phone" }, null, "Phone IS NOT NULL AND IsDeleted = 0");
 			}
 		}
 	}

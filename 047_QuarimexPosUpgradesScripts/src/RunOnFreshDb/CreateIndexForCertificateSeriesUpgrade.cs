@@ -1,5 +1,4 @@
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Object;
 
 namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
 {

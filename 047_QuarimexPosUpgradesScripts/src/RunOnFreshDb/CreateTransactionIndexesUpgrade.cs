@@ -1,5 +1,4 @@
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Object;
 
 namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
 {
@@ -15,13 +14,13 @@ namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
                 new[]{ "IsExported" }, null, "IsExported = 0");
 
             CreateIndexIncludeColumns("IDX_Transaction_dtype_OrderId_GuestId_CreatedOn", "Transaction", false,
-                new[] { "dtype", "OrderId", "GuestId", "CreatedOn" }, new[] { "Sum", "Count" });
+                new[] { "dtype", "OrderId", "GuestId", "CreatedOn" }, new[] { "Sum", "Count" }, null);
 
             // Rows with null GuestId are left out of this index.
             CreateIndexIncludeColumns("IDX_Transaction_dtype_GuestId", "Transaction", false, new[] { "dtype", "GuestId" }, new[] { "Sum" }, 
-                filterSql: "GuestId IS NOT NULL");
+                "GuestId IS NOT NULL");
 
-            CreateIndexIncludeColumns("IDX_Transaction_dtype_ParentTransaction", "Transaction", false, new[] { "dtype", "ParentTransaction" }, filterSql: "ParentTransaction IS NOT NULL");
+            CreateIndexIncludeColumns("IDX_Transaction_dtype_ParentTransaction", "Transaction", false, new[] { "dtype", "ParentTransaction" }, null, "ParentTransaction IS NOT NULL");
 
             CreateIndex("IDX_Transaction_OrderId", "Transaction", false, false, "OrderId");
         }

@@ -2,7 +2,6 @@ using System.Linq;
 using NHibernate;
 using NHibernate.Util;
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Object;
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
 

@@ -1,7 +1,5 @@
 using NHibernate;
 using jalneLio.Common.DBManagement;
-using jalneLio.Common.Object;
-using jalneLio.Common.Util;
 using jalneLio.Common.Exceptions;
 using Quarimex.Pos.Domain.BO;
 

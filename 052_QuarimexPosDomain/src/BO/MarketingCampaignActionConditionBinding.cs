@@ -2,7 +2,6 @@ namespace Quarimex.Pos.Domain.BO
 {
     using System.Collections.Generic;
 
-    using midaRex.Server.Contracts.Products;
 
     using global::jalneLio.Common.Domain.BO.DB;
 

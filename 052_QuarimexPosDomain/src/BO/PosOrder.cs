@@ -9,7 +9,6 @@ namespace Quarimex.Pos.Domain.BO
 
     using global::jalneLio.Common.Domain.BO.DB;
 
-    using PointOfSaleGroup = Quarimex.Pos.Domain.BO.PointOfSales.PointOfSaleGroup;
 
     /// <summary>
     /// This is a POS order with its items, discount sums, coupons, certificate and manual

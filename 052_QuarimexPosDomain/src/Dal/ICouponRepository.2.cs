@@ -26,7 +26,7 @@ namespace Quarimex.Pos.Domain.Dal
         /// <param name="startFromId">Id последнего обработанного купона</param>
         /// <returns>Кортеж из двух элементов. Item1 - Кол-во удаленных купонов. Item2 - Id последнего обработанного купона. 
         /// Если купоны закончились, то возвращается Null</returns>
-        (Int32 deletedCount, Guid? lastId) RemoveDeleted(ISession session, Int32 batchSize, Guid? startFromId);
+        (Int32 removed, Guid? lastRemovedId) RemoveDeleted(ISession session, Int32 batchSize, Guid? startFromId);
 
         
     }

@@ -2,6 +2,7 @@ using System;
 
 using Quarimex.Pos.Domain.BO;
 using Quarimex.Pos.Domain.BO.Counter;
+using jalneLio.Common.Enums;
 
 using NHibernate;
 using NHibernate.Criterion;

@@ -26,7 +26,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders.LoyaltyTrace
 
         private readonly OrderRelatedLoyaltyEngineContext context;
         private readonly CheckBindingsResult<IOrderRelatedAction, IOrderRelatedCondition> checkBindingsResult;
-        private readonly IDictionary<System.Guid, string> operationDescriptionsByActionIds;
+        private readonly IReadOnlyDictionary<System.Guid, string> operationDescriptionsByActionIds;
 
         public LoyaltyTraceBuilder(
             OrderRelatedLoyaltyEngineContext context,

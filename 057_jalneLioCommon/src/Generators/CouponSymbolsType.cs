@@ -7,6 +7,9 @@ namespace jalneLio.Common.Generators
     {
         DigitsOnly,
         LettersOnly,
-        DigitsAndLetters
+        DigitsAndLetters,
+
+        // Name used by jalneLio.Domain: uppercase letters only.
+        AllUppercase = LettersOnly
     }
 }

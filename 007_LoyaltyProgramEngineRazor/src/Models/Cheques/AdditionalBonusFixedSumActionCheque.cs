@@ -1,11 +1,11 @@
 using System;
 using JetBrains.Annotations;
 using LoyaltyProgramEngine.Context;
-using LoyaltyProgramEngine.Razor.Models.Data;
 using Newtonsoft.Json;
 
 namespace LoyaltyProgramEngine.Razor.Models.Cheques
 {
+    using LoyaltyProgramEngine.Razor.Models.Data;
 	/// <summary>
 	/// Чек для простых бонусных акций
 	/// </summary>
@@ -102,7 +102,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 				chequeGenerationMode: engineContext.ChequeGenerationMode.Convert(),
 				order: convertContext.ConvertOrGetConverted(engineContext.Order),
 				delivery: convertContext.NullSafeConvertOrGetConverted(engineContext.Delivery),
-				guest: convertContext.ConvertOrGetConverted(engineContext.Guest, engineContext.GetMagnetCards(), engineContext.GetBalanceInfos(needRefillInfosToo: true)),
+				guest: convertContext.ConvertOrGetConverted(engineContext.Guest, engineContext.GetMagnetCards(), engineContext.GetBalanceInfos(includeInactive: true)),
 				certificate: convertContext.NullSafeConvertOrGetConverted(engineContext.Certificate),
 				sum: sum,
 				wallet: convertContext.ConvertOrGetConverted(walletInfo),

@@ -8,12 +8,12 @@ using JetBrains.Annotations;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.Counter;
 using LoyaltyProgramEngine.Helpers;
-using LoyaltyProgramEngine.Razor.Models.Data;
 using Newtonsoft.Json;
 using Brarovo.Framework.Common;
 
 namespace LoyaltyProgramEngine.Razor.Models.Cheques
 {
+    using LoyaltyProgramEngine.Razor.Models.Data;
 	/// <summary>
 	/// Базовый класс для моделей с чеком или накладной
 	/// </summary>
@@ -134,9 +134,9 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 
 			// SUM is formatted as money in the organization currency with the bonus program type.
 			// Other metrics, such as an order count, are printed in invariant culture, e.g. "12".
-			if (counterMetric == CounterMetric.SUM)
+			if (counterMetric == CounterMetric.OrdersSum)
 			{
-				return counterValue.MoneyToString(ProgramType.BONUS, Organization.Currency, true);
+				return counterValue.MoneyToString(ProgramType.Bonus, Organization.Currency, true);
 			}
 			else
 			{
@@ -189,13 +189,13 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 				throw new InvalidOperationException("Counter context is null");
 			}
 
-			if (counterMetric == CounterMetric.FREQUENCY)
+			if (counterMetric == CounterMetric.OrdersCount)
 			{
 				counter = counterContext.GetOrdersCount(Guest.Id, counterPeriod);
 			}
 			else
 			{
-				if (counterMetric == CounterMetric.SUM)
+				if (counterMetric == CounterMetric.OrdersSum)
 				{
 					counter = counterContext.GetOrdersSum(Guest.Id, counterPeriod);
 				}

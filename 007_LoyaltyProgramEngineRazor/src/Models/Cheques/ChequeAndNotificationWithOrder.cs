@@ -1,10 +1,10 @@
 using System;
 using JetBrains.Annotations;
 using LoyaltyProgramEngine.Context;
-using LoyaltyProgramEngine.Razor.Models.Data;
 
 namespace LoyaltyProgramEngine.Razor.Models.Cheques
 {
+    using LoyaltyProgramEngine.Razor.Models.Data;
 	/// <summary>
 	/// Base for models tied to an order. Order is set by every constructor except the parameterless
 	/// one.

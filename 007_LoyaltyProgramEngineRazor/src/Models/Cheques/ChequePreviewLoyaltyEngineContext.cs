@@ -68,14 +68,14 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 					},
 					SystemTime.Now.AddMonths(-1),
 					SystemTime.Now.AddMonths(-1),
-					SourceOfChange.None
+					SourceOfChange.Unknown
 				);
 				Delivery = new Delivery
 				{
 					City = "Megapolis-city",
 					Street = "Downhill st.",
 					DeliveryDate = SystemTime.NowOffset.AddHours(1),
-					DeliveryType = DeliveryType.Courier,
+					DeliveryType = DeliveryType.Delivery,
 					Region = "Test region",
 					MarketingSource = "marketing source",
 					SourceKey = "source key"
@@ -89,40 +89,39 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 			var items = new List<OrderItem>
 			{
 				new OrderItem(
-					OrderItem.OrderItemType.Dish,
+					OrderItem.OrderItemType.ProductItem,
 					Guid.NewGuid(),
-					productSizeId: null,
-					comboItemInformation: null,
-					productName: "pizza 1",
-					productFullName: "Pizza with free coffee (optional)",
-					productTypeName: "pizza",
-					productSizeName: "medium",
+					parentId: null,
+					comboInformation: null,
+					productCode: "pizza 1",
+					productName: "Pizza with free coffee (optional)",
+					productCategory: "pizza",
+					size: "medium",
 					amount: 1,
-					price: 123.45m,
+					sumAfterDiscount: 123.45m,
 					comment: "optional comment",
-					whenPrinted: null,
-					discountSum: 122.45m,
-					loyaltyDiscountSum: 1000,
-					dynamicDiscountSum: 0,
-					restrictedDiscount: false
-				),
+					printTime: null,
+					sumForPayment: 1.00m,
+					sumPaidByBonuses: 100m,
+					sumPaidByMoneyWallet: 0m,
+					isSplitBill: false),
 				new OrderItem(
-					OrderItem.OrderItemType.Dish,
+					OrderItem.OrderItemType.ProductItem,
 					Guid.NewGuid(),
-					productSizeId: null,
-					comboItemInformation: null,
-					productName: "pasta 2",
-					productFullName: "Italian pasta with ham and cheese",
-					productTypeName: "pasta",
-					productSizeName: "small",
+					parentId: null,
+					comboInformation: null,
+					productCode: "pasta 2",
+					productName: "Italian pasta with ham and cheese",
+					productCategory: "pasta",
+					size: "small",
 					amount: 1,
-					price: 456.78m,
+					sumAfterDiscount: 456.78m,
 					comment: "optional comment",
-					whenPrinted: null,
-					discountSum: 333.33m,
-					loyaltyDiscountSum: 0,
-					dynamicDiscountSum: 100,
-					restrictedDiscount: false)
+					printTime: null,
+					sumForPayment: 123.45m,
+					sumPaidByBonuses: 0m,
+					sumPaidByMoneyWallet: 100m,
+					isSplitBill: false)
 			};
 			// Payment and after-discount totals are summed from the items, so they follow any
 			// change to item prices or discounts.
@@ -132,19 +131,19 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 			SumAfterDiscount = items.Sum(x => x.SumAfterDiscount);
 			Order = new Order(
 				Guid.NewGuid(),
-				withGuest ? AuthType.Card : AuthType.None,
+				withGuest ? AuthType.CardNumber : AuthType.None,
 				withGuest ? "012345" : null,
 				items,
 				SystemTime.NowOffset,
 				SystemTime.NowOffset.AddMinutes(5),
 				SumForPayment,
-				posId: null,
+				orderTypeId: null,
+				orderTypeName: null,
+				pointOfSaleGroupName: "SomePointOfSaleGroup",
 				orderNumber: null,
-				pointOfSaleGroup: "SomePointOfSaleGroup",
-				numberOfGuests: 112233,
-				checkNumber: null,
-				calculateOnlyDiscounts: false,
-				checkSessionId: null
+				terminalGroupId: null,
+				isSplitBill: false,
+				priceCategoryId: null
 			);
 			// Each order item is wrapped with an empty Guid and null as the second and third
 			// arguments, carrying over its amount and per-item sums.
@@ -187,7 +186,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 			return false;
 		}
 
-		public SourceOfChange RegistrationSource => Guest?.RegistrationSource ?? SourceOfChange.None;
+		public SourceOfChange RegistrationSource => Guest?.RegistrationSource ?? SourceOfChange.Unknown;
 
 		#endregion
 
@@ -201,7 +200,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 		public ILoyaltyEnginePrintService LoyaltyEnginePrintService { get; }
 
 		public LoyaltyProgramEngine.Context.ChequeGenerationMode ChequeGenerationMode { get; }
-		public DiscountsMode DiscountsMode => DiscountsMode.Default;
+		public DiscountsMode DiscountsMode => DiscountsMode.None;
 		public bool IsOffline => false;
 		public Func<OfflineStatus> OfflineStatusFunc => null;
 		public Action<FailedPaymentReason> LogEventFunc => null;
@@ -295,8 +294,8 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 			var result = new List<IPaymentBalanceInfo>
 			{
 				GetBalanceInfoByProgramType(ProgramType.Bonus, 999999.99m),
-				GetBalanceInfoByProgramType(ProgramType.Marketing, 967999.41m),
-				GetBalanceInfoByProgramType(ProgramType.UserDeposit, 999399.56m)
+				GetBalanceInfoByProgramType(ProgramType.Discount, 967999.41m),
+				GetBalanceInfoByProgramType(ProgramType.Money, 999399.56m)
 			};
 
 			// The certificate wallet is listed only when the context was built for the Certificate
@@ -383,7 +382,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 			return 12345;
 		}
 
-		public CounterPeriodsMask PeriodsToLogOrderSums => CounterPeriodsMask.Unknown;
+		public CounterPeriodsMask PeriodsToLogOrderSums => CounterPeriodsMask.None;
 
 		public decimal GetLoyaltyCounterValue(Guid guestId, Guid metricId)
 		{

@@ -6,11 +6,11 @@ using JetBrains.Annotations;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Helpers;
 using LoyaltyProgramEngine.Operations;
-using LoyaltyProgramEngine.Razor.Models.Data;
 using Newtonsoft.Json;
 
 namespace LoyaltyProgramEngine.Razor.Models.Cheques
 {
+    using LoyaltyProgramEngine.Razor.Models.Data;
 	/// <summary>
 	/// Base for cheques about paying an order from a wallet. It holds balances before and after the
 	/// payment and after refills, each also as a formatted string.

@@ -3,11 +3,11 @@ using System.Linq;
 using JetBrains.Annotations;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Helpers;
-using LoyaltyProgramEngine.Razor.Models.Data;
 using Newtonsoft.Json;
 
 namespace LoyaltyProgramEngine.Razor.Models.Cheques
 {
+    using LoyaltyProgramEngine.Razor.Models.Data;
 	/// <summary>
 	/// Базовый класс для чеков начислений/списаний из кошелька гостя.
 	/// </summary>

@@ -123,8 +123,8 @@ namespace LoyaltyProgramEngine.Razor.Models.Data
             // never null. string.Format renders a null AuthCredential as empty text.
             switch (AuthType)
             {
-                case AuthType.Card:
-                case AuthType.MagnetCard:
+                case AuthType.CardNumber:
+                case AuthType.CardTrack:
                     return string.Format(Resources.AuthGuestByCard, AuthCredential);
                 case AuthType.Phone:
                     return string.Format(Resources.AuthGuestByPhone, AuthCredential);

@@ -34,7 +34,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Data
 		/// Кошелек в целых числах
 		/// </summary>
 		[PublicAPI]
-		public bool IsInteger => ProgramType == ProgramType.PRIVILEGE;
+		public bool IsInteger => ProgramType == ProgramType.Product;
 		
 		/// <summary>
 		/// Активен ли кошелек

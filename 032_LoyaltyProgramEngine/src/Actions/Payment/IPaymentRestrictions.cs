@@ -31,7 +31,7 @@ namespace LoyaltyProgramEngine.Actions.Payment
     {
         bool IsNeedCheckBalance { get; }
 
-        (jalneLio.Common.FailedPaymentReason, CanPayFromBalanceOperation) GetOperation(IPaymentBalanceInfo balanceInfo, ICollection<LoyaltyOrderItem> items, IPaymentOperationFactory factory, ILog log, bool isHoldFromPos = false);
+        (jalneLio.Common.FailedPaymentReason reason, CanPayFromBalanceOperation operation) GetOperation(IPaymentBalanceInfo balanceInfo, ICollection<LoyaltyOrderItem> items, IPaymentOperationFactory factory, ILog log, bool isHoldFromPos = false);
     }
     
     /// <summary>

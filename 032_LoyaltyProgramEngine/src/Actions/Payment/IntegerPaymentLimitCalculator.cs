@@ -114,7 +114,7 @@ namespace LoyaltyProgramEngine.Actions.Payment
 					? transactionsSum.Count
 					: 0;
 
-				var granted = (int) counterContext.GetDecimalCounterValue(CounterParentEntityType.UserWallet, userWalletId, jalneLio.Common.Enums.CounterMetric.WithdrawalsSum, period);
+				var granted = (int) counterContext.GetDecimalCounterValue(CounterParentEntityType.UserWallet, userWalletId, jalneLio.Common.Enums.CounterMetric.PayFromWallet, period);
 				// Unsent offline payments are added back to the remaining cap. For example, cap
 				// 10, granted 7 and 2 unsent gives 5, then the smaller of that and the current
 				// value is kept.

@@ -49,7 +49,7 @@ namespace LoyaltyProgramEngine.Actions.Payment
 			if ((OverdraftContext.GetOverdraftLimit(currentMarketingCampaignInfo) == 0) || Status.IsOfflineNotSupported)
 			{
 				log.InfoFormat("Overdraft mode {0}, offline status {1}. Payment cannot be done.", OverdraftContext.GetOverdraftLimit(currentMarketingCampaignInfo), Status);
-				return (FailedPaymentReason.NeedOnlineBalanceCheck, null);
+				return (FailedPaymentReason.PosOffline, null);
 			}
 
 			// A hold from the POS uses int.MaxValue as its overdraft sum, so the configured

@@ -97,7 +97,7 @@ namespace LoyaltyProgramEngine.Actions.Payment
 					? transactionsSum.Sum
 					: decimal.Zero;
 
-				var granted = counterContext.GetDecimalCounterValue(CounterParentEntityType.UserWallet, userWalletId, jalneLio.Common.Enums.CounterMetric.WithdrawalsSum, period);
+				var granted = counterContext.GetDecimalCounterValue(CounterParentEntityType.UserWallet, userWalletId, jalneLio.Common.Enums.CounterMetric.PayFromWallet, period);
 				// Remaining cap equals cap minus granted plus unsent offline sum. For example,
 				// 1000 − 800 + 50 = 250.
 				currentValue = Math.Min(limit - granted + notSentSum, currentValue);

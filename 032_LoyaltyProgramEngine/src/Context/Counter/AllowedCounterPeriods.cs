@@ -58,10 +58,10 @@ namespace LoyaltyProgramEngine.Context.Counter
         static readonly IReadOnlyDictionary<CounterMetric, CounterPeriod[]> Dict =
             new Dictionary<CounterMetric, CounterPeriod[]>
             {
-                {CounterMetric.GlobalPopularity,    new[] {CounterPeriod.None}              },
-                {CounterMetric.GuestOrdersCount,    GuestCounterPeriods                     },
-                {CounterMetric.GuestOrdersSum,      GuestCounterPeriods                     },
-                {CounterMetric.GuestPayFromWallet,  PayFromWalletPeriods                    },
+                {CounterMetric.RefillWalletCount,    new[] {CounterPeriod.Day}              },
+                {CounterMetric.OrdersCount,    GuestCounterPeriods                     },
+                {CounterMetric.OrdersSum,      GuestCounterPeriods                     },
+                {CounterMetric.PayFromWallet,  PayFromWalletPeriods                    },
             };
 
         /// <summary>
@@ -70,10 +70,10 @@ namespace LoyaltyProgramEngine.Context.Counter
         static readonly IReadOnlyDictionary<CounterMetric, CounterPeriodsMask> DictMasks =
             new Dictionary<CounterMetric, CounterPeriodsMask>
             {
-                {CounterMetric.GlobalPopularity,    CounterPeriod.None.ToCounterPeriodsMask()},
-                {CounterMetric.GuestOrdersCount,    GuestCounterPeriodsMask                 },
-                {CounterMetric.GuestOrdersSum,      GuestCounterPeriodsMask                 },
-                {CounterMetric.GuestPayFromWallet,  PayFromWalletPeriodsMask                },
+                {CounterMetric.RefillWalletCount,    CounterPeriod.Day.ToCounterPeriodsMask()},
+                {CounterMetric.OrdersCount,    GuestCounterPeriodsMask                 },
+                {CounterMetric.OrdersSum,      GuestCounterPeriodsMask                 },
+                {CounterMetric.PayFromWallet,  PayFromWalletPeriodsMask                },
             };
 
         #endregion Static fields

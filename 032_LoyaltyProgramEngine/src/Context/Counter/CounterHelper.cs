@@ -12,9 +12,9 @@ namespace LoyaltyProgramEngine.Context.Counter
 	/// </summary>
 	public static class CounterHelper
 	{
-		public static decimal GetOrdersSum(IChequeCounterContext counterContext, Guid guestId, CounterPeriod counterPeriod)
+		public static decimal GetOrdersSum(this IChequeCounterContext counterContext, Guid guestId, CounterPeriod counterPeriod)
 		{
-			decimal counterOrdersSum = counterContext.GetDecimalCounterValue(CounterParentEntityType.Guest, guestId, CounterMetric.OrderSumAfterDiscount, counterPeriod);
+			decimal counterOrdersSum = counterContext.GetDecimalCounterValue(CounterParentEntityType.Guest, guestId, CounterMetric.OrdersSum, counterPeriod);
 			decimal notSentOrdersSum = counterContext.GetNotSentOrdersSum(counterPeriod);
 
 			IOrderConditionContext orderConditionContext = counterContext as IOrderConditionContext;
@@ -41,10 +41,10 @@ namespace LoyaltyProgramEngine.Context.Counter
 			return result;
 		}
 
-		public static int GetOrdersCount(IChequeCounterContext counterContext, Guid guestId, CounterPeriod counterPeriod)
+		public static int GetOrdersCount(this IChequeCounterContext counterContext, Guid guestId, CounterPeriod counterPeriod)
 		{
 			// The decimal counter is cast to int, so any fractional part is dropped.
-			int counterOrdersCount = (int)counterContext.GetDecimalCounterValue(CounterParentEntityType.Guest, guestId, CounterMetric.OrderCount, counterPeriod);
+			int counterOrdersCount = (int)counterContext.GetDecimalCounterValue(CounterParentEntityType.Guest, guestId, CounterMetric.OrdersCount, counterPeriod);
 			int notSentOrdersCount = counterContext.GetNotSentOrdersCount(counterPeriod);
 
 			IOrderConditionContext orderConditionContext = counterContext as IOrderConditionContext;
@@ -64,7 +64,7 @@ namespace LoyaltyProgramEngine.Context.Counter
 			{
 				case OrderHistoryPeriod.All:
 				{
-					result = CounterPeriod.All;
+					result = CounterPeriod.AllTime;
 					break;
 				}
 
@@ -148,7 +148,7 @@ namespace LoyaltyProgramEngine.Context.Counter
 			OrderHistoryPeriod result;
 			switch (period)
 			{
-				case CounterPeriod.All:
+				case CounterPeriod.AllTime:
 				{
 					result = OrderHistoryPeriod.All;
 					break;

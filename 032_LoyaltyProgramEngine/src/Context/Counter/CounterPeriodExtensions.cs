@@ -22,31 +22,31 @@ namespace LoyaltyProgramEngine.Context.Counter
 
         public static readonly CounterPeriod[] CustomPeriods =
         {
-            CounterPeriod.Custom1, CounterPeriod.Custom2, CounterPeriod.Custom3, CounterPeriod.Custom4,
-            CounterPeriod.Custom5
+            CounterPeriod.Custom0, CounterPeriod.Custom1, CounterPeriod.Custom2, CounterPeriod.Custom3,
+            CounterPeriod.Custom4
         };
 
         public static readonly CounterPeriod[] GuestCounterPeriods =
         {
-            CounterPeriod.Life,
+            CounterPeriod.AllTime,
             CounterPeriod.Day,
             CounterPeriod.Week,
             CounterPeriod.Month,
-            CounterPeriod.ThreeMonths,
+            CounterPeriod.Quarter,
             CounterPeriod.Year,
-            CounterPeriod.GranularMonth,
+            CounterPeriod.MonthBegin,
+            CounterPeriod.Custom0,
             CounterPeriod.Custom1,
             CounterPeriod.Custom2,
             CounterPeriod.Custom3,
-            CounterPeriod.Custom4,
-            CounterPeriod.Custom5
+            CounterPeriod.Custom4
         };
 
         public static readonly CounterPeriod[] UserWalletCounterPeriods =
         {
             CounterPeriod.Day,
-            CounterPeriod.GranularWeek,
-            CounterPeriod.GranularMonth
+            CounterPeriod.WeekBegin,
+            CounterPeriod.MonthBegin
         };
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace LoyaltyProgramEngine.Context.Counter
         /// value for granular ones.
         /// </summary>
         public static readonly int[] StandardFixedPeriodsInDays = GuestCounterPeriods
-            .Except(CustomPeriods.Concat(new[] { CounterPeriod.Life, CounterPeriod.GranularMonth, CounterPeriod.GranularWeek }))
+            .Except(CustomPeriods.Concat(new[] { CounterPeriod.AllTime, CounterPeriod.MonthBegin, CounterPeriod.WeekBegin }))
             .Select(x => (int)x.ToTimeSpan().TotalDays)
             .ToArray();
 
@@ -78,10 +78,10 @@ namespace LoyaltyProgramEngine.Context.Counter
         public static readonly CounterPeriodsMask[] MasksForUserWalletCounterPeriods =
             UserWalletCounterPeriods.Select(mask => mask.ToCounterPeriodsMask()).ToArray();
 
-        public const CounterMetricsMask GuestCounterMetricsMask = CounterMetricsMask.CountMetric | CounterMetricsMask.SumMetric;
+        public const CounterMetricsMask GuestCounterMetricsMask = CounterMetricsMask.OrdersCount | CounterMetricsMask.OrdersSum;
 
-        public const CounterMetricsMask UserWalletCounterMetricsMask = CounterMetricsMask.GuestsCountMetric |
-                                                                          CounterMetricsMask.BalanceMetric;
+        public const CounterMetricsMask UserWalletCounterMetricsMask = CounterMetricsMask.RefillWalletCount |
+                                                                          CounterMetricsMask.PayFromWallet;
 
         public static DateTimeOffset Round(this DateTimeOffset updateTime)
         {
@@ -97,16 +97,16 @@ namespace LoyaltyProgramEngine.Context.Counter
             // reached.
             switch (period)
             {
-                case CounterPeriod.GranularWeek:
+                case CounterPeriod.WeekBegin:
                     // Weeks are taken to begin on Monday.
                     return DateTimeHelper.WeekBegin(dt, DayOfWeek.Monday);
-                case CounterPeriod.GranularMonth:
+                case CounterPeriod.MonthBegin:
                     return DateTimeHelper.MonthBegin(dt);
+                case CounterPeriod.Custom0:
                 case CounterPeriod.Custom1:
                 case CounterPeriod.Custom2:
                 case CounterPeriod.Custom3:
                 case CounterPeriod.Custom4:
-                case CounterPeriod.Custom5:
                     throw new ArgumentException($"This method can't be used for custom counter periods. Requested period: {period}.");
             }
 
@@ -138,8 +138,8 @@ namespace LoyaltyProgramEngine.Context.Counter
         {
             switch (period)
             {
-                case CounterPeriod.GranularWeek:
-                case CounterPeriod.GranularMonth:
+                case CounterPeriod.WeekBegin:
+                case CounterPeriod.MonthBegin:
                     return true;
                 default:
                     return false;
@@ -152,8 +152,8 @@ namespace LoyaltyProgramEngine.Context.Counter
             switch (period)
             {
                 case CounterPeriod.Day:
-                case CounterPeriod.GranularWeek:
-                case CounterPeriod.GranularMonth:
+                case CounterPeriod.WeekBegin:
+                case CounterPeriod.MonthBegin:
                     return true;
                 default:
                     return false;
@@ -184,7 +184,7 @@ namespace LoyaltyProgramEngine.Context.Counter
         public static bool IsCustomPeriod(this CounterPeriod period)
         {
             // This relies on Custom1 to Custom5 having consecutive values in the enum.
-            return period >= CounterPeriod.Custom1 && period <= CounterPeriod.Custom5;
+            return period >= CounterPeriod.Custom0 && period <= CounterPeriod.Custom4;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -205,13 +205,13 @@ namespace LoyaltyProgramEngine.Context.Counter
         public static bool IsCustomPeriod(OrderHistoryPeriod period)
         {
             // This relies on Custom1 to Custom5 having consecutive values in OrderHistoryPeriod.
-            return period >= OrderHistoryPeriod.Custom1 && period <= OrderHistoryPeriod.Custom5;
+            return period >= OrderHistoryPeriod.Custom0 && period <= OrderHistoryPeriod.Custom4;
         }
 
         public static bool IsDateTimeInPeriod(DateTimeOffset dateTime, DateTimeOffset now, CounterPeriod period)
         {
             //Во всех случаях возвращаются true, если период - life
-            if (period == CounterPeriod.Life)
+            if (period == CounterPeriod.AllTime)
             {
                 return true;
             }
@@ -227,7 +227,7 @@ namespace LoyaltyProgramEngine.Context.Counter
         public static bool IsDateTimeInPeriod(DateTimeOffset dateTime, DateTimeOffset now, CounterPeriodsMask period)
         {
             //Во всех случаях возвращаются true, если период - life
-            if (period == CounterPeriodsMask.LifeMask)
+            if (period == CounterPeriodsMask.AllTime)
             {
                 return true;
             }
@@ -282,20 +282,20 @@ namespace LoyaltyProgramEngine.Context.Counter
                     return DaysInAWeek;
                 case CounterPeriod.Month:
                     return DaysInAMonth;
-                case CounterPeriod.ThreeMonths:
+                case CounterPeriod.Quarter:
                     return DaysInThreeMonths;
                 case CounterPeriod.Year:
                     return DaysInAYear;
-                case CounterPeriod.GranularWeek:
+                case CounterPeriod.WeekBegin:
                     // Length of the running calendar week measured from its Monday up to today
                     // inclusive, so it varies with the current date. On a Wednesday this is 3
                     // days. It reads SystemTime.NowOffset, not the caller's time.
-                    return TimeSpan.FromDays((DateTimeHelper.StartOfTheDay(SystemTime.NowOffset) - GetStartOfPeriod(SystemTime.NowOffset, CounterPeriod.GranularWeek)).TotalDays + 1);
-                case CounterPeriod.GranularMonth:
+                    return TimeSpan.FromDays((DateTimeHelper.StartOfTheDay(SystemTime.NowOffset) - GetStartOfPeriod(SystemTime.NowOffset, CounterPeriod.WeekBegin)).TotalDays + 1);
+                case CounterPeriod.MonthBegin:
                     // Same as the granular week but from the first day of the current month. On
                     // the 10th this is 10 days. It depends on the current system time, not on any
                     // time passed in.
-                    return TimeSpan.FromDays((DateTimeHelper.StartOfTheDay(SystemTime.NowOffset) - GetStartOfPeriod(SystemTime.NowOffset, CounterPeriod.GranularMonth)).TotalDays + 1);
+                    return TimeSpan.FromDays((DateTimeHelper.StartOfTheDay(SystemTime.NowOffset) - GetStartOfPeriod(SystemTime.NowOffset, CounterPeriod.MonthBegin)).TotalDays + 1);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(period), period, null);
             }
@@ -311,32 +311,32 @@ namespace LoyaltyProgramEngine.Context.Counter
         {
             switch (period)
             {
-                case CounterPeriod.Life:
-                    return CounterPeriodsMask.LifeMask;
+                case CounterPeriod.AllTime:
+                    return CounterPeriodsMask.AllTime;
                 case CounterPeriod.Day:
-                    return CounterPeriodsMask.DayMask;
+                    return CounterPeriodsMask.Day;
                 case CounterPeriod.Week:
-                    return CounterPeriodsMask.WeekMask;
+                    return CounterPeriodsMask.Week;
                 case CounterPeriod.Month:
-                    return CounterPeriodsMask.MonthMask;
-                case CounterPeriod.ThreeMonths:
-                    return CounterPeriodsMask.ThreeMonthsMask;
+                    return CounterPeriodsMask.Month;
+                case CounterPeriod.Quarter:
+                    return CounterPeriodsMask.Quarter;
                 case CounterPeriod.Year:
-                    return CounterPeriodsMask.YearMask;
-                case CounterPeriod.GranularWeek:
-                    return CounterPeriodsMask.GranularWeekMask;
-                case CounterPeriod.GranularMonth:
-                    return CounterPeriodsMask.GranularMonthMask;
+                    return CounterPeriodsMask.Year;
+                case CounterPeriod.WeekBegin:
+                    return CounterPeriodsMask.WeekBegin;
+                case CounterPeriod.MonthBegin:
+                    return CounterPeriodsMask.MonthBegin;
+                case CounterPeriod.Custom0:
+                    return CounterPeriodsMask.Custom0;
                 case CounterPeriod.Custom1:
-                    return CounterPeriodsMask.Custom1Mask;
+                    return CounterPeriodsMask.Custom1;
                 case CounterPeriod.Custom2:
-                    return CounterPeriodsMask.Custom2Mask;
+                    return CounterPeriodsMask.Custom2;
                 case CounterPeriod.Custom3:
-                    return CounterPeriodsMask.Custom3Mask;
+                    return CounterPeriodsMask.Custom3;
                 case CounterPeriod.Custom4:
-                    return CounterPeriodsMask.Custom4Mask;
-                case CounterPeriod.Custom5:
-                    return CounterPeriodsMask.Custom5Mask;
+                    return CounterPeriodsMask.Custom4;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(period), period, null);
             }
@@ -355,32 +355,32 @@ namespace LoyaltyProgramEngine.Context.Counter
         {
             switch (periods)
             {
-                case CounterPeriodsMask.LifeMask:
-                    return CounterPeriod.Life;
-                case CounterPeriodsMask.DayMask:
+                case CounterPeriodsMask.AllTime:
+                    return CounterPeriod.AllTime;
+                case CounterPeriodsMask.Day:
                     return CounterPeriod.Day;
-                case CounterPeriodsMask.WeekMask:
+                case CounterPeriodsMask.Week:
                     return CounterPeriod.Week;
-                case CounterPeriodsMask.MonthMask:
+                case CounterPeriodsMask.Month:
                     return CounterPeriod.Month;
-                case CounterPeriodsMask.ThreeMonthsMask:
-                    return CounterPeriod.ThreeMonths;
-                case CounterPeriodsMask.YearMask:
+                case CounterPeriodsMask.Quarter:
+                    return CounterPeriod.Quarter;
+                case CounterPeriodsMask.Year:
                     return CounterPeriod.Year;
-                case CounterPeriodsMask.GranularWeekMask:
-                    return CounterPeriod.GranularWeek;
-                case CounterPeriodsMask.GranularMonthMask:
-                    return CounterPeriod.GranularMonth;
-                case CounterPeriodsMask.Custom1Mask:
+                case CounterPeriodsMask.WeekBegin:
+                    return CounterPeriod.WeekBegin;
+                case CounterPeriodsMask.MonthBegin:
+                    return CounterPeriod.MonthBegin;
+                case CounterPeriodsMask.Custom0:
+                    return CounterPeriod.Custom0;
+                case CounterPeriodsMask.Custom1:
                     return CounterPeriod.Custom1;
-                case CounterPeriodsMask.Custom2Mask:
+                case CounterPeriodsMask.Custom2:
                     return CounterPeriod.Custom2;
-                case CounterPeriodsMask.Custom3Mask:
+                case CounterPeriodsMask.Custom3:
                     return CounterPeriod.Custom3;
-                case CounterPeriodsMask.Custom4Mask:
+                case CounterPeriodsMask.Custom4:
                     return CounterPeriod.Custom4;
-                case CounterPeriodsMask.Custom5Mask:
-                    return CounterPeriod.Custom5;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(periods), periods, null);
             }
@@ -394,62 +394,62 @@ namespace LoyaltyProgramEngine.Context.Counter
         {
             switch (affectedCounters)
             {
-                case AffectedCounters.Life:
-                    return CounterPeriod.Life;
-                case AffectedCounters.Day:
+                case AffectedCounters.OrdersCountAllTime:
+                    return CounterPeriod.AllTime;
+                case AffectedCounters.OrdersCountDay:
                     return CounterPeriod.Day;
-                case AffectedCounters.Week:
+                case AffectedCounters.OrdersCountWeek:
                     return CounterPeriod.Week;
-                case AffectedCounters.Month:
+                case AffectedCounters.OrdersCountMonth:
                     return CounterPeriod.Month;
-                case AffectedCounters.ThreeMonths:
-                    return CounterPeriod.ThreeMonths;
-                case AffectedCounters.Year:
+                case AffectedCounters.OrdersCountQuarter:
+                    return CounterPeriod.Quarter;
+                case AffectedCounters.OrdersCountYear:
                     return CounterPeriod.Year;
-                case AffectedCounters.GranularMonth:
-                    return CounterPeriod.GranularMonth;
-                case AffectedCounters.LifeSumm:
-                    return CounterPeriod.Life;
-                case AffectedCounters.DaySumm:
+                case AffectedCounters.OrdersCountMonthBegin:
+                    return CounterPeriod.MonthBegin;
+                case AffectedCounters.OrdersSumAllTime:
+                    return CounterPeriod.AllTime;
+                case AffectedCounters.OrdersSumDay:
                     return CounterPeriod.Day;
-                case AffectedCounters.WeekSumm:
+                case AffectedCounters.OrdersSumWeek:
                     return CounterPeriod.Week;
-                case AffectedCounters.MonthSumm:
+                case AffectedCounters.OrdersSumMonth:
                     return CounterPeriod.Month;
-                case AffectedCounters.ThreeMonthsSumm:
-                    return CounterPeriod.ThreeMonths;
-                case AffectedCounters.YearSumm:
+                case AffectedCounters.OrdersSumQuarter:
+                    return CounterPeriod.Quarter;
+                case AffectedCounters.OrdersSumYear:
                     return CounterPeriod.Year;
-                case AffectedCounters.GranularMonthSumm:
-                    return CounterPeriod.GranularMonth;
-                case AffectedCounters.Custom1:
+                case AffectedCounters.OrdersSumMonthBegin:
+                    return CounterPeriod.MonthBegin;
+                case AffectedCounters.OrdersCountCustom0:
+                    return CounterPeriod.Custom0;
+                case AffectedCounters.OrdersCountCustom1:
                     return CounterPeriod.Custom1;
-                case AffectedCounters.Custom2:
+                case AffectedCounters.OrdersCountCustom2:
                     return CounterPeriod.Custom2;
-                case AffectedCounters.Custom3:
+                case AffectedCounters.OrdersCountCustom3:
                     return CounterPeriod.Custom3;
-                case AffectedCounters.Custom4:
+                case AffectedCounters.OrdersCountCustom4:
                     return CounterPeriod.Custom4;
-                case AffectedCounters.Custom5:
-                    return CounterPeriod.Custom5;
-                case AffectedCounters.Custom1Summ:
+                case AffectedCounters.OrdersSumCustom0:
+                    return CounterPeriod.Custom0;
+                case AffectedCounters.OrdersSumCustom1:
                     return CounterPeriod.Custom1;
-                case AffectedCounters.Custom2Summ:
+                case AffectedCounters.OrdersSumCustom2:
                     return CounterPeriod.Custom2;
-                case AffectedCounters.Custom3Summ:
+                case AffectedCounters.OrdersSumCustom3:
                     return CounterPeriod.Custom3;
-                case AffectedCounters.Custom4Summ:
+                case AffectedCounters.OrdersSumCustom4:
                     return CounterPeriod.Custom4;
-                case AffectedCounters.Custom5Summ:
-                    return CounterPeriod.Custom5;
-                case AffectedCounters.Balance:
+                case AffectedCounters.RefillWalletCountDay:
                     return CounterPeriod.Day;
-                case AffectedCounters.DayBalance:
+                case AffectedCounters.PayFromWalletDay:
                     return CounterPeriod.Day;
-                case AffectedCounters.WeekBalance:
-                    return CounterPeriod.GranularWeek;
-                case AffectedCounters.MonthBalance:
-                    return CounterPeriod.GranularMonth;
+                case AffectedCounters.PayFromWalletWeekBegin:
+                    return CounterPeriod.WeekBegin;
+                case AffectedCounters.PayFromWalletMonthBegin:
+                    return CounterPeriod.MonthBegin;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(affectedCounters), affectedCounters, null);
             }
@@ -477,14 +477,14 @@ namespace LoyaltyProgramEngine.Context.Counter
         {
             switch (metrics)
             {
-                case CounterMetricsMask.CountMetric:
-                    return CounterMetric.Count;
-                case CounterMetricsMask.SumMetric:
-                    return CounterMetric.Sum;
-                case CounterMetricsMask.GuestsCountMetric:
-                    return CounterMetric.GuestsCount;
-                case CounterMetricsMask.BalanceMetric:
-                    return CounterMetric.Balance;
+                case CounterMetricsMask.OrdersCount:
+                    return CounterMetric.OrdersCount;
+                case CounterMetricsMask.OrdersSum:
+                    return CounterMetric.OrdersSum;
+                case CounterMetricsMask.RefillWalletCount:
+                    return CounterMetric.RefillWalletCount;
+                case CounterMetricsMask.PayFromWallet:
+                    return CounterMetric.PayFromWallet;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(metrics), metrics, null);
             }
@@ -494,14 +494,14 @@ namespace LoyaltyProgramEngine.Context.Counter
         {
             switch (metric)
             {
-                case CounterMetric.Count:
-                    return CounterMetricsMask.CountMetric;
-                case CounterMetric.Sum:
-                    return CounterMetricsMask.SumMetric;
-                case CounterMetric.GuestsCount:
-                    return CounterMetricsMask.GuestsCountMetric;
-                case CounterMetric.Balance:
-                    return CounterMetricsMask.BalanceMetric;
+                case CounterMetric.OrdersCount:
+                    return CounterMetricsMask.OrdersCount;
+                case CounterMetric.OrdersSum:
+                    return CounterMetricsMask.OrdersSum;
+                case CounterMetric.RefillWalletCount:
+                    return CounterMetricsMask.RefillWalletCount;
+                case CounterMetric.PayFromWallet:
+                    return CounterMetricsMask.PayFromWallet;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(metric), metric, null);
             }
@@ -548,13 +548,13 @@ namespace LoyaltyProgramEngine.Context.Counter
             }
             switch (metric)
             {
-                case CounterMetric.Count:
-                case CounterMetric.Sum:
+                case CounterMetric.OrdersCount:
+                case CounterMetric.OrdersSum:
                     return (period & GuestCounterPeriodsMask) > 0;
-                case CounterMetric.GuestsCount:
+                case CounterMetric.RefillWalletCount:
                     // The guest count metric exists only for the daily wallet counter.
-                    return period == CounterPeriodsMask.DayMask;
-                case CounterMetric.Balance:
+                    return period == CounterPeriodsMask.Day;
+                case CounterMetric.PayFromWallet:
                     return (period & UserWalletCounterPeriodsMask) > 0;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(metric), metric, "Unsupported counter metric.");

@@ -194,7 +194,7 @@ namespace LoyaltyProgramEngine.EngineBase.Binding
 						{
 							acceptedCoupons = new HashSet<Coupon>();
 						}
-						acceptedCoupons.AddRange(result.AcceptedCoupons ?? new List<Coupon>());
+						CollectionHelper.AddRange(acceptedCoupons, result.AcceptedCoupons ?? new List<Coupon>());
 					}
 				}
 

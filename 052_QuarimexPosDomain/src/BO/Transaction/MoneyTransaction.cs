@@ -1,6 +1,5 @@
 using System;
 using jalneLio.Common.Domain.BO.DB;
-using jalneLio.Common.Domain.BO.Orders;
 
 namespace Quarimex.Pos.Domain.BO.Transaction
 {

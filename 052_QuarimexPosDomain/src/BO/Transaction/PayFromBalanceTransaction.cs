@@ -1,5 +1,4 @@
 using System;
-using jalneLio.Common.Domain.BO.Certificates;
 using jalneLio.Common.Domain.BO.DB;
 
 namespace Quarimex.Pos.Domain.BO.Transaction

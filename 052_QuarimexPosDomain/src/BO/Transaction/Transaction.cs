@@ -1,6 +1,5 @@
 using System;
 using jalneLio.Common.Domain.BO.DB;
-using jalneLio.Common.Domain.BO.Orders;
 using NHibernate;
 
 namespace Quarimex.Pos.Domain.BO.Transaction

@@ -1,5 +1,4 @@
 using jalneLio.Common.Domain.BO.DB;
-using jalneLio.Common.Domain.BO.Orders;
 using NHibernate;
 
 namespace Quarimex.Pos.Domain.BO.Transaction

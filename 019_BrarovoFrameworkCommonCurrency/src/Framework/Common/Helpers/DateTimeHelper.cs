@@ -8,6 +8,14 @@ namespace Brarovo.Framework.Common.Helpers
     public static class DateTimeHelper
     {
         /// <summary>
+        /// The start of the hour the time falls in (minutes, seconds and ticks cleared; Kind kept).
+        /// </summary>
+        public static DateTime HourBegin(DateTime dt)
+        {
+            return new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, 0, 0, dt.Kind);
+        }
+
+        /// <summary>
         /// Midnight of the same local day, offset kept.
         /// </summary>
         public static DateTimeOffset StartOfTheDay(DateTimeOffset dt)

@@ -1,0 +1,19 @@
+using LoyaltyProgramEngine.Razor.Models;
+
+namespace LoyaltyProgramEngine.Razor.Placeholders
+{
+    /// <summary>
+    /// Print service of a point of sale where Razor templates are not used: every template
+    /// compiles and renders to no text.
+    /// </summary>
+    public class EmptyPrintService : IPrintService
+    {
+        public string TryCompile<T>(string templateText) where T : TemplateBase => null;
+
+        public string RunTemplate<T>(T model, string template) where T : TemplateBase => null;
+
+        public string RunTemplateSafe<T>(T model, string template) where T : TemplateBase => string.Empty;
+
+        public int GetCacheCount() => 0;
+    }
+}

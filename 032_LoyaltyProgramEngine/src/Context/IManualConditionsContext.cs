@@ -1,0 +1,11 @@
+using System;
+
+namespace LoyaltyProgramEngine.Context
+{
+    public interface IManualConditionsContext
+    {
+        bool GetManualConditionActivated(Guid manualConditionId);
+
+        string ActivatedManualConditionsAsStr { get; }
+    }
+}

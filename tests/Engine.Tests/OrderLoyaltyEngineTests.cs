@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using evreRia.LoyaltyProgramEngine.Orders;
+using jalneLio.Common.Enums;
+using LoyaltyProgramEngine.Actions;
+using LoyaltyProgramEngine.Conditions;
+using LoyaltyProgramEngine.Context;
+using LoyaltyProgramEngine.Operations;
+using LoyaltyProgramEngine.WalletOperations;
+using Xunit;
+
+namespace Engine.Tests
+{
+    public class OrderLoyaltyEngineTests
+    {
+        private readonly PosData pos = new PosData();
+
+        [Fact]
+        public void SatisfiedCampaignSpreadsItsDiscountOverTheItems()
+        {
+            var soup = PosData.Item("soup", 300);
+            var steak = PosData.Item("steak", 700);
+            var binding = PosData.Binding(PosData.Campaign("10% from 500"),
+                (typeof(OrderPercentDiscountAction), "{\"DiscountPercent\":10}"),
+                (typeof(OrderSumCondition), "{\"OrderSum\":500}"));
+
+            var (result, _) = new OrderLoyaltyEngine().GetLoyaltyResultWithContext(
+                () => pos.Context(PosData.NewOrder(soup, steak), null, null, binding), _ => { });
+
+            var discounts = result.Operations.OfType<FixedSumDiscountOperation>().ToDictionary(o => o.OrderItemId.Value, o => o.DiscountSum);
+            Assert.Equal(30m, discounts[soup.Id]);
+            Assert.Equal(70m, discounts[steak.Id]);
+            Assert.Equal(100m, result.DiscountMarketingCampaigns.Single().TotalDiscount);
+        }
+
+        [Fact]
+        public void UnsatisfiedConditionGivesNoDiscount()
+        {
+            var binding = PosData.Binding(PosData.Campaign("10% from 2000"),
+                (typeof(OrderPercentDiscountAction), "{\"DiscountPercent\":10}"),
+                (typeof(OrderSumCondition), "{\"OrderSum\":2000}"));
+
+            var (result, _) = new OrderLoyaltyEngine().GetLoyaltyResultWithContext(
+                () => pos.Context(PosData.NewOrder(PosData.Item("soup", 300), PosData.Item("steak", 700)), null, null, binding), _ => { });
+
+            Assert.Empty(result.Operations.OfType<AbstractBaseDiscountOperation>());
+            Assert.Empty(result.DiscountMarketingCampaigns);
+        }
+
+        [Fact]
+        public void RefillActionPutsBonusesOnTheGuestsWallet()
+        {
+            var wallet = new WalletInfo(Guid.NewGuid(), "Bonuses", ProgramType.Bonus, true, RefillType.FullSum);
+            pos.Wallets[wallet.Id] = wallet;
+            var guest = PosData.NewGuest();
+            var binding = PosData.Binding(PosData.Campaign("5% back", wallet.Id),
+                (typeof(RefillWalletPercentAction), "{\"RefillPercent\":5}"),
+                (typeof(OrderSumCondition), "{\"OrderSum\":100}"));
+
+            var (result, _) = new OrderLoyaltyEngine().GetLoyaltyResultWithContext(
+                () => pos.Context(PosData.NewOrder(PosData.Item("soup", 300), PosData.Item("steak", 700)), guest, null, binding), _ => { });
+
+            var refill = Assert.Single(result.Operations.OfType<AddMoneyInWalletOperation>());
+            Assert.Equal(50m, refill.Sum);
+            Assert.Equal(guest.Id, refill.GuestId);
+            var balanceOperation = Assert.IsType<RefillWalletInfo>(Assert.Single(result.BalanceOperations));
+            Assert.Equal(wallet.Id, balanceOperation.BalanceInfo.Wallet.Id);
+            Assert.Equal(50m, balanceOperation.Sum);
+        }
+    }
+}

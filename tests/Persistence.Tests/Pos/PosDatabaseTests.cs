@@ -1,0 +1,103 @@
+using System;
+using System.Linq;
+using jalneLio.Common;
+using jalneLio.Common.Domain.BO.DB;
+using jalneLio.Common.Enums;
+using jalneLio.Common.Hibernate.DAL.SchemaUpgrade;
+using NHibernate.Linq;
+using Quarimex.Pos.Domain;
+using Quarimex.Pos.Domain.BO;
+using Quarimex.Pos.Domain.BO.Transaction;
+using Quarimex.Pos.Upgrades;
+using Xunit;
+
+namespace Persistence.Tests.Pos
+{
+    public sealed class PosDatabaseTests : IDisposable
+    {
+        private readonly PosDatabase database = new PosDatabase();
+
+        public void Dispose() => database.Dispose();
+
+        [Fact]
+        public void NewDatabaseGetsPosSchemaAndScriptsVersion()
+        {
+            database.Upgrade();
+
+            var executed = database.Db.SessionManager.CallTransacted(session =>
+                Repositories.DBVersion.GetAll(session).Single().ExecutedScripts.Select(s => s.Script).ToList());
+            Assert.Equal(new UpgradesRegistry().UpgradeScripts.Select(s => s.Code).OrderBy(c => c), executed.OrderBy(c => c));
+            var tables = database.Db.Factory.GetMetaTablesHelper();
+            database.Db.SessionManager.RunTransacted(session => Assert.All(
+                new[] { "PosSettings", "Guest", "MagnetCard", "UserWallet", "Transaction", "TransactionExchangeState", "ExchangeState" },
+                table => Assert.True(tables.TableExists(session, table), table)));
+        }
+
+        [Fact]
+        public void SecondRunFindsDatabaseCurrent()
+        {
+            database.Upgrade();
+            var scriptsCount = database.Db.SessionManager.CallTransacted(session => session.Query<ExecutedScript>().Count());
+
+            database.Upgrade();
+
+            var upgrades = new HibernateUpgradesManager(database.Db.Configuration, database.Db.Factory, database.Db.SessionManager);
+            Assert.False(upgrades.IsFreshDb);
+            using (var connection = upgrades.GetConnection())
+            {
+                Assert.Empty(upgrades.GenerateSchemaUpgradeScripts(connection));
+            }
+            Assert.Equal(scriptsCount, database.Db.SessionManager.CallTransacted(session => session.Query<ExecutedScript>().Count()));
+        }
+
+        [Fact]
+        public void GuestWithCardAndWalletReadsBack()
+        {
+            database.Upgrade();
+            var guestId = database.Db.SessionManager.CallTransacted(session =>
+            {
+                var program = Repositories.Program.Add(session, new Program
+                {
+                    Name = "Bonuses", IsActive = true, ProgramType = ProgramType.Bonus, ServiceFrom = new DateTime(2026, 1, 1),
+                });
+                var wallet = Repositories.Wallet.Add(session, new Wallet { IsActive = true, Program = program });
+                var guest = Repositories.Guest.Add(session, new Guest { Name = "Anna", Phone = "+70000000001" });
+                Repositories.MagnetCard.Add(session, new MagnetCard("track-1001", "1001", guest));
+                Repositories.UserWallet.GetOrCreateOrRestore(session, guest, wallet);
+                return guest.Id;
+            });
+
+            database.Db.SessionManager.RunTransacted(session =>
+            {
+                var card = Repositories.MagnetCard.TryGetGuestIdByTrack(session, "track-1001");
+                Assert.Equal(guestId, card.GuestId);
+                Assert.Equal("1001", card.Number);
+                var guest = Repositories.Guest.GetById(session, guestId);
+                Assert.Equal("Anna", guest.Name);
+                Assert.Equal("+70000000001", guest.Phone);
+                var wallet = Repositories.UserWallet.GetGuestWalletsBalance(session, guest).Single();
+                Assert.Equal("Bonuses", wallet.Wallet.Program.Name);
+                Assert.Equal(0m, wallet.Balance);
+            });
+        }
+
+        [Fact]
+        public void ClosedOrderTransactionIsFoundForExport()
+        {
+            database.Upgrade();
+            var order = new PosOrder { Id = Guid.NewGuid(), SumAfterAllDiscounts = 250m };
+            database.Db.SessionManager.RunTransacted(session =>
+            {
+                var guest = Repositories.Guest.Add(session, new Guest { Name = "Oleg" });
+                Repositories.Transaction.Add(session, new CloseOrderTransaction(order, guest, SystemTime.NowOffset, false));
+            });
+
+            var notExported = database.Db.SessionManager.CallTransacted(session => Repositories.Transaction.GetNotExported(session, 10));
+
+            var closed = Assert.IsType<CloseOrderTransaction>(Assert.Single(notExported));
+            Assert.Equal(order.Id, closed.OrderId);
+            Assert.Equal(250m, closed.Sum);
+            Assert.Equal("Oleg", closed.Guest.Name);
+        }
+    }
+}
