@@ -6,6 +6,8 @@ namespace Quarimex.Pos.Contracts.Data
 	/// </summary>
 	public enum ClientProtocol
 	{
+		// No protocol given by the client.
+		Unknown = 0,
 		Basic = 1,
 		BasicV2 = 2,
 		V3LoyaltyOperationAmount = 3,

@@ -7,6 +7,8 @@ using Quarimex.Pos.Domain.BO;
 using jalneLio.Common;
 using LoyaltyProgramEngine.Conditions;
 using LoyaltyProgramEngine.Context;
+using LoyaltyProgramEngine.Context.Action;
+using LoyaltyProgramEngine.Context.Condition;
 
 namespace Quarimex.Pos.Converters
 {

@@ -9,6 +9,9 @@ namespace jalneLio.Common.Enums
         SyncVisitedGuests = 1,
         DoNotSync = 2,
 
+        // Name used by the POS guest service: guests are looked up on main only on demand.
+        ClientOnly = DoNotSync,
+
         // Name used by jalneLio.Domain.
         Complete = FullSync,
 

@@ -5,6 +5,7 @@ namespace Quarimex.Pos.Converters
 	using Pos.Contracts.Exceptions;
 	using jalneLio.Service.Contracts.Front.Exceptions;
 	using jalneLio.Common.Exceptions;
+	using BusinessProcessException = jalneLio.Common.Exceptions.BusinessProcessException;
 
     /// <summary>
     /// Converters for fault reasons.

@@ -35,9 +35,9 @@ namespace Quarimex.Pos.Converters
                 throw new ArgumentNullException("MainServerId");
             }
 
-            // Both Cancelled and Removed are sent as deleted. Every other status is sent as an
-            // active link.
-            var isDeleted = guestToPosLink.Status == GuestToPosLinkStatus.Cancelled || guestToPosLink.Status == GuestToPosLinkStatus.Removed;
+            // No link status marks a removed link (a removed link leaves the table), so every
+            // link is sent as an active one.
+            var isDeleted = false;
 
             return new Server.Contracts.Data.Synchronize.Guests.GuestToPosLink(guestToPosLink.Guest.MainServerId.Value, isDeleted);
         }

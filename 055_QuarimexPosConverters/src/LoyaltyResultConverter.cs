@@ -5,6 +5,7 @@ using LoyaltyProgramEngine;
 using LoyaltyProgramEngine.Actions;
 using LoyaltyProgramEngine.Actions.BaseCombo;
 using LoyaltyProgramEngine.Operations;
+using DiscountMarketingCampaign = LoyaltyProgramEngine.Context.DiscountMarketingCampaign;
 using Quarimex.Pos.Contracts.Data;
 using Quarimex.Pos.Domain.BO;
 using ProgramType = Quarimex.Pos.Contracts.Data.ProgramType;
@@ -233,19 +234,19 @@ namespace Quarimex.Pos.Converters
 		{
 			switch (source)
 			{
-				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.NotChange:
-					return ComboSpecification.ComboPriceModificationType.NotChange;
-				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.Increase:
-					return ComboSpecification.ComboPriceModificationType.Increase;
-				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.Decrease:
-					return ComboSpecification.ComboPriceModificationType.Decrease;
-				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.IncreaseByPercent:
-					return ComboSpecification.ComboPriceModificationType.IncreaseByPercent;
-				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.DecreaseByPercent:
-					return ComboSpecification.ComboPriceModificationType.DecreaseByPercent;
-				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.FixPrice:
-					// The engine's FixPrice is named Fixed on the terminal side.
-					return ComboSpecification.ComboPriceModificationType.Fixed;
+				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.FixedPrice:
+					return ComboSpecification.ComboPriceModificationType.FixedPrice;
+				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.FixedPositionPrice:
+					return ComboSpecification.ComboPriceModificationType.FixedPositionPrice;
+				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.CheapestProductDiscountPercent:
+					return ComboSpecification.ComboPriceModificationType.CheapestProductDiscountPercent;
+				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.MostExpensiveProductDiscountPercent:
+					return ComboSpecification.ComboPriceModificationType.MostExpensiveProductDiscountPercent;
+				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.DiscountPercent:
+					return ComboSpecification.ComboPriceModificationType.DiscountPercent;
+				case LoyaltyProgramEngine.Actions.ComboPriceModificationType.FixedCustomPositionPrice:
+					// The same member on both sides.
+					return ComboSpecification.ComboPriceModificationType.FixedCustomPositionPrice;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(source), source, "unknown ComboPriceModificationType");
 			}
@@ -269,12 +270,12 @@ namespace Quarimex.Pos.Converters
 					return ProgramType.Discount;
 				case jalneLio.Common.Enums.ProgramType.Bonus:
 					return ProgramType.Bonus;
-				case jalneLio.Common.Enums.ProgramType.Category:
-					return ProgramType.Category;
-				case jalneLio.Common.Enums.ProgramType.Nomenclature:
-					return ProgramType.Nomenclature;
-				case jalneLio.Common.Enums.ProgramType.Own:
-					return ProgramType.Own;
+				case jalneLio.Common.Enums.ProgramType.Money:
+					return ProgramType.Money;
+				case jalneLio.Common.Enums.ProgramType.Product:
+					return ProgramType.Product;
+				case jalneLio.Common.Enums.ProgramType.Certificate:
+					return ProgramType.Certificate;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(programType), programType, null);
 			}

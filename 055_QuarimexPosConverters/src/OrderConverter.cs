@@ -21,7 +21,7 @@ namespace Quarimex.Pos.Converters
 				AuthType = authGuestResult?.AuthType ?? AuthType.None,
 				Delivery = delivery, 
 				Id = order.Id, 
-				Items = OrderItemConverter.ToBo(order.Items, order.Id), 
+				Items = OrderItemConverter.ToBo(order.Items, order.Id, null), 
 				Number = order.Number, 
 				OpenTime = order.OpenTime,
 				CloseTime = order.CloseTime,

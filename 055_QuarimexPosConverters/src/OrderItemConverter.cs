@@ -84,12 +84,12 @@ namespace Quarimex.Pos.Converters
 		{
 			switch (type)
 			{
-				case OrderItemData.OrderItemType.Product:
-					return BO.OrderItem.OrderItemType.Product;
-				case OrderItemData.OrderItemType.ProductWithoutTake:
-					return BO.OrderItem.OrderItemType.ProductWithoutTake;
-				case OrderItemData.OrderItemType.Compound:
-					return BO.OrderItem.OrderItemType.Compound;
+				case OrderItemData.OrderItemType.ProductItem:
+					return BO.OrderItem.OrderItemType.ProductItem;
+				case OrderItemData.OrderItemType.CommonModifier:
+					return BO.OrderItem.OrderItemType.CommonModifier;
+				case OrderItemData.OrderItemType.CompoundComponent:
+					return BO.OrderItem.OrderItemType.CompoundComponent;
 				case OrderItemData.OrderItemType.Modifier:
 					return BO.OrderItem.OrderItemType.Modifier;
 				// A new terminal item type must be added here, or conversion of the whole order

@@ -20,7 +20,7 @@ namespace Quarimex.Pos.Converters
 			{
 				TerminalId = clientInfo.TerminalId,
 				PosId = posId,
-				ClientProtocol = clientInfo.ClientProtocol,
+				ClientProtocol = clientInfo.ClientProtocol.ToApiDto(),
 				PosClientType = clientInfo.PosClientType.ToApiDto(),
 				MachineName = clientInfo.MachineName,
 				RmsVersion = clientInfo.RmsVersion,

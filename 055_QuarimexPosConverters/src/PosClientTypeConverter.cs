@@ -19,22 +19,22 @@ namespace Quarimex.Pos.Converters
 		/// </summary>
 		public static QuarimexPosClientType ToBo(this QuarimexPosPosClientType clientType)
 		{
-			return clientType.Convert<QuarimexPosPosClientType, QuarimexPosClientType>();
+			return EnumUtils.Convert<QuarimexPosPosClientType, QuarimexPosClientType>(clientType);
 		}
 
 		public static QuarimexPosClientType ToBo(this QuarimexServerPosClientType clientType)
 		{
-			return clientType.Convert<QuarimexServerPosClientType, QuarimexPosClientType>();
+			return EnumUtils.Convert<QuarimexServerPosClientType, QuarimexPosClientType>(clientType);
 		}
 
 		public static QuarimexServerPosClientType ToApiDto(this QuarimexPosClientType clientType)
 		{
-			return clientType.Convert<QuarimexPosClientType, QuarimexServerPosClientType>();
+			return EnumUtils.Convert<QuarimexPosClientType, QuarimexServerPosClientType>(clientType);
 		}
 
 		public static QuarimexPosPosClientType ToDto(this QuarimexPosClientType clientType)
 		{
-			return clientType.Convert<QuarimexPosClientType, QuarimexPosPosClientType>();
+			return EnumUtils.Convert<QuarimexPosClientType, QuarimexPosPosClientType>(clientType);
 		}
 	}
 }

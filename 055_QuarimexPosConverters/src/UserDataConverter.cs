@@ -54,8 +54,8 @@ namespace Quarimex.Pos.Converters
 		{
 			switch (sex)
 			{
-				case jalneLio.Common.Enums.Sex.Unknown:
-					return Sex.Unknown;
+				case jalneLio.Common.Enums.Sex.NotSpecified:
+					return Sex.NotSpecified;
 				case jalneLio.Common.Enums.Sex.Male:
 					return Sex.Male;
 				case jalneLio.Common.Enums.Sex.Female:

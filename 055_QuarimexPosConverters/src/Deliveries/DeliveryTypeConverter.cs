@@ -16,9 +16,9 @@ namespace Quarimex.Pos.Converters.Deliveries
    switch (type)
    {
     case ContractedDeliveryType.DeliveryByClient:
-     return DeliveryType.DeliveryByClient;
+     return DeliveryType.SelfPickup;
     case ContractedDeliveryType.DeliveryByCourier:
-     return DeliveryType.DeliveryByCourier;
+     return DeliveryType.Delivery;
    }
    throw new InvalidEnumArgumentException(nameof(type), (int)type, typeof(ContractedDeliveryType));
   }

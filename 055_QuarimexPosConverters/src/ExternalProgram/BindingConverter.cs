@@ -18,7 +18,7 @@ namespace Quarimex.Pos.Converters.ExternalProgram
     Id = binding.Id,
     StopFurtherExecution = binding.StopFurtherExecution,
     Priority = binding.Priority,
-    Section = ActionConditionSection.CheckHeader,
+    Section = ActionConditionSection.Order,
     Conditions = binding.Conditions.Select(c => c.ToSyncDto()).ToArray(),
     Actions = binding.Actions.Select(a => a.ToSyncDto()).ToArray()
    };

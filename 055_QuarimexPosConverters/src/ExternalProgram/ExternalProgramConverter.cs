@@ -15,7 +15,7 @@ namespace Quarimex.Pos.Converters.ExternalProgram
    // Only id, activity, name, dates, comment and type come from the program; the remaining flags
    // are fixed defaults.
    return new Server.Contracts.Data.Synchronize.Settings.Program(program.Id, program.IsActive, false, program.Name, program.ServiceFromDate,
-    program.ServiceToDate, program.Comment, program.ProgramType.ToDto(), false, false, default(Guid?), RefillType.Disabled, WalletNotificationType.None);
+    program.ServiceToDate, program.Comment, program.ProgramType.ToDto(), false, false, default(Guid?), RefillType.Unspecified, WalletNotificationType.None);
   }
  }
 }

@@ -16,16 +16,16 @@ namespace Quarimex.Pos.Converters.ExternalProgram
   {
    switch (programType)
    {
-    case ProgramType_Contract.LoyaltyProgram:
-     return ProgramType_API.LoyaltyProgram;
-    case ProgramType_Contract.SalesControlProgram:
-     return ProgramType_API.SalesControlProgram;
-    case ProgramType_Contract.AdvertisingCampaign:
-     return ProgramType_API.AdvertisingCampaign;
-    case ProgramType_Contract.DiscountProgram:
-     return ProgramType_API.DiscountProgram;
-    case ProgramType_Contract.MarketingCampaign:
-     return ProgramType_API.MarketingCampaign;
+    case ProgramType_Contract.Money:
+     return ProgramType_API.Money;
+    case ProgramType_Contract.Bonus:
+     return ProgramType_API.Bonus;
+    case ProgramType_Contract.Product:
+     return ProgramType_API.Product;
+    case ProgramType_Contract.Discount:
+     return ProgramType_API.Discount;
+    case ProgramType_Contract.Certificate:
+     return ProgramType_API.Certificate;
    }
 
    // Any value without a case, including one added later, throws instead of being mapped by its

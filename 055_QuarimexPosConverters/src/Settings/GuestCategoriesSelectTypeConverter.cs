@@ -1,5 +1,6 @@
 using System;
 using Quarimex.Server.Contracts.Data.Synchronize.Settings;
+using GuestCategoriesSelectType = jalneLio.Common.Enums.GuestCategoriesSelectType;
 
 namespace Quarimex.Pos.Converters.Settings
 {
@@ -12,12 +13,12 @@ namespace Quarimex.Pos.Converters.Settings
 		{
 			switch (guestCategoriesSelectType)
 			{
-				case GuestCategoriesSelectType.No:
-					return Domain.GuestCategoriesSelectType.No;
-				case GuestCategoriesSelectType.GlobalCategories:
-					return Domain.GuestCategoriesSelectType.GlobalCategories;
-				case GuestCategoriesSelectType.UserCategories:
-					return Domain.GuestCategoriesSelectType.UserCategories;
+				case GuestCategoriesSelectType.All:
+					return Domain.GuestCategoriesSelectType.All;
+				case GuestCategoriesSelectType.OnlySelected:
+					return Domain.GuestCategoriesSelectType.OnlySelected;
+				case GuestCategoriesSelectType.AllExceptSelected:
+					return Domain.GuestCategoriesSelectType.AllExceptSelected;
 				default:
 					// A server value added without a case here stops conversion instead of being
 					// mapped to a default.

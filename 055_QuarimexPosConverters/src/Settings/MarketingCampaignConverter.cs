@@ -77,12 +77,12 @@ namespace Quarimex.Pos.Converters.Settings
 		{
 			switch (dtoSection)
 			{
-				case DtoActionConditionSection.MarketingCampaign:
-					return Section.MarketingCampaign;
-				case DtoActionConditionSection.DeliveryFree:
-					return Section.DeliveryFree;
-				case DtoActionConditionSection.Seller:
-					return Section.Seller;
+				case DtoActionConditionSection.Order:
+					return Section.Order;
+				case DtoActionConditionSection.Overdraft:
+					return Section.Overdraft;
+				case DtoActionConditionSection.WelcomeBonus:
+					return Section.WelcomeBonus;
 			}
 
 			throw new ArgumentOutOfRangeException(nameof(dtoSection), dtoSection, null);

@@ -30,7 +30,7 @@ namespace Quarimex.Pos.Converters.Settings
    bo.MinimumDenomination = dto.MinimumDenomination;
    bo.DecimalPartLength = dto.DecimalPartLength;
    bo.GuestsCheckinMode = GetCheckinModeFromDto(dto.GuestsCheckinMode);
-   bo.PosSyncMode = dto.PosSyncMode;
+   bo.PosSyncMode = EnumUtils.Convert<jalneLio.Common.Enums.PosSyncMode, Domain.BO.PosSyncMode>(dto.PosSyncMode);
    bo.GuestCategoryMasksMode = EnumUtils.Convert<Server.Contracts.Data.GuestCategoryMasksMode, Domain.BO.GuestCategoryMasksMode>(dto.GuestCategoryMasksMode);
 
    bo.EncryptionEnabled = dto.EncryptionEnabled;
@@ -47,18 +47,18 @@ namespace Quarimex.Pos.Converters.Settings
   /// </summary>
   internal static Domain.BO.GuestsCheckinMode GetCheckinModeFromDto(Server.Contracts.Data.GuestsCheckinMode guestsCheckinMode)
   {
-   // AllowDuplicates is the starting value, so an input of None maps to it.
-   var result = Domain.BO.GuestsCheckinMode.AllowDuplicates;
-   if (guestsCheckinMode.HasFlag(Server.Contracts.Data.GuestsCheckinMode.AddPhoneDuplicateOnEmailDuplicate))
+   // None is the starting value, so an input of None maps to it.
+   var result = Domain.BO.GuestsCheckinMode.None;
+   if (guestsCheckinMode.HasFlag(Server.Contracts.Data.GuestsCheckinMode.Card))
    {
-    result |= Domain.BO.GuestsCheckinMode.AddPhoneDuplicateOnEmailDuplicate;
-    guestsCheckinMode ^= Server.Contracts.Data.GuestsCheckinMode.AddPhoneDuplicateOnEmailDuplicate;
+    result |= Domain.BO.GuestsCheckinMode.Card;
+    guestsCheckinMode ^= Server.Contracts.Data.GuestsCheckinMode.Card;
    }
 
-   if (guestsCheckinMode.HasFlag(Server.Contracts.Data.GuestsCheckinMode.AddEmailDuplicateOnPhoneDuplicate))
+   if (guestsCheckinMode.HasFlag(Server.Contracts.Data.GuestsCheckinMode.Phone))
    {
-    result |= Domain.BO.GuestsCheckinMode.AddEmailDuplicateOnPhoneDuplicate;
-    guestsCheckinMode ^= Server.Contracts.Data.GuestsCheckinMode.AddEmailDuplicateOnPhoneDuplicate;
+    result |= Domain.BO.GuestsCheckinMode.Phone;
+    guestsCheckinMode ^= Server.Contracts.Data.GuestsCheckinMode.Phone;
    }
 
    // Fails instead of silently dropping an unknown flag; for example, a value with both known

@@ -18,7 +18,7 @@ namespace Quarimex.Pos.Converters.Transaction
 
 			// Certificate-program wallets are reported as certificate payments keyed by
 			// certificate id and program id, not by wallet id.
-			if (transaction.Wallet.Program.ProgramType == ProgramType.CertificateProgram)
+			if (transaction.Wallet.Program.ProgramType == ProgramType.Certificate)
 			{
 				// A certificate payment without a certificate id cannot be converted, so it fails
 				// here before any DTO is built.

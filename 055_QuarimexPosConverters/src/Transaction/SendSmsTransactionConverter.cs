@@ -3,6 +3,7 @@ using Quarimex.Pos.Domain.BO.Transaction;
 using Quarimex.Server.Contracts.Data.Synchronize.Transaction;
 using jalneLio.Common.Enums;
 using SendSmsTransactionDto = Quarimex.Server.Contracts.Data.Synchronize.Transaction.SendWalletNotificationTransaction;
+using SendSmsTransaction = Quarimex.Pos.Domain.BO.Transaction.SendSmsTransaction;
 
 
 namespace Quarimex.Pos.Converters.Transaction
@@ -24,7 +25,7 @@ namespace Quarimex.Pos.Converters.Transaction
 				transaction.Id,
 				transaction.Guest.MainServerId,
 				transaction.Guest.Id,
-				WalletNotificationType.Sms,
+				WalletNotificationType.SmsOnly,
 				transaction.SmsText,
 				transaction.SmsDieTime,
 				transaction.CreatedOn,

@@ -25,8 +25,9 @@ namespace Persistence.Tests.Pos
             database.Upgrade();
 
             var executed = database.Db.SessionManager.CallTransacted(session =>
-                Repositories.DBVersion.GetAll(session).Single().ExecutedScripts.Select(s => s.Script).ToList());
-            Assert.Equal(new UpgradesRegistry().UpgradeScripts.Select(s => s.Code).OrderBy(c => c), executed.OrderBy(c => c));
+                Repositories.DBVersion.GetAll(session).Single().ExecutedScripts.ToList());
+            Assert.Equal(new UpgradesRegistry().UpgradeScripts.Select(s => s.Code).OrderBy(c => c), executed.Select(s => s.Script).OrderBy(c => c));
+            Assert.All(executed, script => Assert.Equal(Util.GetVersion(), script.Version));
             var tables = database.Db.Factory.GetMetaTablesHelper();
             database.Db.SessionManager.RunTransacted(session => Assert.All(
                 new[] { "PosSettings", "Guest", "MagnetCard", "UserWallet", "Transaction", "TransactionExchangeState", "ExchangeState" },

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace jalneLio.Common
+namespace Brarovo.Framework.Common
 {
     public static class SetExtensions
     {

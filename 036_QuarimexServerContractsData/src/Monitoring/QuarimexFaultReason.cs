@@ -1,0 +1,60 @@
+namespace Quarimex.Server.Contracts.Data.Monitoring
+{
+    /// <summary>
+    /// Why a POS call failed, as the POS reports it to main; names and values as in the POS
+    /// domain's QuarimexFaultReason, which is converted to this one by name.
+    /// </summary>
+    public enum QuarimexFaultReason
+    {
+        Unknown = 0,
+        UserBlocked = 1,
+        NoPermissionForLegalEntity = 2,
+        NoExternalIdsLeft = 3,
+        TransactionAlreadyProcessed = 4,
+        TransactionAlreadyCancelled = 5,
+        NoBraratroOperatorPermission = 7,
+        JalneLioNotActivated = 8,
+        JalneLioBlockedBalanceTooLow = 9,
+        LoginOrPasswordNotSpecified = 10,
+        WrongLoginOrPassword = 11,
+        LoginReserved = 12,
+        PhoneReserved = 13,
+        PasswordChangeRequestExpired = 14,
+        WrongPasswordChangeRequestId = 15,
+        EitherOrganizationAndLegalEntityNotDefined = 16,
+        NewUserRegistrationRequestNotFound = 17,
+        NewUserRegistrationRequestPasswordNotMatch = 18,
+        CardTrackReserved = 19,
+        InvalidOperationSum = 20,
+        WrongOrderUser = 21,
+        JalneLioOrderSumTooLow = 22,
+        NoPromoCodesLeft = 23,
+        PromoCodeNotFound = 24,
+        WrongPromoCodeFormat = 25,
+        PromoCodeBelongsToAnotherUser = 26,
+        FreeProductsSumIsHigherThanOrderSum = 27,
+        PaymentSumIsHigherThanMaximum = 28,
+        UsagesCountExceeded = 29,
+        JalneLioBalanceTooLow = 30,
+        CardsIssueNotRelatedToUser = 31,
+        UserNotFoundByPhone = 32,
+        UserNotFoundByTrack = 33,
+        UserBalanceLessThanCardIssueLevel = 34,
+        PromoCodeReservedForPosButOrderInfoIsNotYetReceived = 35,
+        UserNotFoundByCardNumber = 36,
+        UnbindUser = 37,
+        NotFulfilledTheTermsOfPaymentException = 38,
+        FailedChangePhone = 39,
+        FoundMoreThanOneGuests = 40,
+        IncorrectCorporationNutritionSettings = 51,
+        PermissionDenied = 52,
+        UserNotFound = 53,
+        CouponInvalid = 54,
+        CouponAlreadyActivated = 55,
+        CouponBoundToAnotherOrder = 56,
+        CouponIsDeleted = 57,
+        CouponInOrderNotFound = 58,
+        ExpectedCouponWasNotProvided = 59,
+        UnexpectedCoupon = 60
+    }
+}
