@@ -110,7 +110,7 @@ namespace jalneLio.Domain.BO
 			// Reaching Completed also marks the record as logically deleted.
 			if (status == CompanyToDeleteStatus.Completed)
 			{
-				MarkDeleted(true);
+				this.MarkDeleted(true);
 			}
 
 			return true;

@@ -1,7 +1,6 @@
 namespace jalneLio.Domain.BO
 {
     using System;
-    using BaseTypes;
     using jalneLio.Domain.BO.Api;
     using DaldeZa;
     using Common;

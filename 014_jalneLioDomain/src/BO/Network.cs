@@ -4,6 +4,7 @@ using jalneLio.Common.Domain;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
 using jalneLio.Domain.DAL;
+using NetworkSettingsForAddedOrganizations = jalneLio.Service.Contracts.CompanyExport.Data.NetworkSettingsForAddedOrganizations;
 
 namespace jalneLio.Domain.BO
 {

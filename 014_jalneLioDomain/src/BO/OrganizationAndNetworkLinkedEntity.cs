@@ -11,7 +11,7 @@ namespace jalneLio.Domain.BO
     /// <summary>
     /// Энтити, привязанная к организации <see cref="Organization" /> или сети <see cref="Network" />.
     /// </summary>
-    public interface IOrganizationAndNetworkLinkedEntity : ICompanyEntity
+    public interface IOrganizationAndNetworkLinkedEntity
     {
         /// <summary>
         /// Организация <see cref="Organization" />.

@@ -5,7 +5,6 @@ namespace jalneLio.Domain.BO
 
     using Common.Domain;
     using Common.Domain.BO.DB;
-    using Common.Transport;
 
     using DAL;
 

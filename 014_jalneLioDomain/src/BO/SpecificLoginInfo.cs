@@ -14,7 +14,7 @@ namespace jalneLio.Domain.BO
 	/// <summary>
 	/// Также известна как GuestCompanyInfo.
 	/// </summary>
-	public class SpecificLoginInfo : BaseSyncedRevisionEntity, IEvreRiaCompanyEntity, IMigratableToCompanyEntity, IPeriodicSpecificLoginInfo
+	public class SpecificLoginInfo : BaseSyncedRevisionEntity, IEvreRiaCompanyEntity, IMigratableToCompanyEntity, IPeriodicSpecificLoginInfo, ICompanyEntity
 	{
 		/// <summary>
 		/// Parameterless constructor used by NHibernate when it materializes the entity.
@@ -113,7 +113,7 @@ namespace jalneLio.Domain.BO
 			if (mask == 0) {
 				return false;
 			}
-			GuestCategory.ValidateMask(mask);
+			DaldeZa.GuestCategory.ValidateMask(mask);
 			// Uses the any-bit check, so if one bit is already present nothing is added and the
 			// result is false.
 			if (IsInCategory(mask)) {
@@ -141,7 +141,7 @@ namespace jalneLio.Domain.BO
 			if (mask == 0) {
 				return false;
 			}
-			GuestCategory.ValidateMask(mask);
+			DaldeZa.GuestCategory.ValidateMask(mask);
 			// Any overlapping bit counts as present, so every bit in the mask is then cleared.
 			if (!IsInCategory(mask)) {
 				return false;

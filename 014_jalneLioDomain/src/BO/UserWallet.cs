@@ -13,7 +13,7 @@ namespace jalneLio.Domain.BO
 	/// A guest's balance in one wallet. The guest profile and the wallet must belong to the same
 	/// company.
 	/// </summary>
-	public class UserWallet : BaseRevisionEntity, IEvreRiaCompanyEntity, IMigratableToCompanyEntity, ISpecificLoginInfoEntity
+	public class UserWallet : BaseRevisionEntity, IEvreRiaCompanyEntity, IMigratableToCompanyEntity, ISpecificLoginInfoEntity, ICompanyEntity
 	{
 		[UsedImplicitly]
 		protected UserWallet()

@@ -13,7 +13,7 @@ namespace jalneLio.Domain.BO
 	/// A bonus wallet of a corporate nutrition organization. Program type and name are read from
 	/// that organization.
 	/// </summary>
-	public class Wallet : BaseRevisionEntity, IWallet, ICompanyIdLinkedEntity
+	public class Wallet : BaseRevisionEntity, IWallet, ICompanyIdLinkedEntity, IMigratableToCompanyEntity
 	{
 		[UsedImplicitly]
 		protected Wallet()

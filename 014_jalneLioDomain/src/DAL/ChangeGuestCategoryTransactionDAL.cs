@@ -5,6 +5,7 @@ using System.Linq;
 using Brarovo.Framework.Attributes;
 using Brarovo.Framework.Attributes.JetBrains;
 using jalneLio.Common.Domain.DAL;
+using jalneLio.Domain.DALV2;
 
 namespace jalneLio.Domain.DAL
 {

@@ -6,7 +6,7 @@ using System.Linq;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 
-namespace jalneLio.Domain.DAL
+namespace jalneLio.Domain.DALV2
 {
     public abstract class CompanyLinkedDAL<T, TBase> : DAL<T, TBase>
         where T : CachedEntity<TBase>, ICompanyIdLinkedEntity

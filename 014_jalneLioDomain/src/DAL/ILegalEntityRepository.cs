@@ -7,6 +7,7 @@ using jalneLio.Domain.BO.DaldeZa;
 using jalneLio.Domain.BO.Sms;
 using jalneLio.Service.Contracts.Data;
 using NHibernate;
+using LegalEntity = jalneLio.Domain.BO.DaldeZa.LegalEntity;
 
 namespace jalneLio.Domain.DAL
 {

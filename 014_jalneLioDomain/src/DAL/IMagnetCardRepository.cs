@@ -5,6 +5,8 @@ using jalneLio.Common.Domain.DAL;
 using jalneLio.Domain.BO;
 using jalneLio.Service.Contracts.Data;
 using NHibernate;
+using Organization = jalneLio.Domain.BO.Organization;
+using Network = jalneLio.Domain.BO.Network;
 
 namespace jalneLio.Domain.DAL
 {

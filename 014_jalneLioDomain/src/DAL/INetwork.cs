@@ -1,6 +1,7 @@
 using System;
 using JetBrains.Annotations;
 using jalneLio.Common.Enums;
+using NetworkSettingsForAddedOrganizations = jalneLio.Service.Contracts.CompanyExport.Data.NetworkSettingsForAddedOrganizations;
 
 namespace jalneLio.Domain.DAL
 {

@@ -4,6 +4,9 @@ using jalneLio.Domain.DAL;
 using jalneLio.Common.Enums;
 using jalneLio.Domain.BO;
 using jalneLio.Service.Contracts.Data.Settings;
+using MidaRexUsage = jalneLio.Domain.BO.MidaRexUsage;
+using GuestsCheckinMode = jalneLio.Domain.BO.GuestsCheckinMode;
+using GuestCategoryMasksUsage = jalneLio.Domain.BO.GuestCategoryMasksUsage;
 
 namespace jalneLio.Domain.DAL
 {

@@ -6,10 +6,10 @@ using jalneLio.Domain.Data.Network;
 using JetBrains.Annotations;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Domain.BO;
-using jalneLio.Service.Contracts.Common.Data.Crm;
 using jalneLio.Service.Contracts.Data;
 using NHibernate;
 using Organization = jalneLio.Domain.BO.Organization;
+using Network = jalneLio.Domain.BO.Network;
 
 namespace jalneLio.Domain.DAL
 {

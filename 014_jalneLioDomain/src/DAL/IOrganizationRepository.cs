@@ -8,9 +8,11 @@ using jalneLio.Domain.BO;
 using jalneLio.Domain.BO.DaldeZa;
 using jalneLio.Domain.DAL.Api;
 using jalneLio.Service.Contracts.Data;
-using jalneLio.Service.Contracts.Data.BalanceCalc;
 using jalneLio.Service.Contracts.Data.Guests;
 using jalneLio.Service.Contracts.Data.UserGroup;
+using Organization = jalneLio.Domain.BO.Organization;
+using Network = jalneLio.Domain.BO.Network;
+using LegalEntity = jalneLio.Domain.BO.DaldeZa.LegalEntity;
 
 namespace jalneLio.Domain.DAL
 {

@@ -217,10 +217,14 @@ public abstract class BaseTransactionSubscribedManager<TBase, TCached, TStoredKe
   /// <summary>
   /// Changes of a rolled-back transaction are dropped without reaching the pending set.
   /// </summary>
-  void ITransactionNotificationListener.AfterMainRollback(NHibernate.ISession session, TransactionContext context)
+  public void AfterMainRollback(NHibernate.ISession session, TransactionContext context)
   {
     ChangesByTransaction.TryRemove(context.MainTransactionName, out _);
   }
+
+  void ITransactionNotificationListener.AfterCommit(NHibernate.ISession session, string transactionName) => AfterCommit(session, transactionName);
+
+  void ITransactionNotificationListener.AfterRollback(NHibernate.ISession session, string transactionName) => ChangesByTransaction.TryRemove(transactionName, out _);
 
   public void AfterInternalCommit(NHibernate.ISession session, TransactionContext context)
   {

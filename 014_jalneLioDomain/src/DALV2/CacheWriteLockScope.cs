@@ -60,7 +60,7 @@ namespace jalneLio.Domain.DALV2
         [Pure]
         public virtual (
             IDictionary<Guid, TCached> entities,
-            bool returnPartial
+            bool updateIsFull
             )
                 GetUpdatedEntities(
                     [NotNull] IReadonlyRepository<TBase> repository,
@@ -68,7 +68,7 @@ namespace jalneLio.Domain.DALV2
         {
             // Loads every row of TBase, so the returned dictionary always covers the whole table.
             var query = session.QueryOver<TBase>();
-            query.ApplyCachedEntityJoins<TBase>();
+            DALs.ApplyCachedEntityJoins<TBase>(query);
 
             var cachedEntities = query
                 .Select(DALs.GetCachedEntityProjection(typeof(TCached)))

@@ -36,7 +36,7 @@ namespace jalneLio.Domain.DALV2
 
         public override (
             IDictionary<Guid, TCached> entities, 
-            bool returnPartial
+            bool updateIsFull
             ) 
                 GetUpdatedEntities(IReadonlyRepository<TBase> repository,
                                    ISession session)
@@ -44,7 +44,7 @@ namespace jalneLio.Domain.DALV2
             // The key filter is applied first, so only matching rows are joined, projected and
             // returned.
             var query = FilterByKey(session.QueryOver<TBase>(), key);
-            query.ApplyCachedEntityJoins<TBase>();
+            DALs.ApplyCachedEntityJoins<TBase>(query);
 
             var cachedEntities = query
                 .Select(DALs.GetCachedEntityProjection(typeof(TCached)))

@@ -5,9 +5,7 @@ using System;
 using jalneLio.Domain.BO;
 using jalneLio.Domain.BO.ApplicationMarket;
 using jalneLio.Domain.DAL;
-using jalneLio.Domain.Dashboards;
 using static jalneLio.Common.Hibernate.NHibernateExtensions;
-using jalneLio.Common.Hibernate.UserTypes;
 
 #nullable enable
 

@@ -5,7 +5,6 @@ using NHibernate.Criterion;
 using System;
 using jalneLio.Common.Enums;
 using static jalneLio.Common.Hibernate.NHibernateExtensions;
-using jalneLio.Common.Hibernate.UserTypes;
 
 #nullable enable
 

@@ -6,7 +6,6 @@ namespace jalneLio.Domain.DALV2
 
     using jalneLio.Common.Enums;
     using jalneLio.Common.Hibernate;
-    using jalneLio.Domain.BO.Common;
     using jalneLio.Domain.BO.Counter;
 
     using JetBrains.Annotations;

@@ -5,7 +5,6 @@ namespace jalneLio.Domain.DALV2
     using System;
 
     using jalneLio.Common.Hibernate;
-    using jalneLio.Domain.BO.Common;
     using jalneLio.Domain.BO.Exceptions;
 
     using JetBrains.Annotations;

@@ -7,7 +7,6 @@ namespace jalneLio.Domain.DALV2
     using jalneLio.Common.Enums;
     using jalneLio.Common.Hibernate;
     using jalneLio.Domain.BO;
-    using jalneLio.Domain.BO.Common;
     using jalneLio.Domain.BO.DaldeZa;
 
     using JetBrains.Annotations;

@@ -29,7 +29,7 @@ namespace jalneLio.Domain.DALV2
 		{
 			// Only these two columns load, so any property added here needs a matching alias with
 			// the same name.
-			Projection = CachingProjectionList.Create().Add(Projections.Property<HeavyOperationsSettings>(x => x.Id), "Id").Add(Projections.Property<HeavyOperationsSettings>(x => x.BlockedNotifications), "BlockedNotifications");
+			Projection = NHibernateExtensions.CachingProjectionList.Create().Add(Projections.Property<HeavyOperationsSettings>(x => x.Id), "Id").Add(Projections.Property<HeavyOperationsSettings>(x => x.BlockedNotifications), "BlockedNotifications");
 			
 		}
 	}

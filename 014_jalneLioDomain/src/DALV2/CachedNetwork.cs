@@ -7,6 +7,7 @@ using NHibernate;
 using NHibernate.Criterion;
 using NHibernate.SqlCommand;
 using NHibernate.Type;
+using NetworkSettingsForAddedOrganizations = jalneLio.Service.Contracts.CompanyExport.Data.NetworkSettingsForAddedOrganizations;
 
 namespace jalneLio.Domain.DALV2
 {

@@ -13,6 +13,9 @@ using jalneLio.Service.Contracts.Data;
 using jalneLio.Service.Contracts.Data.Settings;
 using JetBrains.Annotations;
 using TimeZoneInfo = System.TimeZoneInfo;
+using MidaRexUsage = jalneLio.Domain.BO.MidaRexUsage;
+using GuestsCheckinMode = jalneLio.Domain.BO.GuestsCheckinMode;
+using GuestCategoryMasksUsage = jalneLio.Domain.BO.GuestCategoryMasksUsage;
 
 namespace jalneLio.Domain.DALV2
 {

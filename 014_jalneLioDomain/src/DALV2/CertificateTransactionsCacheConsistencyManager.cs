@@ -55,7 +55,7 @@ namespace jalneLio.Domain.DALV2
 				// cache.
 				if (this.changedEntitiesIds is null)
 				{
-					return (query.Select(Projection).ListTransformed<CachedCertificateTransaction>().ToDictionary(t => t.Id), updateIsFull: true);
+					return (query.Select(Projection).ListTransformed<CertificateTransaction, CachedCertificateTransaction>().ToDictionary(t => t.Id), updateIsFull: true);
 				}
 
 				var entities = HibernateUtil

@@ -47,11 +47,11 @@ namespace jalneLio.Domain.DALV2
 
 				if (changedEntitiesIds is null)
 				{
-					return (query.Select(Projection).ListTransformed<CachedChangeGuestCategoryTransaction>().ToDictionary(t => t.Id), updateIsFull: true);
+					return (query.Select(Projection).ListTransformed<ChangeGuestCategoryTransaction, CachedChangeGuestCategoryTransaction>().ToDictionary(t => t.Id), updateIsFull: true);
 				}
 
 				var entities = HibernateUtil
-					.GetEntitiesByIds<ChangeGuestCategoryTransaction, CachedChangeGuestCategoryTransaction>(query, session, changedEntitiesIds, t => t.Id, "Id", disablePostFiltering: true, Projection)
+					.GetEntitiesByIds<ChangeGuestCategoryTransaction, CachedChangeGuestCategoryTransaction>(query, session, changedEntitiesIds, t => t.Id, "Id", false, Projection)
 					.ToDictionary(t => t.Id);
 
 				// Each id the query did not return is given a null value, which marks it for

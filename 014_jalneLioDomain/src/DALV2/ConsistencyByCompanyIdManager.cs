@@ -124,7 +124,7 @@ public class ConsistencyByCompanyIdManager<TBase, TCached>
     }
 
     // Changes outside a named main transaction are not tracked.
-    var transactionName = HibernateSessionManager.GetMainTransactionName(session);
+    var transactionName = HibernateSessionManager.GetTransactionName();
     if (string.IsNullOrEmpty(transactionName))
     {
       return;
@@ -146,7 +146,7 @@ public class ConsistencyByCompanyIdManager<TBase, TCached>
       return;
     }
 
-    var transactionName = HibernateSessionManager.GetMainTransactionName(session);
+    var transactionName = HibernateSessionManager.GetTransactionName();
     if (string.IsNullOrEmpty(transactionName))
     {
       return;

@@ -34,7 +34,7 @@ namespace jalneLio.Domain.DALV2
                                  ?? throw new InvalidOperationException(nameof(changedEntitiesIdsProvider));
         }
 
-        public override (IDictionary<Guid, TCached> entities, bool firstCacheValue) GetUpdatedEntities(
+        public override (IDictionary<Guid, TCached> entities, bool updateIsFull) GetUpdatedEntities(
             IReadonlyRepository<TBase> repository, ISession session)
         {
             // ensureAllIdsLoaded is passed as true, so the repository is asked to load every
@@ -43,7 +43,7 @@ namespace jalneLio.Domain.DALV2
                 .GetByIds<TCached>(
                     session,
                     ChangedEntitiesIds,
-                    ensureAllIdsLoaded: true,
+                    includeDeleted: true,
                     DALs.GetCachedEntityProjection(typeof(TCached)),
                     DALs.ApplyCachedEntityJoins)
                 .ToDictionary(e => e.Id);

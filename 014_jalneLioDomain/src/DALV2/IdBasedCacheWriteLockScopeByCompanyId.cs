@@ -25,14 +25,14 @@ namespace jalneLio.Domain.DALV2
         {
         }
 
-        public override (IDictionary<Guid, TCached> entities, bool firstCacheValue) GetUpdatedEntities(
+        public override (IDictionary<Guid, TCached> entities, bool updateIsFull) GetUpdatedEntities(
             IReadonlyRepository<TBase> repository, ISession session)
         {
             var entities = repository
                 .GetByIds<TCached>(
                     session,
                     ChangedEntitiesIds,
-                    ensureAllIdsLoaded: true,
+                    includeDeleted: true,
                     DALs.GetCachedEntityProjection(typeof(TCached)),
                     query => DALs.ApplyCachedEntityJoins(query.FilterByLinkedCompanyId(Key)))
                 .ToDictionary(e => e.Id);

@@ -58,11 +58,11 @@ namespace jalneLio.Domain.DALV2
 
 				if (changedEntitiesIds is null)
 				{
-					return (query.Select(Projection).ListTransformed<CachedJalneLioOrder>().ToDictionary(t => t.Id), updateIsFull: true);
+					return (query.Select(Projection).ListTransformed<JalneLioOrder, CachedJalneLioOrder>().ToDictionary(t => t.Id), updateIsFull: true);
 				}
 
 				var entities = HibernateUtil
-							   .GetEntitiesByIds<JalneLioOrder, CachedJalneLioOrder>(query, session, changedEntitiesIds, t => t.Id, "Id", disablePostFiltering: true, Projection)
+							   .GetEntitiesByIds<JalneLioOrder, CachedJalneLioOrder>(query, session, changedEntitiesIds, t => t.Id, "Id", false, Projection)
 							   .ToDictionary(t => t.Id);
 
 				// An order that was deleted, or whose CloseTime is earlier than the window start,

@@ -1,7 +1,6 @@
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Domain.BO.DaldeZa;
 using jalneLio.Domain.DAL;
-using Brarovo.Framework.Data;
 
 namespace jalneLio.Domain.DALV2
 {

@@ -1,7 +1,5 @@
 using jalneLio.Common.Domain.DAL;
-using jalneLio.Common.NHibernate;
 using jalneLio.Domain.BO.MarketingCampaign;
-using jalneLio.Domain.CachedBO;
 using Brarovo.Framework.Common;
 using System;
 using System.Collections.Generic;

@@ -119,7 +119,7 @@ namespace jalneLio.Domain.DALV2 {
 		/// dateToCheck when checkServicePeriod is set, else active ones.
 		/// </summary>
 		public ICollection<IMarketingCampaign> GetAllByCompanyId(short companyId, bool getInactive, bool checkServicePeriod = true, DateTime? dateToCheck = null) {
-			var allCorpNutOrgs = getInactive ? DALs.CorporateNutritionOrganization.GetByCompanyId(companyId) :
+			IEnumerable<CachedCorporateNutritionOrganization> allCorpNutOrgs = getInactive ? DALs.CorporateNutritionOrganization.GetByCompanyId(companyId) :
 					checkServicePeriod ? DALs.CorporateNutritionOrganization.GetWorkingByCompanyId(companyId, dateToCheck) : DALs.CorporateNutritionOrganization.GetActiveByCompanyId(companyId);
 			// Each organization lookup takes its own read lock, so the combined result is not one
 			// consistent snapshot.
@@ -130,7 +130,7 @@ namespace jalneLio.Domain.DALV2 {
 
 		public async Task<ICollection<IMarketingCampaign>> GetAllByCompanyIdAsync(short companyId, bool getInactive, bool checkServicePeriod = true, DateTime? dateToCheck = null) {
 			// Same selection as GetAllByCompanyId, awaited one organization at a time.
-			var allCorpNutOrgs = getInactive ? await DALs.CorporateNutritionOrganization.GetByCompanyIdAsync(companyId) :
+			IEnumerable<CachedCorporateNutritionOrganization> allCorpNutOrgs = getInactive ? await DALs.CorporateNutritionOrganization.GetByCompanyIdAsync(companyId) :
 					checkServicePeriod ? await DALs.CorporateNutritionOrganization.GetWorkingByCompanyIdAsync(companyId, dateToCheck) : await DALs.CorporateNutritionOrganization.GetActiveByCompanyIdAsync(companyId);
 			var allCampaigns = new List<CachedMarketingCampaign>();
 			foreach (var cno in allCorpNutOrgs) {

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using jalneLio.Service.Contracts.Common.Enums;
 using jalneLio.Common.Exceptions;
 using jalneLio.Domain.BO;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Domain.Properties;
 using jalneLio.Service.Contracts.Data.Settings;
 using jalneLio.Domain.DAL;
-using Brarovo.Framework.Common.Extensions;
 
 namespace jalneLio.Domain.DALV2
 {

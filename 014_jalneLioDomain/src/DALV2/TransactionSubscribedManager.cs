@@ -69,7 +69,7 @@ namespace jalneLio.Domain.DALV2
                     return;
                 }
 
-                var transactionName = HibernateSessionManager.GetCurrentTransactionName(session);
+                var transactionName = HibernateSessionManager.GetTransactionName();
                 // Changes outside a named transaction are not recorded here, because the only
                 // flush point is AfterCommit keyed by that name.
                 if (string.IsNullOrEmpty(transactionName))
@@ -98,7 +98,7 @@ namespace jalneLio.Domain.DALV2
                     return;
                 }
 
-                var transactionName = HibernateSessionManager.GetCurrentTransactionName(session);
+                var transactionName = HibernateSessionManager.GetTransactionName();
                 if (string.IsNullOrEmpty(transactionName))
                 {
                     return;

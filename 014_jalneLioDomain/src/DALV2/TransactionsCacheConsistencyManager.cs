@@ -56,11 +56,11 @@ namespace jalneLio.Domain.DALV2
 
 				if (changedEntitiesIds is null)
 				{
-					return (query.Select(Projection).ListTransformed<CachedTransaction>().ToDictionary(t => t.Id), updateIsFull: true);
+					return (query.Select(Projection).ListTransformed<Transaction, CachedTransaction>().ToDictionary(t => t.Id), updateIsFull: true);
 				}
 
 				var entities = HibernateUtil
-				               .GetEntitiesByIds<Transaction, CachedTransaction>(query, session, changedEntitiesIds, t => t.Id, "Id", disablePostFiltering: true, Projection)
+				               .GetEntitiesByIds<Transaction, CachedTransaction>(query, session, changedEntitiesIds, t => t.Id, "Id", false, Projection)
 				               .ToDictionary(t => t.Id);
 
 				// Ids not returned, because they were deleted or fall outside the window, map to

@@ -2,6 +2,7 @@ using System;
 using jalneLio.Common.Enums;
 using jalneLio.Domain.BO.DaldeZa;
 using jalneLio.Domain.DAL;
+using jalneLio.Domain.BO;
 using NHibernate;
 using NHibernate.Criterion;
 using NHibernate.SqlCommand;

@@ -2,7 +2,7 @@ using System;
 using jalneLio.Common;
 using jalneLio.Common.Enums.CompanyToDelete;
 using jalneLio.Common.Logging;
-using jalneLio.Domain.DAL.DALs;
+using static jalneLio.Domain.DAL.DALs;
 using JetBrains.Annotations;
 
 namespace jalneLio.Domain.Helpers
@@ -28,7 +28,7 @@ namespace jalneLio.Domain.Helpers
         {
             // A missing setting reads as false, so by default creation is disabled for exported
             // companies.
-            var settingValue = SystemSetting.GetValueOrDefault("CompanyToDelete.EnableTaskCreationForExportedCompanies", defaultValue: false, logger);
+            var settingValue = SystemSetting.GetValueOrDefault("CompanyToDelete.EnableTaskCreationForExportedCompanies", defaultSettingValue: false, logger);
             return !settingValue;
         }
 
@@ -40,7 +40,7 @@ namespace jalneLio.Domain.Helpers
         {
             // Defaults to true: the restriction applies unless the setting is explicitly turned
             // off.
-            return SystemSetting.GetValueOrDefault("CompanyToDelete.UseTaskCreationRestrictionForExportedCompanies", defaultValue: true, logger);
+            return SystemSetting.GetValueOrDefault("CompanyToDelete.UseTaskCreationRestrictionForExportedCompanies", defaultSettingValue: true, logger);
         }
 
         /// <summary>

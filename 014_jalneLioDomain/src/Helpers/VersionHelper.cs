@@ -1,6 +1,6 @@
 using System;
 using jalneLio.Common;
-using jalneLio.Domain.DAL.DALs;
+using static jalneLio.Domain.DAL.DALs;
 using System.Linq;
 using JetBrains.Annotations;
 

@@ -15,7 +15,7 @@ namespace jalneLio.Domain.BO.AppleWallet
 
         // Constructors
 
-        public AppleWalletDevice(string deviceId, string pushToken, AppleWalletPass appleWalletPass, Enums.DeviceType deviceType)
+        public AppleWalletDevice(string deviceId, string pushToken, AppleWalletPass appleWalletPass, DeviceType deviceType)
         {
             DeviceId = deviceId;
             PushToken = pushToken;
@@ -40,7 +40,7 @@ namespace jalneLio.Domain.BO.AppleWallet
 
         public virtual AppleWalletPass AppleWalletPass { get; protected set; }
 
-        public virtual Enums.DeviceType DeviceType { get; protected set; }
+        public virtual DeviceType DeviceType { get; protected set; }
 
         // Properties (readonly)
 

@@ -11,7 +11,7 @@ namespace jalneLio.Domain.BO.AppleWallet
     /// Guest sign-up form setup of one company. It is either bound to an external id or registered
     /// with a uoc id and a user domain url. It tracks status and repeated errors.
     /// </summary>
-    public class BraratroWalletFormSettings : BaseRevisionEntity, IMigratableToCompanyEntity, IMigratableToNetwork
+    public class BraratroWalletFormSettings : BaseRevisionEntity, IMigratableToCompanyEntity, IMigratableToNetwork, ICompanyIdLinkedEntity
     {
         /// <summary>
         /// FinishedWithGiveUp is not in this list, so given-up settings don't count as finished

@@ -1,7 +1,6 @@
 using System;
 using jalneLio.Common;
 using jalneLio.Common.Domain.BO.DB;
-using jalneLio.Common.Domain.Counters;
 using jalneLio.Common.Enums;
 
 namespace jalneLio.Domain.BO.Archive

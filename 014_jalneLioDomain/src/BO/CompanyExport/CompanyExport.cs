@@ -4,7 +4,6 @@ using System.Linq;
 using jalneLio.Common;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
-using jalneLio.Domain.Entities;
 
 namespace jalneLio.Domain.BO.CompanyExport
 {

@@ -1,7 +1,6 @@
 using System;
 using jalneLio.Common;
 using jalneLio.Common.Domain.BO.DB;
-using jalneLio.Domain.Entities;
 
 namespace jalneLio.Domain.BO.CompanyExport
 {

@@ -206,13 +206,13 @@ namespace jalneLio.Domain.BO.CompanyExport
             Status = CompanyImportStatus.Aborted;
             // Aborted and cancelled imports are also logically deleted, so they drop out of normal
             // queries.
-            this.MarkDeleted();
+            this.MarkDeleted(true);
         }
 
         public virtual void SetStatusManuallyCancelled()
         {
             Status = CompanyImportStatus.ManuallyCancelled;
-            this.MarkDeleted();
+            this.MarkDeleted(true);
         }
 
         /// <summary>

@@ -11,6 +11,10 @@ namespace jalneLio.Domain.BO.Counter
 
 		DiffsApplied = 2,
 
-		BatchedInProgress = 3
+		BatchedInProgress = 3,
+
+		// Staged (batched) recalculation finished or given up.
+		StagingCompleted = 4,
+		StagingAborted = 5
 	}
 }

@@ -8,7 +8,7 @@ using JetBrains.Annotations;
 
 namespace jalneLio.Domain.BO.Counter
 {
-	public class CustomCounterSettings : BaseRevisionEntity, IMainToPosSyncedEntity, IMigratableToNetwork
+	public class CustomCounterSettings : BaseRevisionEntity, IMainToPosSyncedEntity, IMigratableToNetwork, ICompanyIdLinkedEntity
 	{
 		[UsedImplicitly]
 		protected CustomCounterSettings()

@@ -6,7 +6,7 @@ using jalneLio.Common.Enums;
 
 namespace jalneLio.Domain.BO.Counter
 {
-	public class LoyaltyCounter : BaseRevisionEntity, IMigratableToNetwork
+	public class LoyaltyCounter : BaseRevisionEntity, IMigratableToNetwork, ICompanyIdLinkedEntity
 	{
 		protected LoyaltyCounter()
 		{

@@ -1,6 +1,5 @@
 using System;
 using jalneLio.Common.Enums;
-using jalneLio.Domain.Entities;
 
 namespace jalneLio.Domain.BO.Counter
 {

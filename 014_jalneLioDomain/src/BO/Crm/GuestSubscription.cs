@@ -4,7 +4,6 @@ using jalneLio.Common.Domain;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Domain.Properties;
 
-using jalneLio.Common.Domain.Extensions;
 using jalneLio.Common.Enums;
 
 namespace jalneLio.Domain.BO.Crm

@@ -2,16 +2,14 @@ using System;
 using jalneLio.Common;
 using jalneLio.Common.Domain;
 using jalneLio.Common.Domain.BO.DB;
-using jalneLio.Common.Domain.Extensions;
 using jalneLio.Common.Enums;
 using jalneLio.Common.Exceptions;
 using jalneLio.Common.Security;
-using jalneLio.Common.Extensions;
 using jalneLio.Domain.BO.DaldeZa;
 using jalneLio.Domain.DAL;
-using jalneLio.Domain.DAL.Repositories;
 using jalneLio.Domain.Properties;
 using NHibernate;
+using static jalneLio.Domain.DAL.Repositories;
 
 namespace jalneLio.Domain.BO.Crm
 {
@@ -183,7 +181,7 @@ namespace jalneLio.Domain.BO.Crm
 							return false;
 
 						var daysOfWeek = DaysOfWeek.Value;
-						var weekDay = localDate.DayOfWeek.ToDaysOfWeek();
+						var weekDay = jalneLio.Common.Enums.DaysOfWeekExtensions.ToDaysOfWeek(localDate.DayOfWeek);
 
 						// The subscription must include today's weekday; for example Mon|Wed fails
 						// on a Tuesday.

@@ -1,7 +1,6 @@
 using jalneLio.Common.Domain;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
-using Brarovo.Data.Attributes;
 
 namespace jalneLio.Domain.BO.DaldeZa
 {

@@ -3,7 +3,6 @@ using jalneLio.Common;
 using jalneLio.Common.Domain;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
-using jalneLio.Domain.BO.MarketingCampaign.BO;
 
 namespace jalneLio.Domain.BO.DaldeZa
 {

@@ -4,6 +4,7 @@ using jalneLio.Domain.BO.Sms;
 using Brarovo.Framework.Common.Currency;
 using System;
 using jalneLio.Service.Contracts.Data.SMS;
+using SmsServiceConfiguration = jalneLio.Domain.BO.Sms.SmsServiceConfiguration;
 
 namespace jalneLio.Domain.BO.DaldeZa
 {

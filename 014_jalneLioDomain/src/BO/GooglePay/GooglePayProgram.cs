@@ -1,6 +1,5 @@
 using System;
 using jalneLio.Common.Domain.BO.DB;
-using jalneLio.Domain.BO.Guest.Push;
 
 namespace jalneLio.Domain.BO.GooglePay
 {
@@ -14,7 +13,7 @@ namespace jalneLio.Domain.BO.GooglePay
 		/// CorporateProgram and PushEndpoint are optional; their derived ids follow them and become
 		/// null with them.
 		/// </summary>
-		public GooglePayProgram(DaldeZa.CorporateNutritionOrganization corporateProgram, BO.Company company, bool isActive,
+		public GooglePayProgram(CorporateNutritionOrganization corporateProgram, BO.Company company, bool isActive,
 			bool usePushInsteadSms, GuestChangedSubscription? pushEndpoint)
 		{
 			CorporateProgram = corporateProgram;
@@ -24,7 +23,7 @@ namespace jalneLio.Domain.BO.GooglePay
 			PushEndpoint = pushEndpoint;
 		}
 
-		public virtual DaldeZa.CorporateNutritionOrganization? CorporateProgram { get; set; }
+		public virtual CorporateNutritionOrganization? CorporateProgram { get; set; }
 		public virtual Guid? CorporateProgramId => CorporateProgram?.Id;
 		public virtual BO.Company Company { get; protected set; } = null!;
         public virtual short CompanyId => Company.Id;

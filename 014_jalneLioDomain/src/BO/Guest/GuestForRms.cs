@@ -3,7 +3,6 @@ using jalneLio.Common;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
 using Newtonsoft.Json;
-using Brarovo.Framework.Serialization.Json;
 
 namespace jalneLio.Domain.BO.Guest
 {

@@ -3,11 +3,9 @@ using jalneLio.Common;
 using jalneLio.Common.Domain;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
-using jalneLio.Domain.BO.GuestDiscountCard;
 using jalneLio.Domain.BO.DaldeZa;
 using jalneLio.Domain.BO.JalneLioOperations;
 using jalneLio.Domain.BO.Transaction;
-using Brarovo.Data.Attributes;
 using Brarovo.Framework.Attributes.JetBrains;
 
 namespace jalneLio.Domain.BO.GuestCategory

@@ -9,6 +9,9 @@ namespace jalneLio.Domain.BO.Monitoring
 
 		Applied = 1,
 
-		Rejected = 2
+		Rejected = 2,
+
+		// Credentials never sent to the POS.
+		Never = 3
 	}
 }

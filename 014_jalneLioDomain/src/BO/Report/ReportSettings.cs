@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-using jalneLio.Service.Contracts.CompatibleFilters;
+using jalneLio.Service.Contracts.Common;
 
 namespace jalneLio.Domain.BO.Report
 {

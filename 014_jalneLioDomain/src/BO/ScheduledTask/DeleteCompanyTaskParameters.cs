@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using jalneLio.Domain.DAL;
-using jalneLio.Domain.DAL.Repositories;
+using static jalneLio.Domain.DAL.Repositories;
 
 namespace jalneLio.Domain.BO.ScheduledTask
 {

@@ -40,7 +40,7 @@ namespace jalneLio.Domain.BO.ScheduledTask
                  waitLockTimeout,
                  waitForTaskId,
                  complexity,
-                 notifications: ScheduledTaskNotification.All,
+                 notification: ScheduledTaskNotification.All,
                  emails
         ) { }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using jalneLio.Common.Enums.Guests;
 using jalneLio.Common.Enums.ScheduledTasks;
 using jalneLio.Domain.DAL;
 using jalneLio.Service.Contracts.Data.ScheduledTask;

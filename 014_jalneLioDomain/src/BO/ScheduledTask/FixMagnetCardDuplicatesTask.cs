@@ -34,7 +34,7 @@ namespace jalneLio.Domain.BO.ScheduledTask
                  batchSize,
                  maxFails: 30,
                  delayAfterFail: 300000,
-                 notifications: ScheduledTaskNotification.CriticalErrors 
+                 notification: ScheduledTaskNotification.CriticalErrors 
         ) { }
 
         public override ScheduledTaskType TaskType => ScheduledTaskType.FixMagnetCardDuplicates;

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using jalneLio.Common.Enums;
 using jalneLio.Common.Enums.ScheduledTasks;
 using jalneLio.Domain.DAL;
-using jalneLio.Domain.DAL.Repositories;
+using static jalneLio.Domain.DAL.Repositories;
 using jalneLio.Service.Contracts.Data.ScheduledTask;
 
 namespace jalneLio.Domain.BO.ScheduledTask
@@ -38,7 +38,7 @@ namespace jalneLio.Domain.BO.ScheduledTask
                 maxFails: 30,
                 delayAfterFail: 300000,
                 waitLockTimeout: waitLockTimeout,
-                notifications: ScheduledTaskNotification.CriticalErrors)
+                notification: ScheduledTaskNotification.CriticalErrors)
         { }
 
         public override ScheduledTaskType TaskType => ScheduledTaskType.FullRecalculateCounters;

@@ -4,6 +4,7 @@ using jalneLio.Common.Enums;
 using jalneLio.Common.Enums.ScheduledTasks;
 using jalneLio.Domain.DAL;
 using jalneLio.Service.Contracts.Data.ScheduledTask;
+using SessionType = jalneLio.Common.Enums.SessionType;
 
 namespace jalneLio.Domain.BO.ScheduledTask
 {
@@ -45,7 +46,7 @@ namespace jalneLio.Domain.BO.ScheduledTask
                  waitLockTimeout: waitLockTimeout,
                  waitForTaskId: waitForTaskId,
                  complexity: ScheduledTaskComplexity.CloseOrganization,
-                 notifications: ScheduledTaskNotification.All,
+                 notification: ScheduledTaskNotification.All,
                  email,
                  externalId: externalId)
         {            

@@ -18,6 +18,9 @@ namespace jalneLio.Domain.BO.ScheduledTask
 
 		OnResume = 0x08,
 
-		OnComplete = 0x10
+		OnComplete = 0x10,
+
+		CriticalErrors = OnTenFailsInARow | OnAbortCancelOrPause,
+		All = OnEachFail | OnTenFailsInARow | OnAbortCancelOrPause | OnResume | OnComplete
 	}
 }

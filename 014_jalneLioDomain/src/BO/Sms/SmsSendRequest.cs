@@ -87,7 +87,7 @@ namespace jalneLio.Domain.BO.Sms
 
 			// The part count is estimated from the text here, whereas the other factories take it
 			// from the caller.
-			InitializeInternal(request, reason, destination, text, sender, text.GetSmsCountEstimation(), dieTime, scheduleTime, priority);
+			InitializeInternal(request, reason, destination, text, sender, SmsUtils.GetSmsCountEstimation(text), dieTime, scheduleTime, priority);
 
 			return request;
 		}

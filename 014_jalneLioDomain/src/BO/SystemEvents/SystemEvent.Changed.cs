@@ -130,7 +130,7 @@ namespace jalneLio.Domain.BO.SystemEvents
 			get
 			{
 				IsCompressed = true;
-				return fields.CollectionToJson().Compress();
+				return JsonExtensions.CollectionToJson(fields).Compress();
 			}
 
 			set

@@ -11,7 +11,7 @@ namespace jalneLio.Domain.BO.Transaction
 	/// Records that a coupon was activated on an order. Only the coupon id is kept, not a reference
 	/// to the coupon.
 	/// </summary>
-	public class CouponActivationTransaction : Common.Domain.Transaction
+	public class CouponActivationTransaction : Transaction
 	{
 		/// <summary>
 		/// Required by NH

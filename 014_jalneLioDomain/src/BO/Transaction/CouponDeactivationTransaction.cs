@@ -10,7 +10,7 @@ namespace jalneLio.Domain.BO.Transaction
 	/// <summary>
 	/// Records that a coupon was deactivated on an order. Only the coupon id is kept.
 	/// </summary>
-	public class CouponDeactivationTransaction : Common.Domain.Transaction
+	public class CouponDeactivationTransaction : Transaction
 	{
 		/// <summary>
 		/// Required by NH

@@ -11,7 +11,7 @@ namespace jalneLio.Domain.BO.Transaction
 	/// <summary>
 	/// Records a coupon activated by hand without an order. The user who did it is optional.
 	/// </summary>
-	public class ManualCouponActivationTransaction : Common.Domain.Transaction
+	public class ManualCouponActivationTransaction : Transaction
 	{
 		/// <summary>
 		/// Required by NH
@@ -19,7 +19,7 @@ namespace jalneLio.Domain.BO.Transaction
 		protected ManualCouponActivationTransaction()
 			: base() { }
 
-		public ManualCouponActivationTransaction(CouponV2 coupon, Common.Domain.Company company, DaldeZaLoginEntry? daldeZaLoginEntry, DateTimeOffset? createdOn = null)
+		public ManualCouponActivationTransaction(CouponV2 coupon, Company company, DaldeZaLoginEntry? daldeZaLoginEntry, DateTimeOffset? createdOn = null)
 			: base(company, createdOn)
 		{
 			// The coupon must belong to the given company. Otherwise the activation would be

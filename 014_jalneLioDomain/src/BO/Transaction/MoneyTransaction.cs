@@ -7,7 +7,7 @@ namespace jalneLio.Domain.BO.Transaction
 	/// <summary>
 	/// Транзакции бонусной программы, связанные с заказами
 	/// </summary>
-	public abstract class MoneyTransaction : Common.Domain.Transaction
+	public abstract class MoneyTransaction : Transaction
 	{
 		/// <summary>
 		/// Required by NH
@@ -15,7 +15,7 @@ namespace jalneLio.Domain.BO.Transaction
 		protected MoneyTransaction()
 			: base() { }
 
-		protected MoneyTransaction(Common.Domain.Company company, decimal sum, Guid? terminalGroupId, DateTimeOffset? createdOn = null)
+		protected MoneyTransaction(Company company, decimal sum, Guid? terminalGroupId, DateTimeOffset? createdOn = null)
 			: base(company, createdOn, terminalGroupId)
 		{
 			Sum = sum;

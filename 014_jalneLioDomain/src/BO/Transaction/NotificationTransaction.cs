@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using jalneLio.Common.Domain;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
+using jalneLio.Common;
 using jalneLio.Domain.BO.JalneLioOperations;
 
 namespace jalneLio.Domain.BO.Transaction

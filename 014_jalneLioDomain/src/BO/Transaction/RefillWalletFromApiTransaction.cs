@@ -13,7 +13,7 @@ namespace jalneLio.Domain.BO.Transaction
 
         public RefillWalletFromApiTransaction(
             ApiClientLoginEntry apiClient, UserWallet uw, decimal sum, decimal balanceBefore, DateTimeOffset? createdOn = null)
-            : base(uw, sum, balanceBefore, createdOn)
+            : base(uw, sum, balanceBefore, createdOn, null)
         {
             ApiClient = apiClient;
         }

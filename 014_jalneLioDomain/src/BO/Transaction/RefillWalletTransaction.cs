@@ -12,7 +12,7 @@ namespace jalneLio.Domain.BO.Transaction
         protected RefillWalletTransaction() { }
 
         public RefillWalletTransaction(UserWallet uw, decimal sum, decimal balanceBefore, DateTimeOffset? createdOn = null)
-            : base(uw, sum, balanceBefore, createdOn)
+            : base(uw, sum, balanceBefore, createdOn, null)
         {
         }
 

@@ -12,7 +12,7 @@ namespace jalneLio.Domain.BO.Transaction
         protected WithdrawWalletFromApiTransaction() { }
 
         public WithdrawWalletFromApiTransaction(ApiClientLoginEntry apiClient, UserWallet uw, decimal sum, decimal balanceBefore, DateTimeOffset? createdOn = null)
-            : base(uw, sum, balanceBefore, createdOn)
+            : base(uw, sum, balanceBefore, createdOn, null)
         {
             ApiClient = apiClient;
         }

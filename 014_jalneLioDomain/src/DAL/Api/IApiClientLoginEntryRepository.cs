@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using jalneLio.Common.Domain.DAL;
-using jalneLio.Common.Http.Api;
 using jalneLio.Domain.BO;
 using jalneLio.Domain.BO.Api;
 using jalneLio.Domain.BO.ApplicationMarket;

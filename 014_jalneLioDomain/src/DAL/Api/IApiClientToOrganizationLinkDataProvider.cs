@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using jalneLio.Common.Http.Api;
 using jalneLio.Domain.BO;
 using jalneLio.Domain.BO.Api;
 using jalneLio.Domain.BO.ApplicationMarket;

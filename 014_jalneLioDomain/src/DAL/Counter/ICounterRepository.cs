@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using jalneLio.Domain.BO;
 using jalneLio.Domain.BO.Counter;
 using jalneLio.Common.Domain.DAL;
+using CompanyLinkedEntity = jalneLio.Common.Domain.BO.DB.IEvreRiaCompanyEntity;
 using jalneLio.Common.Enums;
 
 using NHibernate;

@@ -14,7 +14,7 @@ namespace jalneLio.Domain.DAL.Counter
         {
         }
 
-        public RecalculationTransactionInfo(ITransaction transaction)
+        public RecalculationTransactionInfo(BO.Transaction.ITransaction transaction)
         {
             CreatedOn = transaction.CreatedOn;
             TransactionType = transaction.TransactionType;

@@ -7,7 +7,6 @@ using jalneLio.Common.Hibernate;
 using jalneLio.Domain.BO;
 using jalneLio.Domain.BO.SystemEvents;
 using jalneLio.Domain.BO.Transaction;
-using jalneLio.Domain.StateAuditing;
 using NHibernate;
 
 namespace jalneLio.Domain.DAL.Helpers

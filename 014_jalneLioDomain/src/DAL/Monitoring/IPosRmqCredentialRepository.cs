@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using jalneLio.Common.Domain.DAL;
-using jalneLio.Common.Utils.DAL;
 using jalneLio.Domain.BO.Monitoring;
 using jalneLio.Service.Contracts.Common;
 

@@ -1,6 +1,5 @@
 using System;
 
-using jalneLio.Common.Domain.Import;
 using jalneLio.Common.Enums;
 using jalneLio.Domain.BO;
 

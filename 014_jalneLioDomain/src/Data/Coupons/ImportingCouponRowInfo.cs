@@ -1,6 +1,5 @@
 using System;
 
-using jalneLio.Common.Domain.Import;
 using jalneLio.Domain.BO.Coupon;
 
 using JetBrains.Annotations;

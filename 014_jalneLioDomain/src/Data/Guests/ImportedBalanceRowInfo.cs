@@ -1,4 +1,3 @@
-using jalneLio.Common.Domain.Import;
 using jalneLio.Domain.BO;
 
 using JetBrains.Annotations;

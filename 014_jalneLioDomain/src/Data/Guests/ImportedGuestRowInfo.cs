@@ -1,4 +1,3 @@
-using jalneLio.Common.Domain.Import;
 using jalneLio.Service.Contracts.Front.Data.Guests;
 
 namespace jalneLio.Domain.Data.Guests

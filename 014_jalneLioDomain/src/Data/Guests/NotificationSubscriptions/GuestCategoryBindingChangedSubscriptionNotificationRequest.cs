@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 using jalneLio.Common.Enums;
 
-using Loyalty.Common.Notifications.Notifications;
+using static Loyalty.Common.Notifications.Notifications;
 
 using Newtonsoft.Json;
 
