@@ -7,14 +7,13 @@ using midaRex.Pos.Synchronization.Clients;
 using midaRex.Pos.Synchronization.Processor;
 using midaRex.Pos.Synchronization.Services;
 using jalneLio.Common;
-using jalneLio.Common.Cryptography;
 using jalneLio.Common.Domain.DAL;
-using jalneLio.Common.DomainConstants;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Hibernate;
 using jalneLio.Common.Hibernate.DAL;
 using jalneLio.Common.Logging;
 using NHibernate;
+using SessionExtensions = jalneLio.Common.Hibernate.SessionExtensions;
 
 namespace midaRex.Pos.Synchronization
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Specialized;
-using Quarimex.Server.Contracts.Properties;
+using Quarimex.Server.Contracts;
 using Quarimex.Server.Contracts.Versioning;
 
 namespace midaRex.Pos.Synchronization

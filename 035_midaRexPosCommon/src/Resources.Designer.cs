@@ -834,5 +834,191 @@ namespace midaRex.Pos.Common
                 return ResourceManager.GetString("UserWalletIsNotActive", resourceCulture);
             }
         }
+            /// <summary>
+        ///   Looks up a localized string similar to Cannot authorize the guest: card number {0} is not valid.
+        /// </summary>
+        internal static string CanNotAuthorizeGuestWithInvalidCardNumber
+        {
+            get
+            {
+                return ResourceManager.GetString("CanNotAuthorizeGuestWithInvalidCardNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Cannot bind the card: card number {0} is not valid.
+        /// </summary>
+        internal static string CanNotBindCardInvalidCardNumber
+        {
+            get
+            {
+                return ResourceManager.GetString("CanNotBindCardInvalidCardNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Cannot register the guest: card number {0} is not valid.
+        /// </summary>
+        internal static string CanNotRegisterGuestWithInvalidCardNumber
+        {
+            get
+            {
+                return ResourceManager.GetString("CanNotRegisterGuestWithInvalidCardNumber", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Cannot unbind coupons from the order.
+        /// </summary>
+        internal static string CannotUnbindCouponsFromOrder
+        {
+            get
+            {
+                return ResourceManager.GetString("CannotUnbindCouponsFromOrder", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Coupons cannot be changed while the bill is split.
+        /// </summary>
+        internal static string CouponUpdateNotAllowedInSplitBill
+        {
+            get
+            {
+                return ResourceManager.GetString("CouponUpdateNotAllowedInSplitBill", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The previous database reset failed. Retry after {0} (in {1} min {2} sec).
+        /// </summary>
+        internal static string DatabaseResetCooldown
+        {
+            get
+            {
+                return ResourceManager.GetString("DatabaseResetCooldown", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The database backup failed {0} times in a row. Manual intervention is required.
+        /// </summary>
+        internal static string DatabaseResetManualInterventionRequired
+        {
+            get
+            {
+                return ResourceManager.GetString("DatabaseResetManualInterventionRequired", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Getting the combo specification failed.
+        /// </summary>
+        internal static string GetComboSpecificationFailed
+        {
+            get
+            {
+                return ResourceManager.GetString("GetComboSpecificationFailed", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Getting the combos info failed.
+        /// </summary>
+        internal static string GetCombosInfoOperationFailed
+        {
+            get
+            {
+                return ResourceManager.GetString("GetCombosInfoOperationFailed", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Getting the refill sum failed.
+        /// </summary>
+        internal static string GetRefillSumOperationFailed
+        {
+            get
+            {
+                return ResourceManager.GetString("GetRefillSumOperationFailed", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The payment sum must be less than the order sum.
+        /// </summary>
+        internal static string GetRefillSumPaymentMustBeLessOrderSum
+        {
+            get
+            {
+                return ResourceManager.GetString("GetRefillSumPaymentMustBeLessOrderSum", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The payment sum must be positive.
+        /// </summary>
+        internal static string GetRefillSumPaymentMustBePositive
+        {
+            get
+            {
+                return ResourceManager.GetString("GetRefillSumPaymentMustBePositive", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The guest is not authorized.
+        /// </summary>
+        internal static string GuestIsNotAuthorized
+        {
+            get
+            {
+                return ResourceManager.GetString("GuestIsNotAuthorized", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Not enough disk space for the database backup: {0} required, {1} available.
+        /// </summary>
+        internal static string InsufficientDiskSpaceForBackup
+        {
+            get
+            {
+                return ResourceManager.GetString("InsufficientDiskSpaceForBackup", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The order is already closed.
+        /// </summary>
+        internal static string OrderAlreadyClosed
+        {
+            get
+            {
+                return ResourceManager.GetString("OrderAlreadyClosed", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Coupon validation failed.
+        /// </summary>
+        internal static string ValidateCouponsOperationFailed
+        {
+            get
+            {
+                return ResourceManager.GetString("ValidateCouponsOperationFailed", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The wallet was not found.
+        /// </summary>
+        internal static string WalletNotFound
+        {
+            get
+            {
+                return ResourceManager.GetString("WalletNotFound", resourceCulture);
+            }
+        }
     }
 }

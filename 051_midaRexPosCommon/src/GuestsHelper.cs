@@ -113,7 +113,7 @@ namespace midaRex.Pos.Common
                     // A certificate that has no guest counts as not found.
                     if (certificate.GuestId.HasValue)
                     {
-                        return new AuthGuestResult(Repositories.Guest.GetById(session, certificate.GuestId.Value), authData.Credential, AuthType.CertificateNumber);
+                        return new AuthGuestResult(Repositories.Guest.GetById(session, certificate.GuestId.Value), authData.Credential, AuthType.Certificate);
                     }
                 }
 

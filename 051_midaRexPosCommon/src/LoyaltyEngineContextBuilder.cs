@@ -15,6 +15,7 @@ using LoyaltyProgramEngine.Context.OperatorInterfaces;
 using Brarovo.Framework.Common;
 using Quarimex.Pos.Domain.BO;
 using Iesi.Collections.Generic;
+using DiscountsMode = LoyaltyProgramEngine.Context.DiscountsMode;
 
 namespace midaRex.Pos.Common
 {
@@ -169,7 +170,7 @@ namespace midaRex.Pos.Common
 				PosToEngineConverter.ConvertOrganization(organizationSettings),
 				PosToEngineConverter.ConvertOrder(Order, organizationSettings),
 				bindings[Section.Order],
-				bindings[Section.Payment],
+				bindings[Section.Overdraft],
 				new OrderLoyaltyEngine(),
 				Log,
 				LoyaltyTraceLog,

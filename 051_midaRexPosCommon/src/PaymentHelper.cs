@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Quarimex.Pos.Contracts.Data;
-using Quarimex.Pos.Contracts.Data.Event.Order;
 using Quarimex.Pos.Domain.BO;
 using Quarimex.Pos.Domain.BO.Certificate;
 using Quarimex.Pos.Domain.BO.Transaction;
-using Quarimex.Pos.Domain.Repositories;
+using static Quarimex.Pos.Domain.Repositories;
+using Quarimex.Pos.Domain;
 
 using jalneLio.Common;
 using jalneLio.Common.Logging;
@@ -20,7 +20,8 @@ using LoyaltyProgramEngine.WalletOperations;
 using NHibernate;
 
 using Brarovo.Framework.Common;
-using Brarovo.Framework.Modules.LoyaltyIntegration;
+using UserWallet = Quarimex.Pos.Domain.BO.UserWallet;
+using Certificate = Quarimex.Pos.Domain.BO.Certificate.Certificate;
 
 namespace midaRex.Pos.Common
 {
@@ -326,7 +327,7 @@ namespace midaRex.Pos.Common
                 Repositories.Order.Update(order);
 
             }
-            else if (programType == jalneLio.Common.Enums.ProgramType.MoneyWallet)
+            else if (programType == jalneLio.Common.Enums.ProgramType.Money)
             {
                 var paymentsRemains = paySum;
 
@@ -458,7 +459,7 @@ namespace midaRex.Pos.Common
 
             CheckUserWallet(userWallet);
 
-            var isIntegerWallet = userWallet.Wallet.Program.ProgramType == jalneLio.Common.Enums.ProgramType.IntegerBonus;
+            var isIntegerWallet = userWallet.Wallet.Program.ProgramType == jalneLio.Common.Enums.ProgramType.Integer;
             // A count must be present exactly when the program is IntegerBonus. Either mismatch is
             // rejected.
             if (isIntegerWallet != count.HasValue)

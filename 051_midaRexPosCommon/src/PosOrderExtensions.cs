@@ -52,7 +52,7 @@ namespace midaRex.Pos.Common
 				UpdateGuest(order, authGuestResult);
 		}
 
-		public static void UpdateGuest(PosOrder order, AuthGuestResult authGuestResult)
+		public static void UpdateGuest(this PosOrder order, AuthGuestResult authGuestResult)
 		{
 			// A failed authorization leaves the guest binding untouched.
 			if (!authGuestResult.Success)

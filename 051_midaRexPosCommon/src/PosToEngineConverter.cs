@@ -60,10 +60,10 @@ namespace midaRex.Pos.Common
         {
             switch (deliveryType)
             {
-                case Quarimex.Pos.Domain.BO.Deliveries.DeliveryType.Courier:
-                    return DeliveryType.Courier;
-                case Quarimex.Pos.Domain.BO.Deliveries.DeliveryType.Pickup:
-                    return DeliveryType.Pickup;
+                case Quarimex.Pos.Domain.BO.Deliveries.DeliveryType.Delivery:
+                    return DeliveryType.Delivery;
+                case Quarimex.Pos.Domain.BO.Deliveries.DeliveryType.SelfPickup:
+                    return DeliveryType.SelfPickup;
                 default:
                     // Any delivery type other than courier or pickup is rejected rather than
                     // mapped to a default.
@@ -75,14 +75,14 @@ namespace midaRex.Pos.Common
         {
             switch (chequeGenerationMode)
             {
-                case Quarimex.Pos.Contracts.Data.ChequeGenerationMode.Full:
-                    return LoyaltyProgramEngine.Context.ChequeGenerationMode.Full;
-                case Quarimex.Pos.Contracts.Data.ChequeGenerationMode.DeferredPayment:
-                    return LoyaltyProgramEngine.Context.ChequeGenerationMode.DeferredPayment;
-                case Quarimex.Pos.Contracts.Data.ChequeGenerationMode.Returned:
-                    return LoyaltyProgramEngine.Context.ChequeGenerationMode.Returned;
-                case Quarimex.Pos.Contracts.Data.ChequeGenerationMode.Preliminary:
-                    return LoyaltyProgramEngine.Context.ChequeGenerationMode.Preliminary;
+                case Quarimex.Pos.Contracts.Data.ChequeGenerationMode.None:
+                    return LoyaltyProgramEngine.Context.ChequeGenerationMode.None;
+                case Quarimex.Pos.Contracts.Data.ChequeGenerationMode.OnGuestRequest:
+                    return LoyaltyProgramEngine.Context.ChequeGenerationMode.Bill;
+                case Quarimex.Pos.Contracts.Data.ChequeGenerationMode.OnTableClosing:
+                    return LoyaltyProgramEngine.Context.ChequeGenerationMode.CashRegister;
+                case Quarimex.Pos.Contracts.Data.ChequeGenerationMode.Automatic:
+                    return LoyaltyProgramEngine.Context.ChequeGenerationMode.DeliveryBill;
                 default:
                     throw new InvalidEnumArgumentException("chequeGenerationMode", (int)chequeGenerationMode, typeof(Quarimex.Pos.Contracts.Data.ChequeGenerationMode));
             }
@@ -120,12 +120,12 @@ namespace midaRex.Pos.Common
         {
             switch (source)
             {
-                case Quarimex.Pos.Contracts.Data.OrderItem.OrderItemType.Compound:
-                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.Compound;
-                case Quarimex.Pos.Contracts.Data.OrderItem.OrderItemType.Product:
-                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.Product;
-                case Quarimex.Pos.Contracts.Data.OrderItem.OrderItemType.Discount:
-                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.Discount;
+                case Quarimex.Pos.Contracts.Data.OrderItem.OrderItemType.CompoundComponent:
+                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.CompoundComponent;
+                case Quarimex.Pos.Contracts.Data.OrderItem.OrderItemType.ProductItem:
+                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.ProductItem;
+                case Quarimex.Pos.Contracts.Data.OrderItem.OrderItemType.CommonModifier:
+                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.CommonModifier;
                 case Quarimex.Pos.Contracts.Data.OrderItem.OrderItemType.Modifier:
                     return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.Modifier;
                 default:
@@ -170,10 +170,10 @@ namespace midaRex.Pos.Common
                 case null:
                 case Quarimex.Pos.Contracts.Data.Sex.NotSpecified:
                     return jalneLio.Common.Enums.Sex.NotSpecified;
-                case Quarimex.Pos.Contracts.Data.Sex.Man:
-                    return jalneLio.Common.Enums.Sex.Man;
-                case Quarimex.Pos.Contracts.Data.Sex.Woman:
-                    return jalneLio.Common.Enums.Sex.Woman;
+                case Quarimex.Pos.Contracts.Data.Sex.Male:
+                    return jalneLio.Common.Enums.Sex.Male;
+                case Quarimex.Pos.Contracts.Data.Sex.Female:
+                    return jalneLio.Common.Enums.Sex.Female;
                 default:
                     throw new ArgumentOutOfRangeException(string.Format("Unexpected sex: {0}", sex));
             }
@@ -183,16 +183,16 @@ namespace midaRex.Pos.Common
         {
             switch (authType)
             {
-                case Quarimex.Pos.Domain.BO.AuthType.UserNotAuthenticated:
-                    return LoyaltyProgramEngine.Context.AuthType.UserNotAuthenticated;
-                case Quarimex.Pos.Domain.BO.AuthType.DiscountCard:
-                    return LoyaltyProgramEngine.Context.AuthType.DiscountCard;
-                case Quarimex.Pos.Domain.BO.AuthType.Coupon:
-                    return LoyaltyProgramEngine.Context.AuthType.Coupon;
-                case Quarimex.Pos.Domain.BO.AuthType.MagneticCard:
-                    return LoyaltyProgramEngine.Context.AuthType.MagneticCard;
-                case Quarimex.Pos.Domain.BO.AuthType.MiFareCard:
-                    return LoyaltyProgramEngine.Context.AuthType.MiFareCard;
+                case Quarimex.Pos.Domain.BO.AuthType.None:
+                    return LoyaltyProgramEngine.Context.AuthType.None;
+                case Quarimex.Pos.Domain.BO.AuthType.CardNumber:
+                    return LoyaltyProgramEngine.Context.AuthType.CardNumber;
+                case Quarimex.Pos.Domain.BO.AuthType.Certificate:
+                    return LoyaltyProgramEngine.Context.AuthType.Certificate;
+                case Quarimex.Pos.Domain.BO.AuthType.CardTrack:
+                    return LoyaltyProgramEngine.Context.AuthType.CardTrack;
+                case Quarimex.Pos.Domain.BO.AuthType.Email:
+                    return LoyaltyProgramEngine.Context.AuthType.Email;
                 case Quarimex.Pos.Domain.BO.AuthType.Phone:
                     return LoyaltyProgramEngine.Context.AuthType.Phone;
 
@@ -214,7 +214,7 @@ namespace midaRex.Pos.Common
             foreach (var orderItem in comboItems)
             {
                 foreach (var item in order.Items
-                    .Where(item => item.ItemType.In(Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.Modifier, Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.Discount) &&
+                    .Where(item => item.ItemType.In(Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.Modifier, Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.CommonModifier) &&
                                    (item.ParentId == orderItem.ParentId || item.ParentId == orderItem.Id)))
                 {
                     item.ComboId = orderItem.ComboId;
@@ -272,12 +272,12 @@ namespace midaRex.Pos.Common
         {
             switch (source)
             {
-                case Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.Compound:
-                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.Compound;
-                case Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.Product:
-                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.Product;
-                case Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.Discount:
-                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.Discount;
+                case Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.CompoundComponent:
+                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.CompoundComponent;
+                case Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.ProductItem:
+                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.ProductItem;
+                case Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.CommonModifier:
+                    return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.CommonModifier;
                 case Quarimex.Pos.Domain.BO.OrderItem.OrderItemType.Modifier:
                     return LoyaltyProgramEngine.Context.OrderItem.OrderItemType.Modifier;
                 default:
@@ -290,7 +290,7 @@ namespace midaRex.Pos.Common
         {
             // Order bindings come from the receipt and bill sections only.
             return GetBindingsInternal<IOrderRelatedAction, IOrderRelatedCondition>(session, onlyActive, loyaltyCalculationDate,
-                new[] { Section.Receipt, Section.Bill },
+                new[] { Section.Order, Section.Overdraft },
                 (b, c) => OrderActionConditionFactory.GetOrderBinding(b, c));
         }
 
@@ -301,7 +301,7 @@ namespace midaRex.Pos.Common
             // Registration bindings are always limited to active campaigns and evaluated at the
             // current system time.
             return GetBindingsInternal<IRegistrationAction, IRegistrationCondition>(session, true, SystemTime.Now,
-                new[] { Section.NewGuestRegistration },
+                new[] { Section.WelcomeBonus },
                 (b, c) => RegistrationActionConditionFactory.GetRegistrationBinding(b, c));
         }
 

@@ -67,7 +67,10 @@ namespace Quarimex.Pos.Host
         private static void RegisterAssembly(ContainerBuilder builder)
         {
             var assembly = Assembly.GetExecutingAssembly();
-            builder.RegisterAssemblyModules(assembly);
+            // midaRex.Pos.Common is built into this assembly, so DiHelper has registered its modules
+            // already; registering them twice would double every job template.
+            if (assembly != typeof(DiHelper).Assembly)
+                builder.RegisterAssemblyModules(assembly);
         }
 
         private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)

@@ -14,7 +14,6 @@ using Autofac;
 using CommonServiceLocator;
 using daldeZa.Auth.Security;
 using daldeZa.Common;
-using daldeZa.Common.Domain;
 using midaRex.Pos.Common;
 using midaRex.Pos.Common.RequestPipeline;
 using midaRex.Pos.Common.Services;
@@ -36,19 +35,15 @@ using jalneLio.Service.Contracts.Front.Exceptions;
 using NHibernate;
 using Quarimex.Pos.Contracts;
 using Quarimex.Pos.Contracts.Data;
-using Quarimex.Pos.Contracts.Data.Common;
-using Quarimex.Pos.Contracts.Data.Common.Wallet;
-using Quarimex.Pos.Contracts.Data.GpsData;
 using Quarimex.Pos.Contracts.Data.Guests;
 using Quarimex.Pos.Contracts.Exceptions;
-using Quarimex.Pos.Contracts.ToFront;
-using Quarimex.Pos.Contracts.ToMain.Reports;
 using Quarimex.Pos.Converters;
-using Quarimex.Pos.Converters.ToMain;
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
 using Quarimex.Pos.Domain.BO.Monitoring;
 using RabbitMqClient;
+using BusinessProcessException = jalneLio.Service.Contracts.Front.Exceptions.BusinessProcessException;
+using Util = jalneLio.Common.Util;
 
 namespace Quarimex.Pos.Host
 {
@@ -78,8 +73,8 @@ namespace Quarimex.Pos.Host
                 var endpoint = request.Properties[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
                 string clientAddress = endpoint?.Address ?? "undefined";
                 var clientUserAgent = httpRequestProperties.Headers[HttpRequestHeader.UserAgent];
-                ThreadLocalCollection.SetIfHasValue("clientAddress", clientAddress);
-                ThreadLocalCollection.SetIfHasValue("clientUserAgent", clientUserAgent);
+                PosAmbientContext.SetIfHasValue("clientAddress", clientAddress);
+                PosAmbientContext.SetIfHasValue("clientUserAgent", clientUserAgent);
                 // The return value becomes the correlation state passed to BeforeSendReply. That
                 // method ignores it, so the empty string here and the token below have no effect
                 // on the reply.
@@ -97,12 +92,16 @@ namespace Quarimex.Pos.Host
             if (acTkn == null)
             {
                 // The request is refused here with 401, before any handler runs.
-                throw new ApiException("Wrong access token", HttpStatusCode.Unauthorized);
+                var rejection = new ApiException("Wrong access token", HttpStatusCode.Unauthorized);
+                if (!DeferredRejectionInvoker.IsNeeded)
+                    throw rejection;
+                request.Properties[DeferredRejectionInvoker.RejectionProperty] = rejection;
+                return null;
             }
 
             // Later code on this thread reads the caller's terminal from here. The value is
             // overwritten on every authorized call.
-            ThreadLocalCollection.SetValue("terminalId", acTkn.TerminalId);
+            PosAmbientContext.SetValue("terminalId", acTkn.TerminalId);
 
             return accessToken;
         }
@@ -130,6 +129,9 @@ namespace Quarimex.Pos.Host
 
             endpointDispatcher.DispatchRuntime.MessageInspectors
                 .Add(new ApiAuthorizationInspector(accessTokenService));
+            if (DeferredRejectionInvoker.IsNeeded)
+                foreach (var operation in endpointDispatcher.DispatchRuntime.Operations)
+                    operation.Invoker = new DeferredRejectionInvoker(operation.Invoker);
         }
 
         public void ApplyClientBehavior(ServiceEndpoint endpoint,
@@ -390,6 +392,18 @@ namespace Quarimex.Pos.Host
                     .WrapExecutionTimeHandler(log, methodName, metricService, sessionManager),
                 sessionManager, log, frontErrorMessage);
         }
+
+        public IPosApiHandler<TRequest, TResponse> WrapHandlerWithoutCommit<TRequest, TResponse>(IPosApiHandler<Tuple<CallContext, TRequest>, TResponse> internalHandler,
+            string methodName,
+            string frontErrorMessage)
+        {
+            return new ExceptionWrapperHandler<TRequest, TResponse>(
+                internalHandler
+                    .WrapCallWithoutCommitContext(sessionManager)
+                    .WrapSkipCachingHandler(cacheProvider)
+                    .WrapExecutionTimeHandler(log, methodName, metricService, sessionManager),
+                sessionManager, log, frontErrorMessage);
+        }
     }
 
     [ServiceBehavior(
@@ -509,6 +523,8 @@ namespace Quarimex.Pos.Host
                 StartRmqListeners(scope);
 
                 scope.Resolve<PosMonitoringService>().LogOfflineStart( SystemTime.UtcNow );
+                scope.Resolve<ISessionManager>().RunTransacted(session =>
+                    Log.Info("POS status at start: " + scope.Resolve<IOfflineStatusChecker>().GetOfflineStatus(session)));
 
                 // A restart request exits the process with code 0. Bringing the service back is
                 // left to whatever supervises the process.
@@ -606,8 +622,8 @@ namespace Quarimex.Pos.Host
 
         private static void PosSettings_EntityChanged(object sender, ChangeEntityEventArgs<PosSettings> e)
         {
-            SyncUriHolder.Instance.UpdateBaseUri(e.ChangedEntity.MainServerHost,
-                                                 e.ChangedEntity.BizPortToSync);
+            SyncUriHolder.Instance.UpdateBaseUri(e.Entity.MainServerHost,
+                                                 e.Entity.BizPortToSync);
         }
 
         protected override void StopServices()

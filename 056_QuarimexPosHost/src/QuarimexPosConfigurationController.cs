@@ -13,6 +13,7 @@ using jalneLio.Common.Hibernate.DAL;
 using jalneLio.Common.Logging;
 using System;
 using System.ServiceModel;
+using CommonConstants = Quarimex.Pos.Contracts.CommonConstants;
 
 namespace Quarimex.Pos.Host
 {

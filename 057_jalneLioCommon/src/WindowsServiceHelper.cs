@@ -56,7 +56,8 @@ namespace jalneLio.Common {
             string serviceTypeName = service.GetType().Name;
             try
             {
-                if (Environment.UserInteractive)
+                // Mono reports UserInteractive false always; outside Windows the console is the way to run.
+                if (Environment.UserInteractive || Environment.OSVersion.Platform == PlatformID.Unix)
                 {
                     // Если интерактивный, то это - Консолька. И мы деловито стартанем себя как консольный сервис.
                     Console.Error.WriteLine();

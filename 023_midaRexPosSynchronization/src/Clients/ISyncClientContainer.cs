@@ -1,5 +1,4 @@
 using jalneLio.Common.Http;
-using jalneLio.Common.Pos.Synchronize;
 
 namespace midaRex.Pos.Synchronization.Clients
 {

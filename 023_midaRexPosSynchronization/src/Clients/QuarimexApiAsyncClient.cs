@@ -384,7 +384,7 @@ namespace midaRex.Pos.Synchronization.Clients
         private bool ShouldObtainCredentialsOverHttp(MethodType command)
         {
             return command == MethodType.GetCommands &&
-                   posSettings.MqCredentialsSource != MqCredentialsSource.Database;
+                   posSettings.MqCredentialsSource != MqCredentialsSource.Cloud;
         }
 
         /// <summary>
@@ -404,6 +404,85 @@ namespace midaRex.Pos.Synchronization.Clients
         {
             return command == MethodType.GetCommands &&
                    (exception as RabbitMqConnectionException)?.IsAuthenticationFailure == true;
+        }
+
+        /// <summary>
+        /// Sends the request over HTTP when the POS syncs over HTTP, or when GetCommands has no POS
+        /// exchange yet; otherwise over AMQP, falling back to HTTP when the broker refuses the
+        /// GetCommands credentials. A failed or bad-gateway HTTP call is repeated once over AMQP.
+        /// With useRemainingTime the time of every attempt is what is left of the caller's
+        /// deadline, but no less than timeout.
+        /// </summary>
+        private TResult RequestCommandAndReceiveResult<TRequest, TResult>(
+            TRequest request,
+            MethodType command,
+            string uploadQueueName,
+            long? timeToLive,
+            bool uploadQueueDurable,
+            IDictionary<string, object> responseQueueArgs,
+            TimeSpan timeout,
+            Func<TimeSpan> calculateRmqTimeout,
+            bool useRemainingTime)
+            where TRequest : ICorrelationId
+        {
+            Log.Debug($"Pos request creating (correlationId: {request.CorrelationId}) at cardServerUtcNow: {this.timeSynchronizer.GetRemoteHostUtcNow()?.ToString("O")}");
+
+            Func<TimeSpan> attemptTimeout = useRemainingTime
+                ? () => TimeSpan.FromTicks(Math.Max(calculateRmqTimeout().Ticks, timeout.Ticks))
+                : calculateRmqTimeout;
+
+            ServerToPOSResponse result;
+            if (posSettingsManager.UseHttpSync || IsPosExchangeMissing(command))
+            {
+                var amqpFallbackUsed = false;
+                try
+                {
+                    var httpTimeout = useRemainingTime ? attemptTimeout() : timeout;
+                    result = HttpRequestCommandAndReceiveResult(request, command, CreateAsyncRequest(command, httpTimeout),
+                        request.ToMessagePackData(), httpTimeout);
+                }
+                catch (Exception e) when (IsConnectionFailure(e) || e is CommonTimeoutException
+                                          || e is AggregateException ae && (ae.InnerException is HttpRequestException || ae.InnerException is TaskCanceledException))
+                {
+                    Log.Error($"Http request ({request.CorrelationId}) failed: {e.Message}");
+                    if (IsPosExchangeMissing(command))
+                        throw;
+                    amqpFallbackUsed = true;
+                    result = RetryWithRmq(request, command, uploadQueueName, timeToLive, uploadQueueDurable, responseQueueArgs, attemptTimeout);
+                }
+
+                // A bad gateway means the request never reached main, so it is repeated once over AMQP.
+                if (result != null && result.ErrorDetails == ErrorDetails.NginxBadGw && !amqpFallbackUsed && !IsPosExchangeMissing(command))
+                    result = RetryWithRmq(request, command, uploadQueueName, timeToLive, uploadQueueDurable, responseQueueArgs, attemptTimeout);
+            }
+            else
+            {
+                try
+                {
+                    var rmqTimeout = attemptTimeout();
+                    var asyncRequest = CreateAsyncRequest(command, rmqTimeout);
+                    result = AmqpRequestCommandAndReceiveResult(request, command, uploadQueueName, rmqTimeout, timeToLive,
+                        uploadQueueDurable, responseQueueArgs, asyncRequest, request.ToMessagePackData());
+                    posServerState.IsRabbitMqAvailable = true;
+                }
+                catch (Exception ex) when (AreCredentialsRefused(command, ex))
+                {
+                    Log.Warn($"Broker refused the credentials for {command} ({request.CorrelationId}); asking main over http.");
+                    posServerState.IsRabbitMqAvailable = false;
+                    var httpTimeout = useRemainingTime ? attemptTimeout() : timeout;
+                    result = HttpRequestCommandAndReceiveResult(request, command, CreateAsyncRequest(command, httpTimeout),
+                        request.ToMessagePackData(), httpTimeout);
+                }
+                catch (Exception ex)
+                {
+                    Log.Error($"Amqp request ({request.CorrelationId}) failed with exception: {ex}");
+                    throw;
+                }
+            }
+
+            // Maintenance state is refreshed on every completed call.
+            posServerState.MaintenanceOnMain = result != null && result.Status == ResponseStatus.Maintenance;
+            return CheckResponseAndGetResult<TResult>(result);
         }
 
         /// <summary>
@@ -522,8 +601,8 @@ namespace midaRex.Pos.Synchronization.Clients
                     ThroughXUniqueId.XUniqueId,
                     request.CorrelationId),
                 uploadQueueDurable,
-                useReplyToAndCorrelationId: true,
-                exchangeInitialized: false,
+                forceCreateQueue: false,
+                compressMessage: false,
                 new Dictionary<string, object>
                 {
                     { RabbitMqConsts.HeaderKeyPosContractsVersion, (int)asyncRequest.Version },
@@ -535,10 +614,10 @@ namespace midaRex.Pos.Synchronization.Clients
                 },
                 null,
                 PosExchangeName,
-                withReturnOnUnroutableMessage: false,
-                responseProperties: out var responseProperties,
-                exchangeType: null,
-                replyMode: posServerState.UseDirectReplyTo ? RmqReplyMode.DirectReplyTo : RmqReplyMode.TemporaryQueue);
+                checkRequestQueueExistence: false,
+                responseHeaders: out var responseProperties,
+                legacyResponseCorrelationId: null,
+                replyMode: posServerState.UseDirectReplyTo ? RmqReplyMode.DirectReplyTo : RmqReplyMode.NamedQueue);
 
             // A non-null result means verification failed. Nothing is deserialized from a message
             // that fails the check.

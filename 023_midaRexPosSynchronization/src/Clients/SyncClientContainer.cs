@@ -7,7 +7,6 @@ using Quarimex.Server.Contracts.Versioning;
 using midaRex.Pos.Synchronization.Helpers;
 using jalneLio.Common;
 using jalneLio.Common.Http;
-using jalneLio.Common.Pos.Synchronize;
 using jalneLio.Common.TimeSyncer;
 using Newtonsoft.Json;
 using RabbitMqClient;

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Quarimex.Server.Contracts.Data.Synchronize;
 using Quarimex.Pos.Domain;
+using midaRex.Pos.Synchronization.Clients;
 using jalneLio.Common;
 using jalneLio.Common.Http;
 using jalneLio.Common.Logging;

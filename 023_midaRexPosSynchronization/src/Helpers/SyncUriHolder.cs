@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using Quarimex.Server.Contracts;
 using Quarimex.Server.Contracts.Versioning;
 using jalneLio.Common.Logging;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using Quarimex.Server.Contracts;
 using Quarimex.Server.Contracts.Versioning;
 using jalneLio.Common;
 using jalneLio.Common.Http;

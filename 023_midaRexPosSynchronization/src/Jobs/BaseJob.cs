@@ -8,6 +8,8 @@ using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Hibernate.PeriodicalTasks;
 using jalneLio.Common.Logging;
 using Quartz;
+using IJobExceptionHandler = jalneLio.Common.IJobExceptionHandler;
+using SystemTime = jalneLio.Common.SystemTime;
 
 namespace midaRex.Pos.Synchronization.Jobs
 {
@@ -232,7 +234,18 @@ namespace midaRex.Pos.Synchronization.Jobs
 			});
 		}
 
-		protected abstract void ExecuteInternal(ISlimJobExecutionContext context, IJobExceptionHandler exceptionHandler);
+		protected virtual void ExecuteInternal(ISlimJobExecutionContext context, IJobExceptionHandler exceptionHandler)
+		{
+			ExecuteInternalAsync(context, exceptionHandler).GetAwaiter().GetResult();
+		}
+
+		/// <summary>
+		/// For jobs whose work is asynchronous; a job overrides either this or ExecuteInternal.
+		/// </summary>
+		protected virtual Task ExecuteInternalAsync(ISlimJobExecutionContext context, IJobExceptionHandler exceptionHandler)
+		{
+			throw new NotSupportedException($"{Name} implements neither ExecuteInternal nor ExecuteInternalAsync.");
+		}
 
 		private bool GetReadOrWriteLock()
 		{

@@ -1,5 +1,4 @@
 using System;
-using Quarimex.Server.Contracts.Data.Synchronize.SyncSettings;
 
 namespace midaRex.Pos.Synchronization.Jobs
 {

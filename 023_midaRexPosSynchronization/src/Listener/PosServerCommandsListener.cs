@@ -142,7 +142,7 @@ namespace midaRex.Pos.Synchronization.Listener
         protected override string GetFaultResponse(string errorText)
         {
             return CommandsResponse.CreateError(
-                    errorText, CommandsResponse.CommandsErrorType.ErrorProcessing)
+                    errorText, CommandsResponse.CommandsErrorType.Unknown)
                 .ToJson();
         }
 

@@ -37,6 +37,7 @@ namespace midaRex.Pos.Synchronization.Processor
     using Guests = Quarimex.Server.Contracts.Data.Synchronize.Guests;
     using Operational = Quarimex.Server.Contracts.Data.Synchronize.Operational;
     using Settings = Quarimex.Server.Contracts.Data.Synchronize.Settings;
+    using PosSyncMode = jalneLio.Common.Enums.PosSyncMode;
 
     public class ImportProcessor : IImportProcessor
     {
@@ -110,7 +111,7 @@ namespace midaRex.Pos.Synchronization.Processor
             ProcessSettings(session, response.Settings, result);
             // An explicit mode overrides the mode in the stored settings. The stored settings are
             // read after ProcessSettings, in the same session.
-            var syncMode = posSyncMode ?? OrganizationSettingsManager.GetSettings(session).PosSyncMode;
+            var syncMode = posSyncMode ?? EnumUtils.Convert<Quarimex.Pos.Domain.BO.PosSyncMode, PosSyncMode>(OrganizationSettingsManager.GetSettings(session).PosSyncMode);
             SaveEntitiesToDatabase(session, response.Entities, result, syncMode, skipUnconfirmedGuest: false);
             ExchangeStateHelper.UpdateImportExchangeState(session, response.Entities.EntitiesInfo);
             ExchangeStateHelper.UpdateImportSettingsExchangeState(session, response.Settings.MaxRevision);
@@ -423,7 +424,7 @@ namespace midaRex.Pos.Synchronization.Processor
                 {
                     var mainServerId = guest.MainServerId ?? throw new InvalidOperationException("Incorrect guest without MainServerId was received from main server: " + guest.Name + " " + guest.LastName + ".");
 
-                    var posGuest = guestsByMainServerIds.GetValueOrDefault(mainServerId);
+                    guestsByMainServerIds.TryGetValue(mainServerId, out var posGuest);
 
                     // Card tracks are used to match only when no local guest carries this main id.
                     // A local guest found by track is reused only if it has no main id yet, so a
@@ -477,7 +478,7 @@ namespace midaRex.Pos.Synchronization.Processor
 
                         if (posSyncMode == PosSyncMode.LoyaltyMigration)
                         {
-                            Repositories.GuestToPosLink.AddOrUpdateLink(session, posGuest, GuestToPosLinkStatus.Created);
+                            Repositories.GuestToPosLink.AddOrUpdateLink(session, posGuest, GuestToPosLinkStatus.Confirmed);
                         }
                     }
                     else
@@ -1237,7 +1238,7 @@ namespace midaRex.Pos.Synchronization.Processor
 
                     break;
 
-                case Settings.ActionConditionSection.Registration:
+                case Settings.ActionConditionSection.WelcomeBonus:
                     {
                         RegistrationActionConditionFactory.UpdateActionsAndConditions(boBinding.Conditions, boBinding.Actions);
                     }
@@ -1301,7 +1302,7 @@ namespace midaRex.Pos.Synchronization.Processor
             // When the server sends no notification type, it is derived from IsSendSms: true gives
             // Sms, false gives None.
             existingProgram.WalletNotificationType =
-                programDto.WalletNotificationType ?? (programDto.IsSendSms ? WalletNotificationType.Sms : WalletNotificationType.None);
+                programDto.WalletNotificationType ?? (programDto.IsSendSms ? WalletNotificationType.SmsOnly : WalletNotificationType.None);
             existingProgram.IsSendPush = programDto.IsSendPush;
             existingProgram.PushEndpointId = programDto.PushEndpointId;
             existingProgram.ServiceFrom = programDto.ServiceFrom;
@@ -1788,7 +1789,7 @@ namespace midaRex.Pos.Synchronization.Processor
                     {
                         // After a batch is saved in migration mode, every guest in it has its link
                         // set to Failed.
-                        Repositories.GuestToPosLink.AddOrUpdateLink(session, mainServerId, GuestToPosLinkStatus.Failed);
+                        Repositories.GuestToPosLink.AddOrUpdateLink(session, mainServerId, GuestToPosLinkStatus.Unconfirmed);
                     }
                 }
             }

@@ -21,6 +21,7 @@ using midaRex.Pos.Synchronization.FileUpload;
 using Loyalty.Common.ExternalStorage.Pos;
 using CommonServiceLocator;
 using NHibernate;
+using PosSyncMode = Quarimex.Pos.Domain.BO.PosSyncMode;
 
 namespace midaRex.Pos.Synchronization.Services
 {
@@ -154,7 +155,7 @@ namespace midaRex.Pos.Synchronization.Services
             }
             catch (FileUploadException e)
             {
-                return CommandsResponse.CreateError(e.Message, CommandsResponse.CommandsErrorType.UnexpectedError);
+                return CommandsResponse.CreateError(e.Message, CommandsResponse.CommandsErrorType.Unknown);
             }
         }
 
@@ -167,7 +168,7 @@ namespace midaRex.Pos.Synchronization.Services
             }
             catch (FileUploadException e)
             {
-                return CommandsResponse.CreateError(e.Message, CommandsResponse.CommandsErrorType.UnexpectedError);
+                return CommandsResponse.CreateError(e.Message, CommandsResponse.CommandsErrorType.Unknown);
             }
         }
 
@@ -179,8 +180,8 @@ namespace midaRex.Pos.Synchronization.Services
                   {
                       var resetParameters = command.CommandParametersJson.FromJson<ResetExchangeStateParameters>();
                       Log.Warn($"Biz server requested reset exchange state with parameters {resetParameters.ResetType}");
-                      bool resetExportedData = CommandHasResetParameter(resetParameters, ResetExchangeStateType.ResetExportedData);
-                      bool resetImportedData = CommandHasResetParameter(resetParameters, ResetExchangeStateType.ResetImportedData);
+                      bool resetExportedData = CommandHasResetParameter(resetParameters, ResetExchangeStateType.ExportedState);
+                      bool resetImportedData = CommandHasResetParameter(resetParameters, ResetExchangeStateType.ImportedState);
 
                       var exchangeStates = Repositories.ExchangeState.GetAll(session);
 
@@ -202,7 +203,7 @@ namespace midaRex.Pos.Synchronization.Services
                           Repositories.ExchangeState.Update(session, exchangeState);
                       }
 
-                      if (CommandHasResetParameter(resetParameters, ResetExchangeStateType.StopReceiveTransactions))
+                      if (CommandHasResetParameter(resetParameters, ResetExchangeStateType.TransactionsState))
                       {
                           Repositories.TransactionExchangeState.ResetAll(session);
                       }
@@ -212,7 +213,7 @@ namespace midaRex.Pos.Synchronization.Services
             }
             catch (Exception e)
             {
-                return CommandsResponse.CreateError(e.Message, CommandsResponse.CommandsErrorType.UnexpectedError);
+                return CommandsResponse.CreateError(e.Message, CommandsResponse.CommandsErrorType.Unknown);
             }
         }
 
@@ -228,7 +229,7 @@ namespace midaRex.Pos.Synchronization.Services
             }
             catch (Exception e)
             {
-                return CommandsResponse.CreateError(e.Message, CommandsResponse.CommandsErrorType.UnexpectedError);
+                return CommandsResponse.CreateError(e.Message, CommandsResponse.CommandsErrorType.Unknown);
             }
         }
 
@@ -303,7 +304,7 @@ namespace midaRex.Pos.Synchronization.Services
             if (posState.IsLastVersion)
             {
                 Log.Debug("Pos is already last version.");
-                return CommandsResponse.CreateError("Pos is already last version.", CommandsResponse.CommandsErrorType.UnexpectedError);
+                return CommandsResponse.CreateError("Pos is already last version.", CommandsResponse.CommandsErrorType.Unknown);
             }
             var updateParameters = command.CommandParametersJson.FromJson<UpdateVersionParameters>();
             string tempFileName = PosLocalDataHelper.GetUpdateVersionExecutableFilePath();
@@ -316,7 +317,7 @@ namespace midaRex.Pos.Synchronization.Services
                 catch (Exception e)
                 {
                     Log.Error($"Cannot delete file {tempFileName}", e);
-                    return CommandsResponse.CreateError("Failed to delete old installer file." + e, CommandsResponse.CommandsErrorType.UnexpectedError);
+                    return CommandsResponse.CreateError("Failed to delete old installer file." + e, CommandsResponse.CommandsErrorType.Unknown);
                 }
             }
             try
@@ -326,7 +327,7 @@ namespace midaRex.Pos.Synchronization.Services
             catch (Exception e)
             {
                 Log.Error($"Cannot download file from {updateParameters.InstallerDownloadLink} to {tempFileName}", e);
-                return CommandsResponse.CreateError("Failed to download installer file." + e, CommandsResponse.CommandsErrorType.UnexpectedError);
+                return CommandsResponse.CreateError("Failed to download installer file." + e, CommandsResponse.CommandsErrorType.Unknown);
             }
             if(!updateParameters.ResponseQueue.IsNullOrWhiteSpace())
             {
@@ -346,7 +347,7 @@ namespace midaRex.Pos.Synchronization.Services
                 {
                     return CommandsResponse.CreateError(
                         "Pos failed to update with code: " + installerProcess.ExitCode,
-                        CommandsResponse.CommandsErrorType.UnexpectedError);
+                        CommandsResponse.CommandsErrorType.Unknown);
                 }
                 return CommandsResponse.Create();
             }
@@ -359,7 +360,7 @@ namespace midaRex.Pos.Synchronization.Services
                     if (!troubleshooter.IsAlive())
                     {
                         return CommandsResponse.CreateError("Troubleshooter is unavailable",
-                            CommandsResponse.CommandsErrorType.UnexpectedError);
+                            CommandsResponse.CommandsErrorType.Unknown);
                     }
 
                     var runApplicationResult = troubleshooter.RunApplication(
@@ -368,11 +369,11 @@ namespace midaRex.Pos.Synchronization.Services
                         updateParameters.CommandLineParameters);
 
                     if (runApplicationResult.ExecutionResult !=
-                        RunApplicationResult.ExecuteApplicationResult.ApplicationSuccessfullyRunned)
+                        RunApplicationResult.ExecuteApplicationResult.Success)
                     {
                         return CommandsResponse.CreateError(
                             $"Troubleshooter failed running installer with status: {runApplicationResult}",
-                            CommandsResponse.CommandsErrorType.UnexpectedError);
+                            CommandsResponse.CommandsErrorType.Unknown);
                     }
 
                     return CommandsResponse.Create();
@@ -383,7 +384,7 @@ namespace midaRex.Pos.Synchronization.Services
                 Log.Error("Call to troubleshooter service failed.", e);
                 return CommandsResponse.CreateError(
                     $"Call to troubleshooter service failed: {e}",
-                    CommandsResponse.CommandsErrorType.UnexpectedError);
+                    CommandsResponse.CommandsErrorType.Unknown);
             }
         }
     }

@@ -198,7 +198,7 @@ namespace midaRex.Pos.Synchronization.Services
                 // e.g. 2020-01-31T14:05:00.
                 var offlineEvent = new PosOfflineEvent { Begin = time.ToString("s") };
 
-                var monitoringEvent = new MonitoringEvent(EventType.Offline, offlineEvent.ToJson());
+                var monitoringEvent = new MonitoringEvent(EventType.PosOfflineEvent, offlineEvent.ToJson());
 
                 Repositories.MonitoringEvent.Add(session, monitoringEvent);
             });
@@ -210,7 +210,7 @@ namespace midaRex.Pos.Synchronization.Services
             // the serialized JSON. SingleOrDefault throws if more than one open offline event
             // exists.
             return session.Query<MonitoringEvent>()
-                .Where(e => e.Type == EventType.Offline)
+                .Where(e => e.Type == EventType.PosOfflineEvent)
                 .AsEnumerable()
                 .SingleOrDefault(e => e.DeserializedEvent is PosOfflineEvent offlineEvent && offlineEvent.End == null);
         }
@@ -247,7 +247,7 @@ namespace midaRex.Pos.Synchronization.Services
             {
                 var failedPaymentEvent = new FailedPaymentEvent { Reason = reason };
 
-                var monitoringEvent = new MonitoringEvent(EventType.FailedPayment, failedPaymentEvent.ToJson());
+                var monitoringEvent = new MonitoringEvent(EventType.FailedPaymentEvent, failedPaymentEvent.ToJson());
 
                 Repositories.MonitoringEvent.Add(session, monitoringEvent);
             };
@@ -272,7 +272,7 @@ namespace midaRex.Pos.Synchronization.Services
                     e.DateTime.HasValue ? (DateTimeOffset?)e.DateTime.GetValueOrDefault() : default(DateTimeOffset?),
                     e.CrmId, e.TerminalId, e.AgentId, e.Value);
                 return new MonitoringEvent(
-                    EventType.PosAvailabilityChanged,
+                    EventType.PosAvailabilityChangedEvent,
                     availabilityChangedEvent.ToJson());
             }).ToArray();
 

@@ -45,7 +45,7 @@ namespace midaRex.Pos.Synchronization.Services
 			long mcRevisionBefore;
 			long mcRevisionAfter;
 
-			using (LogExecutionTime(Log, "Save programs"))
+			using (Util.LogExecutionTime(Log, "Save programs"))
 			{
 				try
 				{

@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
-using Quarimex.Pos.Domain.Repositories;
+using static Quarimex.Pos.Domain.Repositories;
 using midaRex.Pos.Synchronization.Clients;
 using Quarimex.Server.Contracts.Data.Synchronize;
 using Quarimex.Server.Contracts.Data.Synchronize.MainToPos;
@@ -200,7 +200,7 @@ namespace midaRex.Pos.Synchronization.Services
                 posSettings.MqPort = null;
                 posSettings.MqLogin = null;
                 posSettings.MqPassword = null;
-                posSettings.MqCredentialsSource = MqCredentialsSource.LocalSettings;
+                posSettings.MqCredentialsSource = MqCredentialsSource.None;
                 Repositories.PosSettings.Update(session, posSettings);
             });
 
@@ -322,7 +322,7 @@ namespace midaRex.Pos.Synchronization.Services
                 posSettings.MqPassword != credentialSet.Password;
             // Nothing is written when the values match and the source is already cloud
             // credentials.
-            if (!connectionChanged && posSettings.MqCredentialsSource == MqCredentialsSource.CloudCredentials)
+            if (!connectionChanged && posSettings.MqCredentialsSource == MqCredentialsSource.Cloud)
                 return false;
 
             posSettings.MqProtocol = protocol;
@@ -330,7 +330,7 @@ namespace midaRex.Pos.Synchronization.Services
             posSettings.MqPort = port;
             posSettings.MqLogin = credentialSet.Login;
             posSettings.MqPassword = credentialSet.Password;
-            posSettings.MqCredentialsSource = MqCredentialsSource.CloudCredentials;
+            posSettings.MqCredentialsSource = MqCredentialsSource.Cloud;
             Repositories.PosSettings.Update(session, posSettings);
             return connectionChanged;
         }
@@ -497,7 +497,7 @@ namespace midaRex.Pos.Synchronization.Services
                 posState.KnownCommandsRevision)
             {
                 HasCloudCredentials = credentialsSource.HasValue
-                    ? (bool?) (credentialsSource.Value == MqCredentialsSource.CloudCredentials)
+                    ? (bool?) (credentialsSource.Value == MqCredentialsSource.Cloud)
                     : null,
                 HasPosExchange = posState.PosExchangeExists,
             };

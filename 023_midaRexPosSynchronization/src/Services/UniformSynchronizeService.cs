@@ -16,10 +16,9 @@ namespace midaRex.Pos.Synchronization.Services {
 	using Quarimex.Pos.Domain.BO;
 	using Quarimex.Pos.Domain.BO.ExchangeState;
 	using Quarimex.Pos.Domain.BO.Transaction;
-	using Quarimex.Pos.Domain.Repositories;
+	using static Quarimex.Pos.Domain.Repositories;
 	using Quarimex.Server.Contracts.Data;
 	using Quarimex.Server.Contracts.Data.Synchronize;
-	using Quarimex.Server.Contracts.Data.Synchronize.Feedbacks;
 	using Quarimex.Server.Contracts.Data.Synchronize.Guests;
 	using Quarimex.Server.Contracts.Data.Synchronize.Operational;
 	using Quarimex.Server.Contracts.Data.Synchronize.Settings;
@@ -29,7 +28,6 @@ namespace midaRex.Pos.Synchronization.Services {
 	using jalneLio.Common.Domain.BO.DB;
 	using jalneLio.Common.Domain.DAL;
 	using jalneLio.Common.Enums;
-	using jalneLio.Common.Helpers;
 	using jalneLio.Common.Logging;
 	using midaRex.Pos.Synchronization.Clients;
 	using midaRex.Pos.Synchronization.Processor;
@@ -38,6 +36,9 @@ namespace midaRex.Pos.Synchronization.Services {
 	using UserSearchScope = Quarimex.Pos.Contracts.Data.UserSearchScope;
 	using Guest = Quarimex.Pos.Domain.BO.Guest;
 	using MagnetCard = Quarimex.Pos.Domain.BO.MagnetCard;
+	using PosSyncMode = jalneLio.Common.Enums.PosSyncMode;
+	using Order = Quarimex.Server.Contracts.Data.Synchronize.Operational.Order;
+	using CloseOrderTransaction = Quarimex.Pos.Domain.BO.Transaction.CloseOrderTransaction;
 	using UserWallet = Quarimex.Pos.Domain.BO.UserWallet;
 	using PosClientInfo = Quarimex.Pos.Domain.BO.PosClientInfo;
 	using GuestToPosLink = Quarimex.Pos.Domain.BO.GuestToPosLink;
@@ -47,9 +48,10 @@ namespace midaRex.Pos.Synchronization.Services {
 	using ApiUserWallet = Quarimex.Server.Contracts.Data.Synchronize.Operational.UserWallet;
 	using ApiPosClientInfo = Quarimex.Server.Contracts.Data.Synchronize.PosClientInfo;
 	using ApiGuestToPosLink = Quarimex.Server.Contracts.Data.Synchronize.Guests.GuestToPosLink;
+	using OrderConverter = Quarimex.Pos.Converters.Operational.OrderConverter;
 
     public partial class UniformSynchronizeService : AbstractSynchronizeService {
-        private static readonly ILog ServiceLog = LogManager.GetCurrentClassLogger();
+        private static readonly ILog ServiceLog = DaldeZaLogManager.GetLogger(typeof(UniformSynchronizeService));
 
         public static readonly TimeSpan LastSingleGuestRequestExtendedExpirationTime = TimeSpan.FromHours(4);
 
@@ -223,7 +225,7 @@ namespace midaRex.Pos.Synchronization.Services {
                 return null;
 
             var settings = SessionManager.CallTransacted(OrganizationSettingsManager.TryGetSettings);
-            return settings?.PosSyncMode;
+            return EnumUtils.Convert<Quarimex.Pos.Domain.BO.PosSyncMode, PosSyncMode>(settings?.PosSyncMode);
         }
 
         private void CreateLinksForUnsentGuests(int batchSizeForLinks) {
@@ -251,7 +253,7 @@ namespace midaRex.Pos.Synchronization.Services {
                         continue;
                     }
 
-                    Repositories.GuestToPosLink.AddLink(session, g, GuestToPosLinkStatus.Unreported);
+                    Repositories.GuestToPosLink.AddLink(session, g, GuestToPosLinkStatus.Unconfirmed);
                     cnt++;
                 }
             });
@@ -591,7 +593,7 @@ namespace midaRex.Pos.Synchronization.Services {
 
                 var posToMainGuestIds = Repositories.Guest.GetMainServerIds(session, mainGuestIdByPosGuestId);
                 
-                this.orders = ordersToAdd.Select(order => OrderConverter.ToApiDto(order, order.GuestId == null ? (Guid?)null : posToMainGuestIds.GetValueOrDefault(order.GuestId.Value))).ToArray();
+                this.orders = ordersToAdd.Select(order => OrderConverter.ToApiDto(order, order.GuestId == null ? (Guid?)null : (posToMainGuestIds.TryGetValue(order.GuestId.Value, out var mainGuestId) ? mainGuestId : null))).ToArray();
                 return this.UpdateGeneralState(ordersToAdd, BatchedEntityType.Order);
             }
 

@@ -18,6 +18,9 @@ namespace Quarimex.Pos.Domain.BO
         /// <summary>
         /// Синхронизация выполняется только для гостей с совпадающим телефонным номером.
         /// </summary>
-        DoNotSync = 2
+        DoNotSync = 2,
+
+        // Name used by the POS guest service: guests are looked up on main only on demand.
+        ClientOnly = DoNotSync
     }
 }

@@ -1,4 +1,5 @@
 using System.ServiceModel;
+using Quarimex.Pos.Synchronization.Services;
 
 namespace midaRex.Pos.Synchronization.Services
 {

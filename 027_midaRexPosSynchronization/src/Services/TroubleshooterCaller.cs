@@ -2,10 +2,11 @@ using System;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
+using Quarimex.Pos.Synchronization.Services;
 
 namespace midaRex.Pos.Synchronization.Services
 {
-    public class TroubleshooterCaller : IDisposable
+    public class TroubleshooterCaller : ITroubleshooterCaller
     {
         private readonly ITroubleshooterPipeService Channel;
 

@@ -11,6 +11,11 @@ namespace LoyaltyProgramEngine.Context
         None = 0x0,
         FixDiscounts = 0x1,
         UnfixDiscounts = 0x2,
-        IgnoreDiscounts = 0x4
+        IgnoreDiscounts = 0x4,
+
+        // Set by the POS from the request (discounts go through whole) and from an order kept
+        // for confirmation only.
+        Transit = 0x8,
+        UnconfirmedOnly = 0x10
     }
 }

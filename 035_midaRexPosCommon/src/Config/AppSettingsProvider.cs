@@ -17,6 +17,14 @@ namespace midaRex.Pos.Common.Config
             return ConfigHelper.Instance.GetValue(key, Settings);
         }
 
+        /// <summary>
+        /// The default is returned only when the key is absent.
+        /// </summary>
+        public string GetStringValue(string key, string defaultValue)
+        {
+            return GetStringValue(key) ?? defaultValue;
+        }
+
         public bool GetBoolValue(string key)
         {
             // bool.Parse accepts only "true" or "false" in any case, with surrounding spaces. "1"

@@ -14,6 +14,12 @@ namespace midaRex.Pos.Common.RequestPipeline
             where TRequest : IPosCachedRequest;
 
         IPosApiHandler<TRequest, TResponse> WrapHandler<TRequest, TResponse>(IPosApiHandler<Tuple<CallContext, TRequest>, TResponse> internalHandler, string methodName, string frontErrorMessage);
+
+        /// <summary>
+        /// Like WrapHandler, but the handler's transaction is never committed, for calls that only
+        /// compute an answer.
+        /// </summary>
+        IPosApiHandler<TRequest, TResponse> WrapHandlerWithoutCommit<TRequest, TResponse>(IPosApiHandler<Tuple<CallContext, TRequest>, TResponse> internalHandler, string methodName, string frontErrorMessage);
     }
 
     public interface IPosApiHandler<TRequest, TResponse>

@@ -5,6 +5,8 @@ using Quarimex.Pos.Domain.BO;
 
 using midaRex.Pos.Synchronization.Services;
 
+using jalneLio.Common.Domain.DAL;
+
 using jalneLio.Common.Exceptions;
 using jalneLio.Common.Hibernate;
 using jalneLio.Common.Hibernate.DAL;
@@ -16,14 +18,17 @@ namespace midaRex.Pos.Common.Services
 {
     public abstract class BaseQuarimexPosService
     {
-        private readonly HibernateSessionManager sessionManager;
+        private readonly ISessionManager sessionManager;
 
-        protected readonly UniformSynchronizeService syncService;
+        protected ISynchronizeService SyncService { get; }
 
-        protected BaseQuarimexPosService(HibernateSessionManager sessionManager, UniformSynchronizeService syncService)
+        protected PosServerState PosServerState { get; }
+
+        protected BaseQuarimexPosService(ISessionManager sessionManager, ISynchronizeService syncService, PosServerState posServerState)
         {
             this.sessionManager = sessionManager;
-            this.syncService = syncService;
+            SyncService = syncService;
+            PosServerState = posServerState;
         }
 
         /// <summary>
@@ -34,7 +39,7 @@ namespace midaRex.Pos.Common.Services
         {
             get
             {
-                var terminalId = ThreadLocalCollection.GetValueOrDefault(ThreadLocalCollection.TerminalIdPropertyName);
+                var terminalId = PosAmbientContext.GetValueOrDefault(PosAmbientContext.TerminalIdPropertyName);
                 if (terminalId != null)
                 {
                     return ", terminalId " + terminalId;
@@ -44,12 +49,38 @@ namespace midaRex.Pos.Common.Services
             }
         }
 
+        /// <summary>
+        /// Suffix added to log lines with the caller's address and user agent, for example ",
+        /// client 10.0.0.5 (Front/7.4)"; null when the request carried neither.
+        /// </summary>
+        public static string ClientInfoForLog
+        {
+            get
+            {
+                var address = PosAmbientContext.GetValueOrDefault(PosAmbientContext.ClientAddressPropertyName);
+                var userAgent = PosAmbientContext.GetValueOrDefault(PosAmbientContext.ClientUserAgentPropertyName);
+                return address == null && userAgent == null ? null : $", client {address} ({userAgent})";
+            }
+        }
+
         protected static readonly ILog Log = DaldeZaLogManager.GetLogger(typeof(BaseQuarimexPosService));
+
+        /// <summary>
+        /// Guest lookups and registrations need main, so they are refused until the first
+        /// synchronization takes the POS out of standalone mode.
+        /// </summary>
+        protected void AssertIfStandaloneMode()
+        {
+            if (PosServerState.IsStandaloneMode)
+                throw new BusinessProcessException(
+                    "The POS works in standalone mode. You need to run POS synchronization at first.",
+                    Resources.SynchronizationIsRequired);
+        }
 
         /// <summary>
         /// Virtual so that subclasses can supply a different session manager.
         /// </summary>
-        protected virtual HibernateSessionManager GetSessionManager()
+        protected virtual ISessionManager GetSessionManager()
         {
             return sessionManager;
         }

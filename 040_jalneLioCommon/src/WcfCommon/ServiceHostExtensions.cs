@@ -13,6 +13,17 @@ namespace jalneLio.Common.WcfCommon
 
 		public static void StartAll(this IEnumerable<ServiceHost> hosts)
 		{
+			// Mono's HTTP channel keeps its listener table in a plain list that hosts opening at once
+			// corrupt, so there they open one after another.
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				foreach (var host in hosts)
+				{
+					host.Open();
+					Log.DebugFormat("Service host for '{0}' started.", host.Description.ServiceType.Name);
+				}
+				return;
+			}
 			// Opens all hosts at once and blocks until every one finishes. If any open fails,
 			// WaitAll throws an AggregateException after the rest complete.
 			Task.WaitAll(hosts.Select(host => Task.Factory.FromAsync(host.BeginOpen, result =>

@@ -87,7 +87,7 @@ namespace midaRex.Pos.Common.GuestSave
             var wallets = new List<Wallet>();
 
             // Only cash-back percent programs get a wallet link here.
-            var loyaltyPrograms = Repositories.Program.GetAll(session).Where(p => p.ProgramType == ProgramType.CashBackPercent);
+            var loyaltyPrograms = Repositories.Program.GetAll(session).Where(p => p.ProgramType == ProgramType.Bonus);
             foreach (Program program in loyaltyPrograms)
             {
                 Wallet wallet = Repositories.Wallet.TryGetByProgram(session, program);

@@ -9,6 +9,8 @@ using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Hibernate.PeriodicalTasks;
 using jalneLio.Common.Logging;
 using Quartz;
+using BaseJob = midaRex.Pos.Synchronization.Jobs.BaseJob;
+using SystemTime = jalneLio.Common.SystemTime;
 
 namespace midaRex.Pos.Common.Jobs
 {

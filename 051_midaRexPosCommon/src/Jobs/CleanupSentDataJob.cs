@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using NHibernate;
 using jalneLio.Common;
-using jalneLio.Common.Extensions;
 using jalneLio.Common.Logging;
 using midaRex.Pos.Synchronization.Jobs;
-using Quarimex.Pos.Domain.Repositories;
+using static Quarimex.Pos.Domain.Repositories;
 
 namespace midaRex.Pos.Common.Jobs
 {
@@ -29,7 +28,7 @@ namespace midaRex.Pos.Common.Jobs
             // Loaded once before the loop, so transactions that become exported during the run are
             // still treated as not exported. With one-way sync the set is empty and nothing blocks
             // deletion.
-            SessionManager.RunTransacted(session => notExportedTransactionIds = UseOneWaySync? new HashSet<Guid>(): Brarovo.Framework.Common.CollectionHelper.ToHashSetOrEmpty(Transaction.GetNotExportedIds(session)));
+            SessionManager.RunTransacted(session => notExportedTransactionIds = UseOneWaySync? new HashSet<Guid>(): Brarovo.Framework.Common.EnumerableExtensions.ToHashSetOrEmpty(Transaction.GetNotExportedIds(session, int.MaxValue)));
             var processingCount = 0;
             foreach(var order in orders)
             {

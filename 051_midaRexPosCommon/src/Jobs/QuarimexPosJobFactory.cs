@@ -7,7 +7,6 @@ using midaRex.Pos.Synchronization.Services;
 using jalneLio.Common;
 using jalneLio.Common.DBManagement;
 using jalneLio.Common.Domain.DAL;
-using jalneLio.Common.Hibernate.Jobs;
 using jalneLio.Common.Hibernate.PeriodicalTasks;
 using jalneLio.Common.Logging;
 using Quartz;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using midaRex.Pos.Common.Services;
-using jalneLio.Common.Hibernate.PeriodicalTasks;
+using midaRex.Pos.Synchronization.Jobs;
 using jalneLio.Common;
 using jalneLio.Common.Logging;
 

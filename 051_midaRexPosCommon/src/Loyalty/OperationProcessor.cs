@@ -5,10 +5,9 @@ using Quarimex.Pos.Domain.BO;
 using Quarimex.Pos.Domain.BO.Transaction;
 using jalneLio.Common.Domain;
 using jalneLio.Common.Domain.BO.DB;
-using jalneLio.Common.DomainHelpers.ValueObject;
 using jalneLio.Common.Enums;
 using jalneLio.Common.Logging;
-using jalneLio.Common.SystemTime;
+using SystemTime = jalneLio.Common.SystemTime;
 using LoyaltyProgramEngine.Operations;
 using NHibernate;
 
@@ -62,7 +61,7 @@ namespace midaRex.Pos.Common.Loyalty
         private static int? GetRefillCount(AddMoneyInWalletOperation operation, Wallet wallet)
         {
             int? refillProductCount = default;
-            if (wallet.Program.ProgramType == ProgramType.Test)
+            if (wallet.Program.ProgramType == ProgramType.Product)
             {
                 if (operation.Sum % decimal.One != decimal.Zero)
                 {
@@ -137,7 +136,7 @@ namespace midaRex.Pos.Common.Loyalty
             Transaction transaction;
             switch (operation.Mode)
             {
-                case ChangeGuestCategoryOperation.ChangeCategoryMode.Append:
+                case ChangeGuestCategoryOperation.ChangeCategoryMode.Add:
                     if (!Repositories.GuestCategoryBinding.AddBinding(session, guest, category))
                     {
                         return;

@@ -22,6 +22,12 @@ using NHibernate;
 using Brarovo.Framework.Common;
 using MarketingCampaign = Quarimex.Pos.Domain.BO.MarketingCampaign;
 using Refill = Quarimex.Pos.Contracts.Data.Refill;
+using LoyaltyResult = LoyaltyProgramEngine.LoyaltyResult;
+using ChequeGenerationMode = Quarimex.Pos.Contracts.Data.ChequeGenerationMode;
+using DiscountsMode = LoyaltyProgramEngine.Context.DiscountsMode;
+using PaymentLimit = Quarimex.Pos.Contracts.Data.PaymentLimit;
+using ProgramType = jalneLio.Common.Enums.ProgramType;
+using Guest = Quarimex.Pos.Domain.BO.Guest;
 
 namespace midaRex.Pos.Common.Loyalty
 {
@@ -104,9 +110,8 @@ namespace midaRex.Pos.Common.Loyalty
             
             
 
-            var builder = new LoyaltyEngineContextBuilder(session, offlineStatusChecker, ChequeGenerationMode.UserChoice, marketingCampaignIds.ToHashSetOrEmpty(),
-                DiscountsMode.DiscountsByBalanceMoney, order.ActivatedManualConditions, loyaltyEnginePrintService, posMonitoringService, isLoyaltyTraceEnabled
-                , skipRequestOperationsFilteringByActiveAndTimeBound: false)
+            var builder = new LoyaltyEngineContextBuilder(session, offlineStatusChecker, ChequeGenerationMode.OnGuestRequest, marketingCampaignIds.ToHashSetOrEmpty(),
+                DiscountsMode.None, order.ActivatedManualConditions, loyaltyEnginePrintService, posMonitoringService, isLoyaltyTraceEnabled)
             {
                 Order = order
             };
@@ -356,7 +361,7 @@ namespace midaRex.Pos.Common.Loyalty
                     WalletId = operation.BalanceInfo.Wallet.Id,
                     ProgramName = operation.BalanceInfo.Wallet.ProgramName,
                     ProgramType = LoyaltyResultConverter.ToDto(operation.BalanceInfo.Wallet.ProgramType),
-                    ExchangeRate = operation.BalanceInfo.Wallet.ProgramType == ProgramType.WalletBonus ?
+                    ExchangeRate = operation.BalanceInfo.Wallet.ProgramType == ProgramType.Bonus ?
                         paymentFromBalanceInfo?.ExchangeRate : null,
                     PaymentLimit = paymentLimit,
                     Refill = refill,
@@ -504,7 +509,7 @@ namespace midaRex.Pos.Common.Loyalty
             var programType = cancelledTransaction.Wallet.Program.ProgramType;
             // Only bonus and money wallets have paid sums on the order items; for other program
             // types the items stay as they are.
-            if (programType != ProgramType.WalletBonus && programType != ProgramType.MoneyBonus)
+            if (programType != ProgramType.Bonus && programType != ProgramType.Money)
             {
                 return;
             }
@@ -522,7 +527,7 @@ namespace midaRex.Pos.Common.Loyalty
                 : remainingTransactionsSum / (remainingTransactionsSum + cancelledTransactionSum);
             foreach (var orderItem in order.Items)
             {
-                if (programType == ProgramType.WalletBonus)
+                if (programType == ProgramType.Bonus)
                 {
                     // Rounded to two decimals after scaling, so sums across items may differ
                     // slightly from an exact proportion.

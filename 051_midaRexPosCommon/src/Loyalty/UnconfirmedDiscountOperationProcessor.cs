@@ -4,7 +4,7 @@ using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
 using Quarimex.Pos.Domain.BO.Transaction;
 using jalneLio.Common.Domain;
-using jalneLio.Common.SystemTime;
+using SystemTime = jalneLio.Common.SystemTime;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Operations;
 using NHibernate;

@@ -41,11 +41,11 @@ namespace midaRex.Pos.Common.LoyaltyContextBuilder
                    walletOperator, 
                    transactionsOperator,
                    PosToEngineConverter.ConvertOrganization(organizationSettings),
-                   bindings[Section.Registration],
+                   bindings[Section.WelcomeBonus],
                    Log,
                    engineGuest,
                    referrer,
-                   isCheckTimeCondition: false,
+                   isInfoEnabled: false,
                    isCheckAllConditions: isCheckAllConditions);
         }
     }

@@ -7,7 +7,7 @@ using LoyaltyProgramEngine.Context.Counter;
 using LoyaltyProgramEngine.Context.OperatorInterfaces;
 using jalneLio.Common;
 using jalneLio.Common.Enums;
-using Quarimex.Pos.Domain.Repositories;
+using static Quarimex.Pos.Domain.Repositories;
 
 namespace midaRex.Pos.Common.LoyaltyOperators
 {
@@ -29,7 +29,7 @@ namespace midaRex.Pos.Common.LoyaltyOperators
             // NotDefine means no lower time bound, so every unsent, not-reset close-order
             // transaction is counted. Otherwise the window starts at the rounded current time
             // minus the period.
-            var fromTime = counterPeriod == CounterPeriod.NotDefine
+            var fromTime = counterPeriod == CounterPeriod.AllTime
                 ? (DateTimeOffset?)null
                 : SystemTime.NowOffset.Round().SubtractPeriod(counterPeriod);
             return Transaction.GetNotResetNotSentCloseOrderTransactionsSum(session, guestId, fromTime);
@@ -45,7 +45,7 @@ namespace midaRex.Pos.Common.LoyaltyOperators
         
         public int GetNotSentCloseOrderTransactionsCount(Guid guestId, CounterPeriod counterPeriod)
         {
-            var fromTime = counterPeriod == CounterPeriod.NotDefine 
+            var fromTime = counterPeriod == CounterPeriod.AllTime 
                 ? (DateTimeOffset?)null
                 : SystemTime.NowOffset.Round().SubtractPeriod(counterPeriod);
             return Transaction.GetNotResetNotSentCloseOrderTransactionsCount(session, guestId, fromTime);
@@ -78,6 +78,28 @@ namespace midaRex.Pos.Common.LoyaltyOperators
             // loaded first.
             var userWallet = UserWallet.GetById(session, userWalletId);
             return Transaction.GetNotResetNotSentRefillWalletFromOrderTransactionsCount(session, userWallet);
+        }
+
+        /// <summary>
+        /// Unsent payments from the guest's wallet, without the unconfirmed ones of this order,
+        /// summed for each wallet counter period they fall in (AllTime takes them all).
+        /// </summary>
+        public IDictionary<CounterPeriod, TransactionsSumInfo> GetNotSentPayFromWalletTransactions(Guid userWalletId, Guid orderId)
+        {
+            var userWallet = UserWallet.GetById(session, userWalletId);
+            var transactions = Transaction.GetNotResetNotSentPayFromWalletTransactions(session, userWallet.Guest, userWallet.Wallet.Id, orderId);
+            var now = SystemTime.NowOffset.Round();
+
+            var result = new Dictionary<CounterPeriod, TransactionsSumInfo>();
+            foreach (var period in new[] { CounterPeriod.AllTime }.Concat(CounterPeriodExtensions.UserWalletCounterPeriods))
+            {
+                var inPeriod = period == CounterPeriod.AllTime
+                    ? transactions
+                    : transactions.Where(t => t.CreatedOn >= now.SubtractPeriod(period)).ToList();
+                result[period] = new TransactionsSumInfo(inPeriod.Sum(t => Math.Abs(t.Sum)), inPeriod.Count);
+            }
+
+            return result;
         }
 
         /// <summary>

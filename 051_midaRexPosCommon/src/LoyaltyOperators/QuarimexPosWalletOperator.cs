@@ -5,7 +5,7 @@ using NHibernate;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Context.OperatorInterfaces;
 using jalneLio.Common.Enums;
-using Quarimex.Pos.Domain.Repositories;
+using static Quarimex.Pos.Domain.Repositories;
 using Quarimex.Pos.Domain.Dal;
 
 namespace midaRex.Pos.Common.LoyaltyOperators
@@ -34,7 +34,7 @@ namespace midaRex.Pos.Common.LoyaltyOperators
 
         public void AddGuestToProgram(Guid walletId, Guid guestId)
         {
-            var guest = Guest.GetById(session, guestId);
+            var guest = Quarimex.Pos.Domain.Repositories.Guest.GetById(session, guestId);
             var wallet = Wallet.GetById(session, walletId);
             // Guests are only enrolled in active Bonus wallets. For any other wallet the call does
             // nothing.
@@ -54,7 +54,7 @@ namespace midaRex.Pos.Common.LoyaltyOperators
                 throw new ArgumentException("GuestId and certificateId can't both be null.");
 
             var wallet = Wallet.GetById(session, walletId);
-            if (guestId != null && wallet.Program.ProgramType != ProgramType.CorporateWallet)
+            if (guestId != null && wallet.Program.ProgramType != ProgramType.Certificate)
             {
                 var uw = UserWallet.GetNotDeleted(session, guestId.Value, walletId);
                 if(uw == null)
@@ -64,16 +64,16 @@ namespace midaRex.Pos.Common.LoyaltyOperators
                 var balance = UserWallet.GetAccurateBalance(session, uw);
                 return new UserWalletInfo(uw.Id, Convert(wallet), balance);
             }
-            if (certificateId != null && wallet.Program.ProgramType == ProgramType.CorporateWallet)
+            if (certificateId != null && wallet.Program.ProgramType == ProgramType.Certificate)
             {
-                var certificate = Certificate.TryGetUsableById(session, certificateId.Value);
+                var certificate = Quarimex.Pos.Domain.Repositories.Certificate.TryGetUsableById(session, certificateId.Value);
                 if (certificate == null)
                     return null;
                 // Sum of certificate transactions not yet sent, added to the stored balance below.
                 var notSentBalanceSpendSum = Quarimex.Pos.Domain.Repositories.Transaction.GetNotSentCertificateTransactionsSum(session, certificate);
                 // A PayOnce certificate with any unsent spending counts as already used, so no
                 // balance source is returned.
-                if (certificate.CertificateType == CertificateType.PayOnce && notSentBalanceSpendSum != Decimal.Zero)
+                if (certificate.CertificateType == CertificateType.SingleUse && notSentBalanceSpendSum != Decimal.Zero)
                     return null;
                 // Example: a stored balance of 500 with unsent spending of -120 gives 380
                 // available.
@@ -85,7 +85,7 @@ namespace midaRex.Pos.Common.LoyaltyOperators
 
         public IList<IPaymentBalanceInfo> GetUserWallets(Guid guestId, bool includeInactive)
         {
-            var guest = Guest.GetById(session, guestId);
+            var guest = Quarimex.Pos.Domain.Repositories.Guest.GetById(session, guestId);
             var uws = UserWallet.GetGuestWalletsBalance(session, guest);
             List<IPaymentBalanceInfo> result = new List<IPaymentBalanceInfo>();
             foreach (var uw in uws)

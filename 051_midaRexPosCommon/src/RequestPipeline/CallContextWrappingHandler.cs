@@ -1,6 +1,5 @@
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
-using Quarimex.Pos.Domain.Extensions;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Exceptions;
 using jalneLio.Common.Hibernate;

@@ -3,7 +3,7 @@ namespace midaRex.Pos.Common.RequestPipeline
     using System;
     using System.Threading.Tasks;
     using Quarimex.Pos.Domain.BO.Monitoring;
-    using Quarimex.Pos.Domain.Repositories;
+    using static Quarimex.Pos.Domain.Repositories;
     using midaRex.Pos.Synchronization.Metrics;
     using jalneLio.Common;
     using jalneLio.Common.Domain.DAL;
@@ -67,7 +67,7 @@ namespace midaRex.Pos.Common.RequestPipeline
                         ExecutionTime = execTime
                     };
 
-                    MonitoringEvent.Add(session, new MonitoringEvent(EventType.LongExecutionTime, info.ToJson()));
+                    Quarimex.Pos.Domain.Repositories.MonitoringEvent.Add(session, new MonitoringEvent(EventType.LongExecutionTimeEvent, info.ToJson()));
                 })));
             }
             

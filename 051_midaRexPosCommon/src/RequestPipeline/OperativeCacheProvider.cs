@@ -7,7 +7,7 @@ namespace midaRex.Pos.Common.RequestPipeline
     using System.Threading.Tasks;
     using Quarimex.Pos.Contracts.Data;
     using Quarimex.Pos.Domain.BO.Monitoring;
-    using Quarimex.Pos.Domain.Repositories;
+    using static Quarimex.Pos.Domain.Repositories;
     using jalneLio.Common;
     using jalneLio.Common.Domain.DAL;
 
@@ -102,7 +102,7 @@ namespace midaRex.Pos.Common.RequestPipeline
                         Message = message
                     };
 
-                    MonitoringEvent.Add(session, new MonitoringEvent(EventType.LogWarning, info.ToJson()));
+                    Quarimex.Pos.Domain.Repositories.MonitoringEvent.Add(session, new MonitoringEvent(EventType.LogWarningEvent, info.ToJson()));
                 });
             });
         }

@@ -3,12 +3,8 @@ namespace midaRex.Pos.Common.RequestPipeline
     using System;
     using Quarimex.Pos.Contracts.Data;
     using Quarimex.Pos.Contracts.Data.Guests;
-    using Quarimex.Pos.Domain.BO.Authorization;
     using Quarimex.Pos.Domain.BO.Monitoring;
-    using Quarimex.Pos.Domain.BO.Orders;
-    using Quarimex.Pos.Domain.Core.DAL;
-    using Quarimex.Pos.Domain.Core.Serialization;
-    using Quarimex.Pos.Domain.Repositories;
+    using static Quarimex.Pos.Domain.Repositories;
     using midaRex.Pos.Common.Services;
     using midaRex.Pos.Synchronization.Metrics;
     using jalneLio.Common;

@@ -1,5 +1,4 @@
 using Quarimex.Pos.Domain.BO;
-using Quarimex.Pos.Domain.Extensions;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Hibernate;
 using jalneLio.Common.Logging;

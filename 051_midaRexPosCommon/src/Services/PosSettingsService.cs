@@ -1,8 +1,7 @@
 using Quarimex.Pos.Contracts.Data;
+using Quarimex.Pos.Converters;
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
-using Quarimex.Pos.Domain.Extensions;
-using Quarimex.Pos.Domain.PosMq;
 using jalneLio.Common;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Hibernate;
@@ -158,7 +157,7 @@ namespace midaRex.Pos.Common.Services
                 // NoChange also requires the MQ credentials to come from Main; with Local
                 // credentials the update always runs and switches the source to Main.
                 if (AreSettingsEqual(existingSettings, settings, ResolveMqAddress(settings, existingSettings)) &&
-                    existingSettings.MqCredentialsSource == MqCredentialsSource.Main)
+                    existingSettings.MqCredentialsSource == MqCredentialsSource.Front)
                 {
                     return UpdateSettingsStatus.NoChange;
                 }
@@ -204,7 +203,7 @@ namespace midaRex.Pos.Common.Services
             {
                 Log.Warn("Received new login (" + settings.Login + ") that differs from existing (" +
                         existingSettings.Login + ").");
-                throw new WrongPosSettingsException(BrandResourcesHelper.GetString(Resources.ResourceManager, "LoginDiffersFromExisting", null));
+                throw new WrongPosSettingsException(Resources.LoginDiffersFromExisting);
             }
         }
 
@@ -317,7 +316,7 @@ namespace midaRex.Pos.Common.Services
                    && settings.MqPort == address.Port
                    && settings.MqLogin == settingsDto.MqLogin
                    && settings.MqPassword == settingsDto.MqPassword
-                   && settings.ClientProtocol == settingsDto.ClientProtocol
+                   && settings.ClientProtocol == ClientProtocolConverter.ToBo(settingsDto.ClientProtocol)
                    && settings.ClientTimeoutInSeconds == settingsDto.ClientTimeoutInSeconds
                    && settings.Locale == settingsDto.Locale;
         }
@@ -351,11 +350,11 @@ namespace midaRex.Pos.Common.Services
                 existingSettings.MainServerHost = settings.MainServerHost;
             }
 
-            if (existingSettings.ClientProtocol != settings.ClientProtocol)
+            if (existingSettings.ClientProtocol != ClientProtocolConverter.ToBo(settings.ClientProtocol))
             {
                 result = true;
                 Log.Debug("existingSettings.ClientProtocol is changed");
-                existingSettings.ClientProtocol = settings.ClientProtocol;
+                existingSettings.ClientProtocol = ClientProtocolConverter.ToBo(settings.ClientProtocol);
             }
 
             if (existingSettings.ClientTimeoutInSeconds != settings.ClientTimeoutInSeconds)
@@ -412,7 +411,7 @@ namespace midaRex.Pos.Common.Services
             
             // Defaults fill in only when credentials are not Local and a host is given; otherwise
             // blank values fall back to the stored ones.
-            if (existingSettings.MqCredentialsSource != MqCredentialsSource.Local
+            if (existingSettings.MqCredentialsSource != MqCredentialsSource.None
                 && !settings.MqHost.IsNullOrWhiteSpace())
             {
                 if (protocol.IsNullOrWhiteSpace())
@@ -475,11 +474,11 @@ namespace midaRex.Pos.Common.Services
             }
 
             // Applying MQ settings from the request always marks them as coming from Main.
-            if (existingSettings.MqCredentialsSource != MqCredentialsSource.Main)
+            if (existingSettings.MqCredentialsSource != MqCredentialsSource.Front)
             {
                 result = true;
-                Log.Debug($"existingSettings.MqCredentialsSource is changed from {existingSettings.MqCredentialsSource} to {MqCredentialsSource.Main}");
-                existingSettings.MqCredentialsSource = MqCredentialsSource.Main;
+                Log.Debug($"existingSettings.MqCredentialsSource is changed from {existingSettings.MqCredentialsSource} to {MqCredentialsSource.Front}");
+                existingSettings.MqCredentialsSource = MqCredentialsSource.Front;
             }
 
             return result;

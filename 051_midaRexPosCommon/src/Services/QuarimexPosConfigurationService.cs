@@ -6,8 +6,6 @@ using Quarimex.Pos.Contracts;
 using Quarimex.Pos.Contracts.Data;
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
-using midaRex.Pos.Common.Infrastructure;
-using midaRex.Pos.Converters;
 using midaRex.Pos.Dal.Hibernate;
 using midaRex.Pos.Synchronization.Clients;
 using midaRex.Pos.Synchronization.Services;
@@ -18,10 +16,9 @@ using jalneLio.Common.Exceptions;
 using jalneLio.Common.Logging;
 using LoyaltyProgramEngine.Actions.Payment;
 using Loyalty.Brand.Resources;
-using Loyalty.Pos.Contracts.Actions.Payment.Processing;
-using Loyalty.Pos.Contracts.Data;
 using NHibernate;
 using RabbitMqClient;
+using CommonConstants = Quarimex.Pos.Contracts.CommonConstants;
 
 namespace midaRex.Pos.Common.Services
 {
@@ -188,9 +185,9 @@ namespace midaRex.Pos.Common.Services
 							{
 								// Switch to file-copy mode after 3 consecutive backup failures.
 								var backupMode = consecutiveBackupFailures >= MaxBackupFailuresBeforeManualIntervention
-									? DatabaseBackupMode.BackupDatabaseFileCopy
-									: DatabaseBackupMode.BackupDatabase;
-								if ( backupMode == DatabaseBackupMode.BackupDatabaseFileCopy )
+									? DatabaseBackupMode.CopyOnly
+									: DatabaseBackupMode.BackupOnly;
+								if ( backupMode == DatabaseBackupMode.CopyOnly )
 									Log.Warn( $"Backup failed {consecutiveBackupFailures} times in a row. Trying to copy database files instead of BACKUP DATABASE." );
 								databaseCleaner.CleanDb( vendorSpecificFactory.GetDbInitializer(), backupMode );
 								lastResetFailedAt = null;
@@ -215,7 +212,7 @@ namespace midaRex.Pos.Common.Services
 									{
 										Log.Warn( $"Backup and file copy both failed {consecutiveBackupFailures} times. " +
 											"Last sync is fresh - resetting database without backup." );
-										databaseCleaner.CleanDb( vendorSpecificFactory.GetDbInitializer(), DatabaseBackupMode.CleanOnly );
+										databaseCleaner.CleanDb( vendorSpecificFactory.GetDbInitializer(), DatabaseBackupMode.Skip );
 										lastResetFailedAt = null;
 										consecutiveBackupFailures = 0;
 										return;
@@ -272,7 +269,7 @@ namespace midaRex.Pos.Common.Services
                 Log.Error( "Update POS settings failed.", exc );
                 throw new ApiException( exc.Message, HttpStatusCode.Conflict );
             }
-			catch ( Exceptions.InsufficientDiskSpaceException exc )
+			catch ( jalneLio.Common.Exceptions.InsufficientDiskSpaceException exc )
 			{
 				Log.Error( "Update POS settings failed: not enough disk space for backup.", exc );
 				var endUserMessage = string.Format( Resources.InsufficientDiskSpaceForBackup,
@@ -341,7 +338,7 @@ namespace midaRex.Pos.Common.Services
 					posServerState.IsRabbitMqAvailable,
 					posServerState.IsLastVersion,
                     cs.IsPosSettingsAbsent,
-					lastExchangeServerError: posServerState.SyncExchangeInfo.LastErrorExchangeMessage,
+					lastSyncError: posServerState.SyncExchangeInfo.LastErrorExchangeMessage,
 					isStandaloneMode: posServerState.IsStandaloneMode
 				);
             } );
@@ -543,7 +540,7 @@ namespace midaRex.Pos.Common.Services
 					{
 						lock ( databaseCleaner.SharedCleanDbLock )
 						{
-							databaseCleaner.CleanDb( vendorSpecificFactory.GetDbInitializer(), DatabaseBackupMode.DontBackupChangelogTable );
+							databaseCleaner.CleanDb( vendorSpecificFactory.GetDbInitializer(), DatabaseBackupMode.BackupOnly );
 							syncClientContainer.DisposeClient();
 						}
 					}

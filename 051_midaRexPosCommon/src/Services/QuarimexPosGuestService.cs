@@ -24,6 +24,13 @@ using jalneLio.Service.Contracts.Front.Exceptions;
 using LoyaltyProgramEngine.Context;
 using NHibernate;
 using Brarovo.Framework.Common;
+using PosSyncMode = Quarimex.Pos.Domain.BO.PosSyncMode;
+using Guest = Quarimex.Pos.Domain.BO.Guest;
+using MagnetCard = Quarimex.Pos.Domain.BO.MagnetCard;
+using Certificate = Quarimex.Pos.Domain.BO.Certificate.Certificate;
+using Sex = jalneLio.Common.Enums.Sex;
+using PersonalDataConsentStatus = jalneLio.Common.Enums.PersonalDataConsentStatus;
+using BusinessProcessException = jalneLio.Service.Contracts.Front.Exceptions.BusinessProcessException;
 
 namespace midaRex.Pos.Common.Services
 {
@@ -162,7 +169,7 @@ namespace midaRex.Pos.Common.Services
 					Sex.Unknown,
 					null,
 					organization.TryParseGuid(),
-					PersonalDataConsentStatus.Undefined);
+					PersonalDataConsentStatus.NotSet);
 			}
 			else if (guestWithPhone.IsDeleted)
 			{
@@ -226,7 +233,7 @@ namespace midaRex.Pos.Common.Services
 				request.Number,
 				TerminalIdForLog);
 
-			var authData = new AuthData(request.Number, UserSearchScope.Certificate);
+			var authData = new AuthData(request.Number, UserSearchScope.CertificateNumber);
 			var authResult= GuestsHelper.TryAuthorizeGuest(session, authData, false, false);
 			Guest guest = null;
 			if (authResult.Success)
@@ -381,7 +388,7 @@ namespace midaRex.Pos.Common.Services
 			if (posSyncMode == PosSyncMode.FullSync)
 			{
 				//link newly created guest to server as full sync disabled in slaves
-				Repositories.GuestToPosLink.AddLink(session, newGuest.Value, GuestToPosLinkStatus.NotSynchronized);
+				Repositories.GuestToPosLink.AddLink(session, newGuest.Value, GuestToPosLinkStatus.Unconfirmed);
 
 				//If answer received we could sync guest in blocking manner getting
 				//new guest data from master server (e.g. guest was created from event from evreRia4) and adding automatic discounts to guest.
@@ -475,7 +482,7 @@ namespace midaRex.Pos.Common.Services
 			if (request == null)
 				throw new ArgumentNullException(nameof(request));
 
-			Log.DebugFormat($"{nameof(SetReferrerInternal)}, {request.GuestAuthData}, {(request.ReferrerAuthData != null ? string.Join(",", request.ReferrerAuthData) : string.Empty)}{TerminalIdForLog}");
+			Log.DebugFormat($"{nameof(SetReferrerInternal)}, {request.GuestAuthData}, {(request.ReferrerAuthData != null ? string.Join<AuthData>(",", request.ReferrerAuthData) : string.Empty)}{TerminalIdForLog}");
 
 			cacheProvider.ResetCaches();
 

@@ -54,6 +54,9 @@ using DiscountsMode = LoyaltyProgramEngine.Context.DiscountsMode;
 using CalculateComboPriceResult = Quarimex.Pos.Contracts.Data.CalculateComboPriceResult;
 using ComboCategory = Quarimex.Pos.Domain.BO.ComboCategory;
 using LoyaltyResult = LoyaltyProgramEngine.LoyaltyResult;
+using ClientProtocol = Quarimex.Pos.Contracts.Data.ClientProtocol;
+using MarketingCampaign = Quarimex.Pos.Domain.BO.MarketingCampaign;
+using CommonConstants = Quarimex.Pos.Contracts.CommonConstants;
 
 namespace midaRex.Pos.Common.Services
 {
@@ -214,7 +217,7 @@ namespace midaRex.Pos.Common.Services
                     {
                         // Rejects values the enum cannot parse as well as protocols newer than the
                         // server supports; older protocols are accepted.
-                        if (!EnumUtils.TryParseAndCheck(clientProtocol, ref tmpClientProtocol) || tmpClientProtocol > CommonConstants.CurrentClientProtocol)
+                        if (!EnumUtils.TryParseAndCheck(clientProtocol, out tmpClientProtocol) || tmpClientProtocol > CommonConstants.CurrentClientProtocol)
                         {
                             throw new ApiException(String.Format("Wrong client protocol version [{0}]. Highest supported version is [{1}].", clientProtocol,
                                                                   (Int32)CommonConstants.CurrentClientProtocol), HttpStatusCode.ExpectationFailed);
@@ -356,13 +359,13 @@ namespace midaRex.Pos.Common.Services
             var clientInfo = Repositories.PosClientInfo.TryGetByTerminal(session, terminalId);
             if (clientInfo == null)
             {
-                clientInfo = new PosClientInfo(terminalId, protocol, clientType, machineName, rmsVersion, address, details);
+                clientInfo = new PosClientInfo(terminalId, (Quarimex.Pos.Domain.BO.ClientProtocol)protocol, clientType, machineName, rmsVersion, address, details);
                 Repositories.PosClientInfo.Add(session, clientInfo);
             }
             else
             {
                 LogClientInfoChanges(clientInfo, protocol, clientType, machineName, rmsVersion, address, details);
-                clientInfo.Update(protocol, clientType, machineName, rmsVersion, address, details);
+                clientInfo.Update((Quarimex.Pos.Domain.BO.ClientProtocol)protocol, clientType, machineName, rmsVersion, address, details);
                 Repositories.PosClientInfo.Update(session, clientInfo);
             }
         }
@@ -373,10 +376,10 @@ namespace midaRex.Pos.Common.Services
         /// </summary>
         private static PosClientType GetPosClientType(String clientType)
         {
-            var result = PosClientType.Default;
+            var result = PosClientType.Undefined;
             if (!String.IsNullOrEmpty(clientType))
             {
-                if (!EnumUtils.TryParseAndCheck(clientType, ref result))
+                if (!EnumUtils.TryParseAndCheck(clientType, out result))
                     Log.Warn("Wrong client type (" + clientType + ") specified in request.");
             }
             return result;
@@ -390,7 +393,7 @@ namespace midaRex.Pos.Common.Services
                                                  String address, String details)
         {
             var changes = new StringBuilder();
-            if (clientInfo.ClientProtocol != clientProtocol)
+            if ((Int32)clientInfo.ClientProtocol != (Int32)clientProtocol)
             {
                 changes.AppendLine(String.Format("Client protocol changed from {0} to {1}.", (Int32)clientInfo.ClientProtocol, (Int32)clientProtocol));
             }
@@ -451,7 +454,7 @@ namespace midaRex.Pos.Common.Services
 
             // The last argument is true and the mode is ApplyUnconfirmed, unlike the preview path
             // in UpdateOrderInternal, so the results computed here are meant to be committed.
-            var engineContextBuilder = new LoyaltyEngineContextBuilder(ctx.Session, offlineStatusChecker, ChequeGenerationMode.None, Array.Empty<Guid>(), DiscountsMode.ApplyUnconfirmed, new HashSet<Guid>(), loyaltyEnginePrintService, posMonitoringService, isLoyaltyTraceEnabled, true);
+            var engineContextBuilder = new LoyaltyEngineContextBuilder(ctx.Session, offlineStatusChecker, ChequeGenerationMode.None, Array.Empty<Guid>(), DiscountsMode.FixDiscounts, new HashSet<Guid>(), loyaltyEnginePrintService, posMonitoringService, isLoyaltyTraceEnabled, true);
 
             Boolean _;
             PosOrder order = CreateOrUpdateOrder(engineContextBuilder, ctx.Session, request.Order, request.Delivery, null, false, Quarimex.Pos.Contracts.Data.DiscountsMode.Undefined, out _, false, null);
@@ -551,7 +554,7 @@ namespace midaRex.Pos.Common.Services
 
             // A CashIn certificate with any unsent transaction counts as used, so it cannot be
             // bound again.
-            if (certificate.CertificateType == CertificateType.CashIn && hasNotSentSum)
+            if (certificate.CertificateType == CertificateType.SingleUse && hasNotSentSum)
             {
                 throw new JalneLioException(String.Format("Certificate {0} already used.", certificate), Resources.CertificateIsAlreadyUsed);
             }
@@ -933,7 +936,7 @@ namespace midaRex.Pos.Common.Services
             var groups = request.Groups.ToDictionary(cg => cg.ComboGroupId, cg => cg.OrderItemWithModifiers.Select(PosToEngineConverter.FromDto).ToArray());
             // Full price is ignored and size and price category come from the request; rounding
             // uses the organization's minimum denomination and decimal places.
-            var result = comboAction.CalculateComboPrice(groups, ctx.OrganizationSettings.MinimumDenomination, ctx.OrganizationSettings.DecimalPartLength, ignoreFullPrice: true, customSize: request.ComboSize, priceCategoryId: request.PriceCategoryId);
+            var result = comboAction.CalculateComboPrice(groups, ctx.OrganizationSettings.MinimumDenomination, ctx.OrganizationSettings.DecimalPartLength, true, request.ComboSize, request.PriceCategoryId);
             return result;
         }
 
@@ -1165,7 +1168,7 @@ namespace midaRex.Pos.Common.Services
         {
             UpdateTerminalData(ctx, request.Order);
 
-            var builder = new LoyaltyEngineContextBuilder(ctx.Session, offlineStatusChecker, request.ChequeGenerationMode, request.PaymentMarketingCampaigns, DiscountsMode.Apply,
+            var builder = new LoyaltyEngineContextBuilder(ctx.Session, offlineStatusChecker, request.ChequeGenerationMode, request.PaymentMarketingCampaigns, DiscountsMode.None,
                                                           request.ActivatedManualConditions, loyaltyEnginePrintService, posMonitoringService, isLoyaltyTraceEnabled, false);
 
             Boolean needUpdateOrder;
@@ -1220,7 +1223,7 @@ namespace midaRex.Pos.Common.Services
                         if (!alreadyPaidFromWallet)
                         {
                             loyaltyService.PayFromBalances(ctx.Session, new PayRequest(order.Id, Guid.NewGuid(), new[] { payment }), order, offlineStatusChecker,
-                                                           posMonitoringService, simulateOnly: true);
+                                                           posMonitoringService, simulatePay: true);
                         }
                     }
                 }
@@ -1324,7 +1327,7 @@ namespace midaRex.Pos.Common.Services
             }
 
             var order = Repositories.Order.GetById(request.OrderId);
-            var engineContext = new LoyaltyEngineContextBuilder(ctx.Session, offlineStatusChecker, request.ChequeGenerationMode, request.PaymentMarketingCampaigns, DiscountsMode.Apply,
+            var engineContext = new LoyaltyEngineContextBuilder(ctx.Session, offlineStatusChecker, request.ChequeGenerationMode, request.PaymentMarketingCampaigns, DiscountsMode.None,
                                                                 CollectionHelper.ToHashSetOrNull(request.ActivatedManualConditions), loyaltyEnginePrintService, posMonitoringService,
                                                                 isLoyaltyTraceEnabled, false) { Order = order }.Get();
             var satisfiedBindings = orderLoyaltyEngine.CheckActionsConditionsBindings(engineContext).SatisfiedBindings.Values;
@@ -1369,7 +1372,7 @@ namespace midaRex.Pos.Common.Services
         /// </summary>
         private static ComboData GetComboActions(IEnumerable<ICampaignActions<IOrderRelatedAction>> campaignActions)
         {
-            var uniqueCampaignActions = CollectionHelper.ToHashSetOrEmpty(campaignActions);
+            var uniqueCampaignActions = EnumerableExtensions.ToHashSetOrEmpty(campaignActions);
             var groupedBindings = uniqueCampaignActions.GroupBy(binding => binding.CampaignInfo.Id).ToDictionary(g => g.Key);
             var actionsIdsByPrograms = groupedBindings.ToDictionary(
                 g => g.Key,
@@ -1445,7 +1448,7 @@ namespace midaRex.Pos.Common.Services
             }
             else
             {
-                paymentMarketingCampaigns = CollectionHelper.ToHashSetOrEmpty(request.PaymentMarketingCampaigns);
+                paymentMarketingCampaigns = EnumerableExtensions.ToHashSetOrEmpty(request.PaymentMarketingCampaigns);
                 if (paymentMarketingCampaigns.Count > 0)
                 {
                     appliedHoldMarketingCampaigns = Repositories.ReadonlyMarketingCampaign.GetActiveHoldCampaignInfos(ctx.Session)
@@ -1456,7 +1459,7 @@ namespace midaRex.Pos.Common.Services
             }
 
             // DoNotApply: this only lists payment options and does not change discounts.
-            var builder = new LoyaltyEngineContextBuilder(ctx.Session, offlineStatusChecker, ChequeGenerationMode.None, paymentMarketingCampaigns, DiscountsMode.DoNotApply,
+            var builder = new LoyaltyEngineContextBuilder(ctx.Session, offlineStatusChecker, ChequeGenerationMode.None, paymentMarketingCampaigns, DiscountsMode.IgnoreDiscounts,
                                                           order.ActivatedManualConditions, loyaltyEnginePrintService, posMonitoringService, isLoyaltyTraceEnabled, false) { Order = order };
             var (loyaltyResult, engineContext) = orderLoyaltyEngine.GetLoyaltyResultWithContext(builder.Get, LoyaltyEngineHelper.GetEditOrderItemSumWithDiscountOperationAction(order));
             var applicableMarketingCampaignInfos = GetApplicableMarketingCampaignInfos(loyaltyResult);
@@ -1580,7 +1583,7 @@ namespace midaRex.Pos.Common.Services
         {
             if (ignoreDiscounts)
             {
-                builder.DiscountsMode = DiscountsMode.DoNotApply;
+                builder.DiscountsMode = DiscountsMode.IgnoreDiscounts;
                 return;
             }
 
@@ -1625,8 +1628,8 @@ namespace midaRex.Pos.Common.Services
                 Order = 0,
                 WalletId = Guid.Empty,
                 ProgramName = String.Empty,
-                ProgramType = ProgramType.Person,
-                PaymentLimit = new PaymentLimit(),
+                ProgramType = ProgramType.Bonus,
+                PaymentLimit = new Quarimex.Pos.Contracts.Data.PaymentLimit(),
                 NeedVerifyGuest = false
             });
 
@@ -1782,7 +1785,7 @@ namespace midaRex.Pos.Common.Services
                 var initialSums = PaymentHelper.GetPaidSumsSnapshot(order);
                 try
                 {
-                    loyaltyService.PayFromBalances(ctx.Session, request, order, offlineStatusChecker, posMonitoringService, simulateOnly: false);
+                    loyaltyService.PayFromBalances(ctx.Session, request, order, offlineStatusChecker, posMonitoringService, simulatePay: false);
                 }
                 catch
                 {
@@ -1809,10 +1812,10 @@ namespace midaRex.Pos.Common.Services
             try
             {
                 var payRequest = new PayRequest(order.Id, Guid.NewGuid(), request.Payments ?? Array.Empty<WalletPayment>());
-                loyaltyService.PayFromBalances(ctx.Session, payRequest, order, offlineStatusChecker, posMonitoringService, simulateOnly: false);
+                loyaltyService.PayFromBalances(ctx.Session, payRequest, order, offlineStatusChecker, posMonitoringService, simulatePay: false);
 
                 var builder = new LoyaltyEngineContextBuilder(ctx.Session, offlineStatusChecker, ChequeGenerationMode.None, Array.Empty<Guid>(),
-                                                              DiscountsMode.Apply, Array.Empty<Guid>(), loyaltyEnginePrintService, posMonitoringService, isLoyaltyTraceEnabled, true) { Order = order };
+                                                              DiscountsMode.None, Array.Empty<Guid>(), loyaltyEnginePrintService, posMonitoringService, isLoyaltyTraceEnabled, true) { Order = order };
                 var (loyaltyResult, engineContext) = orderLoyaltyEngine.GetLoyaltyResultWithContext(builder.Get, LoyaltyEngineHelper.GetEditOrderItemSumWithDiscountOperationAction(order));
                 var discountOperationProcessor = GetDiscountOperationProcessor(ctx, engineContext);
                 discountOperationProcessor?.ProcessOperations(order, loyaltyResult.Operations, false);
@@ -1873,12 +1876,12 @@ namespace midaRex.Pos.Common.Services
         /// </summary>
         private static IDiscountOperationProcessor GetDiscountOperationProcessor(CallContext ctx, OrderRelatedLoyaltyEngineContext engineContext)
         {
-            if (engineContext.DiscountsMode.HasFlag(DiscountsMode.ApplyUnconfirmed))
+            if (engineContext.DiscountsMode.HasFlag(DiscountsMode.FixDiscounts))
             {
                 return new UnconfirmedDiscountOperationProcessor(ctx.Session, engineContext.Guest);
             }
 
-            if (engineContext.DiscountsMode.HasFlag(DiscountsMode.RevertUnconfirmed))
+            if (engineContext.DiscountsMode.HasFlag(DiscountsMode.UnfixDiscounts))
             {
                 return new ClearUnconfirmedDiscountOperationProcessor(ctx.Session);
             }

@@ -6,5 +6,10 @@ namespace Quarimex.Pos.Domain.BO
     public enum DiscountsMode {
         Default,
         FixDiscounts,
+
+        // Set by the POS services: the order asked for its discounts to be recalculated, or keeps
+        // only its unconfirmed discounts.
+        RefreshDiscounts,
+        UnconfirmedOnly,
     }
 }

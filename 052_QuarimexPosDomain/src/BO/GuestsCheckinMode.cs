@@ -33,6 +33,11 @@ namespace Quarimex.Pos.Domain.BO
         /// <summary>
         /// Разрешены 2 варианта регистрации гостей сразу и по карте и по телефону
         /// </summary>
-        CardAndPhone = Card | Phone
+        CardAndPhone = Card | Phone,
+
+        // Read by the POS services: one guest search scope for every entity, and registration of
+        // new guests at checkin.
+        SingleScopeForAllEntities = 8,
+        AllowRegistration = 16
     }
 }

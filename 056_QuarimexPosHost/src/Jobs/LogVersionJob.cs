@@ -1,4 +1,4 @@
-using jalneLio.Common.Hibernate.PeriodicalTasks;
+using midaRex.Pos.Synchronization.Jobs;
 using jalneLio.Common.PC.Config;
 
 namespace Quarimex.Pos.Host.Jobs

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Brarovo.Framework.Common
 {
@@ -13,6 +14,22 @@ namespace Brarovo.Framework.Common
             {
                 set.Add(item);
             }
+        }
+
+        /// <summary>
+        /// The values that occur more than once, each given once.
+        /// </summary>
+        public static IEnumerable<T> GetDuplicates<T>(this IEnumerable<T> source)
+        {
+            return source.GroupBy(x => x).Where(g => g.Count() > 1).Select(g => g.Key);
+        }
+
+        /// <summary>
+        /// The source itself when it already is a HashSet, otherwise a new set of its values.
+        /// </summary>
+        public static HashSet<T> ToHashSetIfRequired<T>(this IEnumerable<T> source)
+        {
+            return source as HashSet<T> ?? new HashSet<T>(source);
         }
     }
 }

@@ -13,6 +13,11 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
         PosClientInfo,
         UserWallet,
         WalletsBalance,
-        WalletsBalanceNew
+        WalletsBalanceNew,
+
+        // Kinds the POS synchronization names among the older entity types.
+        Transaction,
+        Folder,
+        Satellite
     }
 }

@@ -7,6 +7,8 @@ using Quarimex.Server.Contracts.Data.Synchronize.Transaction;
 
 namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 {
+	using Order = Quarimex.Server.Contracts.Data.Synchronize.Operational.Order;
+
 	/// <summary>
 	/// Terminal-to-server batch of changed entities plus the revisions the terminal already knows.
 	/// </summary>

@@ -1,27 +1,18 @@
 using Autofac;
 using Quarimex.Pos.Domain;
 using daldeZa.Auth.Security;
-using daldeZa.Common.Notifications.Interfaces;
-using daldeZa.Common.Service.Logging.Interfaces;
-using daldeZa.LoyaltyProgramEngine.Razor;
 using daldeZa.RabbitMqClient;
+using RabbitMqClient;
+using LoyaltyProgramEngine.Razor;
+using LoyaltyProgramEngine.Razor.Placeholders;
 using evreRia.LoyaltyProgramEngine.GuestRegistration;
-using evreRia.LoyaltyProgramEngine.Models;
 using evreRia.LoyaltyProgramEngine.Orders;
-using midaRex.Pos.Domain.GuestRegistration;
 using midaRex.Pos.Common.Jobs;
 using midaRex.Pos.Common.Loyalty;
-using midaRex.Pos.Common.Loyalty.RequestsStarter;
-using midaRex.Pos.Common.Loyalty.RequestsStarter.Interfaces;
 using midaRex.Pos.Common.RequestPipeline;
 using midaRex.Pos.Common.Services;
 using midaRex.Pos.Common.Startup;
-using midaRex.Pos.Converters.Marketing;
-using midaRex.Pos.Domain;
-using midaRex.Pos.Domain.GuestCampaign;
-using midaRex.Pos.Domain.Orders;
 using midaRex.Pos.Dal.Hibernate;
-using midaRex.Pos.Dal.Hibernate.GuestRegistration;
 using midaRex.Pos.Synchronization;
 using midaRex.Pos.Synchronization.Clients;
 using midaRex.Pos.Synchronization.Helpers;
@@ -31,27 +22,31 @@ using midaRex.Pos.Synchronization.Metrics;
 using midaRex.Pos.Synchronization.Processor;
 using midaRex.Pos.Synchronization.Services;
 using jalneLio.Base.Configuration.Quartz;
-using jalneLio.Base.Configuration.Quartz.Interface;
 using jalneLio.Common;
 using jalneLio.Common.Domain.DAL;
-using jalneLio.Common.Domain.Internationalization;
-using jalneLio.Common.Domain.Models;
 using jalneLio.Common.Enums;
 using jalneLio.Common.Hibernate;
 using jalneLio.Common.Hibernate.DAL;
 using jalneLio.Common.Hibernate.PeriodicalTasks;
 using jalneLio.Common.Hibernate.PeriodicalTasks.Statistics;
 using jalneLio.Common.Http;
-using jalneLio.Common.Tables.Models;
 using jalneLio.Common.TimeSyncer;
-using jalneLio.Service.Contracts.Front.Loyalty.Programs.V2;
+using Loyalty.Common.Limits;
 using LoyaltyProgramEngine;
 using LoyaltyProgramEngine.Placeholders;
 using Quartz.Spi;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Authentication;
+using jalneLio.Common.Logging;
+using jalneLio.Common.WcfCommon;
+using Quarimex.Pos.Contracts;
+using Quarimex.Pos.Host;
+using Quarimex.Pos.Host.Jobs;
+using Quarimex.Pos.Host.ServiceHostInitializer;
+using midaRex.Pos.Common.DI;
 
 namespace midaRex.Pos.Common.DI.Modules
 {
@@ -107,21 +102,16 @@ namespace midaRex.Pos.Common.DI.Modules
             // values; all int settings are read in milliseconds, as the parameter names show.
             builder.Register(c => new RabbitMqConnectionFactory(
                 new RabbitMqConnectionSettings(
-                    host: null,
-                    timeoutMs: SettingsProvider.GetIntValue("RabbitMqConnectionTimeout"),
-                    networkRecoveryIntervalMs: SettingsProvider.GetIntValue("RabbitMqNetworkRecoveryInterval"),
-                    useBackgroundThreadsForIO: SettingsProvider.GetBoolValue("RabbitMqUseBackgroundThreadsForIO"),
-                    continuationTimeoutMs: SettingsProvider.GetIntValue("RabbitMqContinuationTimeout"),
+                    uriString: null,
+                    connectionTimeoutInMs: SettingsProvider.GetIntValue("RabbitMqConnectionTimeout"),
+                    networkRecoveryIntervalInMs: SettingsProvider.GetIntValue("RabbitMqNetworkRecoveryInterval"),
+                    useBackgroundThreadsForIo: SettingsProvider.GetBoolValue("RabbitMqUseBackgroundThreadsForIO"),
+                    continuationTimeoutInMs: SettingsProvider.GetIntValue("RabbitMqContinuationTimeout"),
                     persistentChannelsQuantity: SettingsProvider.GetShortValue("RabbitMQPersistentChannelsQuantity"),
                     operationsLoggingEnabled: SettingsProvider.GetBoolValue("RabbitMQOperationsLoggingEnabled"),
-                    closeTimeout: default,
-                    openTimeout: default,
-                    sslProtocols: SslProtocols.None,
-                    maxReconnectionAttempts: default,
-                    opportunisticAttempts: false,
-                    opportunisticAttemptsTime: default,
-                    recoveryBackoffMaxInterval: SettingsProvider.GetIntValue("RabbitMqRecoveryBackoffMaxInterval"),
-                    recoveryBackoffMaxJiter: SettingsProvider.GetIntValue("RabbitMqRecoveryBackoffMaxJitter")),
+                    sslProtocol: SslProtocols.None,
+                    recoveryBackoffMaxIntervalInMs: SettingsProvider.GetIntValue("RabbitMqRecoveryBackoffMaxInterval"),
+                    recoveryBackoffMaxJitterInMs: SettingsProvider.GetIntValue("RabbitMqRecoveryBackoffMaxJitter")),
                 c.Resolve<IPropertiesProvider>())).AsSelf().SingleInstanceForMainScope();
 
             builder.RegisterType<RabbitMqConnectionContainer>().AsSelf().SingleInstanceForMainScope();
@@ -314,9 +304,52 @@ namespace midaRex.Pos.Common.DI.Modules
 
             builder.RegisterType<SyncScheduleProvider>().SingleInstanceForMainScope().As<ISyncScheduleProvider>();
 
-            builder.RegisterType<PosSettingsRmqUriProvider>()
+            builder.RegisterType<PosSettingsRmsUriProvider>()
                 .SingleInstanceForMainScope()
                 .As<ICustomRmqUriProvider>();
+
+            // The POS keeps no ${...} placeholders of its own; DiHelper reads the source from the
+            // container itself, so it lives there.
+            builder.RegisterType<EmptyConfigPlaceholderSource>().As<IPropertyPlaceholderSource>().SingleInstance();
+
+            builder.Register(c => new PosApiPipelineBuilder(
+                    c.Resolve<ISessionManager>(),
+                    DaldeZaLogManager.GetLogger(typeof(PosApiPipelineBuilder)),
+                    c.Resolve<ISharedCacheProvider>(),
+                    c.Resolve<IExecTimeMetricService>()))
+                .As<IPosApiPipelineBuilder>().SingleInstanceForMainScope();
+
+            // The WCF controllers (endpoints in the app.config's system.serviceModel) and their hosts,
+            // which QuarimexService opens through WcfServiceHoster.
+            builder.RegisterType<QuarimexPosController>().AsSelf().As<IQuarimexService>().SingleInstanceForMainScope();
+            builder.RegisterType<QuarimexPosGuestsController>().AsSelf().As<IQuarimexGuestsService>().SingleInstanceForMainScope();
+            builder.RegisterType<QuarimexPosConfigurationController>().AsSelf().As<IQuarimexPosConfigurationService>().SingleInstanceForMainScope();
+            builder.RegisterType<ServiceHostInitializer<QuarimexPosController, IQuarimexService>>().As<IServiceHostInitializer>();
+            builder.RegisterType<ServiceHostInitializer<QuarimexPosGuestsController, IQuarimexGuestsService>>().As<IServiceHostInitializer>();
+            builder.RegisterType<ServiceHostInitializer<QuarimexPosConfigurationController, IQuarimexPosConfigurationService>>().As<IServiceHostInitializer>();
+            builder.Register(c => new WcfServiceHoster(null, c.Resolve<IEnumerable<IServiceHostInitializer>>().Select(i => i.Initialize()).ToList()))
+                .AsSelf().SingleInstanceForMainScope();
+
+            // Signed POS installers are run by the Troubleshooter service over its pipe.
+            builder.Register(c => new TroubleshooterCaller(SettingsProvider.GetStringValue("troubleshooterPipeName")))
+                .As<ITroubleshooterCaller>();
+
+            // The Quartz jobs of the POS; each runs every <name>JobInterval seconds.
+            RegisterIntervalJob<PosSynchronizeJob>(builder, "PosSynchronize");
+            RegisterIntervalJob<PosGetServerCommandsJob>(builder, "PosGetServerCommands");
+            RegisterIntervalJob<PosMonitoringJob>(builder, "PosMonitoring");
+            RegisterIntervalJob<RetryCloseRequestJob>(builder, "RetryCloseRequest");
+            RegisterIntervalJob<CleanupSentDataJob>(builder, "CleanupSentData");
+            RegisterIntervalJob<IndexDefragmentationJob>(builder, "IndexDefragmentation");
+            RegisterIntervalJob<LogPosSettingsJob>(builder, "LogPosSettings");
+            RegisterIntervalJob<LogVersionJob>(builder, "LogVersion");
+            RegisterIntervalJob<LogCompressorJob>(builder, "LogCompressor");
+        }
+
+        private static void RegisterIntervalJob<TJob>(ContainerBuilder builder, string name)
+        {
+            builder.RegisterJobTemplate(c => new IntervalJobTemplate(typeof(TJob), name,
+                SettingsProvider.GetIntValue(name + "JobInterval"), SettingsProvider.GetIntValue("JobRefireCount"), null));
         }
 
         /// <summary>

@@ -6,7 +6,8 @@ namespace Quarimex.Pos.Contracts
 {
     /// <summary>
     /// The POS configuration API (REST, JSON): connection settings, state and maintenance. Its
-    /// calls that change the database take the POS login and password.
+    /// calls that change the database take the POS login and password. updateSettings is a POST of
+    /// the settings' JSON; the other calls are GETs with query parameters.
     /// </summary>
     [ServiceContract]
     public interface IQuarimexPosConfigurationService
@@ -20,26 +21,23 @@ namespace Quarimex.Pos.Contracts
         PingResult Ping();
 
         [OperationContract]
-        [WebInvoke(Method = "POST", UriTemplate = "forceGetCommands", ResponseFormat = WebMessageFormat.Json)]
+        [WebGet(UriTemplate = "forceGetCommands", ResponseFormat = WebMessageFormat.Json)]
         void ForceGetCommands();
 
         [OperationContract]
-        [WebInvoke(Method = "POST", UriTemplate = "forceSynchronize", ResponseFormat = WebMessageFormat.Json)]
+        [WebGet(UriTemplate = "forceSynchronize", ResponseFormat = WebMessageFormat.Json)]
         void ForceSynchronize();
 
         [OperationContract]
-        [WebInvoke(Method = "POST", UriTemplate = "restartLocalDbInstance", BodyStyle = WebMessageBodyStyle.WrappedRequest,
-            RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
+        [WebGet(UriTemplate = "restartLocalDbInstance?login={login}&password={password}", ResponseFormat = WebMessageFormat.Json)]
         void RestartLocalDbInstance(string login, string password);
 
         [OperationContract]
-        [WebInvoke(Method = "POST", UriTemplate = "backupLocalDbInstance", BodyStyle = WebMessageBodyStyle.WrappedRequest,
-            RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
+        [WebGet(UriTemplate = "backupLocalDbInstance?login={login}&password={password}", ResponseFormat = WebMessageFormat.Json)]
         void BackupLocalDbInstance(string login, string password);
 
         [OperationContract]
-        [WebInvoke(Method = "POST", UriTemplate = "grantAccess", BodyStyle = WebMessageBodyStyle.WrappedRequest,
-            RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
+        [WebGet(UriTemplate = "grantAccess?login={login}&password={password}&userName={userName}", ResponseFormat = WebMessageFormat.Json)]
         GrantAccessResult GrantAccess(string login, string password, string userName);
     }
 }

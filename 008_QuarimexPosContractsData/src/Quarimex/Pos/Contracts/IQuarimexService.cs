@@ -6,14 +6,15 @@ namespace Quarimex.Pos.Contracts
 {
     /// <summary>
     /// The POS API that terminals call (REST, JSON). Every call but getAccessToken carries the
-    /// token that getAccessToken answered in the AccessToken header.
+    /// token that getAccessToken answered in the AccessToken header. Calls with a request object
+    /// are POSTs of its JSON; calls with plain arguments or none are GETs with query parameters.
     /// </summary>
     [ServiceContract]
     public interface IQuarimexService
     {
         [OperationContract]
-        [WebInvoke(Method = "POST", UriTemplate = "getAccessToken", BodyStyle = WebMessageBodyStyle.WrappedRequest,
-            RequestFormat = WebMessageFormat.Json, ResponseFormat = WebMessageFormat.Json)]
+        [WebGet(UriTemplate = "getAccessToken?userName={userName}&password={password}&terminalId={terminalId}&clientProtocol={clientProtocol}"
+            + "&clientType={clientType}&machineName={machineName}&rmsVersion={rmsVersion}", ResponseFormat = WebMessageFormat.Json)]
         string GetAccessToken(string userName, string password, string terminalId = null, string clientProtocol = null,
             string clientType = null, string machineName = null, string rmsVersion = null);
 
@@ -90,11 +91,11 @@ namespace Quarimex.Pos.Contracts
         void PostFrontMonitoringData(PostFrontMonitoringDataRequest request);
 
         [OperationContract]
-        [WebInvoke(Method = "POST", UriTemplate = "synchronize", ResponseFormat = WebMessageFormat.Json)]
+        [WebGet(UriTemplate = "synchronize", ResponseFormat = WebMessageFormat.Json)]
         void Synchronize();
 
         [OperationContract]
-        [WebInvoke(Method = "POST", UriTemplate = "synchronizeOperational", ResponseFormat = WebMessageFormat.Json)]
+        [WebGet(UriTemplate = "synchronizeOperational", ResponseFormat = WebMessageFormat.Json)]
         void SynchronizeOperational();
     }
 }

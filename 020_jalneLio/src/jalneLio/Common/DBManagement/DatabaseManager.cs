@@ -70,6 +70,10 @@ namespace jalneLio.Common.DBManagement
 					RunStep(script, "before ORM", script.BeforeUpgradeByOrm);
 				}
 			}
+			foreach (var script in atFinish.OfType<IUpgradeScriptWithBefore>())
+			{
+				RunStep(script, "before ORM", script.BeforeUpgradeByOrm);
+			}
 
 			UpdateSchema(upgradesManager);
 

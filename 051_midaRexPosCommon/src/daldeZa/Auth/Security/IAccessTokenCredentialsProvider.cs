@@ -1,0 +1,7 @@
+namespace daldeZa.Auth.Security
+{
+    public interface IAccessTokenCredentialsProvider
+    {
+        AccessTokenCredentials Credentials { get; }
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Net;
+using Quarimex.Pos.Contracts.Data;
+using Quarimex.Pos.Domain;
+using Xunit;
+
+namespace Host.Tests
+{
+    public sealed class PosHostTests : IClassFixture<PosHost>
+    {
+        private readonly PosHost host;
+
+        public PosHostTests(PosHost host)
+        {
+            this.host = host;
+        }
+
+        [Fact]
+        public void ConfiguredUserGetsAccessToken()
+        {
+            Assert.False(string.IsNullOrEmpty(host.GetAccessToken()));
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            var response = host.GetAccessToken("wrong-password");
+
+            Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+            Assert.Contains("Wrong user name", response.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void CallWithoutTokenIsRefused()
+        {
+            var response = host.Post("QuarimexService/checkin", CheckinRequest(NewOrder()), null);
+
+            Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+        }
+
+        [Fact]
+        public void CheckedInOrderGetsGuestAndLoyaltyResult()
+        {
+            var order = NewOrder();
+
+            var response = host.Post("QuarimexService/checkin", CheckinRequest(order), host.GetAccessToken());
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            var result = PosHost.Read<CheckinResult>(response);
+            Assert.NotNull(result.UserData);
+            Assert.NotNull(result.LoyaltyResult.ProgramResults);
+            Assert.Equal(host.GuestId, Repositories.Order.GetById(order.Id).GuestId);
+        }
+
+        [Fact]
+        public void ClosedOrderLeavesTransactionForMain()
+        {
+            var token = host.GetAccessToken();
+            var order = NewOrder();
+            Assert.Equal(HttpStatusCode.OK, host.Post("QuarimexService/checkin", CheckinRequest(order), token).StatusCode);
+
+            var response = host.Post("QuarimexService/close", new CloseRequest(order, null), token);
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.NotNull(PosHost.Read<CloseResult>(response).LoyaltyResult);
+            Assert.True(host.SessionManager.CallTransacted(session => Repositories.Transaction.IsOrderClosed(session, order.Id)));
+        }
+
+        private static CheckinRequest CheckinRequest(Order order) => new CheckinRequest
+        {
+            AuthData = new AuthData(PosHost.GuestCardTrack, UserSearchScope.Card),
+            Order = order,
+            ApplicableMarketingCampaignIds = new Guid[0],
+        };
+
+        private static Order NewOrder() => new Order(new[]
+        {
+            new OrderItem { ProductCode = "TEA", ProductName = "Tea", Amount = 2, Sum = 300, SumAfterDiscount = 300, Tags = new string[0] },
+        })
+        {
+            Id = Guid.NewGuid(),
+            Number = 1,
+            OpenTime = DateTimeOffset.Now,
+        };
+    }
+}
