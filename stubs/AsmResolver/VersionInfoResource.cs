@@ -34,7 +34,6 @@ namespace AsmResolver.PE.Win32Resources.Version
                 if (BitConverter.ToUInt32(data, offset) != FixedFileInfoSignature)
                     continue;
                 return new VersionInfoResource(new FixedVersionInfo(
-                    ToVersion(BitConverter.ToUInt32(data, offset + 8), BitConverter.ToUInt32(data, offset + 12)),
                     ToVersion(BitConverter.ToUInt32(data, offset + 16), BitConverter.ToUInt32(data, offset + 20))));
             }
             throw new BadImageFormatException("The version resource has no fixed file info.");
@@ -64,13 +63,10 @@ namespace AsmResolver.PE.Win32Resources.Version
 
     public sealed class FixedVersionInfo
     {
-        public FixedVersionInfo(System.Version fileVersion, System.Version productVersion)
+        public FixedVersionInfo(System.Version productVersion)
         {
-            FileVersion = fileVersion;
             ProductVersion = productVersion;
         }
-
-        public System.Version FileVersion { get; }
 
         public System.Version ProductVersion { get; }
     }

@@ -8,12 +8,6 @@ namespace LoyaltyProgramEngine.Razor.Placeholders
     /// </summary>
     public class EmptyPrintService : IPrintService
     {
-        public string TryCompile<T>(string templateText) where T : TemplateBase => null;
-
-        public string RunTemplate<T>(T model, string template) where T : TemplateBase => null;
-
         public string RunTemplateSafe<T>(T model, string template) where T : TemplateBase => string.Empty;
-
-        public int GetCacheCount() => 0;
     }
 }

@@ -155,7 +155,6 @@ namespace jalneLio.Common.Hibernate.Converters {
 							string.Format("Filter value must be DateTime for field '{0}' and operator '{1}'.", name,
 								FilterOperator.DateIsNotEqual));
 					var equalsValue = (DateTime)value;
-					// Despite the operator name, this matches values outside that one-day window.
 					return Restrictions.Or(Restrictions.Lt(name, equalsValue), Restrictions.Ge(name, equalsValue.AddDays(1)));
 				case FilterOperator.DateIsEqual:
 					if(!(value is DateTime))
@@ -163,7 +162,6 @@ namespace jalneLio.Common.Hibernate.Converters {
 							string.Format("Filter value must be DateTime for field '{0}' and operator '{1}'.", name,
 								FilterOperator.DateIsEqual));
 					var notEqualsValue = (DateTime)value;
-					// Despite the operator name, this matches values inside that one-day window.
 					return Restrictions.And(Restrictions.Ge(name, notEqualsValue), Restrictions.Lt(name, notEqualsValue.AddDays(1)));
 				case FilterOperator.DateIsLessThan:
 					if(!(value is DateTime))

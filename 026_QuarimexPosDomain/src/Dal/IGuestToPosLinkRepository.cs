@@ -10,10 +10,6 @@ namespace Quarimex.Pos.Domain.Dal
 {
     public interface IGuestToPosLinkRepository : IRepository<GuestToPosLink, int>
     {
-        GuestToPosLink TryGetByGuestId(ISession session, Guid guestId);
-
-        GuestToPosLink TryGetByServerGuestId(ISession session, Guid serverGuestId);
-
         IList<GuestToPosLink> GetNotReported(ISession session);
 
         IList<GuestToPosLink> GetAllForExportToMain(ISession session, int count);

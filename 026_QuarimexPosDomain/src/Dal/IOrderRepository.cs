@@ -44,8 +44,6 @@ namespace Quarimex.Pos.Domain.Dal
 
         bool IsCouponUsedExceptOfSpecificOrder(Guid couponId, Guid orderId);
 
-        long GetLastRevision();
-
         int GetCount();
 
         IList<PosOrder> GetNotSentToMainEntities(ISession session, long revision, int lastModifiedHash, Guid? lastKnownId, int? count);

@@ -1,7 +1,3 @@
-using System;
-
-using NHibernate;
-
 using jalneLio.Common.Domain.DAL;
 using Quarimex.Pos.Domain.BO;
 
@@ -9,10 +5,5 @@ namespace Quarimex.Pos.Domain.Dal
 {
     public interface IProgramRepository : IRepository<Program>, IReadonlyRepository<Program>
     {
-        long GetExternalProgramsMaxRevision(ISession session);
-
-        void DeleteAllExternalPrograms(ISession session);
-
-        int DeleteExternalProgramsBeforeDate(ISession session, DateTime date);
     }
 }

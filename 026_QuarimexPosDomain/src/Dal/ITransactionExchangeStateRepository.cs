@@ -13,8 +13,6 @@ namespace Quarimex.Pos.Domain.Dal
     {
         TransactionExchangeState TryGetByTransaction(ISession session, Transaction transaction);
 
-        bool IsTransactionExported(ISession session, Transaction transaction);
-
         TransactionExchangeState GetOrCreate(ISession session, Transaction transaction);
 
         void SetStateForTransactions(ISession session, IList<Transaction> transactions, DateTime exportedDate);

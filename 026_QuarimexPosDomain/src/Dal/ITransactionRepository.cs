@@ -13,15 +13,9 @@ namespace Quarimex.Pos.Domain.Dal
 {
     public interface ITransactionRepository : IRepository<Transaction>, IReadonlyRepository<Transaction>
     {
-        int GetCountByOrderId(ISession session, Guid orderId);
-
         IList<Transaction> GetAllByOrderId(ISession session, Guid orderId);
 
         IList<TType> GetAllByOrderId<TType>(ISession session, Guid orderId) where TType : Transaction;
-
-        IList<Transaction> GetAllByGuestId(ISession session, Guid guestId);
-
-        IList<TType> GetAllByGuestId<TType>(ISession session, Guid guestId) where TType : Transaction;
 
         int GetNotResetNotSentRefillWalletFromOrderTransactionsCount(ISession session, UserWallet userWallet);
 
@@ -30,10 +24,6 @@ namespace Quarimex.Pos.Domain.Dal
         int GetNotResetNotSentCloseOrderTransactionsCount(ISession session, Guid guestId, DateTimeOffset? createdFrom);
 
         bool IsOrderClosed(ISession session, Guid orderId);
-
-        decimal GetNotCanceledMoneyTransactionsSum<T, TC>(ISession session, PosOrder order)
-            where T : MoneyTransaction
-            where TC : MoneyTransaction, ICancelTransaction<MoneyTransaction>;
 
         IList<IPayFromBalanceTransaction> GetNotResetPayFromBalanceOrHoldMoneyTransactions(ISession session, Guest guest, Guid? certificateId, Guid orderId);
 

@@ -18,8 +18,6 @@ namespace Quarimex.Pos.Domain.Dal
 
         UserWallet GetOrCreateOrRestore(ISession session, Guest guest, Wallet wallet);
 
-        UserWallet GetByGuestForWallet(ISession session, Guid guestId, Guid walletId, bool includeDeleted);
-
         UserWallet GetNotDeleted(ISession session, Guid guestId, Guid walletId);
 
         void Import(ISession session, Guid id, Guest guest, Wallet wallet, decimal balance, int lastModifiedHash, bool isDeleted);

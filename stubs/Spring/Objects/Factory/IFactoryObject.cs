@@ -1,6 +1,4 @@
 // Stand-in for Spring.NET's Spring.Objects.Factory.IFactoryObject (Spring.NET is not served on NuGet).
-using System;
-
 namespace Spring.Objects.Factory
 {
     /// <summary>
@@ -9,9 +7,5 @@ namespace Spring.Objects.Factory
     public interface IFactoryObject
     {
         object GetObject();
-
-        Type ObjectType { get; }
-
-        bool IsSingleton { get; }
     }
 }

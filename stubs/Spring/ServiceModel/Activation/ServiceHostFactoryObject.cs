@@ -40,10 +40,6 @@ namespace Spring.ServiceModel.Activation
             return springServiceHost;
         }
 
-        public Type ObjectType => typeof(SpringServiceHost);
-
-        public bool IsSingleton => true;
-
         public void Dispose()
         {
             springServiceHost?.Close();

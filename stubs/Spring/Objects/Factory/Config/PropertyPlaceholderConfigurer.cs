@@ -19,11 +19,6 @@ namespace Spring.Objects.Factory.Config
 
         public string[] ConfigSections { get; set; } = { "appSettings" };
 
-        /// <summary>
-        /// When false, a placeholder that resolves to nothing throws; when true it stays as written.
-        /// </summary>
-        public bool IgnoreUnresolvablePlaceholders { get; set; }
-
         protected virtual string ResolvePlaceholder(string placeholder, NameValueCollection props)
         {
             return props[placeholder];
@@ -76,12 +71,7 @@ namespace Spring.Objects.Factory.Config
 
                 if (value == null)
                 {
-                    if (!IgnoreUnresolvablePlaceholders)
-                    {
-                        throw new InvalidOperationException($"Could not resolve placeholder '{placeholder}'.");
-                    }
-
-                    value = text.Substring(start, end + PlaceholderSuffix.Length - start);
+                    throw new InvalidOperationException($"Could not resolve placeholder '{placeholder}'.");
                 }
 
                 result.Append(value);
