@@ -432,7 +432,7 @@ namespace midaRex.Pos.Synchronization.Clients
                 : calculateRmqTimeout;
 
             ServerToPOSResponse result;
-            if (posSettingsManager.UseHttpSync || IsPosExchangeMissing(command))
+            if (forceHttpSync || posSettingsManager.UseHttpSync || IsPosExchangeMissing(command))
             {
                 var amqpFallbackUsed = false;
                 try

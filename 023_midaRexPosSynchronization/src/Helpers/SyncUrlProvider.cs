@@ -27,9 +27,9 @@ namespace midaRex.Pos.Synchronization.Helpers
 
         private static readonly Dictionary<MethodType, string> SyncControllerV2MethodNames = new Dictionary<MethodType, string>
         {
-            { MethodType.SynchronizeRaw, "synchronizeRaw" },
-            { MethodType.SynchronizeServerCommandsRaw, "synchronizeServerCommandsRaw" },
-            { MethodType.GetSingleGuestRaw, "getSingleGuestRaw" },
+            { MethodType.GetUpdates, "synchronizeRaw" },
+            { MethodType.GetCommands, "synchronizeServerCommandsRaw" },
+            { MethodType.GetUpdatesSingleGuest, "getSingleGuestRaw" },
         };
 
         public SyncUrlProvider()

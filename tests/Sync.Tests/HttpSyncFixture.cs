@@ -1,0 +1,65 @@
+using System;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+
+namespace Sync.Tests
+{
+    /// <summary>
+    /// A POS with an empty database, set up (UpdateSettings) to sync with the stand-in over HTTP,
+    /// which answers from its shipped sample data.
+    /// </summary>
+    public sealed class HttpSyncFixture : IDisposable
+    {
+        public HttpSyncFixture()
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "sync-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+            MainServer = new MainServerRun(MainServerRun.SampleDataPath, Folder);
+            try
+            {
+                // Without a broker the POS is set to sync over HTTP only (ForceHttpSync).
+                Pos = new PosRun(Folder, forceHttpSync: true);
+                Pos.UpdateSettings(new
+                {
+                    Login = "pos-demo",
+                    Password = "pos-demo-secret",
+                    MainServerHost = MainServer.Host,
+                    ClientProtocol = 29,
+                    ClientTimeoutInSeconds = 30,
+                    Locale = "en",
+                });
+                // The POS learns the port to sync with from its main server's answer to its commands request.
+                FirstSyncDone = PosRun.WaitFor(() =>
+                    {
+                        Pos.ForceGetCommands();
+                        return MainServer.Received()["CommandsRequests"].Any();
+                    }, TimeSpan.FromSeconds(90))
+                    && Pos.SynchronizeUntil(GuestImported);
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        /// The sample data's guest reached the POS database.
+        internal bool FirstSyncDone { get; }
+
+        public string Folder { get; }
+
+        internal MainServerRun MainServer { get; }
+
+        internal PosRun Pos { get; }
+
+        private bool GuestImported() => Pos.Query("SELECT 1 FROM Guest WHERE Phone = @phone", new SQLiteParameter("@phone", "+4915112345678")).Count == 1;
+
+        public void Dispose()
+        {
+            Pos?.Dispose();
+            MainServer.Dispose();
+            Directory.Delete(Folder, true);
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Data.SQLite;
+using System.Linq;
+using Xunit;
+
+namespace Sync.Tests
+{
+    public sealed class HttpSyncTests : IClassFixture<HttpSyncFixture>
+    {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(90);
+        private readonly HttpSyncFixture fixture;
+
+        public HttpSyncTests(HttpSyncFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        private PosRun Pos => fixture.Pos;
+
+        [Fact]
+        public void Sync_from_an_empty_database_stores_the_programs_guests_and_wallet_balances_of_main()
+        {
+            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+
+            Assert.Equal(new object[] { "Bonus club" }, Pos.Query("SELECT Name FROM Program").Single());
+            Assert.Equal(new object[] { "10% off from 100" }, Pos.Query("SELECT Name FROM MarketingCampaign").Single());
+            Assert.Equal(new object[] { "Anna", "Berg" }, Pos.Query("SELECT Name, LastName FROM Guest").Single());
+            var balance = Pos.Query("SELECT w.RawBalance FROM UserWallet w JOIN Guest g ON g.Id = w.GuestId WHERE g.Phone = @phone", new SQLiteParameter("@phone", "+4915112345678")).Single();
+            Assert.Equal(250m, Convert.ToDecimal(balance[0]));
+        }
+
+        [Fact]
+        public void Closed_order_transaction_reaches_main_at_the_next_sync_and_is_marked_sent()
+        {
+            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            var orderId = Guid.NewGuid();
+            var order = new
+            {
+                id = orderId,
+                number = 17,
+                terminalGroupId = Guid.NewGuid(),
+                items = new[]
+                {
+                    new { id = Guid.NewGuid(), productCode = "P1", productName = "Soup", amount = 2, sum = 120, sumAfterDiscount = 120, sumAfterAllDiscounts = 120, productCategory = "Food", tags = new string[0] },
+                },
+            };
+            var token = Pos.GetAccessToken("pos-demo", "pos-demo-secret");
+            Pos.Call("checkin", new { authData = new { credential = "7001", searchScope = 1 }, order, applicableMarketingCampaignIds = new Guid[0] }, token);
+            Pos.Call("close", new { order }, token);
+
+            Assert.True(Pos.SynchronizeUntil(() => fixture.MainServer.Received()["Transactions"]
+                    .Any(t => (string)t["transactionType"] == "CloseOrderTransaction" && (Guid?)t["orderId"] == orderId)),
+                "Main got no close transaction. POS log:\n" + Pos.LogTail());
+            Assert.True(PosRun.WaitFor(() => Pos.Query(
+                    "SELECT s.IsExported FROM TransactionExchangeState s JOIN `Transaction` t ON t.Id = s.Id WHERE t.OrderId = @order AND t.dtype = 'CloseOrder'",
+                    new SQLiteParameter("@order", orderId)).SingleOrDefault()?[0] as long? == 1, Wait),
+                "The transaction is not marked sent. POS log:\n" + Pos.LogTail());
+        }
+    }
+}
