@@ -287,7 +287,7 @@ namespace LoyaltyProgramEngine.Razor
             // Template previews always use Anonymous mode with a guest present. The wallet cheque
             // models return null in Anonymous mode, but these actions render through the SMS or
             // webhook path below, which does not check the mode.
-            ChequePreviewLoyaltyEngineContext previewContext = new ChequePreviewLoyaltyEngineContext(organization, ChequeGenerationMode.None, true, this, programType);
+            ChequePreviewLoyaltyEngineContext previewContext = new ChequePreviewLoyaltyEngineContext(organization, ChequeGenerationMode.Anonymous, true, this, programType);
             BaseOperation operationForPreview;
             switch (action)
             {
@@ -395,7 +395,7 @@ namespace LoyaltyProgramEngine.Razor
 
             // Anonymous and fiscal anonymous cheques get no wallet insert, because the top-up
             // belongs to a guest. In those modes this returns null, and nothing is printed.
-            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.None, ChequeGenerationMode.CashRegister))
+            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.Anonymous, ChequeGenerationMode.FiscalAnonymous))
             {
                 return null;
             }
@@ -463,7 +463,7 @@ namespace LoyaltyProgramEngine.Razor
                 return null;
             }
 
-            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.None, ChequeGenerationMode.CashRegister))
+            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.Anonymous, ChequeGenerationMode.FiscalAnonymous))
             {
                 return null;
             }

@@ -227,6 +227,13 @@ namespace Quarimex.Pos.Converters
                 {
                     return QuarimexFaultReason.DiscountByMagnetCardPercentIsZeroOrLess;
                 }
+                // Reasons the POS raises itself (guest not found, AuthorizeInternal, UnbindGuestFromOrderInternal).
+                case JalneLioFaultReason.ItemWasUpdatedBeforeThisTransaction:
+                    return QuarimexFaultReason.ItemWasUpdatedBeforeThisTransaction;
+                case JalneLioFaultReason.OrderAlreadyClosed:
+                    return QuarimexFaultReason.OrderAlreadyClosed;
+                case JalneLioFaultReason.OrderNotFound:
+                    return QuarimexFaultReason.OrderNotFound;
                 // Any reason without a case ends here, including numeric values outside the
                 // declared members. It throws instead of returning a default, so an unknown fault
                 // is never reported as some other reason.

@@ -51,6 +51,9 @@ namespace MainServer
         /// A POS with the right login made a request (RabbitFront declares its exchange).
         public event Action<Guid> PosSeen;
 
+        /// A POS asked for its commands: its session and the data file's broker commands (RabbitFront sends them).
+        public event Action<ServerCommandsRequest, DataServerCommand[]> CommandsRequested;
+
         /// <summary>
         /// Answers one envelope. Wrong credentials and failures come back as error responses, as the
         /// POS reads them (ProcessRequestOnMainException with the error text).
@@ -110,6 +113,23 @@ namespace MainServer
             {
                 var report = JToken.Parse(json);
                 (method == "sendPosStats" ? Received.PosStats : Received.PosMetrics).Add(report);
+                Received.Dump(dumpPath);
+            }
+        }
+
+        /// <summary>
+        /// Keeps the POS's answer (CommandsResponse JSON) to a command sent over the broker.
+        /// </summary>
+        public void KeepCommandsResponse(Guid posId, DataServerCommand command, string json)
+        {
+            lock (sync)
+            {
+                Received.CommandsResponses.Add(new JObject
+                {
+                    ["posId"] = posId,
+                    ["type"] = command.Type,
+                    ["response"] = JToken.Parse(json),
+                });
                 Received.Dump(dumpPath);
             }
         }
@@ -181,8 +201,9 @@ namespace MainServer
             Received.CommandsRequests.Add(request);
             Received.Dump(dumpPath);
 
+            CommandsRequested?.Invoke(request, current.ServerCommands.Where(c => c.Broker).ToArray());
             var commands = current.ServerCommands
-                .Where(c => (c.Revision ?? current.Revision) > request.KnownCommandsRevision)
+                .Where(c => !c.Broker && (c.Revision ?? current.Revision) > request.KnownCommandsRevision)
                 .Select(c => c.ToContract())
                 .ToList();
             return new ServerCommandsResponse(

@@ -39,6 +39,9 @@ namespace MainServer
 
         public List<ServerCommandsRequest> CommandsRequests { get; } = new List<ServerCommandsRequest>();
 
+        /// The POS's answers to commands sent over the broker: the POS, the command type, the answer.
+        public List<JObject> CommandsResponses { get; } = new List<JObject>();
+
         public List<JToken> PosStats { get; } = new List<JToken>();
 
         public List<JToken> PosMetrics { get; } = new List<JToken>();

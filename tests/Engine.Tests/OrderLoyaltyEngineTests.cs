@@ -34,6 +34,19 @@ namespace Engine.Tests
         }
 
         [Fact]
+        public void OrderFixedSumDiscountIsSpreadToTheCentAndSumsToTheWhole()
+        {
+            var items = new[] { PosData.Item("soup", 100), PosData.Item("salad", 100), PosData.Item("tea", 100) };
+            var binding = PosData.Binding(PosData.Campaign("100 off"), (typeof(OrderFixedSumDiscountAction), "{\"DiscountSum\":100}"));
+
+            var (result, _) = new OrderLoyaltyEngine().GetLoyaltyResultWithContext(
+                () => pos.Context(PosData.NewOrder(items), null, null, binding), _ => { });
+
+            var discounts = result.Operations.OfType<FixedSumDiscountOperation>().Select(o => o.DiscountSum).OrderBy(d => d).ToArray();
+            Assert.Equal(new[] { 33.33m, 33.33m, 33.34m }, discounts);
+        }
+
+        [Fact]
         public void UnsatisfiedConditionGivesNoDiscount()
         {
             var binding = PosData.Binding(PosData.Campaign("10% from 2000"),

@@ -1,11 +1,13 @@
 using System;
 using System.Data.SQLite;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Sync.Tests
 {
-    public sealed class HttpSyncTests : IClassFixture<HttpSyncFixture>
+    [Collection(PosCollection.Name)]
+    public sealed class HttpSyncTests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(90);
         private readonly HttpSyncFixture fixture;
@@ -22,9 +24,9 @@ namespace Sync.Tests
         {
             Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
 
-            Assert.Equal(new object[] { "Bonus club" }, Pos.Query("SELECT Name FROM Program").Single());
-            Assert.Equal(new object[] { "10% off from 100" }, Pos.Query("SELECT Name FROM MarketingCampaign").Single());
-            Assert.Equal(new object[] { "Anna", "Berg" }, Pos.Query("SELECT Name, LastName FROM Guest").Single());
+            Assert.Contains(new object[] { "Bonus club" }, Pos.Query("SELECT Name FROM Program"));
+            Assert.Contains(new object[] { "10% off from 100" }, Pos.Query("SELECT Name FROM MarketingCampaign"));
+            Assert.Equal(new object[] { "Anna", "Berg" }, Pos.Query("SELECT Name, LastName FROM Guest WHERE Phone = @phone", new SQLiteParameter("@phone", "+4915112345678")).Single());
             var balance = Pos.Query("SELECT w.RawBalance FROM UserWallet w JOIN Guest g ON g.Id = w.GuestId WHERE g.Phone = @phone", new SQLiteParameter("@phone", "+4915112345678")).Single();
             Assert.Equal(250m, Convert.ToDecimal(balance[0]));
         }

@@ -21,7 +21,8 @@ namespace Sync.Tests
         private static readonly HttpClient Http = new HttpClient();
         private readonly ProgramProcess program;
 
-        public PosRun(string folder, bool forceHttpSync)
+        /// <param name="appSettings">App settings to set in the config copy (keys the shipped config holds).</param>
+        public PosRun(string folder, bool forceHttpSync, IDictionary<string, string> appSettings = null)
         {
             Port = ProgramProcess.FreePort();
             var appDir = Path.Combine(folder, "pos-" + Port);
@@ -29,6 +30,11 @@ namespace Sync.Tests
             var configPath = Path.Combine(appDir, ExeName + ".config");
             var config = Regex.Replace(File.ReadAllText(configPath), "127\\.0\\.0\\.1:\\d+/", $"127.0.0.1:{Port}/");
             config = Regex.Replace(config, "<add key=\"ForceHttpSync\" value=\"\\w*\" />", $"<add key=\"ForceHttpSync\" value=\"{forceHttpSync.ToString().ToLowerInvariant()}\" />");
+            foreach (var setting in appSettings ?? new Dictionary<string, string>())
+            {
+                config = Regex.Replace(config, $"<add key=\"{setting.Key}\" value=\"[^\"]*\" />", $"<add key=\"{setting.Key}\" value=\"{setting.Value}\" />");
+            }
+
             File.WriteAllText(configPath, config);
 
             var home = Path.Combine(folder, "home-" + Port);
@@ -85,6 +91,12 @@ namespace Sync.Tests
             Send(HttpMethod.Post, "QuarimexPosConfigurationService/forceGetCommands", null);
         }
 
+        /// A GET of the configuration API, its arguments in the query (e.g. "grantAccess?login=...").
+        public string GetConfiguration(string operationWithQuery)
+        {
+            return Send(HttpMethod.Get, "QuarimexPosConfigurationService/" + operationWithQuery, null);
+        }
+
         public string GetAccessToken(string userName, string password)
         {
             return JsonConvert.DeserializeObject<string>(Send(HttpMethod.Get,
@@ -94,6 +106,12 @@ namespace Sync.Tests
         public string Call(string operation, object request, string accessToken)
         {
             return Send(HttpMethod.Post, "QuarimexService/" + operation, request, accessToken);
+        }
+
+        /// A call of the guests API (QuarimexGuestsService).
+        public string CallGuests(string operation, object request, string accessToken)
+        {
+            return Send(HttpMethod.Post, "QuarimexGuestsService/" + operation, request, accessToken);
         }
 
         /// Rows of a query on the POS database (read only, while the POS runs).

@@ -20,6 +20,16 @@ namespace LoyaltyProgramEngine.Context
         /// <summary>
         /// Для выноса
         /// </summary>
-        DeliveryBill
+        DeliveryBill,
+
+        /// <summary>
+        /// Without a guest: the cheque previews of templates.
+        /// </summary>
+        Anonymous,
+
+        /// <summary>
+        /// Fiscal cheque without a guest.
+        /// </summary>
+        FiscalAnonymous
     }
 }

@@ -109,6 +109,9 @@ namespace Quarimex.Pos.Contracts.Exceptions
         SettingsForGetSumBonusNotFound,
         TaxNotFoundInCategory,
         TheCardIsAlreadyAttachedToGuest,
-        UnableToOpenTheSession
+        UnableToOpenTheSession,
+        ItemWasUpdatedBeforeThisTransaction,
+        OrderAlreadyClosed,
+        OrderNotFound
     }
 }
