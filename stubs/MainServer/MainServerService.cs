@@ -184,7 +184,8 @@ namespace MainServer
                 .ToList();
             if (guestIds.Count == 0)
             {
-                return ServerToPOSResponse.CreateErrorResult($"Guest was not found by {scope} '{credential}'.");
+                // Not found: an answer without guests, which the POS imports as nothing.
+                return ServerToPOSResponse.CreateResult(new BatchedSynchronizeResponse(Guests: new Guest[0]).ToMessagePackData());
             }
 
             var guestId = guestIds[0];

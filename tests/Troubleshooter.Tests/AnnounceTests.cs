@@ -25,7 +25,7 @@ namespace Troubleshooter.Tests
         public async Task ServiceLoop_AnnouncesAddressAndNameToTheGroup()
         {
             var settings = ConfigurationManager.OpenExeConfiguration(
-                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Brarovo.Troubleshooter.Service.exe")).AppSettings.Settings;
+                Path.Combine(Path.GetDirectoryName(typeof(AnnounceTests).Assembly.Location), "Brarovo.Troubleshooter.Service.exe")).AppSettings.Settings;
             var group = settings["AnnounceMulticastIPAddress"].Value;
             var port = int.Parse(settings["AnnounceMulticastPort"].Value);
 
