@@ -31,8 +31,15 @@ namespace daldeZa.SQLite
 			connectionStringHelperHolder = new Lazy<SqliteConnectionStringHelper>(
 				() => new SqliteConnectionStringHelper(databaseConfigContainer, isTestEnvironment));
 			dbInitializerHolder = new Lazy<DbInitializer>(() => new SqliteDbInitializer(connectionStringHelperHolder.Value));
+			// The revision counter lives in its own file beside the database (<name>.revision.db): like a
+			// sequence it is taken outside the session's transaction, which holds the database's write lock.
 			revisionGeneratorHolder = new Lazy<IRevisionGenerator>(() => new SqliteSequenceRevisionGenerator(
-				connectionStringHelperHolder.Value.GetConnectionString(), connectionString => new SQLiteConnection(connectionString)));
+				connectionStringHelperHolder.Value.GetConnectionString(), connectionString =>
+				{
+					var csb = new SQLiteConnectionStringBuilder(connectionString);
+					csb.DataSource = System.IO.Path.ChangeExtension(csb.DataSource, ".revision.db");
+					return new SQLiteConnection(csb.ConnectionString);
+				}));
 		}
 
 		public DbTypes DbType => DbTypes.Sqlite;

@@ -126,6 +126,17 @@ namespace Sync.Tests
             Assert.Equal(Bruno, (string)Call("getReferrerInfo", new { credential = Emil, searchScope = Phone })["phone"]);
         }
 
+        [Fact]
+        public void Referrer_set_for_a_guest_main_sent_reaches_main_at_the_next_sync()
+        {
+            const string frida = "+4915112346601";
+            Call("setReferrer", new { guestAuthData = new { credential = frida, searchScope = Phone }, referrerAuthData = new[] { new { credential = "7601", searchScope = Card } } });
+
+            Assert.True(Pos.SynchronizeUntil(() => fixture.MainServer.Received()["Guests"].Any(g =>
+                    (string)g["phone"] == frida && (string)g["referrerId"] == "5f0c3a52-4c1e-4f55-9d3b-1a2b3c4d6c60")),
+                "Main got no referrer for Frida. POS log:\n" + Pos.LogTail());
+        }
+
         [Theory]
         [InlineData(Clara, Clara, "Guest can't be own referrer")]
         [InlineData(Clara, "+4915112346999", "Referrer was not found")]

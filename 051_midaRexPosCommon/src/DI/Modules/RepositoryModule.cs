@@ -76,8 +76,14 @@ namespace midaRex.Pos.Common.DI.Modules
                 })
                 .AsSelf().SingleInstanceForMainScope();
 
-            builder.Register(c => new HibernateSessionManager(c.Resolve<NHibernate.Cfg.Configuration>(),
-                    c.Resolve<IVendorSpecificFactory>().GetConnectionStringHelper().GetConnectionString()))
+            builder.Register(c =>
+                {
+                    var manager = new HibernateSessionManager(c.Resolve<NHibernate.Cfg.Configuration>(),
+                        c.Resolve<IVendorSpecificFactory>().GetConnectionStringHelper().GetConnectionString());
+                    // Stamps Revision and LastModifiedHash on every write; the export to main selects by them.
+                    manager.EntitiesInterceptor = new ReadWriteEntitiesInterceptor(null, null, manager);
+                    return manager;
+                })
                 .AsSelf().As<ISessionManager>().SingleInstanceForMainScope();
 
             builder.Register(c => new DatabaseManager(c.Resolve<NHibernate.Cfg.Configuration>(), c.Resolve<IVendorSpecificFactory>(),
