@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -9,9 +10,15 @@ namespace Sync.Tests
     /// A POS with an empty database, set up (UpdateSettings) to sync with the stand-in over HTTP,
     /// which answers from its shipped sample data.
     /// </summary>
-    public sealed class HttpSyncFixture : IDisposable
+    public class HttpSyncFixture : IDisposable
     {
         public HttpSyncFixture()
+            : this(null)
+        {
+        }
+
+        /// With app settings of its own in the POS's config copy.
+        protected HttpSyncFixture(IDictionary<string, string> appSettings)
         {
             Folder = Path.Combine(Path.GetTempPath(), "sync-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
@@ -19,7 +26,7 @@ namespace Sync.Tests
             try
             {
                 // Without a broker the POS is set to sync over HTTP only (ForceHttpSync).
-                Pos = new PosRun(Folder, forceHttpSync: true);
+                Pos = new PosRun(Folder, forceHttpSync: true, appSettings);
                 Pos.UpdateSettings(new
                 {
                     Login = "pos-demo",

@@ -95,61 +95,20 @@ namespace Sync.Tests
     /// A POS of its own whose monitoring, cleanup, log compressor and close retry jobs run every few seconds and whose
     /// sent orders expire after an hour, synced over HTTP with the stand-in's sample data.
     /// </summary>
-    public sealed class JobsFixture : IDisposable
+    public sealed class JobsFixture : HttpSyncFixture
     {
         public JobsFixture()
-        {
-            Folder = Path.Combine(Path.GetTempPath(), "sync-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Folder);
-            MainServer = new MainServerRun(MainServerRun.SampleDataPath, Folder);
-            try
+            : base(new Dictionary<string, string>
             {
-                Pos = new PosRun(Folder, forceHttpSync: true, new Dictionary<string, string>
-                {
-                    ["PosMonitoringJobInterval"] = "5",
-                    ["CleanupSentDataJobInterval"] = "5",
-                    ["LogCompressorJobInterval"] = "5",
-                    ["SentDataExpirationPeriod"] = "01:00:00",
-                    // For the retry of a failed close (payclose's test): the job every 5 s, a locked database fails in 2 s.
-                    ["RetryCloseRequestJobInterval"] = "5",
-                    ["db.command_timeout"] = "2",
-                });
-                Pos.UpdateSettings(new
-                {
-                    Login = "pos-demo",
-                    Password = "pos-demo-secret",
-                    MainServerHost = MainServer.Host,
-                    ClientProtocol = 29,
-                    ClientTimeoutInSeconds = 30,
-                    Locale = "en",
-                });
-                FirstSyncDone = PosRun.WaitFor(() =>
-                    {
-                        Pos.ForceGetCommands();
-                        return MainServer.Received()["CommandsRequests"].Any();
-                    }, TimeSpan.FromSeconds(90))
-                    && Pos.SynchronizeUntil(() => Pos.Query("SELECT 1 FROM Guest WHERE Phone = @phone", new SQLiteParameter("@phone", "+4915112345678")).Count == 1);
-            }
-            catch
-            {
-                Dispose();
-                throw;
-            }
-        }
-
-        internal bool FirstSyncDone { get; }
-
-        public string Folder { get; }
-
-        internal MainServerRun MainServer { get; }
-
-        internal PosRun Pos { get; }
-
-        public void Dispose()
+                ["PosMonitoringJobInterval"] = "5",
+                ["CleanupSentDataJobInterval"] = "5",
+                ["LogCompressorJobInterval"] = "5",
+                ["SentDataExpirationPeriod"] = "01:00:00",
+                // For the retry of a failed close: the job every 5 s, a locked database fails in 2 s.
+                ["RetryCloseRequestJobInterval"] = "5",
+                ["db.command_timeout"] = "2",
+            })
         {
-            Pos?.Dispose();
-            MainServer.Dispose();
-            Directory.Delete(Folder, true);
         }
     }
 }
