@@ -1,6 +1,8 @@
 using System;
 using System.Data.SQLite;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -29,6 +31,30 @@ namespace Sync.Tests
             Assert.Equal(new object[] { "Anna", "Berg" }, Pos.Query("SELECT Name, LastName FROM Guest WHERE Phone = @phone", new SQLiteParameter("@phone", "+4915112345678")).Single());
             var balance = Pos.Query("SELECT w.RawBalance FROM UserWallet w JOIN Guest g ON g.Id = w.GuestId WHERE g.Phone = @phone", new SQLiteParameter("@phone", "+4915112345678")).Single();
             Assert.Equal(250m, Convert.ToDecimal(balance[0]));
+        }
+
+        [Fact]
+        public void Forced_syncs_and_commands_requests_at_once_each_keep_a_session_of_their_own()
+        {
+            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+
+            // Each request starts the background pass (StartLong) or has the running one go again.
+            Parallel.For(0, 300, new ParallelOptions { MaxDegreeOfParallelism = 8 }, i =>
+            {
+                if (i % 2 == 0) Pos.ForceSynchronize();
+                else Pos.ForceGetCommands();
+            });
+
+            Assert.True(Pos.SynchronizeUntil(() => true), "The POS stopped answering. POS log:\n" + Pos.LogTail());
+            string log;
+            using (var reader = new StreamReader(new FileStream(Path.Combine(Path.GetDirectoryName(Pos.DatabasePath), "Logs", "LoyaltyPos-full.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                log = reader.ReadToEnd();
+            }
+
+            // A pass that joined another one's session fails on its transaction or on the closed session.
+            Assert.DoesNotContain("Transaction is not associated with the command's connection", log);
+            Assert.DoesNotContain("Session is closed", log);
         }
 
         [Fact]

@@ -235,6 +235,27 @@ namespace jalneLio.Common.Hibernate.DAL
         /// </summary>
         TResult CallTransacted<TResult>(Func<ISession, TResult> func, bool commit)
         {
+            // The outermost call keeps the depth and session in an execution context of its own. A
+            // task started with the flow suppressed (StartLong) runs in whatever context its pool
+            // thread holds; under Mono such tasks then saw another one's session and joined its
+            // transaction from a second thread.
+            var context = transactionsCount.Value == 0 ? ExecutionContext.Capture() : null;
+            if (context == null)
+            {
+                return CallTransactedInContext(func, commit);
+            }
+
+            var result = default(TResult);
+            using (context)
+            {
+                ExecutionContext.Run(context, state => result = CallTransactedInContext(func, commit), null);
+            }
+
+            return result;
+        }
+
+        TResult CallTransactedInContext<TResult>(Func<ISession, TResult> func, bool commit)
+        {
             try
             {
                 var session = GetOrCreateSession();
