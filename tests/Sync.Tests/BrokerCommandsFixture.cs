@@ -39,23 +39,7 @@ namespace Sync.Tests
             try
             {
                 Pos = new PosRun(Folder, forceHttpSync: false);
-                var settings = new
-                {
-                    Login = "pos-demo",
-                    Password = "pos-demo-secret",
-                    MainServerHost = MainServer.Host,
-                    ClientProtocol = 29,
-                    ClientTimeoutInSeconds = 30,
-                    Locale = "en",
-                    mqProtocol = "amqp",
-                    mqHost = "127.0.0.1",
-                    mqPort = 5672,
-                    mqLogin = "guest",
-                    mqPassword = "guest",
-                };
-                // The first settings of a POS leave the broker out; the next ones apply it.
-                Pos.UpdateSettings(settings);
-                Pos.UpdateSettings(settings);
+                Pos.UpdateSettingsWithBroker(MainServer.Host);
                 // With no exchange on the broker yet, the POS asks for commands over HTTP.
                 Ready = PosRun.WaitFor(() =>
                     {

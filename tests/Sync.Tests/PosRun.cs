@@ -29,8 +29,11 @@ namespace Sync.Tests
             CopyDirectory(ProgramProcess.BuiltDir("PosHostDir"), appDir);
             var configPath = Path.Combine(appDir, ExeName + ".config");
             var config = Regex.Replace(File.ReadAllText(configPath), "127\\.0\\.0\\.1:\\d+/", $"127.0.0.1:{Port}/");
-            config = Regex.Replace(config, "<add key=\"ForceHttpSync\" value=\"\\w*\" />", $"<add key=\"ForceHttpSync\" value=\"{forceHttpSync.ToString().ToLowerInvariant()}\" />");
-            foreach (var setting in appSettings ?? new Dictionary<string, string>())
+            var settings = new Dictionary<string, string>(appSettings ?? new Dictionary<string, string>())
+            {
+                ["ForceHttpSync"] = forceHttpSync.ToString().ToLowerInvariant(),
+            };
+            foreach (var setting in settings)
             {
                 config = Regex.Replace(config, $"<add key=\"{setting.Key}\" value=\"[^\"]*\" />", $"<add key=\"{setting.Key}\" value=\"{setting.Value}\" />");
             }
@@ -79,6 +82,30 @@ namespace Sync.Tests
         public void UpdateSettings(object settings)
         {
             Send(HttpMethod.Post, "QuarimexPosConfigurationService/updateSettings", settings);
+        }
+
+        /// <summary>
+        /// The POS settings with RabbitMQ on 127.0.0.1 (user guest): the first settings of a POS leave the
+        /// broker out, the next ones apply it, so they are sent twice.
+        /// </summary>
+        public void UpdateSettingsWithBroker(string mainServerHost)
+        {
+            var settings = new
+            {
+                Login = "pos-demo",
+                Password = "pos-demo-secret",
+                MainServerHost = mainServerHost,
+                ClientProtocol = 29,
+                ClientTimeoutInSeconds = 30,
+                Locale = "en",
+                mqProtocol = "amqp",
+                mqHost = "127.0.0.1",
+                mqPort = 5672,
+                mqLogin = "guest",
+                mqPassword = "guest",
+            };
+            UpdateSettings(settings);
+            UpdateSettings(settings);
         }
 
         public void ForceSynchronize()

@@ -36,23 +36,7 @@ namespace Sync.Tests
             using (var other = new MainServerRun(dataPath, folder, RabbitUri))
             using (var pos = new PosRun(folder, forceHttpSync: false))
             {
-                var settings = new
-                {
-                    Login = "pos-demo",
-                    Password = "pos-demo-secret",
-                    MainServerHost = main.Host,
-                    ClientProtocol = 29,
-                    ClientTimeoutInSeconds = 30,
-                    Locale = "en",
-                    mqProtocol = "amqp",
-                    mqHost = "127.0.0.1",
-                    mqPort = 5672,
-                    mqLogin = "guest",
-                    mqPassword = "guest",
-                };
-                // The first settings of a POS leave the broker out; the next ones apply it.
-                pos.UpdateSettings(settings);
-                pos.UpdateSettings(settings);
+                pos.UpdateSettingsWithBroker(main.Host);
                 // The POS has no exchange on the broker yet, so it asks its main server for commands over HTTP.
                 Assert.True(PosRun.WaitFor(() =>
                 {
