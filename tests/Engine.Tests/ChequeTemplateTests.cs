@@ -41,5 +41,14 @@ namespace Engine.Tests
 
             Assert.Contains("Sum 1000, to pay 900", result.PrintableCommentXml);
         }
+
+        [Fact]
+        public void PrintChequeActionTextRendersTheOrder()
+        {
+            var printService = new LoyaltyEnginePrintService(new RazorPrintService());
+            var context = new PosData().Context(PosData.NewOrder(PosData.Item("soup", 300m)), null, printService);
+
+            Assert.Equal("Sum 300", printService.GetPrintChequeActionText(context, "Sum @Model.Order.SumAfterDiscount"));
+        }
     }
 }

@@ -10,8 +10,17 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
     /// <summary>
     /// Model of the SMS or web hook about the bonuses the action put on the guest's wallet.
     /// </summary>
-    public sealed class AdditionalBonusFixedSumActionNotification : RefillChequeAndNotificationBase
+    public class AdditionalBonusFixedSumActionNotification : RefillChequeAndNotificationBase
     {
+
+        /// <summary>
+        /// Creates the model without data: a compiled template derives from this type and is
+        /// created through this constructor.
+        /// </summary>
+        [UsedImplicitly]
+        public AdditionalBonusFixedSumActionNotification()
+        {
+        }
 
         private AdditionalBonusFixedSumActionNotification(Delivery delivery, decimal sum, [NotNull] Wallet wallet, [NotNull] Organization organization,
             [NotNull] Order order, [NotNull] Guest guest, [CanBeNull] Certificate certificate, ICounterContext counterContext,

@@ -17,6 +17,15 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
         public LoyaltyProgramEngine.Context.Order Order { get; private set; }
 
         /// <summary>
+        /// Creates the model without data: a compiled template derives from this type and is
+        /// created through this constructor.
+        /// </summary>
+        [UsedImplicitly]
+        public NotificationActionRazorModel()
+        {
+        }
+
+        /// <summary>
         /// Guest, order and certificate may be null; only the organization must be given.
         /// </summary>
         public NotificationActionRazorModel(ConvertContext convertContext, ICounterContext counterContext, ILoyaltyOrganization organization,

@@ -11,8 +11,17 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
     /// <summary>
     /// Model of the SMS, push or web hook about a payment from the guest's wallet.
     /// </summary>
-    public sealed class PaymentActionNotification : PaymentActionChequeAndNotificationBase
+    public class PaymentActionNotification : PaymentActionChequeAndNotificationBase
     {
+        /// <summary>
+        /// Creates the model without data: a compiled template derives from this type and is
+        /// created through this constructor.
+        /// </summary>
+        [UsedImplicitly]
+        public PaymentActionNotification()
+        {
+        }
+
         private PaymentActionNotification(
             [NotNull] Organization organization, [NotNull] Order order, [CanBeNull] Delivery delivery,
             [CanBeNull] Guest guest, [CanBeNull] Certificate certificate, [NotNull] PayFromBalanceOperation operation,

@@ -9,8 +9,17 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
     /// <summary>
     /// Model of the cheque text of the print-cheque action
     /// </summary>
-    public sealed class PrintChequeActionCheque : ChequeAndNotificationWithOrder, IChequeModel
+    public class PrintChequeActionCheque : ChequeAndNotificationWithOrder, IChequeModel
     {
+        /// <summary>
+        /// Creates the model without data: a compiled template derives from this type and is
+        /// created through this constructor.
+        /// </summary>
+        [UsedImplicitly]
+        public PrintChequeActionCheque()
+        {
+        }
+
         private PrintChequeActionCheque([NotNull] Organization organization, [NotNull] Order order, [CanBeNull] Guest guest,
             [CanBeNull] Certificate certificate, ICounterContext counterContext, [NotNull] string template)
             : base(organization, order, guest, certificate, counterContext, template)

@@ -22,6 +22,15 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
         [PublicAPI]
         public decimal Percent { get; }
 
+        /// <summary>
+        /// Creates the model without data: a compiled template derives from this type and is
+        /// created through this constructor.
+        /// </summary>
+        [UsedImplicitly]
+        public RefillWalletPercentActionCheque()
+        {
+        }
+
         private RefillWalletPercentActionCheque(
             [NotNull] Organization organization,
             ChequeGenerationMode chequeGenerationMode,

@@ -10,7 +10,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
     /// <summary>
     /// Model of the SMS or web hook about the bonuses the action put on the guest's wallet.
     /// </summary>
-    public sealed class RefillWalletPercentActionNotification : RefillChequeAndNotificationBase
+    public class RefillWalletPercentActionNotification : RefillChequeAndNotificationBase
     {
 
         /// <summary>
@@ -18,6 +18,15 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
         /// </summary>
         [PublicAPI]
         public decimal Percent { get; }
+
+        /// <summary>
+        /// Creates the model without data: a compiled template derives from this type and is
+        /// created through this constructor.
+        /// </summary>
+        [UsedImplicitly]
+        public RefillWalletPercentActionNotification()
+        {
+        }
 
         private RefillWalletPercentActionNotification(Delivery delivery, decimal sum, [NotNull] Wallet wallet, [NotNull] Organization organization,
             [NotNull] Order order, [NotNull] Guest guest, [CanBeNull] Certificate certificate, ICounterContext counterContext,

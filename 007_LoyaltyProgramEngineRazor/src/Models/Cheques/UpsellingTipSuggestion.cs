@@ -9,8 +9,17 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
     /// <summary>
     /// Model of the upselling tip shown to the waiter
     /// </summary>
-    public sealed class UpsellingTipSuggestion : ChequeAndNotificationWithOrder, ITemplateModel
+    public class UpsellingTipSuggestion : ChequeAndNotificationWithOrder, ITemplateModel
     {
+        /// <summary>
+        /// Creates the model without data: a compiled template derives from this type and is
+        /// created through this constructor.
+        /// </summary>
+        [UsedImplicitly]
+        public UpsellingTipSuggestion()
+        {
+        }
+
         private UpsellingTipSuggestion([NotNull] Organization organization, [NotNull] Order order, [CanBeNull] Guest guest,
             [CanBeNull] Certificate certificate, ICounterContext counterContext, [NotNull] string template)
             : base(organization, order, guest, certificate, counterContext, template)
