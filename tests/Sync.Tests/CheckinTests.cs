@@ -47,7 +47,7 @@ namespace Sync.Tests
         [Fact]
         public void Checkin_with_the_guests_card_over_100_gets_the_campaigns_10_percent_discount()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
 
             var result = Call("checkin", new { authData = AnnasCard, order = Order(Guid.NewGuid(), "P2", 150), applicableMarketingCampaignIds = new Guid[0] });
 
@@ -61,7 +61,7 @@ namespace Sync.Tests
         [Fact]
         public void UpdateOrder_after_authorize_gets_the_discount_and_the_bonus_of_the_guests_campaigns()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
             var orderId = Guid.NewGuid();
             var request = new { order = Order(orderId, "BONUS-6A", 200), chequeGenerationMode = 1, paymentMarketingCampaigns = new Guid[0] };
             Assert.Null(Refill(Call("updateOrder", request), "5f0c3a52-4c1e-4f55-9d3b-1a2b3c4d6a30"));
@@ -78,7 +78,7 @@ namespace Sync.Tests
         [Fact]
         public void GetPayments_counts_the_bonus_on_the_full_sum_and_unbinding_the_guest_drops_it()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
             var orderId = Guid.NewGuid();
             var request = new { order = Order(orderId, "BONUS-6A", 200), paymentMarketingCampaigns = new Guid[0] };
             Call("updateOrder", request);
@@ -97,7 +97,7 @@ namespace Sync.Tests
         [Fact]
         public void Unknown_card_unknown_order_and_missing_token_get_the_codes_own_errors()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
 
             var unknownCard = Assert.Throws<InvalidOperationException>(() =>
                 Call("checkin", new { authData = new { credential = "6A-404", searchScope = 1 }, order = Order(Guid.NewGuid(), "P2", 150), applicableMarketingCampaignIds = new Guid[0] }));

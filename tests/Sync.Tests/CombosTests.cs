@@ -22,7 +22,7 @@ namespace Sync.Tests
         public CombosTests(HttpSyncFixture fixture)
         {
             this.fixture = fixture;
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
             token = Pos.GetAccessToken("pos-demo", "pos-demo-secret");
         }
 

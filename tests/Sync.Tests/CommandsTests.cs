@@ -99,7 +99,7 @@ namespace Sync.Tests
         public void Grant_access_takes_the_pos_login_and_password()
         {
             var pos = http.Pos;
-            Assert.True(http.FirstSyncDone, "No guest imported. POS log:\n" + pos.LogTail());
+            http.AssertFirstSyncDone();
 
             var refused = Assert.Throws<InvalidOperationException>(() => pos.GetConfiguration("grantAccess?login=pos-demo&password=guess&userName=cook"));
             Assert.Contains("Wrong password", refused.Message);

@@ -20,7 +20,7 @@ namespace Sync.Tests
         public GuestsTests(HttpSyncFixture fixture)
         {
             this.fixture = fixture;
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
         }
 
         private PosRun Pos => fixture.Pos;

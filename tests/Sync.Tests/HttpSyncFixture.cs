@@ -52,9 +52,12 @@ namespace Sync.Tests
         }
 
         /// The sample data's guest reached the POS database.
-        internal bool FirstSyncDone { get; }
+        private bool FirstSyncDone { get; }
 
         public string Folder { get; }
+
+        /// Fails the test, with the POS log, when the first sync brought no guest.
+        internal void AssertFirstSyncDone() => Xunit.Assert.True(FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
 
         internal MainServerRun MainServer { get; }
 

@@ -24,7 +24,7 @@ namespace Sync.Tests
         [Fact]
         public void Sync_from_an_empty_database_stores_the_programs_guests_and_wallet_balances_of_main()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
 
             Assert.Contains(new object[] { "Bonus club" }, Pos.Query("SELECT Name FROM Program"));
             Assert.Contains(new object[] { "10% off from 100" }, Pos.Query("SELECT Name FROM MarketingCampaign"));
@@ -36,7 +36,7 @@ namespace Sync.Tests
         [Fact]
         public void Forced_syncs_and_commands_requests_at_once_each_keep_a_session_of_their_own()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
 
             // Each request starts the background pass (StartLong) or has the running one go again.
             Parallel.For(0, 300, new ParallelOptions { MaxDegreeOfParallelism = 8 }, i =>
@@ -60,7 +60,7 @@ namespace Sync.Tests
         [Fact]
         public void Closed_order_transaction_reaches_main_at_the_next_sync_and_is_marked_sent()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
             var orderId = Guid.NewGuid();
             var order = new
             {

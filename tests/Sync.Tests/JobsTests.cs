@@ -26,7 +26,7 @@ namespace Sync.Tests
         [Fact]
         public void Monitoring_job_sends_the_front_monitoring_data_and_the_metrics_to_main()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
             var terminalId = Guid.NewGuid();
             var token = Pos.GetAccessToken("pos-demo", "pos-demo-secret");
             Pos.Call("postFrontMonitoringData", new
@@ -46,7 +46,7 @@ namespace Sync.Tests
         [Fact]
         public void Cleanup_job_removes_the_sent_orders_opened_before_the_expiration_period()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
             var oldOrderId = CloseOrder(DateTime.Now.AddHours(-2));
             var newOrderId = CloseOrder(DateTime.Now);
             Assert.True(Pos.SynchronizeUntil(() => fixture.MainServer.Received()["Transactions"].Count(t => (Guid?)t["orderId"] == oldOrderId || (Guid?)t["orderId"] == newOrderId) >= 2),

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Threading;
 using Newtonsoft.Json.Linq;
 
 namespace Sync.Tests
@@ -21,27 +20,7 @@ namespace Sync.Tests
             var arguments = $"--data \"{dataPath}\" --url http://127.0.0.1:{Port}/" + (rabbitUri == null ? string.Empty : $" --rabbit {rabbitUri}");
             program = new ProgramProcess(exe, arguments, Path.Combine(folder, $"main-server-{Port}.log"));
 
-            try
-            {
-                var deadline = DateTime.UtcNow.AddSeconds(60);
-                while (true)
-                {
-                    try
-                    {
-                        Received();
-                        return;
-                    }
-                    catch (HttpRequestException) when (DateTime.UtcNow < deadline)
-                    {
-                        Thread.Sleep(500);
-                    }
-                }
-            }
-            catch
-            {
-                program.Dispose();
-                throw;
-            }
+            program.WaitUntilAnswering(() => Received(), TimeSpan.FromSeconds(60), TimeSpan.FromMilliseconds(500));
         }
 
         /// The data file shipped with the stand-in.

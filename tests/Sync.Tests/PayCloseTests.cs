@@ -25,7 +25,7 @@ namespace Sync.Tests
         public PayCloseTests(HttpSyncFixture fixture)
         {
             this.fixture = fixture;
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
             token = Pos.GetAccessToken("pos-demo", "pos-demo-secret");
         }
 
@@ -150,7 +150,7 @@ namespace Sync.Tests
         [Fact]
         public void Close_that_failed_on_a_locked_database_is_saved_and_done_by_the_retry_job()
         {
-            Assert.True(fixture.FirstSyncDone, "No guest imported. POS log:\n" + Pos.LogTail());
+            fixture.AssertFirstSyncDone();
             var token = Pos.GetAccessToken("pos-demo", "pos-demo-secret");
             var order = new
             {

@@ -46,27 +46,7 @@ namespace Sync.Tests
             program = new ProgramProcess(Path.Combine(appDir, ExeName), string.Empty, Path.Combine(folder, $"pos-{Port}.log"),
                 new Dictionary<string, string> { ["HOME"] = home });
 
-            try
-            {
-                var deadline = DateTime.UtcNow.AddSeconds(120);
-                while (true)
-                {
-                    try
-                    {
-                        Ping();
-                        return;
-                    }
-                    catch (HttpRequestException) when (DateTime.UtcNow < deadline)
-                    {
-                        Thread.Sleep(1000);
-                    }
-                }
-            }
-            catch
-            {
-                program.Dispose();
-                throw;
-            }
+            program.WaitUntilAnswering(() => Ping(), TimeSpan.FromSeconds(120), TimeSpan.FromSeconds(1));
         }
 
         public int Port { get; }
