@@ -42,7 +42,6 @@ namespace jalneLio.Common
 				LogInformationWithoutDuplicate(string.Join(Environment.NewLine,
 					$"Override configuration file is found: {overrideConfigPath}.",
 					new string('#', 30),
-					overrideContent,
 					new string('#', 30)));
 
 				propertyPlaceholderValues = ReadAppSettingsFormattedFile(overrideConfigPath, rootTagName, baseSettings);
