@@ -34,7 +34,8 @@ namespace jalneLio.Common.PC.Cache
 
 		public T Get(string key)
 		{
-			return (T)Cache.Get(key);
+			var cached = Cache.Get(key);
+			return cached != null ? (T)cached : default(T);
 		}
 
 		public void Set(string key, T value)
