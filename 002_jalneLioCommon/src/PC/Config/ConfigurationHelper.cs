@@ -337,9 +337,9 @@ namespace jalneLio.Common.PC.Config
 		/// <returns>The input string with passwords masked for security.</returns>
 		private static string MaskRabbitMqCredentials(string input)
 		{
-			// Pattern matches: amqp:// or amqps:// followed by username:password@host:port
-			// Groups: 1=protocol, 2=username, 3=password, 4=host, 5=port
-			var pattern = @"(amqps?://)([^:]+):([^@]+)@([^:]+):(\d+)";
+			// Pattern matches: amqp:// or amqps:// followed by username:password@host with an optional :port
+			// Groups: 1=protocol, 2=username, 3=password, 4=host, 5=port (empty when absent)
+			var pattern = @"(amqps?://)([^:]+):([^@]+)@([^:/?\s""'<;]+)(?::(\d+))?";
 			
 			var regex = new Regex(pattern, RegexOptions.IgnoreCase);
 			
@@ -350,7 +350,7 @@ namespace jalneLio.Common.PC.Config
 				var maskedPassword = new string('*', match.Groups[3].Value.Length);
 				var host = match.Groups[4].Value;
 				var port = match.Groups[5].Value;
-				return $"{protocol}{username}:{maskedPassword}@{host}:{port}";
+				return $"{protocol}{username}:{maskedPassword}@{host}{(port.Length > 0 ? ":" + port : string.Empty)}";
 			});
 		}
 
