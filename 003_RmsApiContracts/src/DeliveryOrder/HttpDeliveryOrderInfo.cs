@@ -6,6 +6,7 @@ namespace RmsApi.Contracts.DeliveryOrder
     /// <summary>
     /// Same base fields, but with the HTTP customer shape under the same "customer" name.
     /// </summary>
+    [DataContract]
     public sealed class HttpDeliveryOrderInfo : BaseDeliveryOrderInfo
     {
         [DataMember(IsRequired = false, Name="customer")]
