@@ -60,6 +60,11 @@ namespace jalneLio.Common.PC.Cache
             }
 
             var newValue = valueFunc();
+            if (newValue == null)
+            {
+                return newValue;
+            }
+
             // Add keeps an existing entry if another thread stored one first, yet this method
             // still returns its own newValue.
             Add(key, newValue);
