@@ -355,10 +355,13 @@ namespace LoyaltyProgramEngine.Razor
                 case RefillWalletPercentAction _:
                     return typeof (RefillWalletPercentActionCheque);
                 case AdditionalBonusFixedSumAction _:
-                case PaymentAction _:
                     return typeof (AdditionalBonusFixedSumActionCheque);
+                case PaymentAction _:
+                    return typeof (PaymentActionCheque);
                 case UpsaleAction _:
                     return typeof (UpsellingTipSuggestion);
+                case PrintChequeAction _:
+                    return typeof (PrintChequeActionCheque);
                 case SendSmsAction _:
                 case SendWebHookAction _:
                     return typeof (NotificationActionRazorModel);
