@@ -74,6 +74,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 		/// Баланс гостя в кошельке после начислений/списаний учитывая оплату заказа
 		/// </summary>
 		[PublicAPI]
+		[JsonProperty]
 		public decimal BalanceAfterPaymentAndRefill { get; private set; }
 
 		/// <summary>
@@ -82,6 +83,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 		/// </summary>
 		[PublicAPI]
 		[NotNull]
+		[JsonProperty]
 		public string BalanceAfterPaymentAndRefillWithCurrency { get; private set; }
 
 		/// <summary>
@@ -111,8 +113,8 @@ namespace LoyaltyProgramEngine.Razor.Models.Cheques
 			string balanceAfterWithCurrency,
 			string sumWithCurrency) : base(organization, order, guest, certificate, template)
 		{
-			// BalanceAfterPaymentAndRefill is not a parameter here. After deserialization it stays
-			// 0 and its string stays null.
+			// BalanceAfterPaymentAndRefill is not a parameter here. On deserialization it and its
+			// string are set through their JsonProperty attributes after this constructor runs.
 			Delivery = delivery;
 			Wallet = wallet;
 			Sum = sum;
