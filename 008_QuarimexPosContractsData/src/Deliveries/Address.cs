@@ -31,8 +31,8 @@ namespace Quarimex.Pos.Contracts.Data.Deliveries
         [DataMember(Name = "cityName", IsRequired = false)]
         public string CityName
         {
-            // Throws NullReferenceException when Street is set but Street.City is null.
-            get { return this.cityName ?? this.Street?.City.Name; }
+            // Returns null when Street is set but Street.City is null.
+            get { return this.cityName ?? this.Street?.City?.Name; }
             set { this.cityName = value; }
         }
 
