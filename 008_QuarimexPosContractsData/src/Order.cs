@@ -40,9 +40,9 @@ namespace Quarimex.Pos.Contracts.Data
         [DataMember(Name = "openTimeString",IsRequired = false)]
         public string OpenTimeString
         {
-            // The format uses the current culture's separators, but these fixed digits parse back
-            // with the invariant culture.
-            get { return OpenTime.ToString("dd.MM.yyyy HH:mm:ss"); }
+            // The format and the parse both use the invariant culture, so these fixed digits
+            // round-trip.
+            get { return OpenTime.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
             set
             {
                 if (value != null)
@@ -144,12 +144,9 @@ namespace Quarimex.Pos.Contracts.Data
                 hashCode = (hashCode * 397) ^ Number;
                 hashCode = (hashCode * 397) ^ OpenTime.GetHashCode();
                 hashCode = (hashCode * 397) ^ CloseTime.GetHashCode();
-                // Folding items in array order makes the hash depend on order, while Equals
-                // ignores order.
-                foreach (var item in Items)
-                {
-                    hashCode = (hashCode * 397) ^ item.GetHashCode();
-                }
+                // Items are folded without regard to order or repeats, as Equals compares them
+                // as sets.
+                hashCode = (hashCode * 397) ^ Items.Distinct().Aggregate(0, (h, item) => h ^ item.GetHashCode());
 
                 hashCode = (hashCode * 397) ^ (PointOfSaleGroupName != null ? PointOfSaleGroupName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ TerminalGroupId.GetHashCode();
