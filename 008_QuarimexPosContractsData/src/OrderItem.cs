@@ -161,11 +161,14 @@ namespace Quarimex.Pos.Contracts.Data
                 hashCode = (hashCode * 397) ^ (int) ItemType;
                 if (Tags != null)
                 {
-                    // Tags are hashed in order, while Equals compares them as a set.
-                    foreach (var tag in Tags)
+                    // Tags are hashed as a set, ignoring order and duplicates, as Equals compares them.
+                    int tagsHash = 0;
+                    foreach (var tag in Tags.Distinct())
                     {
-                        hashCode = (hashCode * 397) ^ (tag != null ? tag.GetHashCode() : 0);
+                        tagsHash ^= tag != null ? tag.GetHashCode() : 0;
                     }
+
+                    hashCode = (hashCode * 397) ^ tagsHash;
                 }
 
                 return hashCode;
@@ -182,7 +185,7 @@ namespace Quarimex.Pos.Contracts.Data
                 int hashCode;
                 hashCode = Id.GetHashCode();
                 hashCode = (hashCode * 397) ^ ParentId.GetHashCode();
-                hashCode = (hashCode * 397) ^ (ComboInformation?.GetHashCode() ?? 0);
+                hashCode = (hashCode * 397) ^ (ComboInformation?.GetSimplifiedHashCode() ?? 0);
                 hashCode = (hashCode * 397) ^ (ProductCode != null ? ProductCode.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (ProductName != null ? ProductName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ Amount.GetHashCode();
@@ -288,10 +291,21 @@ namespace Quarimex.Pos.Contracts.Data
                     var hashCode = ComboId.GetHashCode();
                     hashCode = (hashCode * 397) ^ ComboSourceId.GetHashCode();
                     hashCode = (hashCode * 397) ^ GroupId.GetHashCode();
-                    // Size is hashed but not compared, so items that differ only in Size are equal
-                    // but usually hash apart.
-                    hashCode = (hashCode * 397) ^ (Size == null ? 0 : Size.GetHashCode());
+                    // Size is neither hashed nor compared, so items that differ only in Size are equal
+                    // and hash alike.
                     return hashCode;
+                }
+            }
+
+            /// <summary>
+            /// The hash with Size, as OrderItem.GetSimplifiedHashCode has always taken it: that
+            /// value is stored per order (OrderHash), so it must not change.
+            /// </summary>
+            internal int GetSimplifiedHashCode()
+            {
+                unchecked
+                {
+                    return (GetHashCode() * 397) ^ (Size == null ? 0 : Size.GetHashCode());
                 }
             }
 
