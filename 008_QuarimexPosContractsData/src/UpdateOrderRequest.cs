@@ -95,9 +95,9 @@ namespace Quarimex.Pos.Contracts.Data
 
         private bool Equals(UpdateOrderRequest other)
         {
-            // Array members are compared as sets, so order and duplicates do not matter: {a,b}
-            // equals {b,a,a}. DynamicDiscounts, HasEvreRiaDiscounts and Payments are not
-            // compared.
+            // Array members other than DynamicDiscounts and Payments are compared as sets, so
+            // order and duplicates do not matter: {a,b} equals {b,a,a}. DynamicDiscounts and
+            // Payments are compared element by element in order.
             return Equals(Order, other.Order)
                    && Equals(Delivery, other.Delivery)
                    && PaymentMarketingCampaigns.SetEquals(other.PaymentMarketingCampaigns)
@@ -105,7 +105,18 @@ namespace Quarimex.Pos.Contracts.Data
                    && ManualConditionsActivationInfo.SetEquals(other.ManualConditionsActivationInfo)
                    && ActivatedManualConditions.SetEquals(other.ActivatedManualConditions)
                    && ChequeGenerationMode == other.ChequeGenerationMode
-                   && DiscountsMode == other.DiscountsMode;
+                   && DiscountsMode == other.DiscountsMode
+                   && HasEvreRiaDiscounts == other.HasEvreRiaDiscounts
+                   && ArraysEqual(DynamicDiscounts, other.DynamicDiscounts)
+                   && ArraysEqual(Payments, other.Payments);
+        }
+
+        private static bool ArraysEqual<T>(T[] left, T[] right)
+        {
+            if (left == null || right == null)
+                return left == null && right == null;
+
+            return left.SequenceEqual(right);
         }
 
         public override bool Equals(object obj)
