@@ -41,8 +41,8 @@ namespace Quarimex.Pos.Contracts.Data
         }
 
         /// <summary>
-        /// Returns the raw credential, so logging this prints it unmasked.
+        /// Returns a masked representation; the credential itself is never included.
         /// </summary>
-        public override string ToString() => this.Credential;
+        public override string ToString() => "***" + " (" + this.SearchScope + ")";
     }
 }
