@@ -150,31 +150,16 @@ namespace RabbitMqClient
             listenerCancellationToken = rabbitMqCancellationToken.Token;
             semaphoreDispatcher = new SemaphoreRabbitMqDispatcher(this);
             concurrencyLimit.OnValueChanged += OnConcurrencyLimitChanged;
-            // Example: a configured 5000 becomes 15000, 0 or -1 stays 0 (self-check disabled), and
+            // Example: a configured 5000 becomes 15000, 0 or -1 leaves self-check disabled, and
             // 20000 stays 20000.
-            this.selfCheckIntervalMs = selfCheckIntervalMs.Value <= 0
-                ? 0
-                : Math.Max(selfCheckIntervalMs.Value, SelfCheckMinIntervalMs);
+            this.selfCheckIntervalMs = selfCheckIntervalMs;
+            if (selfCheckIntervalMs.Value > 0 && selfCheckIntervalMs.Value < SelfCheckMinIntervalMs)
+            {
+                selfCheckIntervalMs.Value = SelfCheckMinIntervalMs;
+            }
             // The handler writes back into the settings object when the new value is below the
             // minimum. That write can raise this handler again with the corrected value.
-            selfCheckIntervalMs.OnValueChanged += (_, newValue) =>
-            {
-                // The timer is stopped first so that a non-positive value disables checks. The
-                // existing timer keeps the interval it was created with.
-                selfCheckTimer?.Stop();
-                if (newValue <= 0)
-                {
-                    return;
-                }
-
-                if (newValue < SelfCheckMinIntervalMs)
-                {
-                    // The timer is restarted below without waiting for the re-raised event.
-                    selfCheckIntervalMs.Value = SelfCheckMinIntervalMs;
-                }
-
-                InitAndStartSelfCheckTimer();
-            };
+            selfCheckIntervalMs.OnValueChanged += OnSelfCheckIntervalChanged;
 
             // Defaults to true. Subclasses that read nothing from the queue set this to false
             // before StartListening, which then does nothing.
@@ -282,7 +267,7 @@ namespace RabbitMqClient
         {
             get
             {
-                return selfCheckIntervalMs > 0;
+                return selfCheckIntervalMs.Value > 0;
             }
         }
 
@@ -375,6 +360,7 @@ namespace RabbitMqClient
             // rather than taken on while shutdown is in progress.
             dispatchStrategy?.StopAdmission();
             concurrencyLimit.OnValueChanged -= OnConcurrencyLimitChanged;
+            selfCheckIntervalMs.OnValueChanged -= OnSelfCheckIntervalChanged;
             if (Interlocked.Exchange(ref started, 0) == 1)
             {
                 RabbitMqLifecycleMetrics.ListenerStopped();
@@ -824,6 +810,25 @@ namespace RabbitMqClient
         private void OnConcurrencyLimitChanged(int previousLimit, int newLimit)
         {
             DispatchStrategy.UpdateLimit(previousLimit, newLimit);
+        }
+
+        private void OnSelfCheckIntervalChanged(int previousValue, int newValue)
+        {
+            // The timer is stopped first so that a non-positive value disables checks. The
+            // existing timer keeps the interval it was created with.
+            selfCheckTimer?.Stop();
+            if (newValue <= 0)
+            {
+                return;
+            }
+
+            if (newValue < SelfCheckMinIntervalMs)
+            {
+                // The timer is restarted below without waiting for the re-raised event.
+                selfCheckIntervalMs.Value = SelfCheckMinIntervalMs;
+            }
+
+            InitAndStartSelfCheckTimer();
         }
 
         void IRabbitMqListener.OnRabbitMqMessage(IBasicProperties properties, byte[] body)
