@@ -180,7 +180,23 @@ namespace Loyalty.Common.ExternalStorage.Common
         {
             ValidateFileName(fileName);
 
-            return this.Execute(p => p.SaveFile(data, FixFileName(fileName), mimeType, containerType, deleteAfter));
+            var startPosition = data != null && data.CanSeek ? data.Position : (long?)null;
+            var attempted = false;
+
+            return this.Execute(p =>
+            {
+                if (startPosition != null)
+                {
+                    data.Position = startPosition.Value;
+                }
+                else if (attempted && data != null)
+                {
+                    throw new InvalidOperationException("Stream cannot be read again.");
+                }
+
+                attempted = true;
+                return p.SaveFile(data, FixFileName(fileName), mimeType, containerType, deleteAfter);
+            });
         }
 
         public Task<string> SaveFileAsync(byte[] data, string fileName, string mimeType, ContainerType containerType, TimeSpan? deleteAfter = null)
