@@ -227,13 +227,16 @@ namespace Loyalty.Common.ExternalStorage.Selectel
 			try
 			{
 				string downloadUrl = null;
+				var startPosition = data.Position;
 				using (var response = await SendRequestAsync(token => {
+					data.Position = startPosition;
 					var uploadPath = GetUploadBaseUrl(containerType).CombineUrl(fileName.GetUrlFromPath());
 					var request = CreateUploadRequest(data, uploadPath, token, contentType, deleteAfter);
 
 					if (useETagHeader)
 					{
 						request.Headers.Add("ETag", hashETagAlgorithm.ComputeHash(data).ToHexString());
+						data.Position = startPosition;
 					}
 					downloadUrl = GetDownloadBaseUrl(containerType).CombineUrl(fileName.GetUrlFromPath());
 					return request;
