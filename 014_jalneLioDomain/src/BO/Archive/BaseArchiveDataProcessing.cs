@@ -168,9 +168,9 @@ namespace jalneLio.Domain.BO.Archive
             theProcessedDate = date;
             ValidateProcessedDate(theProcessedDate);
             ProcessedDate = theProcessedDate;
-            // A partial date leaves the entry InProcess so the rest is picked up later;
+            // A partial date leaves the entry ProcessingPartially so the rest is picked up later;
             // WhenCompleted is still stamped.
-            Status = ProcessedDate == DateToProcess ? ArchivingCompanyStatus.ProcessingCompleted : ArchivingCompanyStatus.InProcess;
+            Status = ProcessedDate == DateToProcess ? ArchivingCompanyStatus.ProcessingCompleted : ArchivingCompanyStatus.ProcessingPartially;
             WhenCompleted = now;
             WhenUpdated = now;
         }
@@ -190,9 +190,9 @@ namespace jalneLio.Domain.BO.Archive
             DateToProcess = date;
             WhenUpdated = SystemTime.NowOffset;
             // Moving the target reopens a completed entry, but an aborted one stays aborted.
-            if (Status != ArchivingCompanyStatus.Aborted)
+            if (Status == ArchivingCompanyStatus.ProcessingCompleted)
             {
-                Status = ArchivingCompanyStatus.InProcess;
+                Status = ArchivingCompanyStatus.ProcessingPartially;
             }
         }
 
