@@ -5,7 +5,7 @@ namespace jalneLio.Domain.BO.Crm
 	/// </summary>
 	public enum MessageSentEventType : byte
 	{
-		Email = MessageType.Email,
+		Email = (byte)MessageType.Email,
 
 		AppleWalletPush = 1,
 
