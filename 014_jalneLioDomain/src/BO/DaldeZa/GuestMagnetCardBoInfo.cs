@@ -35,8 +35,7 @@ namespace jalneLio.Domain.BO.DaldeZa
         }
 
         /// <summary>
-        /// IsDeleted is left out of equality but used in the hash, so equal objects can hash
-        /// differently.
+        /// IsDeleted is left out of equality and of the hash.
         /// </summary>
         protected bool Equals(GuestMagnetCardBoInfo other)
         {
@@ -48,9 +47,8 @@ namespace jalneLio.Domain.BO.DaldeZa
             unchecked
             {
                 var hashCode = Id.GetHashCode();
-                // Throws if Number is null, which happens when both Number and Track are null.
-                hashCode = (hashCode * 397) ^ Number.GetHashCode();
-                hashCode = (hashCode * 397) ^ IsDeleted.GetHashCode();
+                // Number is null when both Number and Track are null.
+                hashCode = (hashCode * 397) ^ (Number?.GetHashCode() ?? 0);
                 return hashCode;
             }
         }
