@@ -169,7 +169,7 @@ namespace jalneLio.Domain.BO.DaldeZa.PosSettings
                     // 200 gives 200, and stored 200 with incoming 500 keeps 200. With nothing
                     // stored, the incoming value is used even when it is null.
                     var willUpdate = !previousValue.GuestsBatchSize.HasValue ||
-                                     (newPosSettings.GuestsBatchSize.HasValue &&
+                                     ((newPosSettings?.GuestsBatchSize).HasValue &&
                                       newPosSettings.GuestsBatchSize < previousValue.GuestsBatchSize);
                     if (willUpdate)
                     {
@@ -215,9 +215,9 @@ namespace jalneLio.Domain.BO.DaldeZa.PosSettings
                 OfflinePeriod = previousValue.OfflinePeriod ?? newPosSettings?.OfflinePeriod,
                 TimeSynchronizeTimeout = previousValue.TimeSynchronizeTimeout
                                          ?? newPosSettings?.TimeSynchronizeTimeout,
-                UseOnewaySync = previousValue?.UseOnewaySync ?? newPosSettings.UseOnewaySync,
-                GetCommandsTimeout = previousValue?.GetCommandsTimeout ?? newPosSettings.GetCommandsTimeout,
-                ResyncIntervalInSeconds = previousValue?.ResyncIntervalInSeconds ?? newPosSettings.ResyncIntervalInSeconds
+                UseOnewaySync = previousValue?.UseOnewaySync ?? newPosSettings?.UseOnewaySync,
+                GetCommandsTimeout = previousValue?.GetCommandsTimeout ?? newPosSettings?.GetCommandsTimeout,
+                ResyncIntervalInSeconds = previousValue?.ResyncIntervalInSeconds ?? newPosSettings?.ResyncIntervalInSeconds
             };
             // Null fields are left out of the JSON, so unset settings stay absent rather than
             // being written as explicit nulls.
