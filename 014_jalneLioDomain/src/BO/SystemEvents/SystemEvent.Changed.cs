@@ -85,9 +85,9 @@ namespace jalneLio.Domain.BO.SystemEvents
 		{
 			foreach(var value in values)
 			{
-				// Throws NullReferenceException when both the new and the old value are null,
+				// The type name is empty when both the new and the old value are null,
 				// since there is no object to take a type from.
-				var typeName = (value.Value.Item1 ?? value.Value.Item2).GetType().Name;
+				var typeName = (value.Value.Item1 ?? value.Value.Item2)?.GetType().Name ?? string.Empty;
 				var field = new ChangedField(
 					value.Key, value.Value.Item1.NullSafeToString(), value.Value.Item2.NullSafeToString(), typeName);
 				Fields.Add(field);
