@@ -75,7 +75,7 @@ namespace jalneLio.Domain.DAL.Helpers
 
         /// <summary>
         /// Double-checked lock on organizationNetworkEntities. The other two lists count as filled
-        /// once that one is set, so FillEntityTypesInternal must keep assigning it first.
+        /// once that one is set, so FillEntityTypesInternal must keep assigning it last.
         /// </summary>
         private static void FillEntityTypesSafe(ISession session)
         {
@@ -110,27 +110,31 @@ namespace jalneLio.Domain.DAL.Helpers
                 .ToArray();
 
 
-            organizationNetworkEntities = filledResult
+            var networkEntities = filledResult
                 .Where(r => !ExcludedEntitiesWithNetworkAndOrganization.Contains(r.EntityType))
                 .ToList();
 
-            organizationNetworkExcludedEntities = filledResult
+            var excludedEntities = filledResult
                 .Where(r => ExcludedEntitiesWithNetworkAndOrganization.Contains(r.EntityType))
                 .ToList();
 
-            companyEntities = result
+            var companyList = result
                 .Where(r => !string.IsNullOrWhiteSpace(r.CompanyPropertyName) && !ExcludedEntitiesWithNetworkAndOrganization.Contains(r.EntityType))
                 .ToList();
 
             // Mapping and table info is filled only after all three lists exist. An entity that
             // sits in two lists is a single instance, so it is filled twice.
-            foreach (var entityInfos in new[]{organizationNetworkEntities, organizationNetworkExcludedEntities, companyEntities})
+            foreach (var entityInfos in new[]{networkEntities, excludedEntities, companyList})
             {
                 foreach (var entityInfo in entityInfos)
                 {
                     entityInfo.FillTypeAndSqlInfo(session);
                 }
             }
+
+            companyEntities = companyList;
+            organizationNetworkExcludedEntities = excludedEntities;
+            organizationNetworkEntities = networkEntities;
         }
         
 
