@@ -179,8 +179,7 @@ namespace jalneLio.Domain.DAL
             }
             else
             {
-                var value = (T)this.Result;
-                result = value != null ? value : default(T);
+                result = this.Result != null ? (T)this.Result : default(T);
             }
 
             if (result == null) throw new NullReferenceException("Result value shouldn't be null.");
