@@ -83,7 +83,7 @@ namespace jalneLio.Domain.DALV2
 			}
 
 			// Получаем список Ами_ИД ТСП, блокированных для обмена городами
-			var moduleSettingJson = GetByNameFast("CityExchange.BlacklistCrmIds");
+			var moduleSettingJson = GetByNameFast("CityExchange.BlacklistCrmIds", true);
 		    if (moduleSettingJson == null)
 		    {
 		        return false;
