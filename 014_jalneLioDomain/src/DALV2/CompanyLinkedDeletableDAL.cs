@@ -101,9 +101,9 @@ namespace jalneLio.Domain.DALV2
                     return GetEnumerableByCompanyId(companyId, true).Any();
                 }
 
-                // Without deleted entities, this answers from the id collection alone, so a
-                // company whose entities are all logically deleted still reports true here.
-                return EntitiesByCompanyId.TryGetValue(companyId, out var entities) && entities.Count > 0;
+                // Without deleted entities, only entities that are not logically deleted count, so a
+                // company whose entities are all logically deleted reports false here.
+                return GetEnumerableByCompanyId(companyId, false).Any();
             }
         }
 
