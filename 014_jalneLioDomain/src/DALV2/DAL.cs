@@ -262,7 +262,8 @@ namespace jalneLio.Domain.DALV2
 
         public bool ContainsKey(Guid key)
         {
-            return Cache.ContainsKey(key);
+            using (EnterReadMode())
+                return Cache.ContainsKey(key);
         }
 
         /// <summary>
@@ -347,11 +348,11 @@ namespace jalneLio.Domain.DALV2
                             var key = entity.Key;
                             // Old and new values are collected only for keys already cached, and
                             // only when listeners exist.
-                            if (valueChangedListeners != null && updatableCache.TryGetValue(key, out var oldValue))
+                            if (valueChangedListeners != null && valueChangedListeners.TryGetValue(key, out var handler) && updatableCache.TryGetValue(key, out var oldValue))
                             {
                                 if (changesDataAndHandlers == null)
                                     changesDataAndHandlers = new List<(object, object, Action<object, object>)>();
-                                changesDataAndHandlers.Add((oldValue, entity.Value, valueChangedListeners[key]));
+                                changesDataAndHandlers.Add((oldValue, entity.Value, handler));
                             }
                             // A null value means the entity is gone, so its key is removed.
                             if (entity.Value != null)
