@@ -62,6 +62,7 @@ public abstract class PartialConsistencyManager<TBase, TCached> : TransactionSub
     var date = SystemTime.NowOffset.Date.AddDays(-daysToCache);
     if (date == CachingStartDate) return;
     CachingStartDate = date;
+    NeedFullUpdate = true;
   }
 
   protected abstract CacheWriteLockScope<TBase, TCached> GetLockScope(IDisposable lockHandle,
