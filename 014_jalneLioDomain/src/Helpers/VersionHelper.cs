@@ -41,7 +41,9 @@ namespace jalneLio.Domain.Helpers
         /// <returns>True, если версия подходит под указанный шаблон, иначе - false</returns>
         public static bool MatchesIgnoringRevision(Version version, string pattern)
         {
-            var actualVersion = new Version(version.Major, version.Minor, version.Build);
+            var actualVersion = version.Build < 0
+                ? new Version(version.Major, version.Minor)
+                : new Version(version.Major, version.Minor, version.Build);
 
             if (pattern.Contains('-'))
             {
