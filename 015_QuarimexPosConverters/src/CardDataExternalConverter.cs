@@ -41,9 +41,9 @@ namespace Quarimex.Pos.Converters
             return new CardDataExternal(
                 track: card.Track,
                 ownerName: (guest.LastName + " " + guest.Name).Trim(),
-                isDeleted: guest.IsDeleted && card.IsDeleted,
+                isDeleted: guest.IsDeleted || card.IsDeleted,
                 isExpired: false,
-                isInactive: card.IsDeleted && guest.IsDeleted,
+                isInactive: card.IsDeleted || guest.IsDeleted,
                 isBlocked: false,
                 blockReasonName: null);
         }
