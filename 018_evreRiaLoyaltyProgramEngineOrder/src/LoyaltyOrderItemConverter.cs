@@ -122,8 +122,8 @@ namespace evreRia.LoyaltyProgramEngine.Orders
         {
             // The keys are parent item ids. This map is filled only from modifiers that are kept.
             var itemToModifierMap = new Dictionary<Guid, IList<OrderItem>>();
-            // This counts the surviving children of each parent, both modifiers and components,
-            // and it sets the compound portion size.
+            // This counts the surviving non-modifier children of each parent, and it sets the
+            // compound portion size.
             var childrenOrderCounter = new Dictionary<Guid, int>();
 
             if (items.Count == 0)
@@ -169,9 +169,12 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                 }
 
                 var parentId = item.ParentId.Value;
-                // Modifiers are counted as children too, so they make a compound component's
-                // portion smaller.
-                childrenOrderCounter.AddOrUpdate(parentId, 1, v => v = v + 1);
+                // Modifiers are not counted as children, so they do not change a compound
+                // component's portion.
+                if (!item.IsModifier)
+                {
+                    childrenOrderCounter.AddOrUpdate(parentId, 1, v => v = v + 1);
+                }
 
                 if (item.IsModifier)
                 {
