@@ -148,6 +148,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders {
 			loyaltyOperatorsContainer = context.loyaltyOperatorsContainer;
 			bindings = context.bindings.ToList();
 			overdraftBindings = context.overdraftBindings.ToList();
+			orderLoyaltyEngine = context.orderLoyaltyEngine;
 			isClosingOrder = context.isClosingOrder;
 			IsExternal = context.IsExternal;
 			Log = context.Log;
