@@ -1020,11 +1020,12 @@ namespace Brarovo.Framework.Common.Currency
 
             /// <summary>
             /// Copies display settings and the word-form description from another currency. The
-            /// decimal places and minimum denomination come from the arguments. Name and
-            /// FractionalResName are not copied, and hasFractionalName is left false.
+            /// decimal places and minimum denomination come from the arguments. Name is copied from
+            /// a SimpleCurrency source; FractionalResName is not copied, and hasFractionalName is left false.
             /// </summary>
             public SimpleCurrency(ICurrency currency, int decimalPartLength, decimal minimumDenomination)
             {
+                Name = (currency as SimpleCurrency)?.Name;
                 IsoName = currency.IsoName;
                 ShortNameForGui = currency.ShortNameForGui;
                 ShortName = currency.ShortName;
