@@ -31,7 +31,9 @@ namespace jalneLio.Common.Hibernate.DAL
 		public virtual async Task<TSubClass> AddAsync<TSubClass>(ISession session, TSubClass entity)
 			where TSubClass : T
 		{
+			InitCache(session);
 			var addedEntity = await repository.AddAsync(session, entity);
+			CachedEntities[addedEntity.Id] = addedEntity;
 			return addedEntity;
 		}
 
