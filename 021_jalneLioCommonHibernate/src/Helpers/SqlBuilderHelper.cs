@@ -21,10 +21,6 @@ namespace jalneLio.Common.Hibernate.Helpers
             for (var i = 0; i < filterSet.Filters.Count; ++i)
             {
                 var element = filterSet.Filters[i];
-                if (i > 0)
-                {
-                    filterStrings.Append(separator);
-                }
                 // Field names are spliced into SQL as text, so they are checked here; values are
                 // always bound as parameters.
                 element.Name?.ValidateName();
@@ -33,7 +29,16 @@ namespace jalneLio.Common.Hibernate.Helpers
                 var paramName = GetParamName(element.Name, i);
                 // Must run before AddParameters, because FilterToSql rewrites the value with like
                 // wildcards.
-                filterStrings.Append("(").Append(FilterToSql(element.Name, element, paramName, out _)).AppendLine(")");
+                var sql = FilterToSql(element.Name, element, paramName, out _);
+                if (sql.Length == 0)
+                {
+                    continue;
+                }
+                if (filterStrings.Length > 0)
+                {
+                    filterStrings.Append(separator);
+                }
+                filterStrings.Append("(").Append(sql).AppendLine(")");
             }
             if (filterStrings.Length > 0 & filtersAreOred)
             {
@@ -117,7 +122,7 @@ namespace jalneLio.Common.Hibernate.Helpers
             var filterOperator = filterElement.Operator;
             var value = filterElement.Value;
             // A null value gives no clause except for operators that test for null; the caller
-            // still wraps the empty result in brackets.
+            // skips the empty result.
             if (value == null && filterOperator != FilterOperator.IsNull && filterOperator != FilterOperator.IsNotNull && filterOperator != FilterOperator.Empty)
             {
                 return string.Empty;
