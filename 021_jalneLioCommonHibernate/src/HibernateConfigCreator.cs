@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Security;
 using System.Xml;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Logging;
@@ -44,16 +45,16 @@ namespace jalneLio.Common.Hibernate
 			{
 				connectionString = vendorSpecificFactory.GetConnectionStringHelper().GetConnectionString();
 			}
-			// Plain text replacement, so a value that contains XML special characters such as an
-			// ampersand lands in the XML unescaped.
-			xmlStringBody = xmlStringBody.Replace("connection_string.placeholder", connectionString);
 			// Invariant culture keeps the timeout as plain digits regardless of the thread
 			// culture.
 			xmlStringBody = xmlStringBody.Replace("command_timeout.placeholder", commandTimeout.ToString(CultureInfo.InvariantCulture));
 			xmlStringBody = xmlStringBody.Replace("driver_class.placeholder", driverClass);
 			xmlStringBody = xmlStringBody.Replace("dialect.placeholder", dialectString);
-			// This logs the whole config with the connection string substituted in.
+			// This logs the whole config with the connection string placeholder still in place.
 			Log.DebugFormat("NHibernate config:\r\n{0}", xmlStringBody);
+			// The connection string is escaped so XML special characters such as an
+			// ampersand do not break the XML.
+			xmlStringBody = xmlStringBody.Replace("connection_string.placeholder", SecurityElement.Escape(connectionString));
 			XmlReader xmlReader = XmlReader.Create(new StringReader(xmlStringBody));
 			Configuration configuration = new Configuration();
 			configuration.Configure(xmlReader);
