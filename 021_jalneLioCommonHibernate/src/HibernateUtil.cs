@@ -547,9 +547,8 @@ namespace jalneLio.Common.Hibernate
 
 			using (var tempTable = new TempTableWrapper<TKey>(session, "tempIds", new HashSet<TKey>(ids)))
 			{
-				// The temp-table path always uses exists, so inCondition = false is not applied
-				// for large sets.
-				string condition = " and exists (SELECT 1 FROM " + tempTable.TableName + " t WHERE t.id = " + columnName + ")";
+				// The temp-table path uses exists, or not exists when inCondition is false.
+				string condition = " and " + (inCondition ? string.Empty : "not") + " exists (SELECT 1 FROM " + tempTable.TableName + " t WHERE t.id = " + columnName + ")";
 
 				IQuery sqlQuery = session.CreateSQLQuery(string.Format(sqlQueryTemplate, condition));
 
