@@ -81,16 +81,25 @@ namespace jalneLio.Common.Hibernate
         {
             if(session == null) throw new ArgumentNullException(nameof(session));
             // This fast path returns without locking once the Id is known. If the row has since
-            // been deleted, Get returns null and null is passed to the caller.
+            // been deleted, the locked path removes the stale entry and queries the table again.
             if(SingletonIds.TryGetValue(typeof(TEntity), out var id) && id != Guid.Empty)
-                return session.Get<TEntity>(id);
+            {
+                var entity = session.Get<TEntity>(id);
+                if(entity != null)
+                    return entity;
+            }
 
             lock(SingletonInitLocks.GetOrAdd(typeof(TEntity), type => new object()))
             {
                 // The lookup is repeated under the lock because another thread may have cached the
                 // Id while this one was waiting.
                 if(SingletonIds.TryGetValue(typeof(TEntity), out id) && id != Guid.Empty)
-                    return session.Get<TEntity>(id);
+                {
+                    var entity = session.Get<TEntity>(id);
+                    if(entity != null)
+                        return entity;
+                    SingletonIds.TryRemove(typeof(TEntity), out id);
+                }
 
                 // Take(1) means SingleOrDefault never fails on a table with several rows;
                 // whichever row comes first is used.
