@@ -59,7 +59,7 @@ namespace midaRex.Pos.Synchronization.Helpers
 				GetCardServerUtcTicksMethodName,
 				"card server time",
 				posSettingsManager.TimeSynchronizeTimeout,
-				(string result) => result.FromJson<long>());
+				(string result) => (long?)result.FromJson<long>());
 		}
 
 		/// <summary>
