@@ -161,8 +161,8 @@ namespace midaRex.Pos.Synchronization.Jobs
 		{
 			// Интервал и число повторов переносятся из текущего триггера.
 			builder.WithIntervalInSeconds(Math.Max(1, (int)repeatInterval.TotalSeconds));
-			// A repeat count of 0 or less means repeat forever.
-			if (repeatCount > 0)
+			// A negative repeat count means repeat forever.
+			if (repeatCount >= 0)
 				builder.WithRepeatCount(repeatCount);
 			else
 				builder.RepeatForever();
