@@ -54,8 +54,8 @@ namespace midaRex.Pos.Synchronization.Metrics
                     dtoEvent.AgentId = posAvailabilityChangedEvent.AgentId;
                     dtoEvent.TerminalId = posAvailabilityChangedEvent.TerminalId;
                     dtoEvent.CrmId = posAvailabilityChangedEvent.CrmId;
-                    // Without a front-side time offset the current local time is reported instead.
-                    dtoEvent.FrontTimeUtc = posAvailabilityChangedEvent.DateTimeOffset?.DateTime ?? SystemTime.Now;
+                    // Without a front-side time offset the current UTC time is reported instead.
+                    dtoEvent.FrontTimeUtc = posAvailabilityChangedEvent.DateTimeOffset?.UtcDateTime ?? SystemTime.Now.ToUniversalTime();
                     dtoEvent.PosAvailabilityChangedEventValue = posAvailabilityChangedEvent.Value;
                     break;
                 case QuarimexFaultEvent quarimexFaultEvent:
