@@ -58,7 +58,7 @@ namespace midaRex.Pos.Synchronization.Services
                 if (!Enum.TryParse(command.Type, out type))
                 {
                     Log.WarnFormat("Command with message=[{0}] and unknown command type [{1}] was received from server. Command was skipped as not supported.", command.Message, command.Type);
-                    break;
+                    continue;
                 }
                 switch (type)
                 {
