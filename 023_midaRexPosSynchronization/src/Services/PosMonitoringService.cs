@@ -81,7 +81,7 @@ namespace midaRex.Pos.Synchronization.Services
                 this.sessionManager.RunTransacted(
                     session =>
                     {
-                        var monitoringEvents = Repositories.MonitoringEvent.GetAll(session);
+                        var monitoringEvents = Repositories.MonitoringEvent.GetAll(session).ToArray();
 
                         var posLogin = session.TryGetSingleton<Quarimex.Pos.Domain.BO.PosSettings>()?.Login;
 
@@ -98,9 +98,12 @@ namespace midaRex.Pos.Synchronization.Services
 
                             using (var trans = session.BeginTransaction(IsolationLevel.ReadCommitted))
                             {
-                                // This deletes every MonitoringEvent row, including any added
-                                // after the read above, not just the ones that were sent.
-                                session.Query<MonitoringEvent>().Delete();
+                                // This deletes only the MonitoringEvent rows read above, so rows
+                                // added after the read are kept for the next run.
+                                foreach (var monitoringEvent in monitoringEvents)
+                                {
+                                    session.Delete(monitoringEvent);
+                                }
 
                                 trans.Commit();
                             }
@@ -156,18 +159,24 @@ namespace midaRex.Pos.Synchronization.Services
             catch (AggregateException ex)
             {
                 // A cancelled request (timeout) also clears the metrics so they do not pile up.
-                // Any other inner exception is rethrown by Handle, and it escapes this method
-                // uncaught.
-                ex.Handle(inner =>
+                // Any other inner exception is rethrown by Handle and logged here.
+                try
                 {
-                    if (inner is OperationCanceledException)
+                    ex.Handle(inner =>
                     {
-                        execTimeMetricService.Clear();
-                        Log.Error("Async http request failed: " + typeof(OperationCanceledException).Name);
-                        return true;
-                    }
-                    return false;
-                });
+                        if (inner is OperationCanceledException)
+                        {
+                            execTimeMetricService.Clear();
+                            Log.Error("Async http request failed: " + typeof(OperationCanceledException).Name);
+                            return true;
+                        }
+                        return false;
+                    });
+                }
+                catch (AggregateException rest)
+                {
+                    Log.Error("Can't send metrics data to server.", rest);
+                }
             }
             catch (Exception e)
             {
