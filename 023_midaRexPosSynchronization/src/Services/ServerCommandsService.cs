@@ -121,7 +121,7 @@ namespace midaRex.Pos.Synchronization.Services
                 posServerState.IsHttpSyncPermitted = syncResponse.IsHttpSyncPermitted;
                 posServerState.BizDomainToSync = syncResponse.BizDomainToSync;
                 posServerState.BizPortToSync = syncResponse.BizPortToSync;
-                if (!posServerState.TryUpdateResyncInterval(posServerState.ResyncIntervalInSeconds))
+                if (!posServerState.TryUpdateResyncInterval(syncResponse.ResyncIntervalInSeconds))
                 {
                     syncResponse.ResyncIntervalInSeconds = posServerState.ResyncIntervalInSeconds;
                 }
