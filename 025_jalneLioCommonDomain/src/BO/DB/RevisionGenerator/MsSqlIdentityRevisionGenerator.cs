@@ -30,8 +30,8 @@ namespace jalneLio.Common.Domain.BO.DB.RevisionGenerator
 					// The table is emptied first so it never grows. The identity keeps counting
 					// after a delete, so each insert still yields a larger value.
 					var insertSql = "DELETE FROM DbRevision;\r\nINSERT INTO DbRevision DEFAULT VALUES;\r\nSELECT @@IDENTITY";
-					MaxGivenRevision = session.CreateSQLQuery(insertSql)
-						.UniqueResult<long>();
+					MaxGivenRevision = System.Convert.ToInt64(session.CreateSQLQuery(insertSql)
+						.UniqueResult());
 					return MaxGivenRevision.Value;
 				});
 			}
