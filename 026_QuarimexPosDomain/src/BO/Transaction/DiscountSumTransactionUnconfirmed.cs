@@ -49,9 +49,14 @@ namespace Quarimex.Pos.Domain.BO.Transaction
 		public override Transaction GetConfirmed(Guest guest)
 		{
 			// OrderId.Value throws if OrderId is null. The guest argument becomes the owner, and
-			// Id, Description and LoyaltyProgramCode are not carried over, unlike in the other
+			// Id, Description and LoyaltyProgramCode are carried over, as in the other
 			// unconfirmed transactions.
-			return new DiscountSumTransaction(CreatedOn, guest, OrderId.Value, Sum, MarketingCampaignId, ActionId);
+			return new DiscountSumTransaction(CreatedOn, guest, OrderId.Value, Sum, MarketingCampaignId, ActionId)
+			{
+				Id = Id,
+				Description = Description,
+				LoyaltyProgramCode = LoyaltyProgramCode
+			};
 		}
 	}
 }
