@@ -246,10 +246,10 @@ namespace midaRex.Pos.Synchronization.Clients
                     response = await this.httpClient.PostAsync(uri, content, cancellationTokenSource.Token);
                 }
 
-                // The body is read before the status is checked, so a non-success response still
-                // has to carry a readable rawbytes body before EnsureSuccessStatusCode throws.
-                var responseData = await response.Content.ReadAsAsync<byte[]>(new[] {new RawRequestBodyFormatter()});
+                // The status is checked before the body is read, so a non-success response throws
+                // from EnsureSuccessStatusCode without its body being parsed.
                 response.EnsureSuccessStatusCode();
+                var responseData = await response.Content.ReadAsAsync<byte[]>(new[] {new RawRequestBodyFormatter()});
                 return responseData.FromMessagePackData<ServerToPOSResponse>();
             }
             catch (OperationCanceledException e)
@@ -334,7 +334,8 @@ namespace midaRex.Pos.Synchronization.Clients
                     // Only network-level or timeout failures fall back to AMQP. Any other inner
                     // exception is rethrown as is.
                     if (e.InnerException is HttpRequestException ||
-                        e.InnerException is TaskCanceledException)
+                        e.InnerException is TaskCanceledException ||
+                        e.InnerException is TimeoutException)
                     {
                         var socketEx =
                             e.InnerExceptions.FirstOrDefault(innerEx => innerEx is SocketException) as SocketException;
