@@ -60,9 +60,8 @@ namespace midaRex.Pos.Synchronization.Metrics
                     dtoEvent.AgentId = arg.AgentId;
                     dtoEvent.TerminalId = arg.TerminalId;
                     dtoEvent.CrmId = arg.CrmId;
-                    // Without an offset the local now is used, even though the field is named as
-                    // UTC.
-                    dtoEvent.FrontTimeUtc = arg.DateTimeOffset?.DateTime ?? DateTime.Now;
+                    // Without an offset the current UTC time is used.
+                    dtoEvent.FrontTimeUtc = arg.DateTimeOffset?.UtcDateTime ?? DateTime.UtcNow;
                     dtoEvent.PosAvailabilityChangedEventValue = arg.Value;
                     break;
                 case QuarimexFaultEvent arg:
