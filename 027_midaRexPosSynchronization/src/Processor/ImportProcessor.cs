@@ -861,7 +861,7 @@ namespace midaRex.Pos.Synchronization.Processor
             ProcessMarketingCampaignToWalletBindings(session, settingsResponse.MarketingCampaignToWalletBindingsNotNull);
             result.MarketingCampaignToWalletBindingCount += settingsResponse.MarketingCampaignToWalletBindingsNotNull.Count();
 
-            ProcessGuestCategories(session, settingsResponse.GuestCategories);
+            ProcessGuestCategories(session, settingsResponse.GuestCategories ?? Array.Empty<GuestCategory>());
             // Counts every category in the response, both new and updated, and treats null as 0.
             result.GuestCategoriesCount += settingsResponse.GuestCategories?.Length ?? 0;
             session.Flush();
