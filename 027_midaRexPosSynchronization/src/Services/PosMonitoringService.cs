@@ -53,6 +53,7 @@ namespace midaRex.Pos.Synchronization.Services
 		    }
 		    try
 		    {
+				isProcessing = true;
 				var client = syncClientContainer.GetApiAsyncClient();
 			    if (client == null)
 			    {
@@ -63,7 +64,7 @@ namespace midaRex.Pos.Synchronization.Services
 			    var builder = new MonitoringEventBuilder();
 			    sessionManager.RunTransacted(session =>
 			    {
-				    var posEvents = Repositories.MonitoringEvent.GetAll(session);
+				    var posEvents = Repositories.MonitoringEvent.GetAll(session).ToList();
 				    var posLogin = session.TryGetSingleton<PosSettings>()?.Login;
 				    // Events the builder turns into null are left out of the batch, yet the delete
 				    // below still removes them once anything is sent.
@@ -78,9 +79,8 @@ namespace midaRex.Pos.Synchronization.Services
 				        client.SendData(dtoEvents, SendPosStatsMethodName);
 					    // Runs only after SendData returns without throwing, inside the same
 					    // transaction, so a failed send keeps every stored event for the next
-					    // call. Events stored between the read and this delete are removed too,
-					    // although they were never sent.
-					    session.Query<MonitoringEvent>().Delete();
+					    // call. Only the events read above are removed.
+					    foreach (var posEvent in posEvents) session.Delete(posEvent);
 				    }
 			    });
 		    }
@@ -103,6 +103,7 @@ namespace midaRex.Pos.Synchronization.Services
 			}
 		    try
 		    {
+				isProcessing = true;
 				var client = syncClientContainer.GetApiAsyncClient();
 				if (client == null)
 				{
@@ -132,11 +133,13 @@ namespace midaRex.Pos.Synchronization.Services
 			{
 				// посылаем метрики в Around, этот запрос может быть отменен, поэтому клир не выполняется и мы добавляем кучу одинаковых метрик,
 				// поэтому метрики будут обнуляться чтобы был клир
+				try
+				{
 				e.Handle(inner =>
 				{
 					// A cancelled request also clears the metrics, so a send that keeps being
 					// cancelled does not resend the same timings each time. Any other inner
-					// exception makes Handle rethrow, so the general catch below logs it.
+					// exception makes Handle rethrow, and the catch around it logs it.
 					if (inner is OperationCanceledException)
 					{
 						execTimeMetricService.Clear();
@@ -146,6 +149,11 @@ namespace midaRex.Pos.Synchronization.Services
 					// others won't be handled (кроме этого исключения остальные пробрасываются выше на обработку)
 					return false;
 				});
+				}
+				catch (AggregateException rest)
+				{
+					Log.Error("Can't send metrics data to Main.", rest);
+				}
 			}
 			catch (Exception ex)
 			{
