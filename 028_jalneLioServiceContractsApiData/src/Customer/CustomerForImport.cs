@@ -92,8 +92,8 @@ namespace jalneLio.Service.Contracts.Api.Data.Customer
 		[OnDeserialized]
 		void OnDeserialized(StreamingContext context)
 		{
-			// If the birthday is absent or null, Birthday stays null.
-			if (BirthdaySerialized == null)
+			// If the birthday is absent, null or empty, Birthday stays null.
+			if (string.IsNullOrEmpty(BirthdaySerialized))
 			{
 				Birthday = null;
 			}
