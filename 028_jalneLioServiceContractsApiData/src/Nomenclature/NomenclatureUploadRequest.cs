@@ -60,6 +60,7 @@ namespace jalneLio.Service.Contracts.Api.Data.Nomenclature
 				!GroupsNotNull.Any() &&
 				!ProductHierarchiesNotNull.Any() &&
 				!ProductsCategoriesNotNull.Any() &&
+				!ProductsScalesNotNull.Any() &&
 				!ProductsSizesNotNull.Any();
 		}
 	}
