@@ -13,13 +13,14 @@ namespace jalneLio.Service.Contracts.Api.Data.Nomenclature
 		public NomenclatureWarningType WarningType { get; set; }
 
 		/// <summary>
-		/// Copies the tree fields itself; the base constructor takes the rest.
+		/// Copies the tree fields and the warning type itself; the base constructor takes the rest.
 		/// </summary>
 		public ProductInfoStored(ProductInfo source) : base(source)
 		{
 			ParentGroup = source.ParentGroup;
 			Order = source.Order;
 			IsIncludedInMenu = source.IsIncludedInMenu;
+			WarningType = source.WarningType;
 		}
 
 		/// <summary>
