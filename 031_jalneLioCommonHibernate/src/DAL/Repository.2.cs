@@ -458,6 +458,8 @@ WHERE entityTable.Id IS NULL";
             {
                 HibernateUtil.Lock(session, lockName);
                 result = session.Get<T>(id);
+                if (result != null)
+                    session.Refresh(result);
             }
 
             // The measured time also includes the Get that follows the lock, not only the wait for
