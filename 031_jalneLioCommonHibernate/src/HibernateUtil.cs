@@ -577,11 +577,11 @@ namespace jalneLio.Common.Hibernate
 						.List<TResult>();
 			}
 
-			// Unlike the criteria overloads, the temp-table branch here always uses EXISTS, so
-			// inCondition = false is applied only below the parameter limit.
+			// As in the criteria overloads, the temp-table branch applies inCondition through
+			// EXISTS or NOT EXISTS.
 			using (var tempTable = new TempTableWrapper<TKey>(session, "tempIds", ids))
 			{
-				string condition = $" and exists (SELECT 1 FROM {tempTable.TableName} t WHERE t.id = {columnName})";
+				string condition = $" and {(inCondition ? string.Empty : "not")} exists (SELECT 1 FROM {tempTable.TableName} t WHERE t.id = {columnName})";
 				IQuery q = session.CreateSQLQuery(string.Format(sqlQueryTemplate, condition));
 				if (applyFilters != null)
 					q = applyFilters(q);
