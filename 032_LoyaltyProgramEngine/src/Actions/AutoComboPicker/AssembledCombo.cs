@@ -94,15 +94,15 @@ namespace LoyaltyProgramEngine.Actions.AutoComboPicker
             }
             else
             {
-                // Without a size scale, no size or price category is passed to the calculator,
-                // even when PriceCategoryId is set.
+                // Without a size scale, no size is passed to the calculator; the price category
+                // still is.
                 after = PriceCalculator
                     .CheckAndGetPrices(
                         Groups.ToDictionary(x => x.Key, x => x.Value.Unit.GetItemsForCalculator().ToArray()),
                         out var dummy,
                         true,
                         null,
-                        null)
+                        PriceCategoryId)
                     .Sum(x => x.Value);
             }
 
