@@ -184,6 +184,7 @@ namespace LoyaltyProgramEngine.Actions
         private IEnumerable<BaseOperation> ProcessGroups(OperationFactory factory, List<CountedOrderUnit> orderUnitsQuantity, string comboSize)
         {
 	        Dictionary<IComboGroup, Tuple<Guid?, string>> groupProducts = new Dictionary<IComboGroup, Tuple<Guid?, string>>();
+	        List<CountedOrderUnit> consumedUnits = new List<CountedOrderUnit>();
 	        
 	        // Main groups are filled first so that they take the best units before optional groups
 	        // consume them.
@@ -203,6 +204,7 @@ namespace LoyaltyProgramEngine.Actions
 			        // The unit is consumed so that no other group of this suggestion can reuse it;
 			        // the counts are shared across the size loop.
 			        optimalSuitableUnit.Quantity--;
+			        consumedUnits.Add(optimalSuitableUnit);
 		        }
 		        else //Support empty group
 		        {
@@ -232,6 +234,11 @@ namespace LoyaltyProgramEngine.Actions
 		        };
 
 		        yield return factory.UpdateMarketingCampaignInfo(assembleOperation);
+	        }
+	        else
+	        {
+		        foreach (var unit in consumedUnits)
+			        unit.Quantity++;
 	        }
         }
 
