@@ -74,11 +74,11 @@ namespace LoyaltyProgramEngine.Actions.Calculator
                                   candidates.Where(map => map.ComboSize.IsNullOrWhiteSpace() &&
                                                           map.ProductSize.IsNullOrWhiteSpace())
                                       .ToArray(), item, comboSize, priceCategoryId);
-                    var fixedPrice = sizeMapItem?.Price ?? item.OrderItem.SumAfterDiscount;
+                    var fixedPrice = sizeMapItem?.Price * item.OrderItem.Amount ?? item.OrderItem.SumAfterDiscount;
 
                     // The map price is per unit. Example: a price of 150, an item amount of 2 and
                     // a combo amount of 2 give 150 per combo, or 300 in total mode.
-                    return isAbsolutePrice ? fixedPrice * item.OrderItem.Amount / amount : fixedPrice * item.OrderItem.Amount;
+                    return isAbsolutePrice ? fixedPrice / amount : fixedPrice;
                 });
         }
 
