@@ -35,7 +35,8 @@ namespace LoyaltyProgramEngine.Actions.Calculator
             decimal multiplier = isAbsolutePrice ? 1 : amount;
             var items = comboItems.Select(i => i.OrderItem).ToList();
             var priceModificationSum = comboItems.Sum(itemInCombo =>
-                itemInCombo.Origin.PriceModificationAmount.GetValueOrDefault() * itemInCombo.OrderItem.Amount);
+                itemInCombo.Origin.PriceModificationAmount.GetValueOrDefault() *
+                (isAbsolutePrice ? itemInCombo.OrderItem.Amount / amount : itemInCombo.OrderItem.Amount));
             var itemsBasePriceSum = items.Sum(oi => oi.SumAfterDiscount);
             var itemsBasePriceWithAddedModifications = itemsBasePriceSum + priceModificationSum;
             // This guards the division below. Items keep their own sum when the base is zero or
