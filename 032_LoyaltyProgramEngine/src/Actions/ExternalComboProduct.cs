@@ -22,7 +22,7 @@ namespace LoyaltyProgramEngine.Actions
             {
                 return false;
             }
-            if (SizeMap.IsNullOrEmpty())
+            if (SizeMap.IsNullOrEmpty() && comboSize != null)
             {
                 return true;
             }
