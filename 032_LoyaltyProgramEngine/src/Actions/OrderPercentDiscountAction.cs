@@ -67,8 +67,10 @@ namespace LoyaltyProgramEngine.Actions
                 );
             }
 
-            // This branch ignores the happy-hour filter.
-            return context.OrderItems.Where(oi => oi.ExcludedFromOperations);
+            // This branch also applies the happy-hour filter.
+            return context.OrderItems.Where(oi => 
+                (!factory.HasHappyHourOrderItemCondition || factory.HappyHourSatisfiedOrderItems.Contains(oi.SourceItemId)) && 
+                 oi.ExcludedFromOperations);
         }
 
         private static decimal ExcludeFromPercentDiscount(IOrderActionContext context, OperationFactory factory, bool onlyExcluded = false)
