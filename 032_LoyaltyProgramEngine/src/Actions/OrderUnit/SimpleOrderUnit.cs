@@ -86,7 +86,7 @@ namespace LoyaltyProgramEngine.Actions.OrderUnit
         {
             var rv = new List<OrderItem>();
 
-			// The copy counts as a single unit while keeping the full SumAfterDiscount of the
+			// The copy counts as a single unit with the SumAfterDiscount of one unit of the
 			// line.
 			var orderItem = CopyOrderItem(OrderItem);
 			rv.Add(orderItem);
@@ -110,7 +110,7 @@ namespace LoyaltyProgramEngine.Actions.OrderUnit
                 orderItem.ProductCategory,
                 orderItem.Size,
                 amount,
-                orderItem.SumAfterDiscount,
+                orderItem.SumAfterDiscount / orderItem.Amount,
                 orderItem.Comment,
 				orderItem.PrintTime,
                 orderItem.SumForPayment,
