@@ -34,11 +34,13 @@ namespace LoyaltyProgramEngine.Actions
 			// When charging the wallet, the cap drops to how many withdrawals the balance covers:
 			// balance 250 with a withdrawal multiplier of 100 gives int 2. Without a guest, the
 			// cap is 0.
+			var walletCap = int.MaxValue;
 			if (presentBonusSettings.WithdrawFromWalletOnUse)
 			{
-				multiplier = context.GuestId != null
-					? System.Math.Min(multiplier, (int)(context.GetBalanceInfo(context.GuestId, (Guid)factory.CampaignInfo.WalletId)?.Balance ?? 0m) / (int)presentBonusSettings.WithdrawalMultiplier)
+				walletCap = context.GuestId != null
+					? (int)(context.GetBalanceInfo(context.GuestId, (Guid)factory.CampaignInfo.WalletId)?.Balance ?? 0m) / (int)presentBonusSettings.WithdrawalMultiplier
 					: 0;
+				multiplier = System.Math.Min(multiplier, walletCap);
 			}
 
 			int applied = 0;
@@ -62,10 +64,10 @@ namespace LoyaltyProgramEngine.Actions
 					if (itemMultiplier > applied)
 					{
 						// When the item's multiplier differs from the factory's, it replaces the
-						// cap, overriding the wallet-based limit from above.
+						// cap, still bounded by the wallet-based limit from above.
 						if (itemMultiplier != factory.Multiplier)
 						{
-							multiplier = itemMultiplier;
+							multiplier = System.Math.Min(itemMultiplier, walletCap);
 						}
 
 						applied++;
