@@ -244,7 +244,7 @@ namespace LoyaltyProgramEngine.Conditions
                     return CheckDateTime(context, printTime);
                 })
                 .Select(item => item.Id)
-                .ToHashSetOrNull();
+                .ToHashSetOrNull() ?? new HashSet<Guid>();
         }
 
         private bool CheckDateTime(IOrderConditionContext context, DateTimeOffset date)
