@@ -41,7 +41,7 @@ namespace LoyaltyProgramEngine.Context.Counter
 
         public override int GetHashCode()
         {
-            return Id.GetHashCode() * 397 ^ (int)Period;
+            return Id.GetHashCode();
         }
 
         public override string ToString()
