@@ -53,6 +53,10 @@ namespace LoyaltyProgramEngine.Context
 			this.UnitsPrice = loyaltyOrderItem.UnitsPrice;
 			this.SumPayedByMoneyWallet = loyaltyOrderItem.SumPayedByMoneyWallet;
 			this.IsSplitBill = loyaltyOrderItem.IsSplitBill;
+			this.Claimed = loyaltyOrderItem.Claimed;
+			this.ClaimedByActionsIds = (Guid[])loyaltyOrderItem.ClaimedByActionsIds?.Clone();
+			this.ExcludedFromOperations = loyaltyOrderItem.ExcludedFromOperations;
+			this.IsTimeFilterSatisfy = loyaltyOrderItem.IsTimeFilterSatisfy;
 		}
 
 		/// <summary>
