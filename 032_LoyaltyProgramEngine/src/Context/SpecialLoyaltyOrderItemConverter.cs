@@ -217,11 +217,11 @@ namespace LoyaltyProgramEngine.Context
 
             foreach (var item in Items)
             {
-                // The discount is the smaller of the line sum and setting.Quantity, times Amount.
+                // The discount is the smaller of the line sum and setting.Quantity times Amount.
                 // For example, 300, 100 and 2 give 100 × 2 = 200. Paid modifiers get no entry
                 // here.
                 var info = Actions.SpecialPriceAction
-                    .DiscountInfo.CreateMoneyDiscountInfo(Math.Min(item.SumForDiscounts, setting.Quantity) * item.Amount, organization);
+                    .DiscountInfo.CreateMoneyDiscountInfo(Math.Min(item.SumForDiscounts, setting.Quantity * item.Amount), organization);
                 discountInfo.OrderItemInfos.Add(item, info);
             }
 
