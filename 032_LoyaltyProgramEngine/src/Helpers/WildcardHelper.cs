@@ -74,11 +74,11 @@ namespace LoyaltyProgramEngine.Helpers
 
                 // Dots are escaped so they match literally; other regex characters in the mask are
                 // passed through unescaped.
-                System.Text.StringBuilder sb = new System.Text.StringBuilder(searchPhrase.Replace(".", "\\.").Replace("*", ".*").Replace("?", "(.{1,1})"));
+                System.Text.StringBuilder sb = new System.Text.StringBuilder("^" + searchPhrase.Replace(".", "\\.").Replace("*", ".*").Replace("?", "(.{1,1})") + "$");
                 var result = System.Text.RegularExpressions.Regex.IsMatch(stringToSearch, sb.ToString(), rOpt);
-                // The pattern is not anchored at the end, so a trailing '?' would also match
-                // longer text. If the last '?' comes after the last '*', a second match with one
-                // more character rejects the input. For example, "A?" matches "AB" but not "ABC".
+                // The pattern is anchored at both ends, so a trailing '?' matches exactly one
+                // character and the second match below cannot reject the input.
+                // For example, "A?" matches "AB" but not "ABC".
                 if (searchPhrase.LastIndexOf('?') > searchPhrase.LastIndexOf('*') & result)
                 {
                     result = !System.Text.RegularExpressions.Regex.IsMatch(stringToSearch, sb.Append("(.{1,1})").ToString());
@@ -115,7 +115,7 @@ namespace LoyaltyProgramEngine.Helpers
                     }
                     break;
                 case WhatToPay.AllExceptSelected:
-                    itemsToQuery = items.Where(item => masks.All(wi => wi.Match(item) == false)).ToArray();
+                    itemsToQuery = items.Where(item => item.ComboInformation != null || masks.All(wi => wi.Match(item) == false)).ToArray();
                     break;
                 default:
                     throw new ArgumentOutOfRangeException();
