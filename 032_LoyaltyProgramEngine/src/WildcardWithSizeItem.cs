@@ -28,11 +28,11 @@ namespace LoyaltyProgramEngine
 		}
 
 		/// <summary>
-		/// Does not set UnitsPrice on the item, unlike the base override.
+		/// Checks size first, then the base override, which sets UnitsPrice on the item.
 		/// </summary>
 		public override bool MatchProductItem(LoyaltyOrderItem item)
 		{
-			return base.Match(item) && MatchWithSize(item.SourceItem.Size, Size);
+			return MatchWithSize(item.SourceItem.Size, Size) && base.MatchProductItem(item);
 		}
 
 		/// <summary>
