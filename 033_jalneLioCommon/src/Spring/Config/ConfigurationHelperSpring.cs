@@ -147,8 +147,10 @@ namespace jalneLio.Common.Spring.Config
             using (var reader = new StreamReader(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile))
             {
                 // Masks values after password= or pwd=, keeping an opening quote. Example:
-                // Password='abc' becomes Password='*****'.
-                return Regex.Replace(reader.ReadToEnd(), "(password|pwd)(\\s*=\\s*)([\"']?)[^;\"'<\\s]*", "$1$2$3*****", RegexOptions.IgnoreCase);
+                // Password='abc' becomes Password='*****'. Also masks the value attribute of
+                // entries whose key names a password or pwd.
+                var content = Regex.Replace(reader.ReadToEnd(), "(password|pwd)(\\s*=\\s*)([\"']?)[^;\"'<\\s]*", "$1$2$3*****", RegexOptions.IgnoreCase);
+                return Regex.Replace(content, "(key\\s*=\\s*([\"'])[^\"']*(password|pwd)[^\"']*\\2\\s+value\\s*=\\s*)([\"'])[^\"']*\\4", "$1$4*****$4", RegexOptions.IgnoreCase);
             }
         }
     }
