@@ -81,7 +81,7 @@ namespace midaRex.Pos.Common.GuestSave
 				var wallet = Quarimex.Pos.Domain.Repositories.Wallet.TryGetByProgram(session, program);
 
 				// Wallets of inactive programs get no user wallet and no welcome bonus.
-				if (wallet.IsActive)
+				if (wallet != null && wallet.IsActive)
 				{
 					wallets.Add(wallet);
 					Quarimex.Pos.Domain.Repositories.UserWallet.GetOrCreateOrRestore(session, guest, wallet);
