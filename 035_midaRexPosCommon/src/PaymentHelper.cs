@@ -131,7 +131,7 @@ namespace midaRex.Pos.Common
 
 					if (payFromWalletSum == 0)
 					{
-						break;
+						continue;
 					}
 				}
 
