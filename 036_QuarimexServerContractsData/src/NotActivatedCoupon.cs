@@ -4,8 +4,8 @@ namespace Quarimex.Server.Contracts.Data
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// Read-only coupon data set once by the constructor; the properties have no setters, so all
-    /// four values come only from the constructor arguments.
+    /// Read-only coupon data set once by the constructor; the properties have only private setters, so
+    /// callers supply all four values through the constructor arguments.
     /// </summary>
     [DataContract(Name = "notActivatedCoupon")]
     public class NotActivatedCoupon
@@ -23,15 +23,15 @@ namespace Quarimex.Server.Contracts.Data
         /// separately.
         /// </summary>
         [DataMember(Name = "id")]
-        public Guid Id { get; }
+        public Guid Id { get; private set; }
 
         [DataMember(Name = "number")]
-        public string Number { get; }
+        public string Number { get; private set; }
 
         [DataMember(Name = "seriesName")]
-        public string SeriesName { get; }
+        public string SeriesName { get; private set; }
 
         [DataMember(Name = "seriesId")]
-        public Guid SeriesId { get; }
+        public Guid SeriesId { get; private set; }
     }
 }
