@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Hibernate;
@@ -401,9 +402,9 @@ where t.name = :tableName AND (:columnName is null OR c.name = :columnName)
                 }
 
                 decimal returnValue;
-                // decimal.TryParse uses the current culture, so on a system with a comma decimal
-                // separator "15.0" can fail and yield 0.
-                return decimal.TryParse(majorMinorStr, out returnValue) ? returnValue : 0.0M;
+                // decimal.TryParse uses the invariant culture, so the dot is always read as the
+                // decimal separator whatever the system culture is.
+                return decimal.TryParse(majorMinorStr, NumberStyles.Number, CultureInfo.InvariantCulture, out returnValue) ? returnValue : 0.0M;
             }
             catch
             {
