@@ -182,11 +182,11 @@ namespace daldeZa.MsSql
             {
                 throw new ArgumentOutOfRangeException("tableName");
             }
-            // Uses the same match as UniqueConstraintExistsAtLeast; a null entry in columnNames
+            // Requires the constraint's column set to equal the given columns, unlike UniqueConstraintExistsAtLeast; a null entry in columnNames
             // throws NullReferenceException here, not ArgumentNullException.
             columnNames = columnNames.Select(c => c.ToLowerInvariant()).ToArray();
             var allUcIndexes = GetUniqueColumnConstraints(session, tableName).GroupBy(uc => uc.ConstraintName, uc => uc.ColumnName.ToLowerInvariant());
-            return allUcIndexes.Any(index => index.All(uFiled => columnNames.Contains(uFiled)));
+            return allUcIndexes.Any(index => index.All(uFiled => columnNames.Contains(uFiled)) && columnNames.All(c => index.Contains(c)));
         }
 
         /// <summary>
