@@ -115,10 +115,10 @@ namespace jalneLio.Service.Contracts.Data
         public decimal PriceModificationQuantity { get; set; }
 
         /// <summary>
-        /// Get-only, so callers fill the existing list instead of replacing it.
+        /// The setter is private: callers fill the existing list, and only the serializer replaces it.
         /// </summary>
         [DataMember(IsRequired = true)]
-        public List<ComboGroup> Groups { get; } = new List<ComboGroup>();
+        public List<ComboGroup> Groups { get; private set; } = new List<ComboGroup>();
 
         [DataMember(IsRequired = true)]
         public bool IsShowTipDependsFromNotMainGroup { get; set; }
