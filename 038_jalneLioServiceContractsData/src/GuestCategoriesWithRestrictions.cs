@@ -14,11 +14,11 @@ namespace jalneLio.Service.Contracts.Data
         private List<GuestCategory> guestCategories;
 
         /// <summary>
-        /// Returns a new empty list while the field is null, so items added to it before a set are
-        /// lost.
+        /// Creates and stores an empty list while the field is null, so items added to it before a set are
+        /// kept.
         /// </summary>
         [DataMember(Name = "guestCategories", IsRequired = true), ProtoMember(1, IsRequired = true)]
-        public List<GuestCategory> GuestCategories { get => guestCategories ?? new List<GuestCategory>(); set => guestCategories = value; }
+        public List<GuestCategory> GuestCategories { get => guestCategories ?? (guestCategories = new List<GuestCategory>()); set => guestCategories = value; }
 
         /// <summary>
         /// Wire names are fixed by Name in camelCase, so renaming the property does not change the
