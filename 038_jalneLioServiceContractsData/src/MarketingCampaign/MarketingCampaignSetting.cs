@@ -115,7 +115,7 @@ namespace jalneLio.Service.Contracts.Data.MarketingCampaign {
         /// </summary>
         public enum McsValueType {
             /// <summary>
-            /// Unknown marks a null value or an unsupported runtime type. Such a setting survives
+            /// Unknown marks an unsupported runtime type. Such a setting survives
             /// WCF but fails to restore after gRPC.
             /// </summary>
             Unknown,
@@ -200,7 +200,7 @@ namespace jalneLio.Service.Contracts.Data.MarketingCampaign {
 		public MarketingCampaignSetting(string name, EditorType type, decimal? value, string key)
             : this(value, name, type, key)
         {
-            // Value goes through SetGrpcValue. A null decimal or Guid sets the type to Unknown
+            // Value goes through SetGrpcValue. A null decimal or Guid sets the type to String
             // there, and the next line puts the tag back to the nullable kind, so null survives
             // gRPC.
             Value = value;
@@ -302,7 +302,8 @@ namespace jalneLio.Service.Contracts.Data.MarketingCampaign {
 
         private void SetGrpcValue(object? value) {
             if (value is null) {
-                valueDataType = McsValueType.Unknown;
+                stringValue = null;
+                valueDataType = McsValueType.String;
                 return;
             }
 
