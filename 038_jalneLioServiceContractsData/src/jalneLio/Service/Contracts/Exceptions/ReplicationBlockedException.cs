@@ -13,6 +13,14 @@ namespace jalneLio.Service.Contracts.Exceptions
         public string OrganizationExternalId { get; set; }
 
         /// <summary>
+        /// Carries the error message so that logs and remote callers see it.
+        /// </summary>
+        public override string Message
+        {
+            get { return ErrorMessage ?? base.Message; }
+        }
+
+        /// <summary>
         /// All three values are set here because the base class declares no constructor that takes
         /// them.
         /// </summary>
