@@ -12,7 +12,7 @@ namespace Quarimex.Pos.Upgrades.Scripts
       this.CurrentSessionManager.RunTransacted(
         session =>
         {
-          if (!this.TableExists("[Transaction]") && !this.TableExists("[TransactionExchangeState]"))
+          if (!this.TableExists("[Transaction]") || !this.TableExists("[TransactionExchangeState]"))
           {
             return;
           }
