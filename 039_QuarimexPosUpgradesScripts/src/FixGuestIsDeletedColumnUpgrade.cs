@@ -18,14 +18,14 @@ namespace Quarimex.Pos.Upgrades.Scripts
             var guestIdsMap = CurrentSessionManager.CallTransacted(
                 session =>
                 {
-                    // Within each phone, the lowest Revision ranks 1 and becomes the destination;
+                    // Within each phone, the lowest Revision ranks 1 and the first such guest becomes the destination;
                     // all later ranks are marked deleted. Ties share rank 1 and are not merged.
                     // Null phones form one partition too.
                     const string query = @"
-SELECT Id, Phone, rnk
+SELECT Id, Phone, rnk, rn
 INTO #duplicate
 FROM (
-		SELECT *, RANK () OVER (PARTITION BY Phone ORDER BY Revision) rnk
+		SELECT *, RANK () OVER (PARTITION BY Phone ORDER BY Revision) rnk, ROW_NUMBER () OVER (PARTITION BY Phone ORDER BY Revision, Id) rn
 		FROM Guest g
 	) T;
 
@@ -34,7 +34,7 @@ SELECT d2.Id AS CorruptedId, d1.Id AS DestinationId
 INTO #correction
 FROM #duplicate d1
 JOIN #duplicate d2 ON d1.Phone = d2.Phone
-WHERE d1.rnk = 1
+WHERE d1.rn = 1
 AND d2.rnk > 1;
 
 
