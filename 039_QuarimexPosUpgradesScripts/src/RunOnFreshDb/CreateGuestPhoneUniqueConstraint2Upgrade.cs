@@ -15,7 +15,7 @@ namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
 		{
 			// The type is lower-cased so the comparison below does not depend on how the database
 			// reports it.
-			string isDeletedType = CurrentSessionManager.CallTransacted(session => MetaTablesHelper.GetColumnType(session, "Guest", "IsDeleted"))
+			string isDeletedType = (CurrentSessionManager.CallTransacted(session => MetaTablesHelper.GetColumnType(session, "Guest", "IsDeleted")) ?? string.Empty)
 						.ToLowerInvariant();
 			if(ColumnsExistAll("Guest", new[] { "Phone", "IsDeleted" }))
 			{
