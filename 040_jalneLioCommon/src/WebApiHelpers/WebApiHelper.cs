@@ -83,7 +83,7 @@ namespace jalneLio.Common.WebApiHelpers
 					if (errorDescriptionAttribute != null)
 					{
 						errorInfo.IsIntegrationError = errorDescriptionAttribute.IsIntegrationError;
-						errorInfo.HttpStatusCode = errorDescriptionAttribute.StatusCode;
+						httpStatusCode = errorDescriptionAttribute.StatusCode;
 					}
 					break;
 				}
