@@ -311,7 +311,7 @@ public class ChainedRateLimiter
 				return NoLimitPartition;
 
 			// Without a company id the call is not limited by this section.
-			return context.Properties.TryGetValue(CompanyIdKey, out var companyId)
+			return settings.Limit > 0 && context.Properties.TryGetValue(CompanyIdKey, out var companyId)
 				? GetConcurrencyPartition(companyId, settings.Limit)
 				: NoLimitPartition;
 		});
@@ -390,7 +390,7 @@ public class ChainedRateLimiter
 			if (IsApiLoginTraffic(context, hasApiLoginSections))
 				return NoLimitPartition;
 
-			return context.Properties.TryGetValue(CompanyIdKey, out var companyId)
+			return settings.Limit > 0 && context.Properties.TryGetValue(CompanyIdKey, out var companyId)
 				? GetSlidingWindowPartition(companyId, settings.Limit, settings.Window)
 				: NoLimitPartition;
 		});
