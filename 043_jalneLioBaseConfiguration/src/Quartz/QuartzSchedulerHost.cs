@@ -86,7 +86,7 @@ namespace jalneLio.Base.Configuration.Quartz
             }
 
             // A graceful stop waits for running jobs; a forced one does not.
-            schedulerInternal?.Shutdown(!forceShutdown);
+            schedulerInternal?.Shutdown(!forceShutdown).Wait();
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace jalneLio.Base.Configuration.Quartz
             LogCurrentState();
 
             log.Info("Trying clear scheduler ...");
-            Scheduler.Clear();
+            Scheduler.Clear().Wait();
             log.Info("Scheduler is cleared.");
 
             Configure();
@@ -156,7 +156,7 @@ namespace jalneLio.Base.Configuration.Quartz
                 log.ErrorFormat(
                     e,
                     "Error happened when scheduler was configuring. Trying to clean scheduler and config again...");
-                Scheduler.Clear();
+                Scheduler.Clear().Wait();
                 Configure();
             }
         }
