@@ -36,7 +36,7 @@ namespace jalneLio.Base.Configuration.Quartz
         public static void RescheduleJobByTemplate(IScheduler scheduler, JobKey jobKey, IList<JobTemplate> templates)
         {
             Log.InfoFormat("Trying delete stuck job with key = {0}...", jobKey);
-            scheduler.DeleteJob(jobKey);
+            scheduler.DeleteJob(jobKey).Wait();
             Log.InfoFormat("Stuck job  with key = {0} has been deleted.", jobKey);
 
             JobTemplate jobTemplate = templates.FirstOrDefault(
@@ -258,7 +258,7 @@ namespace jalneLio.Base.Configuration.Quartz
         {
             // Interval is in seconds, so 90 matches a stored repeat interval of 00:01:30.
             return TimeSpan.FromSeconds(intervalJobTemplate.Interval) == simpleTrigger.RepeatInterval
-                   && intervalJobTemplate.RepeatCount == simpleTrigger.RepeatCount;
+                   && (intervalJobTemplate.RepeatCount ?? -1) == simpleTrigger.RepeatCount;
         }
     }
 }
