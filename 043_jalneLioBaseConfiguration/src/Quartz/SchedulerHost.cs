@@ -81,7 +81,7 @@ namespace jalneLio.Base.Configuration.Quartz
 
 			// A normal stop waits for running jobs; a forced stop returns at once and jobs are
 			// interrupted because interruptJobsOnShutdown is set.
-			schedulerInternal?.Shutdown(waitForJobsToComplete: !forceShutdown);
+			schedulerInternal?.Shutdown(waitForJobsToComplete: !forceShutdown).Wait();
 		}
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace jalneLio.Base.Configuration.Quartz
 			LogCurrentState();
 
 			log.InfoFormat("Trying clear scheduler ...");
-			Scheduler.Clear();
+			Scheduler.Clear().Wait();
 			log.Info("Scheduler is cleared.");
 
 			Configure();
@@ -147,7 +147,7 @@ namespace jalneLio.Base.Configuration.Quartz
 				// With a persisted store, jobs left by an earlier run or another node can make the
 				// first pass fail; clearing wipes the whole store before one retry, and a second
 				// failure propagates out of Start.
-				Scheduler.Clear();
+				Scheduler.Clear().Wait();
 				Configure();
 			}
 		}
