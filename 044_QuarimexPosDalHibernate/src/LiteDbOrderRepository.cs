@@ -140,8 +140,14 @@ namespace Quarimex.Pos.Dal.Hibernate
             {
                 // Runs whether or not the copy succeeded, so the repository is reopened with the
                 // same password it had before the backup.
-                IntializeDataBase(encryptionPassword);
-                LockSlim.ExitWriteLock();
+                try
+                {
+                    IntializeDataBase(encryptionPassword);
+                }
+                finally
+                {
+                    LockSlim.ExitWriteLock();
+                }
             }
             return backupPath;
         }
@@ -207,12 +213,14 @@ namespace Quarimex.Pos.Dal.Hibernate
             // If an earlier run stopped after the files were moved to the backup directory, that
             // backup still exists and is copied back first, so orders are never read from a
             // half-rewritten set of files.
+            Dispose();
             RestoreDatabaseIfErrorOccur(oldDataBaseBackupDir);
 
             // Reads the existing orders with the current state of the files: when enabling, they
             // are still unencrypted (null password); when disabling, they are opened with the old
             // password.
             IntializeDataBase(enable ? null : password);
+            var lastRevision = revision;
             var posOrders = databases
                 .SelectMany(db => db.GetCollection<PosOrder>().FindAll())
                 .ToList();
@@ -223,6 +231,7 @@ namespace Quarimex.Pos.Dal.Hibernate
             BackupAndDeleteDataBaseInternal(oldDataBaseBackupDir);
 
             IntializeDataBase(enable ? password : null);
+            revision = lastRevision;
 
             // Add assigns each order a new revision, so after a switch every order gets a revision
             // above the previous maximum.
@@ -334,7 +343,7 @@ namespace Quarimex.Pos.Dal.Hibernate
 
         public PosOrder TryGetLastByNumber(int orderNumber) => CallSafe(
             () => databases
-                .Select(db => db.GetCollection<PosOrder>(CollectionName, BsonAutoId.ObjectId).FindOne(x => x.Number == orderNumber))
+                .SelectMany(db => db.GetCollection<PosOrder>(CollectionName, BsonAutoId.ObjectId).Find(x => x.Number == orderNumber))
                 .Where(x => x != null)
                 .OrderByDescending(x => x.Revision)
                 .ToList()
