@@ -121,7 +121,7 @@ and t.dtype in ({0})";
 
         public int GetCountByOrderId(ISession session, Guid orderId)
         {
-            return session.CreateSQLQuery(SelectCountSql).UniqueResult<int>();
+            return session.QueryOver<Transaction>().Where(Restrictions.Eq(OrderIdProperty, orderId)).RowCount();
         }
 
         public IList<Transaction> GetAllByOrderId(ISession session, Guid orderId)
@@ -381,6 +381,9 @@ and t.dtype in ({0})";
                             .And(() => ((MoneyWalletTransaction)transaction).Wallet.Id == walletId)
                             .WithSubquery.WhereNotExists(QueryOver.Of<CancelPayFromBalanceTransaction>()
                                             .Where(cancelTransaction => cancelTransaction.ParentTransaction == transaction)
+                                            .Select(x => 1))
+                            .WithSubquery.WhereNotExists(QueryOver.Of<CancelHoldMoneyTransaction>()
+                                            .Where(cancelTransaction => cancelTransaction.ParentTransaction.Id == transaction.Id)
                                             .Select(x => 1))
                             .List()
                             .Select(tes => tes.Transaction).Cast<IPayFromBalanceTransaction>();
