@@ -59,6 +59,13 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		[DataMember(Name = "batchSize", IsRequired = true)]
 		public int BatchSize { get; private set; }
 
+		[OnDeserialized]
+		private void OnDeserialized(StreamingContext context)
+		{
+			PosClientInfos = PosClientInfos ?? Array.Empty<PosClientInfo>();
+			GuestToPosLinks = GuestToPosLinks ?? Array.Empty<GuestToPosLink>();
+		}
+
 		/// <summary>
 		/// KnownEntitiesInfo is excluded, so a batch carrying only known revisions counts as empty.
 		/// </summary>
