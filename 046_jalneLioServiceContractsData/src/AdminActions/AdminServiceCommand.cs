@@ -10,16 +10,16 @@ namespace jalneLio.Service.Contracts.Data.AdminActions
     public class AdminServiceCommand
     {
         [DataMember]
-        public string Key { get; }
+        public string Key { get; private set; }
 
         [DataMember]
-        public string Description { get; }
+        public string Description { get; private set; }
 
         /// <summary>
         /// True when the command expects an argument string.
         /// </summary>
         [DataMember]
-        public bool HasArgument { get; }
+        public bool HasArgument { get; private set; }
 
         public AdminServiceCommand(string key, string description, bool hasArgument)
         {
