@@ -19,9 +19,9 @@ namespace Quarimex.Pos.Upgrades.Scripts
             //нужно перевести все гости с одинаковыми телефонами в состояние dirty, чтоб они перезагрузились из сервера
             CurrentSessionManager.RunTransacted(session => 
             {
-                // Only deleted guests sharing a phone with another row are marked dirty, so they
-                // drop out of the unique filter below.
-                session.CreateSQLQuery(@"update Guest set IsDirty = 1 where IsDeleted = 1 and Phone in (
+                // Every guest sharing a phone with another row is marked dirty, so it
+                // drops out of the unique filter below.
+                session.CreateSQLQuery(@"update Guest set IsDirty = 1 where Phone in (
 select Phone from Guest
 where Phone is not null
 group by Phone
