@@ -691,14 +691,14 @@ namespace daldeZa.SQLite
 
 		/// <summary>
 		/// Returns a map from index name to CREATE INDEX text for the table. Rows with null sql,
-		/// which are automatic indexes, would give a null value here.
+		/// which are automatic indexes, are left out since the table definition recreates them.
 		/// </summary>
 		private static Dictionary<string, string> GetIndexDefinitionsByTable(ISession session, string table)
 		{
 			const string selectScript =
-				"SELECT idx.name AS name, m.sql AS sql\r\n" +
-				"FROM sqlite_master as m, pragma_index_list(m.tbl_name) AS idx\r\n" +
-				"WHERE m.type = 'index' and m.tbl_name = :tableName;";
+				"SELECT m.name AS name, m.sql AS sql\r\n" +
+				"FROM sqlite_master as m\r\n" +
+				"WHERE m.type = 'index' and m.tbl_name = :tableName and m.sql is not null;";
 			return
 				session
 					.CreateSQLQuery(selectScript)
