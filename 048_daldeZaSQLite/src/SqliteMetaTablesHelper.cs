@@ -319,11 +319,10 @@ WHERE m.type='table' and m.name = :tableName and ii.name = :columnName;";
             if (indexName == null)
                 throw new ArgumentNullException(nameof(indexName));
 
-            // Every index of the table that owns indexName is listed, not only that index.
-            // UniqueResult therefore fails when the table has more than one index.
+            // The index list of the table that owns indexName is filtered down to that index.
             var query = @"SELECT idx.name AS name, idx.[unique] AS IsUnique
 FROM sqlite_master as m, pragma_index_list(m.tbl_name) AS idx
-WHERE m.type = 'index' and m.name = :indexName ;";
+WHERE m.type = 'index' and m.name = :indexName and idx.name = m.name ;";
 
             var result = session.CreateSQLQuery(query)
                 .SetString("indexName", indexName)
@@ -357,8 +356,9 @@ WHERE m.type = 'index' and m.name = :indexName ;";
 
         public bool IsColumnNullable(ISession session, string table, string column)
         {
-            // Only the column is unquoted; the table name is bound as given. A missing column
+            // Both the table and the column are unquoted before binding. A missing column
             // gives no row.
+            table = HibernateUtil.GetDialect(session).UnQuote(table);
             column = HibernateUtil.GetDialect(session).UnQuote(column);
 
             return session
