@@ -79,9 +79,8 @@ namespace daldeZa.SQLite
             if (checkNextChar && nextChar != '(')
                 throw new SqliteParsingException($"Unexpected character '{tableSql[columnEnd]}' at position {columnEnd} instead of whitespace.", tableSql);
             var columnName = tableSql.Substring(start, columnEnd - start);
-            // The comparison is case-sensitive, so a lowercase "constraint" is read as a column
-            // name.
-            if (TableConstraintStartWords.Contains(columnName))
+            // The comparison ignores case, so a lowercase "constraint" is also recognised.
+            if (TableConstraintStartWords.Contains(columnName, StringComparer.OrdinalIgnoreCase))
                 // We found start of table constraint
                 return null;
             if (checkNextChar)
@@ -150,9 +149,9 @@ namespace daldeZa.SQLite
                 columnClauseEnd = GetClosingSymbolIndex(tableSql, columnClauseStart, columnDefinitionEnd, ',');
                 if (columnClauseEnd == -1)
                     columnClauseEnd = columnDefinitionEnd;
-                // A plain substring match, case-insensitive: searching for "Id" also matches
-                // inside "ParentId", and the first clause that contains the text is the one used.
-                var columnNamePosition = tableSql.IndexOf(column, columnClauseStart, columnClauseEnd - columnClauseStart, StringComparison.OrdinalIgnoreCase);
+                // A whole-word match, case-insensitive: the first clause that contains the name
+                // as a whole word is the one used.
+                var columnNamePosition = tableSql.GetIndexOfAnyWord(columnClauseStart, columnClauseEnd, column);
                 if (columnNamePosition == -1)
                 {
                     columnClauseEnd++;
@@ -240,9 +239,8 @@ namespace daldeZa.SQLite
                     throw new SqliteParsingException($"Wrong SQL structure at position {start}. Can't find closing corresponding character for '{tableSql[start]}'.", tableSql);
                 if (closePosition >= end)
                     return false;
-                // Searches again from the closing character itself; a closing ')' or ']' is then
-                // matched as an opener in the next pass.
-                start = tableSql.IndexOfAny(SqlDelimeters, closePosition);
+                // Searches again just after the closing character.
+                start = tableSql.IndexOfAny(SqlDelimeters, closePosition + 1);
             }
             return true;
         }
@@ -316,20 +314,26 @@ namespace daldeZa.SQLite
             var wordPosition = -1;
             foreach (var word in words)
             {
-                var candidatePosition = source.IndexOf(word, start, end - start, StringComparison.OrdinalIgnoreCase);
-                if (candidatePosition == -1)
-                    continue;
-                if (wordPosition != -1 && candidatePosition >= wordPosition)
-                    // We have already found word which is closer to start
-                    continue;
-                // Check word after searching term to check that it's not a part or another word
-                var wordEnd = candidatePosition + word.Length;
-                if (wordEnd < end && IsIndentifierChar(source[wordEnd]))
-                    continue;
-                // Check word before searching term to check that it's not a part or another word
-                if (candidatePosition > start && IsIndentifierChar(source[candidatePosition - 1]))
-                    continue;
-                wordPosition = candidatePosition;
+                var searchFrom = start;
+                while (searchFrom < end)
+                {
+                    var candidatePosition = source.IndexOf(word, searchFrom, end - searchFrom, StringComparison.OrdinalIgnoreCase);
+                    if (candidatePosition == -1)
+                        break;
+                    if (wordPosition != -1 && candidatePosition >= wordPosition)
+                        // We have already found word which is closer to start
+                        break;
+                    searchFrom = candidatePosition + 1;
+                    // Check word after searching term to check that it's not a part or another word
+                    var wordEnd = candidatePosition + word.Length;
+                    if (wordEnd < end && IsIndentifierChar(source[wordEnd]))
+                        continue;
+                    // Check word before searching term to check that it's not a part or another word
+                    if (candidatePosition > start && IsIndentifierChar(source[candidatePosition - 1]))
+                        continue;
+                    wordPosition = candidatePosition;
+                    break;
+                }
             }
             return wordPosition;
         }
