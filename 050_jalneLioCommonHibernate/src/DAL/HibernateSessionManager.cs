@@ -187,18 +187,23 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 var session = GetOrCreateSession();
                 ++transactionsCount.Value;
+                ITransaction transaction = null;
                 try
                 {
                     // Nested calls reuse the transaction the outer call already opened.
                     if (transactionsCount.Value == 1)
                     {
-                        session.BeginTransaction();
+                        transaction = session.BeginTransaction();
                     }
                     TResult result = func(session);
                     if (transactionsCount.Value == 1)
                     {
                         if (commit)
                         {
+                            // A nested call that failed has rolled the shared transaction back;
+                            // NHibernate then forgets it, so only the begun one can tell.
+                            if (transaction.WasRolledBack)
+                                throw new InvalidOperationException("Transaction was rolled back and cannot be committed.");
                             CommitTransaction(session);
                         }
                         else
