@@ -21,14 +21,19 @@ namespace jalneLio.Common.Hibernate.Helpers
 			for (int i = 0; i < filterSet.Filters.Count; i++)
 			{
 				FilterElement filterElement = filterSet.Filters[i];
-				if (i > 0)
-				{
-					stringBuilder.Append(text);
-				}
 				string paramName = GetParamName(filterElement.Name, i);
 				// Filter names are put into the SQL as written; only values are passed as
 				// parameters.
-				stringBuilder.Append("(").Append(FilterToSql(filterElement.Name, ref filterElement, paramName))
+				string condition = FilterToSql(filterElement.Name, ref filterElement, paramName);
+				if (condition.Length == 0)
+				{
+					continue;
+				}
+				if (stringBuilder.Length > 0)
+				{
+					stringBuilder.Append(text);
+				}
+				stringBuilder.Append("(").Append(condition)
 					.AppendLine(")");
 			}
 			// OR groups are wrapped in parentheses so they combine correctly with outer AND
@@ -102,7 +107,7 @@ namespace jalneLio.Common.Hibernate.Helpers
 			}
 			FilterOperator filterOperator = filterElement.Operator;
 			object value = filterElement.Value;
-			// An empty condition still gets "()" and a joiner in GetFiltersSqlString.
+			// An empty condition is skipped by GetFiltersSqlString.
 			if (value == null && filterOperator != FilterOperator.IsNull)
 			{
 				return string.Empty;
