@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Security;
 using System.Xml;
 using jalneLio.Common.Logging;
 
@@ -41,9 +42,10 @@ namespace jalneLio.Common.Hibernate
                 nhibernateConfig = tr.ReadToEnd();
             }
 
-            // Plain text replacement: every occurrence of each placeholder is substituted, and a
-            // value containing XML special characters goes into the XML unescaped.
-            nhibernateConfig = nhibernateConfig.Replace("connection_string.placeholder", connectionString);
+            // Plain text replacement: every occurrence of each placeholder is substituted; the
+            // connection string is XML-escaped before it goes into the XML.
+            var escapedConnectionString = SecurityElement.Escape(connectionString);
+            nhibernateConfig = nhibernateConfig.Replace("connection_string.placeholder", escapedConnectionString);
             // Invariant culture keeps the timeout digits free of locale-specific formatting, e.g.
             // 30 stays "30".
             nhibernateConfig = nhibernateConfig.Replace("command_timeout.placeholder", commandTimeout.ToString(CultureInfo.InvariantCulture));
@@ -53,7 +55,7 @@ namespace jalneLio.Common.Hibernate
             // The connection string is masked as "***" before logging; an empty string is skipped
             // because Replace throws on an empty search value.
             log.DebugFormat("NHibernate config:\r\n{0}",
-                string.IsNullOrEmpty(connectionString) ? nhibernateConfig : nhibernateConfig.Replace(connectionString, "***"));
+                string.IsNullOrEmpty(escapedConnectionString) ? nhibernateConfig : nhibernateConfig.Replace(escapedConnectionString, "***"));
 
             var nhibernateConfigReader = XmlReader.Create(new StringReader(nhibernateConfig));
 
