@@ -91,9 +91,9 @@ namespace midaRex.Pos.Common.GuestSave
             foreach (Program program in loyaltyPrograms)
             {
                 Wallet wallet = Repositories.Wallet.TryGetByProgram(session, program);
-                // The result of TryGetByProgram is used without a null check, so each such program
-                // is expected to have a wallet.
-                if (wallet.IsActive)
+                // TryGetByProgram may return null; a program without a wallet is skipped and gets
+                // no wallet link.
+                if (wallet != null && wallet.IsActive)
                 {
                     wallets.Add(wallet);
                     // Only active wallets are linked and collected, so welcome bonuses can only go
