@@ -120,7 +120,7 @@ namespace midaRex.Pos.Common.LoyaltyOperators
                     // filters. A null filter matches everything.
                     if ((programType == null || t.Wallet.Program.ProgramType == programType)
                         && (walletId == null || t.Wallet.Id == walletId))
-                        return t is Quarimex.Pos.Domain.BO.Transaction.HoldMoneyTransaction || t is Quarimex.Pos.Domain.BO.Transaction.HoldMoneyTransactionUnconfirmed || includeHoldSum;
+                        return !(t is Quarimex.Pos.Domain.BO.Transaction.HoldMoneyTransaction || t is Quarimex.Pos.Domain.BO.Transaction.HoldMoneyTransactionUnconfirmed) || includeHoldSum;
                     return false;
                 }).ToList().Sum(t => t.Sum);
             // A zero simulated sum cannot be told apart from "nothing matched", so both fall back
