@@ -233,7 +233,7 @@ namespace midaRex.Pos.Common
                     sum -= paySum;
 
                     if (sum == decimal.Zero)
-                        break;
+                        continue;
                 }
 
                 // Any sum left over means the wallet's payment limits could not cover the request.
