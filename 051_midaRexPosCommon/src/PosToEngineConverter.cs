@@ -327,6 +327,7 @@ namespace midaRex.Pos.Common
             // program objects with the same id would break this.
             var programs = marketingCampaigns
                 .Select(mc => mc.Program)
+                .Where(p => p != null)
                 .Distinct()
                 .ToDictionary(p => p.Id, ToProgramInfo);
 
