@@ -27,7 +27,12 @@ namespace midaRex.Pos.Common.Services
         /// <summary>
         /// Отложенный доступ к учетным данным токена, обеспечивающий потокобезопасную инициализацию.
         /// </summary>
-        private readonly Lazy<AccessTokenCredentials> lazyAccessTokenCredentials;
+        private Lazy<AccessTokenCredentials> lazyAccessTokenCredentials;
+
+        /// <summary>
+        /// Builds a fresh Lazy after a failed read, since a Lazy keeps a thrown exception for good.
+        /// </summary>
+        private readonly Func<Lazy<AccessTokenCredentials>> createLazyAccessTokenCredentials;
 
         /// <summary>
         /// Инициализирует новый экземпляр класса <see cref="PosAccessTokenCredentialsProvider"/>.
@@ -39,13 +44,30 @@ namespace midaRex.Pos.Common.Services
         {
             // Only the Lazy is built here; the database is not touched until Credentials is first
             // read.
-            lazyAccessTokenCredentials = CreateLazyAccessTokenCredentials(sessionManager, password, salt);
+            createLazyAccessTokenCredentials = () => CreateLazyAccessTokenCredentials(sessionManager, password, salt);
+            lazyAccessTokenCredentials = createLazyAccessTokenCredentials();
         }
 
         /// <summary>
         /// Получает учетные данные токена доступа.
         /// </summary>
-        public AccessTokenCredentials Credentials => lazyAccessTokenCredentials.Value;
+        public AccessTokenCredentials Credentials
+        {
+            get
+            {
+                var lazy = lazyAccessTokenCredentials;
+                try
+                {
+                    return lazy.Value;
+                }
+                catch
+                {
+                    // A failed database read must not fail every later call: the next call reads again.
+                    Interlocked.CompareExchange(ref lazyAccessTokenCredentials, createLazyAccessTokenCredentials(), lazy);
+                    throw;
+                }
+            }
+        }
 
         private static Lazy<AccessTokenCredentials> CreateLazyAccessTokenCredentials(ISessionManager sessionManager, string password, string salt)
         {
@@ -84,8 +106,8 @@ namespace midaRex.Pos.Common.Services
                 () =>
                 {
                     var posTokenCredentials = GetPosTokenCredentials(sessionManager, logger);
-                    // Null means either no stored row or a failed read, so a read error also leads
-                    // to generating and saving a new pair.
+                    // Null means no stored row; a failed read throws instead, so a stored pair is
+                    // never replaced by a newly generated one.
                     if (posTokenCredentials == null)
                     {
                         posTokenCredentials = new PosTokenCredentials
@@ -130,7 +152,7 @@ namespace midaRex.Pos.Common.Services
             catch (Exception exception)
             {
                 logger.Error(exception, $"Error retrieving {nameof(PosTokenCredentials)} from the database.");
-                return null;
+                throw;
             }
         }
 
