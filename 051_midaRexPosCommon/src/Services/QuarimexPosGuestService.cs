@@ -296,9 +296,10 @@ namespace midaRex.Pos.Common.Services
 
 			if (!request.CardNumber.IsNullOrWhiteSpace())
 			{
-				var guestIdWithCardByTrack = Repositories.MagnetCard.TryGetGuestIdByTrack(session, request.CardNumber, false);
+				var cardNumber = request.CardNumber.TrimGarbage();
+				var guestIdWithCardByTrack = Repositories.MagnetCard.TryGetGuestIdByTrack(session, cardNumber, false);
 				var guestIdWithCard = guestIdWithCardByTrack
-					?? Repositories.MagnetCard.GetGuestIdsByNumber(session, request.CardNumber).FirstOrDefault();
+					?? Repositories.MagnetCard.GetGuestIdsByNumber(session, cardNumber).FirstOrDefault();
 				existingGuestIdWithCard = guestIdWithCard?.GuestId;
 			}
 
