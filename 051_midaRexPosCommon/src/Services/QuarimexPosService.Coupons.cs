@@ -72,10 +72,11 @@ namespace midaRex.Pos.Common.Services
 
             // The second pass runs only when the child's coupon ids differ from the validated set
             // in content or order.
+            var orderCouponIds = order.CouponIds ?? new LinkedHashSet<Guid>();
             if (order.IsSplitBill && mapIdToCouponNumber != null
-                                  && !order.CouponIds.SequenceEqual(mapIdToCouponNumber.Keys))
+                                  && !orderCouponIds.SequenceEqual(mapIdToCouponNumber.Keys))
             {
-                ValidateCouponsForSplitBill(context.Session, validatedCoupons, order.CouponIds, mapIdToCouponNumber);
+                ValidateCouponsForSplitBill(context.Session, validatedCoupons, orderCouponIds, mapIdToCouponNumber);
             }
 
             return validatedCoupons;
