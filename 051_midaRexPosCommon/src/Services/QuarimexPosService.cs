@@ -578,7 +578,7 @@ namespace midaRex.Pos.Common.Services
 
         /// <summary>
         /// Reverses this order's balance payments for the given transaction; an order without a
-        /// guest only logs an error and returns.
+        /// guest or certificate only logs an error and returns.
         /// </summary>
         private void CancelPayImpl([NotNull] ISession session, [NotNull] PosOrder order, Guid transactionId)
         {
@@ -593,7 +593,7 @@ namespace midaRex.Pos.Common.Services
             }
 
             Log.Debug("Cancel pay for order " + order.Number + "(" + order.Id + ")" + TerminalIdForLog);
-            if (order.GuestId == null)
+            if (order.GuestId == null && order.CertificateId == null)
             {
                 //Иногда прилетал CancelPay для заказа не привязанного к гостю. Очевидно, у нас были инциденты в Repository.Order::GetById, но причина нам не известна.
                 Log.Error("Order " + order.Id + " is not binded to user. Nothing to cancel.");
