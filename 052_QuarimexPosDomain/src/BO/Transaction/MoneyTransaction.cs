@@ -32,9 +32,9 @@ namespace Quarimex.Pos.Domain.BO.Transaction
         }
 
         /// <summary>
-        /// This hides Transaction.ActionId, so the value depends on the static type of the
+        /// This shares its value with Transaction.ActionId, whatever the static type of the
         /// reference.
         /// </summary>
-        public virtual Guid? ActionId { get; set; }
+        public new virtual Guid? ActionId { get => base.ActionId; set => base.ActionId = value; }
     }
 }
