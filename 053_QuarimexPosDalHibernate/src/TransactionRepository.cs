@@ -333,9 +333,8 @@ namespace Quarimex.Pos.Dal.Hibernate
 
             Transaction transaction = null;
 
-            // The cancel subquery excludes only pay rows; a HoldMoneyTransaction cancelled by
-            // CancelHoldMoneyTransaction still passes this filter while its exchange state is
-            // unexported.
+            // The cancel subqueries exclude pay rows cancelled by CancelPayFromBalanceTransaction
+            // and hold rows cancelled by CancelHoldMoneyTransaction.
             var payFromBalanceTransactionsNotResetNotSentQuery = session.QueryOver<TransactionExchangeState>()
                 .JoinAlias(tes => tes.Transaction, () => transaction)
                 .Where(tes => tes.IsExported == false)
@@ -347,6 +346,10 @@ namespace Quarimex.Pos.Dal.Hibernate
                 .WithSubquery
                 .WhereNotExists(QueryOver.Of<CancelPayFromBalanceTransaction>()
                     .Where(cancelTransaction => cancelTransaction.ParentTransaction == transaction)
+                    .Select(x => 1))
+                .WithSubquery
+                .WhereNotExists(QueryOver.Of<CancelHoldMoneyTransaction>()
+                    .Where(cancelTransaction => cancelTransaction.ParentTransaction.Id == transaction.Id)
                     .Select(x => 1))
                 .List()
                 .Select(tes => tes.Transaction);
