@@ -123,9 +123,9 @@ namespace Quarimex.Pos.Dal.Hibernate
         /// </summary>
         public void Import(ISession session, Guid id, global::Quarimex.Pos.Domain.BO.Guest guest, global::Quarimex.Pos.Domain.BO.Wallet wallet, decimal balance, int lastModifiedHash, bool isDeleted)
         {
-            // CreateQueryOver skips rows whose guest is dirty, so those rows are neither removed
-            // nor counted here.
-            var incorrectUserWallets = CreateQueryOver(session)
+            // The query skips the dirty-guest filter of CreateQueryOver, so rows of a dirty
+            // guest are removed too.
+            var incorrectUserWallets = session.QueryOver<global::Quarimex.Pos.Domain.BO.UserWallet>()
                 .Where(Restrictions.Eq(GuestProperty, guest))
                 .Where(Restrictions.Eq(WalletProperty, wallet))
                 .List();
