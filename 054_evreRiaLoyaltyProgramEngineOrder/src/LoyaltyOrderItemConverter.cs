@@ -46,10 +46,11 @@ namespace evreRia.LoyaltyProgramEngine.Orders
             foreach (var orderItem in itemsWithoutZeroAmountItems.Where(i => !i.IsModifier))
             {
                 var portionAmount = GetPortionAmount(orderItem, itemsWithoutZeroAmountItems);
+                var portionsPerUnit = decimal.Round(decimal.One / portionAmount);
                 var individualModifierItems = GetModifiersForOrderItem(orderItem, itemsWithoutZeroAmountItems);
                 // Integer cast drops the fraction; the leftover part is emitted after the loop.
                 // Example: Amount 2.5 with portion 1 gives two full units and one unit of 0.5.
-                var individualCount = (int) (orderItem.Amount / portionAmount);
+                var individualCount = (int) (orderItem.Amount * portionsPerUnit);
 
                 // Per-unit share of the line sum. Example: SumAfterDiscount 10, Amount 3, portion
                 // 1 gives 3.333..., rounded per unit by the shared rounder.
@@ -80,7 +81,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders
 
                 // Fractional remainder of the amount, e.g. 0.5 for Amount 2.5; keyed as iteration
                 // -1 so compound components' remainders share one id.
-                if (orderItem.Amount % portionAmount > decimal.Zero)
+                if (orderItem.Amount * portionsPerUnit % decimal.One > decimal.Zero)
                 {
                     var retainParentId = GetParentIdForItem(orderItem, mapParentIdsByOrigId, -1);
                     var lastModifierAmount = orderItem.Amount % portionAmount;
