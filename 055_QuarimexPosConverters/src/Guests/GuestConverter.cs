@@ -61,8 +61,8 @@ namespace Quarimex.Pos.Converters.Guests
    guest.IsDeleted = guestDto.IsDeleted;
    guest.LastModifiedHash = lastModifiedHash;
    guest.RegisteredDate = guestDto.RegisteredDate;
-   // A referrer from the server is never copied here; only a null referrer clears the local one.
-   if (guestDto.ReferrerId == null)
+   // A referrer from the server is never copied here; only a null or empty referrer clears the local one.
+   if (guestDto.ReferrerId == null || guestDto.ReferrerId == Guid.Empty)
     guest.ReferrerId = null;
    guest.ConsentStatus = guestDto.ConsentStatus;
   }
