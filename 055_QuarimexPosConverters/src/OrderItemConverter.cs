@@ -37,7 +37,7 @@ namespace Quarimex.Pos.Converters
 			// Duplicate ids are rejected up front because the stored line is matched by id below;
 			// two lines with one id would share one stored line, and SingleOrDefault would also
 			// throw.
-			if (orderItems.GroupBy(soi => soi.Id).Any(g => g.Count() > 1))
+			if (orderItems.Where(soi => soi.Id != null).GroupBy(soi => soi.Id).Any(g => g.Count() > 1))
 			{
 				throw new ApiException("Duplicate order item ids", HttpStatusCode.BadRequest, ErrorCodes.CardInvalidRequestData);
 			}
