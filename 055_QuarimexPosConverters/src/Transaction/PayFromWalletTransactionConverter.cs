@@ -56,8 +56,8 @@ namespace Quarimex.Pos.Converters.Transaction
 				dto.FillCommonFields(transaction);
 				dto.Count = transaction.Count;
 				dto.ExternalTransactionId = transaction.ExternalTransactionId;
-				// Overwrites the notification type with the raw stored value after construction.
-				dto.WalletNotificationType = transaction.WalletNotificationType;
+				// Sets the notification type, evaluated with the custom-SMS flag, after construction.
+				dto.WalletNotificationType = transaction.WalletNotificationType.EvalWithSendCustomSms(transaction.SendCustomSms);
 				return dto;
 			}
 		}
