@@ -287,6 +287,7 @@ namespace Quarimex.Pos.Host.Converter
 			var marketingCampaigns = Domain.Repositories.MarketingCampaign.GetAll(session).ToList();
 			var programs =
 				marketingCampaigns.Select(mc => mc.Program)
+					.Where(p => p != null)
 					.Distinct()
 					.ToDictionary(p => p.Id, ToProgramInfo);
 			// ToDictionary throws if two wallets belong to the same program; a program without a
