@@ -34,8 +34,8 @@ namespace Quarimex.Pos.Host
             catch (Exception ex)
             {
                 // log is still null here, since it is set only after logging is configured further
-                // down, so this call would itself throw.
-                log.Error("Failed to attach SystemEvents handlers", ex);
+                // down, so TryError is used.
+                log.TryError("Failed to attach SystemEvents handlers", ex);
             }
 
             AppDomain.CurrentDomain.ProcessExit += CurrentDomainOnProcessExit;
