@@ -117,7 +117,7 @@ namespace Quarimex.Pos.Host
             var customerWallets = Repositories.UserWallet.GetNotDeleted(session, guest);
 
             return
-                customerWallets.Select(
+                customerWallets.Where(x => includeInactive || Repositories.Wallet.GetById(session, x.WalletId).IsActive).Select(
                     x =>
                     {
                         // This issues one wallet lookup and one not-sent sum query per user
