@@ -37,7 +37,8 @@ namespace jalneLio.Common.Cache
 			var value = valueFunc();
 			// Add keeps an existing entry if another caller stored one first, but this caller
 			// still receives its own value.
-			Add(key, value);
+			if (value != null)
+				Add(key, value);
 			return value;
 		}
 
