@@ -34,7 +34,7 @@ namespace jalneLio.Common.Cache
         {
           result = Retrieve(key);
           // Values rejected here are returned but fetched again on every later get.
-          if (CacheCondition(result))
+          if (result != null && CacheCondition(result))
             Insert(key, result, Cache.NoAbsoluteExpiration, SlidingExpiration, CacheItemPriority);
         }
         return result;
