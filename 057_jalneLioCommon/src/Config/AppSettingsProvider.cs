@@ -22,7 +22,7 @@ namespace jalneLio.Common.Config
         /// </summary>
         private AppSettingsProvider()
         {
-            Section = ConfigurationManager.AppSettings;
+            Section = new NameValueCollection(ConfigurationManager.AppSettings);
             OverrideFromEnvironmentVariables(EnvVariablePrefix, Section);
             ConfigHelper.Instance.SetPlaceholderSource(this);
         }
