@@ -228,9 +228,9 @@ namespace jalneLio.Common.Diagnostics
 				$"{"LastDetectedActivity",-150} | " +
 				$"{"LastActivityDate",10}"
 			);
-			// StartTime can throw for an exited thread, and OrderBy would then fail the whole
-			// dump.
-			foreach (var pt in threads.OrderBy(t => t.StartTime))
+			// StartTime can throw for an exited thread, so such threads fall back to the earliest
+			// start time when ordering.
+			foreach (var pt in threads.OrderBy(t => Try(() => t.StartTime, DateTime.MinValue)))
 			{
 				string started = Try(() => pt.StartTime.ToString("yyyy-MM-ddTHH:mm:ss.fff"), "n/a");
 				string life = Try(() => (now - pt.StartTime).NullSafeToString(), "n/a");
