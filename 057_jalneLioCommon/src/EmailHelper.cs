@@ -21,6 +21,7 @@ namespace jalneLio.Common
                 .Where(x => !string.IsNullOrEmpty(x))
                 .Select(x => x.Contains(EncodingHelper.CommentDelimiter) ? x.Substring(0, x.IndexOf(EncodingHelper.CommentDelimiter, System.StringComparison.Ordinal)) : x)
                 .Select(x => x.Trim())
+                .Where(x => !string.IsNullOrEmpty(x))
                 .Distinct()
                 .ToArray();
         }
