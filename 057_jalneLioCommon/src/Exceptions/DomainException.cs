@@ -63,11 +63,22 @@ namespace jalneLio.Common.Exceptions
 		{
 			// Reads the "FrontText" key first, then the key this class writes, so data stored
 			// under either name can be deserialized.
-			endUserMessage = info.GetString("FrontText") ?? info.GetString(nameof(EndUserMessage));
+			endUserMessage = GetOptionalString(info, "FrontText") ?? info.GetString(nameof(EndUserMessage));
 			// A missing "LogLevel" entry makes GetValue throw, so null here only covers a stored
 			// null, which maps to Default.
 			var logLevelObj = info.GetValue("LogLevel", typeof(ApiExceptionLogLevel));
 			LogLevel = logLevelObj == null ? ApiExceptionLogLevel.Default : (ApiExceptionLogLevel)logLevelObj;
+		}
+
+		private static string GetOptionalString(SerializationInfo info, string name)
+		{
+			foreach (var entry in info)
+			{
+				if (entry.Name == name)
+					return entry.Value as string;
+			}
+
+			return null;
 		}
 
 		#region IEndUserException
