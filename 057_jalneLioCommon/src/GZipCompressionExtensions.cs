@@ -180,7 +180,7 @@ namespace jalneLio.Common
 
 		private static bool IsCompressedByGZip(this byte[] data)
 		{
-			return IndexOf(data, GzipMagicBytes) > -1;
+			return IndexOf(data, GzipMagicBytes) == 0;
 		}
 
 		private static int IndexOf(byte[] input, IReadOnlyList<byte> pattern)
