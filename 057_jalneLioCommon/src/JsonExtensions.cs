@@ -55,7 +55,7 @@ namespace jalneLio.Common
 					return (T)ser.ReadObject(stream);
 				}
 			}
-			catch (InvalidCastException)
+			catch (Exception e) when (e is InvalidCastException || e is System.Runtime.Serialization.SerializationException)
 			{
 				return default;
 			}
@@ -71,7 +71,7 @@ namespace jalneLio.Common
 					return (T)ser.ReadObject(stream);
 				}
 			}
-			catch (InvalidCastException)
+			catch (Exception e) when (e is InvalidCastException || e is System.Runtime.Serialization.SerializationException)
 			{
 				return defaultValue;
 			}
