@@ -42,6 +42,7 @@ namespace jalneLio.Common
 				if (!this.isCreated)
 				{
 					value = getter();
+					isCreated = true;
 					return value;
 				}
 				return value;
