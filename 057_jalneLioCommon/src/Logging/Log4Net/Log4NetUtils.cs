@@ -25,7 +25,10 @@ namespace jalneLio.Common.Logging.Log4Net
 
 					var patternLayout = skeleton.Layout as PatternLayout;
 					if (patternLayout != null)
+					{
 						patternLayout.AddConverter("exstack", typeof(ExceptionStackTraceConverter));
+						patternLayout.ActivateOptions();
+					}
 				}
 			}
 		}
