@@ -52,13 +52,17 @@ namespace jalneLio.Common
             ILog log
         )
         {
-            // The pattern must match a substring that DateTime.TryParse can parse under the
-            // current culture; files without one are left untouched.
+            // The pattern's year, month and day groups give the date when it has them (a compact
+            // 20240131 does not parse as a whole); else the matched text must parse under the
+            // current culture. Files without a date are left untouched.
             foreach (var file in Directory.GetFiles(rootDirectory, "*." + extension))
             {
                 var fileNameWithoutExt = Path.GetFileNameWithoutExtension(file);
                 var dateVal = filePattern.Match(fileNameWithoutExt);
-                if (dateVal.Success && DateTime.TryParse(dateVal.Value, out var date))
+                var dateText = dateVal.Groups["month"].Success
+                    ? $"{dateVal.Groups["year"].Value}-{dateVal.Groups["month"].Value}-{dateVal.Groups["day"].Value}"
+                    : dateVal.Value;
+                if (dateVal.Success && DateTime.TryParse(dateText, out var date))
                 {
                     // Days truncates toward zero, so 2.9 days counts as 2.
                     if ((SystemTime.Now - date).Days >= days)
