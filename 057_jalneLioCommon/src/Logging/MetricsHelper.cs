@@ -11,8 +11,8 @@ namespace jalneLio.Common.Logging
 	public static class MetricsHelper
 	{
 		/// <summary>
-		/// A plain Dictionary. Reads happen without the lock and writes happen under it, so the
-		/// cache depends on lookups being repeated inside the lock before any write.
+		/// A plain Dictionary. Reads and writes both happen under the lock, so the cache
+		/// does not depend on the dictionary being safe for concurrent access.
 		/// </summary>
 		private static readonly Dictionary<Type, PropertyInfo[]> CachedMetricProperties = new Dictionary<Type, PropertyInfo[]>();
 
@@ -29,17 +29,15 @@ namespace jalneLio.Common.Logging
 		private static void AddAmountEntitiesMetrics(object requestWithEntities, string exchangeName, Action<string, string, int> addMetricsAction)
 		{
 			var objectType = requestWithEntities.GetType();
-			if (!CachedMetricProperties.TryGetValue(objectType, out var metricProperties))
+			PropertyInfo[] metricProperties;
+			lock (CachedMetricProperties)
 			{
-				lock (CachedMetricProperties)
+				if (!CachedMetricProperties.TryGetValue(objectType, out metricProperties))
 				{
-					if (!CachedMetricProperties.TryGetValue(objectType, out metricProperties))
-					{
-						// The second line also stores the result for the same type, so running
-						// both only repeats a write.
-						metricProperties = CachedMetricProperties.GetOrAdd(requestWithEntities.GetType(), GetMetricProperties);
-						CachedMetricProperties[objectType] = metricProperties;
-					}
+					// The second line also stores the result for the same type, so running
+					// both only repeats a write.
+					metricProperties = CachedMetricProperties.GetOrAdd(requestWithEntities.GetType(), GetMetricProperties);
+					CachedMetricProperties[objectType] = metricProperties;
 				}
 			}
 
