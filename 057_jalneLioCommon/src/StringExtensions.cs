@@ -546,7 +546,7 @@ namespace jalneLio.Common
         /// <param name="dateTimeFormat"></param>
         /// <returns></returns>
         public static DateTime ToDateTimeUnsafe(this string strDateTime, string dateTimeFormat)
-            => DateTime.Parse(strDateTime, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
+            => DateTime.ParseExact(strDateTime, dateTimeFormat, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
 
         /// <summary>
         /// An empty string gives the default value, but unparsable text still throws.
@@ -557,7 +557,7 @@ namespace jalneLio.Common
         public static DateTimeOffset ToDateTimeOffsetSafe(this string strDateTime, string dateTimeFormat, DateTimeOffset defaultValue)
             => strDateTime.IsNullOrEmpty()
                     ? defaultValue
-                    : DateTimeOffset.Parse(strDateTime, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
+                    : DateTimeOffset.ParseExact(strDateTime, dateTimeFormat, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
 
         /// <summary>
         /// Case insensitive
