@@ -31,9 +31,9 @@ namespace jalneLio.Common
             {
                 return factory.StartNew(() =>
                 {
-                    // The tag uses action.Target, so a static method or a lambda that captures
-                    // nothing has a null Target and throws here, inside the task.
-                    var registration = RestoreThreadContextDataAndRegister(ctxData, action.Target.GetType().FullName + "." + action.Method.Name);
+                    // The tag uses action.Target's type, or the method's declaring type when the
+                    // Target is null, as for a static method.
+                    var registration = RestoreThreadContextDataAndRegister(ctxData, (action.Target?.GetType() ?? action.Method.DeclaringType)?.FullName + "." + action.Method.Name);
                     try
                     {
                         action();
@@ -70,7 +70,7 @@ namespace jalneLio.Common
         {
             return factory.StartNew(() =>
                 {
-                    var registration = RestoreThreadContextDataAndRegister(contextData, action.Target.GetType().FullName + "." + action.Method.Name);
+                    var registration = RestoreThreadContextDataAndRegister(contextData, (action.Target?.GetType() ?? action.Method.DeclaringType)?.FullName + "." + action.Method.Name);
                     try
                     {
                         action();
@@ -92,7 +92,7 @@ namespace jalneLio.Common
             {
                 return factory.StartNew(() =>
                 {
-                    var registration = RestoreThreadContextDataAndRegister(ctxData, action.Target.GetType().FullName + "." + action.Method.Name);
+                    var registration = RestoreThreadContextDataAndRegister(ctxData, (action.Target?.GetType() ?? action.Method.DeclaringType)?.FullName + "." + action.Method.Name);
                     try
                     {
                         action(obj);
