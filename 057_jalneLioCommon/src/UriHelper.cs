@@ -102,10 +102,10 @@ namespace jalneLio.Common
 			
 			foreach (var replaceSettings in queryParamsReplaceSettings)
 			{
-				// Keys are matched case-sensitively here.
-				if (queryParams.AllKeys.Contains(replaceSettings.ParameterName))
+				// Keys are matched case-insensitively here.
+				foreach (var key in queryParams.AllKeys.Where(k => string.Equals(k, replaceSettings.ParameterName, StringComparison.OrdinalIgnoreCase)))
 				{
-					queryParams.Set(replaceSettings.ParameterName, replaceSettings.ParameterNewValue);
+					queryParams.Set(key, replaceSettings.ParameterNewValue);
 					paramsWereReplaced = true;
 				}
 			}
