@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.ServiceProcess;
+using System.Threading;
 using System.Threading.Tasks;
 
 using jalneLio.Common.Logging;
@@ -67,9 +68,12 @@ namespace jalneLio.Common {
                     log.InfoFormat("{0} started. Enter 'stop' to exit..", serviceTypeName);
 
                     // Only the exact line "stop" ends the loop. When input ends, ReadLine returns
-                    // null, which never equals "stop", so the loop keeps spinning.
-                    while (Console.ReadLine() != "stop")
+                    // null at once: the service goes on running and input is read again a second later.
+                    string line;
+                    while ((line = Console.ReadLine()) != "stop")
                     {
+                        if (line == null)
+                            Thread.Sleep(1000);
                     }
 
                     // Not nessasary, but.
