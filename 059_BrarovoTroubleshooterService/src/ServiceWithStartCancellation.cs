@@ -68,17 +68,20 @@ namespace Brarovo.Troubleshooter.Service
                     }
                 }
 
-                // StopServices is given no token, so it always runs even though the shared source
-                // is already cancelled.
-                Task task = Task.Factory.StartNew(StopServices, System.Threading.CancellationToken.None,
-                                                  TaskCreationOptions.LongRunning, TaskScheduler.Current);
-                if (!Environment.UserInteractive)
+                // StopServices runs only when StartServices ran to completion. It is given no
+                // token, so it runs even though the shared source is already cancelled.
+                if (startServicesTask != null && startServicesTask.Status == TaskStatus.RanToCompletion)
                 {
-                    WindowsServiceHelper.WaitForPendingOperation(this, task);
-                }
-                else
-                {
-                    task.Wait();
+                    Task task = Task.Factory.StartNew(StopServices, System.Threading.CancellationToken.None,
+                                                      TaskCreationOptions.LongRunning, TaskScheduler.Current);
+                    if (!Environment.UserInteractive)
+                    {
+                        WindowsServiceHelper.WaitForPendingOperation(this, task);
+                    }
+                    else
+                    {
+                        task.Wait();
+                    }
                 }
                 // Once the source is disposed, a second OnStop would throw on Cancel, and the
                 // outer catch would log it and rethrow.
