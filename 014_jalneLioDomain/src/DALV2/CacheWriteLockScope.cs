@@ -83,8 +83,8 @@ namespace jalneLio.Domain.DALV2
                     e => e.Id,
                     be => be);
 
-            // The second value is always true, marking the result as a partial update rather than
-            // a full reindex.
+            // The second value is always true, marking the result as the full table, so the cache
+            // is cleared before it is applied.
             return (result, true);
         }
 
