@@ -59,7 +59,8 @@ namespace jalneLio.Domain.DALV2
                     e => e.Id,
                     be => be);
 
-            // Always reported as partial, so only the returned entities are replaced in the cache.
+            // Always reported as full for this key, so the key's cache is cleared before the
+            // returned entities are applied.
             return (result, true);
         }
     }
