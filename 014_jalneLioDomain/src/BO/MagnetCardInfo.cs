@@ -24,7 +24,7 @@ namespace jalneLio.Domain.BO
 		}
 
 		/// <summary>
-		/// ValidToDate is not part of equality, so cards differing only in expiry compare equal.
+		/// ValidToDate is not part of equality or of the hash, so cards differing only in expiry compare equal.
 		/// </summary>
 		public override bool Equals( object obj )
 		{
@@ -39,8 +39,6 @@ namespace jalneLio.Domain.BO
 		public override int GetHashCode()
 		{
 			var hashCode = -295820042;
-			// base.GetHashCode on a struct hashes all fields, including ValidToDate.
-			hashCode = hashCode * -1521134295 + base.GetHashCode();
 			hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode( Number );
 			hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode( Track );
 			hashCode = hashCode * -1521134295 + IsDeleted.GetHashCode();
