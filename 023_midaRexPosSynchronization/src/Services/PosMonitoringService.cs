@@ -37,8 +37,8 @@ namespace midaRex.Pos.Synchronization.Services
         private readonly IExecTimeMetricService execTimeMetricService;
 
         /// <summary>
-        /// This flag is only ever reset, never set, so the skip checks below do not actually block
-        /// overlapping calls.
+        /// Set while a send runs, so an overlapping call skips instead of sending the same data
+        /// again.
         /// </summary>
         private bool isProcessing;
 
@@ -65,6 +65,7 @@ namespace midaRex.Pos.Synchronization.Services
 
             try
             {
+                isProcessing = true;
                 // A null client means POS settings are missing, and nothing is sent or deleted.
                 var client = this.syncClientContainer.GetApiAsyncClient();
 
@@ -130,6 +131,7 @@ namespace midaRex.Pos.Synchronization.Services
 
             try
             {
+                isProcessing = true;
                 var client = this.syncClientContainer.GetApiAsyncClient();
 
                 if (client == null)
