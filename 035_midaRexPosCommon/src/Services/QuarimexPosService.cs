@@ -433,7 +433,7 @@ namespace midaRex.Pos.Common.Services
 				throw new ArgumentNullException(nameof(order));
 			}
 			Log.DebugFormat("Cancel pay for order {0}{1}", order.Id, TerminalIdForLog);
-			if (!order.GuestId.HasValue) {
+			if (!order.GuestId.HasValue && !order.CertificateId.HasValue) {
 				Log.ErrorFormat("Order {0} is not binded to user. Nothing to cancel.", order.Id);
 			} else {
 				loyaltyService.CancelPayment(session, order, transactionId);
