@@ -19,6 +19,8 @@ namespace Sync.Tests
         private const string Card = "6260";
         private static readonly Guid Deposit = new Guid("5f0c3a52-4c1e-4f55-9d3b-1a2b3c4d6b20");
         private static readonly Guid PayFromDeposit = new Guid("5f0c3a52-4c1e-4f55-9d3b-1a2b3c4d6b30");
+        private static readonly Guid Certificate = new Guid("5f0c3a52-4c1e-4f55-9d3b-1a2b3c4d6b21");
+        private static readonly Guid PayByCertificate = new Guid("5f0c3a52-4c1e-4f55-9d3b-1a2b3c4d6b80");
         private readonly HttpSyncFixture fixture;
         private readonly string token;
 
@@ -104,12 +106,36 @@ namespace Sync.Tests
             Assert.Equal(30m, (decimal)certificate["paymentLimit"]["maxSum"]);
         }
 
+        [Fact]
+        public void Cancel_pay_gives_a_certificate_payment_back_on_an_order_without_guest()
+        {
+            var order = new Order(30);
+            Assert.Equal(30m, CertificateLimit(order));
+            var transactionId = Guid.NewGuid();
+            Pos.Call("pay", new { orderId = order.id, transactionId, payments = new[] { new { walletId = Certificate, sum = 20m } } }, token);
+            Assert.Equal(20m, Math.Abs(Convert.ToDecimal(Assert.Single(UnconfirmedPayments(order))[0])));
+
+            Pos.Call("cancelPay", new { orderId = order.id, transactionId }, token);
+            Assert.Empty(UnconfirmedPayments(order));
+        }
+
         private List<object[]> UnconfirmedPayments(Order order) =>
             Pos.Query("SELECT Sum FROM TransactionUnconfirmed WHERE OrderId = @order AND dtype = 'PayFromBalanceUnconfirmed'", new SQLiteParameter("@order", order.id));
 
         private void Pay(Order order, decimal sum, Guid? transactionId = null)
         {
             Pos.Call("pay", new { orderId = order.id, transactionId = transactionId ?? Guid.NewGuid(), payments = new[] { new { walletId = Deposit, sum } } }, token);
+        }
+
+        /// <summary>
+        /// Saves the order without a guest, binds the certificate PC-CERT-1 (50) to it and answers what it can pay.
+        /// </summary>
+        private decimal CertificateLimit(Order order)
+        {
+            Pos.Call("updateOrder", new { order, paymentMarketingCampaigns = new[] { PayByCertificate } }, token);
+            Pos.Call("bindCertificate", new { orderId = order.id, certificateNumber = "PC-CERT-1" }, token);
+            var payments = JObject.Parse(Pos.Call("getPayments", new { orderId = order.id, paymentMarketingCampaigns = new[] { PayByCertificate } }, token));
+            return (decimal)Assert.Single(payments["applicableMarketingCampaignInfos"], i => (Guid)i["walletId"] == Certificate)["paymentLimit"]["maxSum"];
         }
 
         /// <summary>
