@@ -49,7 +49,6 @@ namespace jalneLio.Common
                     string.Join(Environment.NewLine, 
                         $"Override configuration file is found: {overrideConfigPath}.", 
                         new string('#', 30), 
-                        overrideFileData,
                         new string('#', 30)));          
                 
                 // The file was already read once above only for logging; this call loads it again
