@@ -39,7 +39,6 @@ namespace jalneLio.Common.Spring {
 				string[] messageLines = new[] {
 					"Override configuration file is found: " + this.overrideConfigPath + ".",
 					new string('#', 30),
-					content,
 					new string('#', 30)
 				};
 				LogInformationWithoutDuplicate(string.Join(Environment.NewLine, messageLines));
