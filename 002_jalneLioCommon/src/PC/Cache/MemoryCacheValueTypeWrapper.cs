@@ -67,7 +67,11 @@ namespace jalneLio.Common.PC.Cache
 
 			var result = valueFunc();
 
-			Add(key, result);
+			// MemoryCache refuses a null value, so a null result is handed back uncached.
+			if (result != null)
+			{
+				Add(key, result);
+			}
 			
 			return result;
 		}
@@ -83,7 +87,10 @@ namespace jalneLio.Common.PC.Cache
 
 			var result = await valueFunc().ConfigureAwait(false);
 
-			Add(key, result);
+			if (result != null)
+			{
+				Add(key, result);
+			}
 
 			return result;
 		}
