@@ -26,9 +26,9 @@ namespace jalneLio.Common.PC.Cache
 
         public T Get(string key)
         {
-            // Casting a missing entry to a value-type T throws NullReferenceException; for
-            // reference types it returns null.
-            return (T)Cache.Get(key);
+            // A missing entry gives default(T), also for a value-type T.
+            var cached = Cache.Get(key);
+            return cached != null ? (T)cached : default(T);
         }
 
         public void Set(string key, T value)
