@@ -11,9 +11,9 @@ namespace jalneLio.Common.Cache
 
 		public T Get(string key)
 		{
-			// A missing or expired key yields default(T) for reference types and throws for value
-			// types.
-			return (T)Cache.Get(key);
+			// A missing or expired key yields default(T), also for value types.
+			var cached = Cache.Get(key);
+			return cached != null ? (T)cached : default(T);
 		}
 
 		public IDictionary<string, object> GetValues(IEnumerable<string> keys)
