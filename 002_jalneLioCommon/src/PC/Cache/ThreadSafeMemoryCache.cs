@@ -68,10 +68,13 @@ namespace jalneLio.Common.PC.Cache
 				}
 
 				// The factory runs while the write lock is held, which blocks all readers; a null
-				// result is cached but still counts as a miss next time.
+				// result is not cached (MemoryCache refuses it), so it counts as a miss next time.
 				var value = func(key);
 
-				cache.Set(key, value);
+				if (value != null)
+				{
+					cache.Set(key, value);
+				}
 
 				return value;
 			}
