@@ -59,7 +59,11 @@ namespace jalneLio.Common.PC.Cache
                     // The factory runs while the write lock is held, which blocks all readers
                     // until it returns.
                     var returnVal = func(key);
-                    cache.Set(key, returnVal);
+                    // MemoryCache refuses a null value, so a null result is handed back uncached.
+                    if (returnVal != null)
+                    {
+                        cache.Set(key, returnVal);
+                    }
 
                     return returnVal;
                 }
