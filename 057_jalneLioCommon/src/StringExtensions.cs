@@ -552,7 +552,7 @@ namespace jalneLio.Common
         /// An empty string gives the default value, but unparsable text still throws.
         /// </summary>
         public static DateTime ToDateTimeSafe(this string strDateTime, string dateTimeFormat, DateTime defaultValue)
-            => strDateTime.IsNullOrEmpty() ? defaultValue : DateTime.Parse(strDateTime, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
+            => strDateTime.IsNullOrEmpty() ? defaultValue : DateTime.ParseExact(strDateTime, dateTimeFormat, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
 
         public static DateTimeOffset ToDateTimeOffsetSafe(this string strDateTime, string dateTimeFormat, DateTimeOffset defaultValue)
             => strDateTime.IsNullOrEmpty()
