@@ -6,6 +6,7 @@ namespace jalneLio.Common.PC.Config
     using System.Globalization;
     using System.IO;
     using System.Linq;
+    using System.Text.RegularExpressions;
     using System.Threading;
     using System.Threading.Tasks;
     using CommonServiceLocator;
@@ -132,7 +133,9 @@ namespace jalneLio.Common.PC.Config
 
             using (TextReader textReader = new StreamReader(configFilePath))
             {
-                return textReader.ReadToEnd();
+                // The password of an amqp(s)://user:password@host address is masked before logging.
+                return Regex.Replace(textReader.ReadToEnd(), @"(amqps?://[^:/@\s""'<;]+:)([^@\s""'<;]+)(@)",
+                    m => m.Groups[1].Value + new string('*', m.Groups[2].Value.Length) + m.Groups[3].Value, RegexOptions.IgnoreCase);
             }
         }
     }
