@@ -22,6 +22,14 @@ namespace Common.Tests
         }
 
         [Fact]
+        public void MissingKeyOfAValueTypeCacheReadsAsDefault()
+        {
+            var cache = new MemoryCacheWrapper<int>("pc-cache-int-test", new AbsoluteExpirationPolicyBuilder(1), 0);
+
+            Assert.Equal(0, cache.Get("missing"));
+        }
+
+        [Fact]
         public void ThreadSafeCacheRunsTheFactoryOncePerKeyUntilRemoved()
         {
             var cache = new ThreadSafeMemoryCache<string>();
