@@ -1,3 +1,4 @@
+using System.Text;
 using jalneLio.Common;
 using Xunit;
 
@@ -18,6 +19,15 @@ namespace Common.Tests
             Assert.Equal(json, zstd.UncompressJsonIfNeeded());
             Assert.Equal(json, brotli.UncompressJsonIfNeeded(useBrotli: true));
             Assert.Equal(json, json.UncompressJsonIfNeeded());
+        }
+
+        [Fact]
+        public void PlainJsonHoldingAGZipTextIsReadAsPlainJson()
+        {
+            // An uncompressed reply that carries a gzip+base64 field, as a loyalty trace is kept.
+            var reply = Encoding.UTF8.GetBytes("[\"H4sIAAAAAAAA\"]");
+
+            Assert.Equal(new[] { "H4sIAAAAAAAA" }, reply.DecompressAndDeserialize<string[]>());
         }
     }
 }
