@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using jalneLio.Common;
 using Xunit;
 
@@ -42,6 +44,29 @@ namespace Common.Tests
             var source = new AppSettingsFormattedXmlPropertyPlaceholderSource(appDataLocation, "Pos", "overridableAppSettings", "Second", baseSettings);
 
             Assert.Equal("9001", source.GetValue("Port"));
+        }
+
+        [Fact]
+        public void OverrideFileContentStaysOutOfTheTrace()
+        {
+            WriteOverride("pos.override.config", "<add key=\"Password\" value=\"pos-secret-7\" />");
+            var trace = new StringWriter();
+            var listener = new TextWriterTraceListener(trace);
+            // The found-file message is traced once per process; let this construction trace it.
+            typeof(AppSettingsFormattedXmlPropertyPlaceholderSource).GetField("logged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            Trace.Listeners.Add(listener);
+            try
+            {
+                new AppSettingsFormattedXmlPropertyPlaceholderSource(appDataLocation, "Pos", "overridableAppSettings", null,
+                    new NameValueCollection { { "Password", string.Empty } });
+            }
+            finally
+            {
+                Trace.Listeners.Remove(listener);
+            }
+
+            Assert.Contains("Override configuration file is found", trace.ToString());
+            Assert.DoesNotContain("pos-secret-7", trace.ToString());
         }
 
         [Fact]
