@@ -120,7 +120,7 @@ namespace LoyaltyProgramEngine.Actions.OrderUnit
 			
 			// Each component copy gets amount 1/N, so together the N parts count as one unit. For
 			// example, 4 parts get 0.25 each. With 3 parts, 1m/3 is a rounded decimal.
-			// SumAfterDiscount is kept unchanged.
+			// SumAfterDiscount is scaled to that amount.
 			var orderItems = OrderItems.Select(orderItem => CopyOrderItem(orderItem, 1m / OrderItems.Count()));
 			rv.AddRange(orderItems);
 			
@@ -142,7 +142,7 @@ namespace LoyaltyProgramEngine.Actions.OrderUnit
 				orderItem.ProductCategory,
 				orderItem.Size,
 				amount,
-				orderItem.SumAfterDiscount,
+				orderItem.SumAfterDiscount / orderItem.Amount * amount,
 				orderItem.Comment,
 				orderItem.PrintTime,
 				orderItem.SumForPayment,
