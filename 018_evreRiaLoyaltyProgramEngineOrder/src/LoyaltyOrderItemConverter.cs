@@ -52,6 +52,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                 // This is 1 for ordinary items. A compound component gets 1 divided by the number
                 // of children of its parent; for example, 4 children give 0.25.
                 var portionAmount = GetPortionAmount(item, pieces);
+                var portionsPerUnit = decimal.Round(decimal.One / portionAmount);
                 var modifiers = GetModifiersForOrderItem(item, itemToModifierMap);
 
                 // если позиция была продана частями (amount > 1)
@@ -59,7 +60,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                 // - корректно провести акции для партии; 
                 // - проапгрейдить позицию, если надо;
                 // - корректно разделить позиции между гостями.
-                int count = (int)(item.Amount / portionAmount);
+                int count = (int)(item.Amount * portionsPerUnit);
                 // This is the per-unit price multiplied by the portion size. The division is safe
                 // because items with zero amount were filtered out earlier.
                 decimal amountAfterDiscountPerOne = item.SumAfterDiscount / item.Amount * portionAmount;
@@ -87,7 +88,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                 }
 
                 // не выбиваем сумму = 0, у блюда с Amount = 0, падает исключение
-                if (item.Amount % portionAmount > decimal.Zero)
+                if (item.Amount * portionsPerUnit % decimal.One > decimal.Zero)
                 {
                     // The partial portion always uses index -1, so all leftover component pieces
                     // of one compound share a parent.
