@@ -229,9 +229,9 @@ namespace evreRia.LoyaltyProgramEngine.Orders
             // Components of one compound split one unit evenly: three siblings give 1/3 each.
             if (orderItem.Type == OrderItem.OrderItemType.CompoundComponent)
             {
-                // Counts every line with the same parent, modifiers included, so the share is
-                // taken over all of them.
-                var count = items.Count(i => i.ParentId == orderItem.ParentId);
+                // Counts the non-modifier lines with the same parent; modifiers do not change the
+                // share.
+                var count = items.Count(i => i.ParentId == orderItem.ParentId && !i.IsModifier);
                 return 1.0m / (decimal)count;
             }
             else
