@@ -80,5 +80,22 @@ namespace Engine.Tests
             Assert.Equal(wallet.Id, balanceOperation.BalanceInfo.Wallet.Id);
             Assert.Equal(50m, balanceOperation.Sum);
         }
+
+        [Fact]
+        public void PresentBonusGivesNoMoreGiftsThanTheWalletPaysFor()
+        {
+            var wallet = new WalletInfo(Guid.NewGuid(), "Bonuses", ProgramType.Bonus, true, RefillType.FullSum);
+            pos.Wallets[wallet.Id] = wallet;
+            pos.Balances[wallet.Id] = 100m;
+            var teas = new[] { PosData.Item("tea", 100), PosData.Item("tea", 100), PosData.Item("tea", 100) };
+            var binding = PosData.Binding(PosData.Campaign("a tea for 100 bonuses", wallet.Id),
+                (typeof(PresentBonusAction), "{\"Items\":[{\"Code\":\"tea\"}],\"WithdrawFromWalletOnUse\":true,\"WithdrawalMultiplier\":100}"),
+                (typeof(OrderSumCondition), "{\"OrderSum\":100,\"MultiplicityEnabled\":true}"));
+
+            var (result, _) = new OrderLoyaltyEngine().GetLoyaltyResultWithContext(
+                () => pos.Context(PosData.NewOrder(teas.Append(PosData.Item("cake", 400)).ToArray()), PosData.NewGuest(), null, binding), _ => { });
+
+            Assert.Single(result.Operations.OfType<FreeProductOperation>());
+        }
     }
 }
