@@ -97,5 +97,28 @@ namespace Engine.Tests
 
             Assert.Single(result.Operations.OfType<FreeProductOperation>());
         }
+
+        [Fact]
+        public void CommonModifierOfACompoundDoesNotSplitItsComponents()
+        {
+            var pizza = Guid.NewGuid();
+            OrderItem Part(OrderItem.OrderItemType type, string code, decimal amount, decimal sum) => new OrderItem(type, Guid.NewGuid(), pizza, null,
+                code, code, "Food", null, amount, sum, null, null, sum, 0, 0, false);
+            var items = new[]
+            {
+                Part(OrderItem.OrderItemType.CompoundComponent, "margherita", 0.5m, 300),
+                Part(OrderItem.OrderItemType.CompoundComponent, "pepperoni", 0.5m, 200),
+                Part(OrderItem.OrderItemType.CommonModifier, "thin crust", 1, 50),
+            };
+
+            var loyaltyItems = LoyaltyOrderItemConverter.Convert(items, 0.01m, 2);
+
+            foreach (var half in items.Take(2))
+            {
+                var item = Assert.Single(loyaltyItems, i => i.SourceItemId == half.Id);
+                Assert.Equal(0.5m, item.Amount);
+                Assert.Equal(half.SumAfterDiscount, item.SumForDiscounts);
+            }
+        }
     }
 }
