@@ -108,7 +108,7 @@ namespace LoyaltyProgramEngine.Actions
 			// take off 100.
 			if (applied > 0 && presentBonusSettings.WithdrawFromWalletOnUse)
 			{
-				operations.Add(factory.CreateAddMoneyInWalletOperation(-applied * presentBonusSettings.WithdrawalMultiplier.Value, null, notifications: sendNotificationsSettings));
+				operations.Add(factory.CreateAddMoneyInWalletOperation(-applied * presentBonusSettings.WithdrawalMultiplier.Value, null, notifications: sendNotificationsSettings, useMultiplier: false));
 			}
 
 			// For each gift not found in the order, the guest is offered to choose a free product
