@@ -96,6 +96,7 @@ namespace Engine.Tests
                 () => pos.Context(PosData.NewOrder(teas.Append(PosData.Item("cake", 400)).ToArray()), PosData.NewGuest(), null, binding), _ => { });
 
             Assert.Single(result.Operations.OfType<FreeProductOperation>());
+            Assert.Equal(-100m, Assert.Single(result.Operations.OfType<AddMoneyInWalletOperation>()).Sum);
         }
 
         [Fact]
