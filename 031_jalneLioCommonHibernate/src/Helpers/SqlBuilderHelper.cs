@@ -30,14 +30,17 @@ namespace jalneLio.Common.Hibernate.Helpers
             {
                 FilterElement element = filters[i];
 
-                if (i > 0) sb.Append(filterSeparator);
-
                 string parameterName = GetParamName(element.Name, i);
 
                 // Always passes a null field type and ignores usesParameter; AddParameter
-                // separately skips null-valued elements.
+                // separately skips null-valued elements. An empty condition is skipped.
+                string condition = FilterToSql(element.Name, null, element, parameterName, out _);
+                if (condition.Length == 0) continue;
+
+                if (sb.Length > 0) sb.Append(filterSeparator);
+
                 sb.Append("(").
-                   Append(FilterToSql(element.Name, null, element, parameterName, out _)).
+                   Append(condition).
                    AppendLine(")");
             }
 
