@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.IO;
+using System.Security;
 using System.Xml;
 using jalneLio.Common.Domain.DAL;
 using jalneLio.Common.Hibernate.Connection;
@@ -50,7 +51,6 @@ namespace jalneLio.Common.Hibernate
 
             // Replace substitutes every occurrence of each placeholder; any placeholder missing
             // from the template is left unchanged without error.
-            xml = xml.Replace("connection_string.placeholder", connectionString);
             // Invariant culture keeps the timeout as plain digits, such as 30, whatever the
             // process culture is.
             xml = xml.Replace("command_timeout.placeholder", commandTimeout.ToString(CultureInfo.InvariantCulture));
@@ -58,9 +58,12 @@ namespace jalneLio.Common.Hibernate
             xml = xml.Replace("dialect.placeholder", dialect);
 
             // Passwords are masked up to the next ';' or '<', so "Pwd=x;" inside an XML element
-            // hides only x.
-            string xmlForLogging = ConfigHelper.WipeValues(xml, KeysToHideValues, ConfigValueDelimiters);
+            // hides only x. The log gets the connection string unescaped, so an escaped '&amp;'
+            // cannot end the masking early.
+            string xmlForLogging = ConfigHelper.WipeValues(xml.Replace("connection_string.placeholder", connectionString), KeysToHideValues, ConfigValueDelimiters);
             Log.Debug("NHibernate config:\r\n" + xmlForLogging);
+            // The connection string is XML-escaped, so a value with '&' or '<' keeps the XML valid.
+            xml = xml.Replace("connection_string.placeholder", SecurityElement.Escape(connectionString));
 
             using (XmlReader xmlReader = XmlReader.Create(new StringReader(xml)))
             {
