@@ -119,18 +119,19 @@ namespace jalneLio.Common.Hibernate
 		{
 			if ( session is null ) throw new ArgumentNullException( nameof( session ) );
 
-			// Fast path without the lock. Guid.Empty counts as not cached.
-			if ( SingletonIds.TryGetValue( typeof( TEntity ), out var singletonId ) && singletonId != Guid.Empty )
-				return session.Get<TEntity>( singletonId );
+			// Fast path without the lock. Guid.Empty counts as not cached; a cached Id whose row
+			// is gone is dropped and the table queried again.
+			if ( TryGetAndUpdateIfNeededSingletonById<TEntity>( session, null, out var singleton ) )
+				return singleton;
 
 			lock ( SingletonInitLocks.GetOrAdd( typeof( TEntity ), _ => new object() ) )
 			{
-				if ( SingletonIds.TryGetValue( typeof( TEntity ), out singletonId ) && singletonId != Guid.Empty )
-					return session.Get<TEntity>( singletonId );
+				if ( TryGetAndUpdateIfNeededSingletonById<TEntity>( session, null, out singleton ) )
+					return singleton;
 
 				// Any row counts as the singleton. If there is none, nothing is cached and null is
 				// returned.
-				var singleton = session.QueryOver<TEntity>().Take( 1 ).SingleOrDefault();
+				singleton = session.QueryOver<TEntity>().Take( 1 ).SingleOrDefault();
 				if ( singleton is not null )
 					SingletonIds.TryAdd( typeof( TEntity ), singleton.Id );
 

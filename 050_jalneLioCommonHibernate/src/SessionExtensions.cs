@@ -61,8 +61,8 @@ namespace jalneLio.Common.Hibernate
         private static readonly ConcurrentDictionary<Type, object> SingletonInitLocks = new ConcurrentDictionary<Type, object>();
 
         /// <summary>
-        /// Returns null when no row exists; a cached id whose row was deleted also returns null
-        /// rather than a new lookup.
+        /// Returns null when no row exists; a cached id whose row was deleted is dropped and the
+        /// table is looked up again.
         /// </summary>
         public static TEntity TryGetSingleton<TEntity>(this ISession session) where TEntity : class, IEntity
         {
@@ -73,7 +73,11 @@ namespace jalneLio.Common.Hibernate
             Guid singletonId;
             if (SingletonIds.TryGetValue(typeof(TEntity), out singletonId) && singletonId != Guid.Empty)
             {
-                return session.Get<TEntity>(singletonId);
+                var cached = session.Get<TEntity>(singletonId);
+                if (cached != null)
+                {
+                    return cached;
+                }
             }
 
             // Double-checked per-type lock, so only one thread runs the first query for a type.
@@ -81,7 +85,12 @@ namespace jalneLio.Common.Hibernate
             {
                 if (SingletonIds.TryGetValue(typeof(TEntity), out singletonId) && singletonId != Guid.Empty)
                 {
-                    return session.Get<TEntity>(singletonId);
+                    var cached = session.Get<TEntity>(singletonId);
+                    if (cached != null)
+                    {
+                        return cached;
+                    }
+                    SingletonIds.TryRemove(typeof(TEntity), out singletonId);
                 }
 
                 // Takes an arbitrary first row; this assumes the table holds at most one row.
