@@ -551,6 +551,8 @@ WHERE entityTable.Id IS NULL", session.GetTableNameForType(typeof(T)), tempIdsTa
 			{
 				session.Lock(name);
 				instance = session.Get<T>(id);
+				if (instance != null)
+					session.Refresh(instance);
 			}
 			// Only slow acquisitions are logged: anything over 200 ms, such as 350 ms, gives a
 			// warning, while 200 ms or less stays silent.

@@ -228,6 +228,7 @@ namespace jalneLio.Common.Hibernate.DAL
 
             long elapsed = stopwatch.ElapsedMilliseconds;
             var result = GetById(session, id);
+            session.Refresh(result);
             if (elapsed > 200)
             {
                 Log.WarnFormat("SLOW: Aquiring lock for {0} takes {1} ms", lockName, elapsed);
