@@ -115,13 +115,13 @@ namespace daldeZa.SQLite
             if (session == null)
                 throw new ArgumentNullException(nameof(session));
 
-            // SQLite keeps UNIQUE constraints as unique indexes; one counts when all its columns are among the given ones.
+            // SQLite keeps UNIQUE constraints as unique indexes; one counts when its columns are exactly the given ones.
             columnNames = columnNames.Select(c => c.ToLowerInvariant()).ToArray();
             return session.CreateSQLQuery("SELECT il.name, ii.name FROM pragma_index_list(:tableName) il JOIN pragma_index_info(il.name) ii WHERE il.\"unique\" = 1")
                 .SetString("tableName", HibernateUtil.GetDialect(session).UnQuote(tableName))
                 .List<object[]>()
                 .GroupBy(row => (string)row[0], row => ((string)row[1]).ToLowerInvariant())
-                .Any(index => index.All(column => columnNames.Contains(column)));
+                .Any(index => index.All(column => columnNames.Contains(column)) && columnNames.All(column => index.Contains(column)));
         }
 
         /// <summary>
