@@ -224,7 +224,7 @@ namespace jalneLio.Base.Configuration.Quartz
                          .Where(existingKey => newJobKeys.All(newKey => !Equals(existingKey, newKey)))
                          .ToList())
             {
-                scheduler.DeleteJob(currentKey);
+                scheduler.DeleteJob(currentKey).Wait();
             }
 
             var newTriggerKeys = new HashSet<TriggerKey>(jobTemplates.Select(t => new TriggerKey(t.TriggerName, t.GroupName)));
@@ -234,7 +234,7 @@ namespace jalneLio.Base.Configuration.Quartz
                          .Where(existingKey => newTriggerKeys.All(newKey => !Equals(existingKey, newKey)))
                          .ToList())
             {
-                scheduler.UnscheduleJob(currentKey);
+                scheduler.UnscheduleJob(currentKey).Wait();
             }
         }
         /// <summary>
