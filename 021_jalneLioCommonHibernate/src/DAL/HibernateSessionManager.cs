@@ -264,6 +264,7 @@ namespace jalneLio.Common.Hibernate.DAL
                 try
                 {
                     transactionsCount.Value++;
+                    ITransaction transaction = null;
                     try
                     {
                         // Only the outermost call (depth 1) begins the transaction; nested calls
@@ -271,7 +272,7 @@ namespace jalneLio.Common.Hibernate.DAL
                         // together with the outer call.
                         if (transactionsCount.Value == 1)
                         {
-                            session.BeginTransaction();
+                            transaction = session.BeginTransaction();
                         }
 
                         var transactedResult = func(session);
@@ -283,6 +284,7 @@ namespace jalneLio.Common.Hibernate.DAL
                         {
                             if (commit)
                             {
+                                ThrowIfRolledBack(transaction);
                                 CommitTransaction(session);
                             }
                             else
@@ -299,8 +301,7 @@ namespace jalneLio.Common.Hibernate.DAL
                         {
                             // On failure the rollback runs at any depth, so an exception in a
                             // nested call rolls back the shared transaction even if the caller
-                            // catches it; the outer commit then finds no active transaction and
-                            // skips Commit.
+                            // catches it; the outer call then refuses to commit and throws.
                             RollbackTransaction(session);
                         }
                         catch (Exception)
@@ -351,11 +352,12 @@ namespace jalneLio.Common.Hibernate.DAL
                 try
                 {
                     transactionsCount.Value++;
+                    ITransaction transaction = null;
                     try
                     {
                         if (transactionsCount.Value == 1)
                         {
-                            session.BeginTransaction();
+                            transaction = session.BeginTransaction();
                         }
 
                         // Work after this await may resume on another thread, so
@@ -367,6 +369,7 @@ namespace jalneLio.Common.Hibernate.DAL
                         {
                             if (commit)
                             {
+                                ThrowIfRolledBack(transaction);
                                 CommitTransaction(session);
                             }
                             else
@@ -605,6 +608,20 @@ namespace jalneLio.Common.Hibernate.DAL
         {
             Func<ISession, int> func = s => { action(s); return 0; };
             CallTransacted(func, commit);
+        }
+
+        /// <summary>
+        /// A nested call that failed has rolled the shared transaction back, and NHibernate then
+        /// forgets it; only the transaction the outermost call began still tells. The later work
+        /// ran outside any transaction: what was not flushed would be lost, and the listeners
+        /// would still be told it committed.
+        /// </summary>
+        static void ThrowIfRolledBack(ITransaction transaction)
+        {
+            if (transaction != null && transaction.WasRolledBack)
+            {
+                throw new InvalidOperationException("Transaction was rolled back and cannot be committed.");
+            }
         }
 
         void CommitTransaction(ISession session)
