@@ -83,6 +83,25 @@ namespace Persistence.Tests.Pos
         }
 
         [Fact]
+        public void OuterCommitAfterCaughtNestedFailureThrowsInsteadOfReportingSuccess()
+        {
+            database.Upgrade();
+            var sessionManager = database.Db.SessionManager;
+
+            Assert.Throws<InvalidOperationException>(() => sessionManager.RunTransacted(session =>
+            {
+                try
+                {
+                    sessionManager.RunTransacted(inner => throw new TimeoutException());
+                }
+                catch (TimeoutException)
+                {
+                }
+                Repositories.Guest.Add(session, new Guest { Name = "Irina" }).Phone = "+70000000002";
+            }));
+        }
+
+        [Fact]
         public void ClosedOrderTransactionIsFoundForExport()
         {
             database.Upgrade();
