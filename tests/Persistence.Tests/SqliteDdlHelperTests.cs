@@ -23,5 +23,22 @@ namespace Persistence.Tests
 				Assert.True(sessionManager.CallTransacted(s => db.Factory.GetMetaTablesHelper().IndexExistsForTable(s, "IX_Item_Name", "Item")));
 			}
 		}
+
+		[Fact]
+		public void DropColumnWithConstraints_KeepsEveryIndexOfATableWithSeveral()
+		{
+			using (var db = new SqliteTestDatabase())
+			{
+				var sessionManager = db.SessionManager;
+				sessionManager.ExecuteNativeUpdate("CREATE TABLE Item (Id INTEGER PRIMARY KEY, Name TEXT, Code TEXT, Price INTEGER)");
+				sessionManager.ExecuteNativeUpdate("CREATE INDEX IX_Item_Name ON Item (Name)");
+				sessionManager.ExecuteNativeUpdate("CREATE INDEX IX_Item_Code ON Item (Code)");
+
+				db.Factory.GetDdlHelper().DropColumnWithConstraints(sessionManager, "Item", "Price");
+
+				Assert.True(sessionManager.CallTransacted(s => db.Factory.GetMetaTablesHelper().IndexExistsForTable(s, "IX_Item_Name", "Item")));
+				Assert.True(sessionManager.CallTransacted(s => db.Factory.GetMetaTablesHelper().IndexExistsForTable(s, "IX_Item_Code", "Item")));
+			}
+		}
 	}
 }
