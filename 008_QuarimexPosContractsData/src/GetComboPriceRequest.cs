@@ -38,13 +38,14 @@ namespace Quarimex.Pos.Contracts.Data
 		Guid IPosCachedRequest.RequestId => ComboSourceActionId;
 
 		/// <summary>
-		/// ComboSize and PriceCategoryId are not part of equality, so requests that differ only in
-		/// size or price category compare equal.
+		/// ComboSize and PriceCategoryId are part of equality, as the price depends on them.
 		/// </summary>
 		private bool Equals(GetComboPriceRequest other)
 		{
 			return ComboSourceActionId.Equals(other.ComboSourceActionId)
-				&& Groups.SetEquals(other.Groups);
+				&& Groups.SetEquals(other.Groups)
+				&& string.Equals(ComboSize, other.ComboSize)
+				&& PriceCategoryId == other.PriceCategoryId;
 		}
 
 		public override bool Equals(object obj)
