@@ -61,7 +61,7 @@ namespace Quarimex.Pos.Contracts.Data
         [DataMember(Name = "closeTimeString",IsRequired = false)]
         public string CloseTimeString
         {
-            get { return CloseTime?.ToString("dd.MM.yyyy HH:mm:ss"); }
+            get { return CloseTime?.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
             set
             {
                 if (value != null)
