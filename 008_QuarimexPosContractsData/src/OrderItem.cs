@@ -53,7 +53,7 @@ namespace Quarimex.Pos.Contracts.Data
         [DataMember(Name = "printTimeString", IsRequired = false)]
         public string PrintTimeString
         {
-            get { return PrintTime?.ToString("dd.MM.yyyy HH:mm:ss"); }
+            get { return PrintTime?.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
             set
             {
                 if (value != null)
