@@ -34,7 +34,7 @@ namespace jalneLio.Service.Contracts.Api.Data.Customer
         {
             // Output uses the same pattern, so a value read in round-trips unchanged, and a null
             // date is written as null.
-            get => Birthday?.ToString("dd.MM.yyyy");
+            get => Birthday?.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
 
             set => Birthday =
                 value == null
