@@ -101,7 +101,7 @@ namespace RmsApi.Contracts.Orders
             {
                 return Birthday == null
                     ? null
-                    : Birthday.Value.ToString("dd.MM.yyyy");
+                    : Birthday.Value.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
             }
             // Any string not in exactly dd.MM.yyyy form, the empty string included, makes
             // ParseExact throw a FormatException during deserialization.
