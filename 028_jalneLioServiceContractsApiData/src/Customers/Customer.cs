@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.Serialization;
 using jalneLio.Service.Contracts.Front.Data;
 using Brarovo.Framework.Common;
@@ -87,7 +88,7 @@ namespace jalneLio.Service.Contracts.Api.Data.Customers {
 		[DataMember(Name = "birthday", IsRequired = false)]
 		public string BirthdayString
 		{
-			get => Birthday?.ToString("dd.MM.yyyy");
+			get => Birthday?.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
 			set => Birthday = DateTimeUtils.ParseNullableDateTime(value);
 		}
 
@@ -128,7 +129,7 @@ namespace jalneLio.Service.Contracts.Api.Data.Customers {
 		[DataMember(Name = "personalDataConsentFrom", IsRequired = false)]
 		public string PersonalDataConsentFromString
 		{
-			get => PersonalDataConsentFrom?.ToString("dd.MM.yyyy");
+			get => PersonalDataConsentFrom?.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
 			set => PersonalDataConsentFrom = DateTimeUtils.ParseNullableDateTime(value);
 		}
 
@@ -141,7 +142,7 @@ namespace jalneLio.Service.Contracts.Api.Data.Customers {
 		[DataMember(Name = "personalDataConsentTo", IsRequired = false)]
 		public string PersonalDataConsentToString
 		{
-			get => PersonalDataConsentTo?.ToString("dd.MM.yyyy");
+			get => PersonalDataConsentTo?.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
 			set => PersonalDataConsentTo = DateTimeUtils.ParseNullableDateTime(value);
 		}
 
@@ -154,7 +155,7 @@ namespace jalneLio.Service.Contracts.Api.Data.Customers {
 		[DataMember(Name = "personalDataProcessingFrom", IsRequired = false)]
 		public string PersonalDataProcessingFromString
 		{
-			get => PersonalDataProcessingFrom?.ToString("dd.MM.yyyy");
+			get => PersonalDataProcessingFrom?.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
 			set => PersonalDataProcessingFrom = DateTimeUtils.ParseNullableDateTime(value);
 		}
 
@@ -168,7 +169,7 @@ namespace jalneLio.Service.Contracts.Api.Data.Customers {
 		[DataMember(Name = "personalDataProcessingTo", IsRequired = false)]
 		public string PersonalDataProcessingToString
 		{
-			get => PersonalDataProcessingTo?.ToString("dd.MM.yyyy");
+			get => PersonalDataProcessingTo?.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
 			set => PersonalDataProcessingTo = DateTimeUtils.ParseNullableDateTime(value);
 		}
 
