@@ -13,33 +13,33 @@ namespace Quarimex.Server.Contracts.Data
         /// Без описания
         /// </summary>
         [DataMember( Name = "id" )]
-        public Guid Id { get; }
+        public Guid Id { get; private set; }
 
         /// <summary>
         /// Без описания
         /// </summary>
         [DataMember( Name = "number" )]
-        public string Number { get; }
+        public string Number { get; private set; }
 
         /// <summary>
         /// Без описания
         /// </summary>
         [DataMember( Name = "seriesName" )]
-        public string SeriesName { get; }
+        public string SeriesName { get; private set; }
 
         /// <summary>
         /// Без описания
         /// </summary>
         [DataMember( Name = "seriesId" )]
-        public Guid SeriesId { get; }
+        public Guid SeriesId { get; private set; }
 
         /// <summary>
         /// Без описания
         /// </summary>
         public NotActivatedCoupon( Guid id, string number, string seriesName, Guid seriesId )
         {
-            // The properties are get-only, so this constructor is the only place in code that sets
-            // them; after construction the object does not change through its public members.
+            // The setters are private, so this constructor is the only place in code that sets
+            // them; the data contract serializer fills them on deserialization.
             Id = id;
             Number = number;
             SeriesName = seriesName;
