@@ -58,7 +58,7 @@ namespace jalneLio.Service.Contracts.Data
 		public bool IsShowTipDependsFromNotMainGroup { get; set; }
 
 		[DataMember (IsRequired = true)]
-		public List<ComboGroup> Groups { get; } = new List<ComboGroup>();
+		public List<ComboGroup> Groups { get; private set; } = new List<ComboGroup>();
 
 		[DataMember (IsRequired = true)]
 		public bool IncludeModifiers { get; set; }
