@@ -8,6 +8,11 @@ namespace jalneLio.Service.Contracts.Exceptions
 		public string OrganizationExternalId { get; set; }
 
 		/// <summary>
+		/// Carries the error message so that logs and remote callers see it.
+		/// </summary>
+		public override string Message => ErrorMessage ?? base.Message;
+
+		/// <summary>
 		/// Only constructor; all three values are stored as given, with no null checks.
 		/// </summary>
 		public ReplicationBlockedException(string errorMessage, string frontMessage, string organizationExternalId)
