@@ -55,6 +55,13 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		[DataMember(Name = "batchSize", IsRequired = true)]
 		public int BatchSize { get; private set; }
 
+		[OnDeserialized]
+		private void OnDeserialized(StreamingContext context)
+		{
+			PosClientInfos = PosClientInfos ?? Array.Empty<PosClientInfo>();
+			GuestToPosLinks = GuestToPosLinks ?? Array.Empty<GuestToPosLink>();
+		}
+
 		/// <summary>
 		/// A batch counts as empty only when every entity array is empty. KnownEntitiesInfo and
 		/// BatchSize are not checked.
