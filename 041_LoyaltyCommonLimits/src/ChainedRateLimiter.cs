@@ -272,9 +272,9 @@ public class ChainedRateLimiter
 				if (!context.Properties.TryGetValue(MethodKey, out var method))
 					return NoLimitByStringPartition;
 
-				// Methods not listed in ByMethod are unlimited in this section; Limit is ignored
-				// once ByMethod has entries.
-				if (!settings.ByMethod.TryGetValue(method, out var limit))
+				// Methods not listed in ByMethod, or listed with a non-positive limit, are unlimited
+				// in this section; Limit is ignored once ByMethod has entries.
+				if (!settings.ByMethod.TryGetValue(method, out var limit) || limit <= 0)
 					return NoLimitByStringPartition;
 
 				return GetConcurrencyPartition(method, limit);
@@ -353,7 +353,7 @@ public class ChainedRateLimiter
 				if (!context.Properties.TryGetValue(MethodKey, out var method))
 					return NoLimitByStringPartition;
 
-				if (!settings.ByMethod.TryGetValue(method, out var limit))
+				if (!settings.ByMethod.TryGetValue(method, out var limit) || limit <= 0)
 					return NoLimitByStringPartition;
 
 				return GetSlidingWindowPartition(method, limit, settings.Window);
