@@ -10,6 +10,7 @@ namespace jalneLio.Service.Contracts.Api.Data.Organization
     /// Carries the server id and either a pattern CRM id or an error text, through the two base
     /// constructors.
     /// </summary>
+    [DataContract]
     public class GetPatternCrmIdResult : ReplicationResult
     {
         public GetPatternCrmIdResult()
