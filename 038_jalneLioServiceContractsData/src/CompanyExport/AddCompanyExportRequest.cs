@@ -5,6 +5,7 @@ namespace jalneLio.Service.Contracts.Data.CompanyExport
     /// <summary>
     /// Adds the target server name to the inherited CRM id list.
     /// </summary>
+    [DataContract]
     public class AddCompanyExportRequest : CompanyExportRequest
     {
         [DataMember(Name = "importServerName")]
