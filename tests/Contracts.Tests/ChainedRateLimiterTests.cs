@@ -3,6 +3,7 @@ using jalneLio.Common.Logging.Log4Net;
 using jalneLio.Common;
 using jalneLio.Common.Enums.Api;
 using Loyalty.Common.Limits;
+using Polly;
 using Polly.RateLimiting;
 using Xunit;
 
@@ -41,6 +42,21 @@ namespace Contracts.Tests
                 limiter.GetPipeline().Execute(() => calls++);
 
             Assert.Equal(5, calls);
+        }
+
+        [Fact]
+        public void ACompanyLimitOfZeroLetsEveryCallThrough()
+        {
+            var settings = new[] { new ChainedRateLimitSettings(RateLimiterMode.SlidingWindowByCompany, 0, 60) }.ToJson();
+            var limiter = new ChainedRateLimiter(() => settings);
+            var context = ResilienceContextPool.Shared.Get();
+            ChainedRateLimiter.SetRequestProperties(context, 7, "GetBalance", null);
+            var calls = 0;
+
+            for (var i = 0; i < 3; i++)
+                limiter.GetPipeline().Execute(_ => calls++, context);
+
+            Assert.Equal(3, calls);
         }
     }
 }
