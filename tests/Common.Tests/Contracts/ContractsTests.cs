@@ -58,6 +58,14 @@ namespace Common.Tests.Contracts
         }
 
         [Fact]
+        public void ImportedCustomerWithAnEmptyBirthdayHasNone()
+        {
+            var customer = "{\"phone\":\"+79990001122\",\"birthday\":\"\"}".FromJson<CustomerForImport>();
+
+            Assert.Null(customer.Birthday);
+        }
+
+        [Fact]
         public void ImportedCustomerWithAnotherBirthdayFormatIsRejected()
         {
             var thrown = Record.Exception(() => "{\"birthday\":\"17.05.1990\"}".FromJson<CustomerForImport>());
