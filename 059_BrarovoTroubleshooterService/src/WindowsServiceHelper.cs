@@ -1,5 +1,6 @@
 using System;
 using System.ServiceProcess;
+using System.Threading;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
 using log4net;
@@ -83,9 +84,13 @@ namespace Brarovo.Troubleshooter.Service
                     Log.InfoFormat("{0} started. Enter 'stop' to exit..", serviceLoader);
 
                     // Only the exact, case-sensitive line "stop" ends the loop. When input is
-                    // closed, ReadLine returns null, so the loop never ends.
-                    while (Console.ReadLine() != "stop") 
+                    // closed, ReadLine returns null at once: the service goes on running and input
+                    // is read again a second later.
+                    string line;
+                    while ((line = Console.ReadLine()) != "stop")
                     {
+                        if (line == null)
+                            Thread.Sleep(1000);
                     }
 
                     serviceLoaderInstance.DoStop();
