@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using jalneLio.Common;
@@ -248,7 +249,9 @@ namespace jalneLio.Base.Configuration
 
             using(TextReader textReader = new StreamReader(configPath))
             {
-                return textReader.ReadToEnd();
+                // The password of an amqp(s)://user:password@host address is masked before logging.
+                return Regex.Replace(textReader.ReadToEnd(), @"(amqps?://[^:/@\s""'<;]+:)([^@\s""'<;]+)(@)",
+                    m => m.Groups[1].Value + new string('*', m.Groups[2].Value.Length) + m.Groups[3].Value, RegexOptions.IgnoreCase);
             }
         }
     }
