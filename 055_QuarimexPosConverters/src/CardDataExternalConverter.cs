@@ -43,9 +43,9 @@ namespace Quarimex.Pos.Converters
 
             // The owner name is "LastName Name" trimmed, so one missing part leaves no stray
             // space. For example, "" and "Anna" give "Anna". Deleted and inactive are both set
-            // only when the guest and the card are both deleted. Expired and blocked are always
+            // when the guest or the card is deleted. Expired and blocked are always
             // false, and the block reason is null.
-            return new CardDataExternal(card.Track, (guest.LastName + " " + guest.Name).Trim(), guest.IsDeleted && card.IsDeleted, false, card.IsDeleted && guest.IsDeleted, false, null);
+            return new CardDataExternal(card.Track, (guest.LastName + " " + guest.Name).Trim(), guest.IsDeleted || card.IsDeleted, false, card.IsDeleted || guest.IsDeleted, false, null);
         }
     }
 }
