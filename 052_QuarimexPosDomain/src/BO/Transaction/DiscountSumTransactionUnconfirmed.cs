@@ -55,7 +55,9 @@ namespace Quarimex.Pos.Domain.BO.Transaction
         public override Transaction GetConfirmed(Guest guest)
         {
             // The guest passed in is used instead of the stored one. OrderId.Value throws if
-            // OrderId is null, but the public constructor always sets it.
+            // OrderId is null, but the public constructor always sets it. Id, Description,
+            // LoyaltyProgramCode and Source are carried over, as in the other unconfirmed
+            // transactions.
             return new DiscountSumTransaction(
                 this.CreatedOn,
                 guest,
@@ -63,7 +65,13 @@ namespace Quarimex.Pos.Domain.BO.Transaction
                 this.Sum,
                 this.MarketingCampaignId,
                 this.ActionId,
-                this.TerminalGroupId);
+                this.TerminalGroupId)
+            {
+                Id = this.Id,
+                Description = this.Description,
+                LoyaltyProgramCode = this.LoyaltyProgramCode,
+                Source = this.Source
+            };
         }
     }
 }
