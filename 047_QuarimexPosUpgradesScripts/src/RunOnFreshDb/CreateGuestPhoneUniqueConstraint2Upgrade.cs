@@ -11,7 +11,7 @@ namespace Quarimex.Pos.Upgrades.Scripts.RunOnFreshDb
 		protected override void UpgradeAfterSchemaUpdated()
 		{
 			// The type is read before any change to decide whether IsDeleted needs converting.
-			var columnType = CurrentSessionManager.CallTransacted(session => MetaTablesHelper.GetColumnType(session, "Guest", "IsDeleted")).ToLowerInvariant();
+			var columnType = (CurrentSessionManager.CallTransacted(session => MetaTablesHelper.GetColumnType(session, "Guest", "IsDeleted")) ?? string.Empty).ToLowerInvariant();
 
 			var bEWasIndex = ColumnsExistAll("Guest", "Phone", "IsDeleted");
 			if (bEWasIndex)
