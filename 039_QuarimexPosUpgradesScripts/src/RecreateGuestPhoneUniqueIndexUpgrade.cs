@@ -17,9 +17,9 @@ namespace Quarimex.Pos.Upgrades.Scripts
 
             CurrentSessionManager.RunTransacted(session =>
             {
-                // Deleted guests sharing a phone are flagged dirty so the unique index below skips
-                // them; live duplicates are left as they are.
-                session.CreateSQLQuery(@"update Guest set IsDirty = 1 where IsDeleted = 1 and Phone in (
+                // Every guest sharing a phone with another row is flagged dirty so the unique
+                // index below skips it.
+                session.CreateSQLQuery(@"update Guest set IsDirty = 1 where Phone in (
 select Phone from Guest
 where Phone is not null
 group by Phone
