@@ -27,9 +27,8 @@ namespace Quarimex.Pos.Domain.BO.Transaction
 		public virtual decimal Sum { get; set; }
 
 		/// <summary>
-		/// Hides Transaction.ActionId with a separate property of the same name, so which one is
-		/// used depends on the static type.
+		/// Shares its value with Transaction.ActionId, whatever the static type of the reference.
 		/// </summary>
-		public virtual Guid? ActionId { get; set; }
+		public new virtual Guid? ActionId { get => base.ActionId; set => base.ActionId = value; }
 	}
 }
