@@ -65,8 +65,8 @@ namespace Quarimex.Pos.Domain.BO.Transaction
 		public virtual Guid? CertificateId { get; set; }
 
 		/// <summary>
-		/// MoneyTransaction hides this member with a property of the same name, so which one is
-		/// read depends on the static type.
+		/// MoneyTransaction redeclares this member and passes it through, so both names hold one
+		/// value.
 		/// </summary>
 		public virtual Guid? ActionId { get; set; }
 
