@@ -124,9 +124,9 @@ namespace Quarimex.Pos.Dal.Hibernate
         /// </summary>
         public void Import(ISession session, Guid id, Guest guest, Wallet wallet, decimal balance, int lastModifiedHash, bool isDeleted)
         {
-            // This query joins Guest and filters out dirty guests, so user wallets of a dirty
-            // guest are not removed here.
-            var currentUw = CreateQueryOver(session)
+            // This query skips the dirty-guest filter of CreateQueryOver, so user wallets of a
+            // dirty guest are removed too.
+            var currentUw = session.QueryOver<UserWallet>()
                 .Where(Restrictions.Eq(GuestProperty, guest))
                 .Where(Restrictions.Eq(WalletProperty, wallet))
                 .List();
