@@ -48,9 +48,9 @@ namespace Quarimex.Pos.Converters.Guests
             guest.IsDeleted = guestDto.IsDeleted;
             guest.LastModifiedHash = lastModifiedHash;
             guest.RegisteredDate = guestDto.RegisteredDate;
-            // An existing referrer is only cleared; a referrer id from the server is never copied
-            // here.
-            if (!guestDto.ReferrerId.HasValue)
+            // An existing referrer is only cleared, by a null or empty id; a referrer id from the
+            // server is never copied here.
+            if (!guestDto.ReferrerId.HasValue || guestDto.ReferrerId == Guid.Empty)
             {
                 guest.ReferrerId = new Guid?();
             }
