@@ -380,7 +380,7 @@ and t.dtype in ({0})";
                             .And(() => transaction.Guest == guest)
                             .And(() => ((MoneyWalletTransaction)transaction).Wallet.Id == walletId)
                             .WithSubquery.WhereNotExists(QueryOver.Of<CancelPayFromBalanceTransaction>()
-                                            .Where(cancelTransaction => cancelTransaction.ParentTransaction == transaction)
+                                            .Where(cancelTransaction => cancelTransaction.ParentTransaction.Id == transaction.Id)
                                             .Select(x => 1))
                             .WithSubquery.WhereNotExists(QueryOver.Of<CancelHoldMoneyTransaction>()
                                             .Where(cancelTransaction => cancelTransaction.ParentTransaction.Id == transaction.Id)
