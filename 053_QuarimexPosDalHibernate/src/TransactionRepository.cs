@@ -345,7 +345,7 @@ namespace Quarimex.Pos.Dal.Hibernate
                 .And(() => ((MoneyWalletTransaction)transaction).Wallet.Id == walletId)
                 .WithSubquery
                 .WhereNotExists(QueryOver.Of<CancelPayFromBalanceTransaction>()
-                    .Where(cancelTransaction => cancelTransaction.ParentTransaction == transaction)
+                    .Where(cancelTransaction => cancelTransaction.ParentTransaction.Id == transaction.Id)
                     .Select(x => 1))
                 .WithSubquery
                 .WhereNotExists(QueryOver.Of<CancelHoldMoneyTransaction>()
