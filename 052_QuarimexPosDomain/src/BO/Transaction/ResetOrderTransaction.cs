@@ -8,8 +8,6 @@ namespace Quarimex.Pos.Domain.BO.Transaction
 	/// </summary>
 	public class ResetOrderTransaction : Transaction
 	{
-		public virtual Guid? CertificateId { get; set; }
-
 		public ResetOrderTransaction(PosOrder order, DateTimeOffset createdOn, Guid? terminalGroupId)
 			:base(createdOn, terminalGroupId)
 		{
