@@ -27,7 +27,7 @@ namespace Quarimex.Pos.Domain.BO.Transaction
 	}
 
 	/// <summary>
-	/// Marks a reset of an order. Its CertificateId hides the base property with a separate one.
+	/// Marks a reset of an order.
 	/// </summary>
 	public class ResetOrderTransaction : Transaction
 	{
@@ -47,7 +47,5 @@ namespace Quarimex.Pos.Domain.BO.Transaction
 		/// one.
 		/// </summary>
 		public ResetOrderTransaction() { }
-
-		public virtual Guid? CertificateId { get; set; }
 	}
 }
