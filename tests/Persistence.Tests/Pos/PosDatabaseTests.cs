@@ -119,5 +119,32 @@ namespace Persistence.Tests.Pos
             Assert.Equal(250m, closed.Sum);
             Assert.Equal("Oleg", closed.Guest.Name);
         }
+
+        [Fact]
+        public void CancelledPayAndHoldAreNotPendingWalletPayments()
+        {
+            database.Upgrade();
+            var ids = database.Db.SessionManager.CallTransacted(session =>
+            {
+                var program = Repositories.Program.Add(session, new Program
+                {
+                    Name = "Deposit", IsActive = true, ProgramType = ProgramType.Bonus, ServiceFrom = new DateTime(2026, 1, 1),
+                });
+                var wallet = Repositories.Wallet.Add(session, new Wallet { IsActive = true, Program = program });
+                var guest = Repositories.Guest.Add(session, new Guest { Name = "Vera", Phone = "+70000000002" });
+                var hold = new HoldMoneyTransaction(guest, Guid.NewGuid(), SystemTime.NowOffset, -100m, wallet, null, 300m);
+                Repositories.Transaction.Add(session, hold);
+                Repositories.Transaction.Add(session, new CancelHoldMoneyTransaction(hold, 200m, SystemTime.NowOffset, Guid.NewGuid()));
+                var pay = new PayFromBalanceTransaction(guest, Guid.NewGuid(), SystemTime.NowOffset, wallet, -50m, 300m, null);
+                Repositories.Transaction.Add(session, pay);
+                Repositories.Transaction.Add(session, new CancelPayFromBalanceTransaction(pay, 250m, SystemTime.NowOffset, Guid.NewGuid()));
+                return Tuple.Create(guest.Id, wallet.Id);
+            });
+
+            var pending = database.Db.SessionManager.CallTransacted(session => Repositories.Transaction
+                .GetNotResetNotSentPayFromWalletTransactions(session, Repositories.Guest.GetById(session, ids.Item1), ids.Item2));
+
+            Assert.Empty(pending);
+        }
     }
 }
