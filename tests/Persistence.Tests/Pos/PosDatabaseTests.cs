@@ -146,5 +146,23 @@ namespace Persistence.Tests.Pos
 
             Assert.Empty(pending);
         }
+
+        [Fact]
+        public void DiscountTransactionKeepsItsActionId()
+        {
+            database.Upgrade();
+            var actionId = Guid.NewGuid();
+            var id = database.Db.SessionManager.CallTransacted(session =>
+            {
+                var guest = Repositories.Guest.Add(session, new Guest { Name = "Ilya" });
+                return Repositories.Transaction.Add(session,
+                    new DiscountSumTransaction(SystemTime.NowOffset, guest, Guid.NewGuid(), 15m, Guid.NewGuid(), actionId, null)).Id;
+            });
+
+            var stored = database.Db.SessionManager.CallTransacted(session => Repositories.Transaction.GetById(session, id));
+
+            Assert.Equal(actionId, stored.ActionId);
+            Assert.Equal(actionId, Assert.IsType<DiscountSumTransaction>(stored).ActionId);
+        }
     }
 }
