@@ -164,5 +164,22 @@ namespace Persistence.Tests.Pos
             Assert.Equal(actionId, stored.ActionId);
             Assert.Equal(actionId, Assert.IsType<DiscountSumTransaction>(stored).ActionId);
         }
+
+        [Fact]
+        public void OrderResetKeepsItsCertificate()
+        {
+            database.Upgrade();
+            var certificateId = Guid.NewGuid();
+            var id = database.Db.SessionManager.CallTransacted(session =>
+            {
+                Transaction reset = new ResetOrderTransaction(new PosOrder { Id = Guid.NewGuid() }, SystemTime.NowOffset, null);
+                reset.CertificateId = certificateId;
+                return Repositories.Transaction.Add(session, reset).Id;
+            });
+
+            var stored = database.Db.SessionManager.CallTransacted(session => Repositories.Transaction.GetById(session, id));
+
+            Assert.Equal(certificateId, stored.CertificateId);
+        }
     }
 }
