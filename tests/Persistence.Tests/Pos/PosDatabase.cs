@@ -36,6 +36,11 @@ namespace Persistence.Tests.Pos
         public SqliteTestDatabase Db { get; }
 
         /// <summary>
+        /// The orders repository (LiteDB files in a folder of its own), not yet initialized.
+        /// </summary>
+        public LiteDbOrderRepository Orders => orders;
+
+        /// <summary>
         /// The program's upgrade path: the schema of the mappings, then the POS upgrade scripts.
         /// </summary>
         public void Upgrade()

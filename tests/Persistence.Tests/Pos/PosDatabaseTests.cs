@@ -181,5 +181,20 @@ namespace Persistence.Tests.Pos
 
             Assert.Equal(certificateId, stored.CertificateId);
         }
+
+        [Fact]
+        public void OrderRevisionsKeepRisingWhenEncryptionIsEnabled()
+        {
+            database.Orders.Initialize(null);
+            var order = database.Orders.Add(new PosOrder { Id = Guid.NewGuid(), Number = 7, SumAfterAllDiscounts = 90m });
+            database.Orders.Update(order);
+            database.Orders.Update(order);
+            var revisionBefore = database.Orders.GetLastRevision();
+
+            database.Orders.EnableEncryption("orders-key");
+
+            Assert.True(database.Orders.GetById(order.Id).Revision > revisionBefore);
+            Assert.Equal(90m, database.Orders.GetById(order.Id).SumAfterAllDiscounts);
+        }
     }
 }
