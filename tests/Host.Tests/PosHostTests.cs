@@ -66,6 +66,23 @@ namespace Host.Tests
             Assert.True(host.SessionManager.CallTransacted(session => Repositories.Transaction.IsOrderClosed(session, order.Id)));
         }
 
+        [Fact]
+        public void UpdatedOrderWithTwoLinesWithoutIdsIsStored()
+        {
+            var order = NewOrder();
+            order.Items = new[]
+            {
+                order.Items[0],
+                new OrderItem { ProductCode = "CAKE", ProductName = "Cake", Amount = 1, Sum = 200, SumAfterDiscount = 200, Tags = new string[0] },
+            };
+            var request = new UpdateOrderRequest(order, null, new Guid[0], null, null, ChequeGenerationMode.None, DiscountsMode.Apply);
+
+            var response = host.Post("QuarimexService/updateOrder", request, host.GetAccessToken());
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal(2, Repositories.Order.GetById(order.Id).Items.Count);
+        }
+
         private static CheckinRequest CheckinRequest(Order order) => new CheckinRequest
         {
             AuthData = new AuthData(PosHost.GuestCardTrack, UserSearchScope.Card),
