@@ -430,11 +430,12 @@ WHERE Name = :indexName")
 
         public string GetColumnType(ISession session, string tableName, string columnName)
         {
-            // Throws NullReferenceException at the Type check when the column is not found,
-            // because info is then null.
+            // A column that is not found gives null, as in the SQLite helper.
             var info = session.CreateSQLQuery("SELECT DATA_TYPE as Type, CHARACTER_MAXIMUM_LENGTH as Length FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = :tableName AND COLUMN_NAME = :columnName")
                 .SetString("tableName", session.GetDialect().UnQuote(tableName)).SetString("columnName", session.GetDialect().UnQuote(columnName))
                 .SetResultTransformer(Transformers.AliasToBean<ColumnTypeInfo>()).UniqueResult<ColumnTypeInfo>();
+            if (info == null)
+                return null;
 
             // Only varchar and nvarchar get a length; nvarchar of 50 gives "nvarchar(50)". A max
             // column reports length -1, giving "nvarchar(-1)".
