@@ -546,18 +546,18 @@ namespace jalneLio.Common
         /// <param name="dateTimeFormat"></param>
         /// <returns></returns>
         public static DateTime ToDateTimeUnsafe(this string strDateTime, string dateTimeFormat)
-            => DateTime.Parse(strDateTime, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
+            => DateTime.ParseExact(strDateTime, dateTimeFormat, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
 
         /// <summary>
         /// An empty string gives the default value, but unparsable text still throws.
         /// </summary>
         public static DateTime ToDateTimeSafe(this string strDateTime, string dateTimeFormat, DateTime defaultValue)
-            => strDateTime.IsNullOrEmpty() ? defaultValue : DateTime.Parse(strDateTime, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
+            => strDateTime.IsNullOrEmpty() ? defaultValue : DateTime.ParseExact(strDateTime, dateTimeFormat, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
 
         public static DateTimeOffset ToDateTimeOffsetSafe(this string strDateTime, string dateTimeFormat, DateTimeOffset defaultValue)
             => strDateTime.IsNullOrEmpty()
                     ? defaultValue
-                    : DateTimeOffset.Parse(strDateTime, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
+                    : DateTimeOffset.ParseExact(strDateTime, dateTimeFormat, new DateTimeFormatInfo { FullDateTimePattern = dateTimeFormat });
 
         /// <summary>
         /// Case insensitive

@@ -80,5 +80,46 @@ namespace Engine.Tests
             Assert.Equal(wallet.Id, balanceOperation.BalanceInfo.Wallet.Id);
             Assert.Equal(50m, balanceOperation.Sum);
         }
+
+        [Fact]
+        public void PresentBonusGivesNoMoreGiftsThanTheWalletPaysFor()
+        {
+            var wallet = new WalletInfo(Guid.NewGuid(), "Bonuses", ProgramType.Bonus, true, RefillType.FullSum);
+            pos.Wallets[wallet.Id] = wallet;
+            pos.Balances[wallet.Id] = 100m;
+            var teas = new[] { PosData.Item("tea", 100), PosData.Item("tea", 100), PosData.Item("tea", 100) };
+            var binding = PosData.Binding(PosData.Campaign("a tea for 100 bonuses", wallet.Id),
+                (typeof(PresentBonusAction), "{\"Items\":[{\"Code\":\"tea\"}],\"WithdrawFromWalletOnUse\":true,\"WithdrawalMultiplier\":100}"),
+                (typeof(OrderSumCondition), "{\"OrderSum\":100,\"MultiplicityEnabled\":true}"));
+
+            var (result, _) = new OrderLoyaltyEngine().GetLoyaltyResultWithContext(
+                () => pos.Context(PosData.NewOrder(teas.Append(PosData.Item("cake", 400)).ToArray()), PosData.NewGuest(), null, binding), _ => { });
+
+            Assert.Single(result.Operations.OfType<FreeProductOperation>());
+            Assert.Equal(-100m, Assert.Single(result.Operations.OfType<AddMoneyInWalletOperation>()).Sum);
+        }
+
+        [Fact]
+        public void CommonModifierOfACompoundDoesNotSplitItsComponents()
+        {
+            var pizza = Guid.NewGuid();
+            OrderItem Part(OrderItem.OrderItemType type, string code, decimal amount, decimal sum) => new OrderItem(type, Guid.NewGuid(), pizza, null,
+                code, code, "Food", null, amount, sum, null, null, sum, 0, 0, false);
+            var items = new[]
+            {
+                Part(OrderItem.OrderItemType.CompoundComponent, "margherita", 0.5m, 300),
+                Part(OrderItem.OrderItemType.CompoundComponent, "pepperoni", 0.5m, 200),
+                Part(OrderItem.OrderItemType.CommonModifier, "thin crust", 1, 50),
+            };
+
+            var loyaltyItems = LoyaltyOrderItemConverter.Convert(items, 0.01m, 2);
+
+            foreach (var half in items.Take(2))
+            {
+                var item = Assert.Single(loyaltyItems, i => i.SourceItemId == half.Id);
+                Assert.Equal(0.5m, item.Amount);
+                Assert.Equal(half.SumAfterDiscount, item.SumForDiscounts);
+            }
+        }
     }
 }

@@ -83,6 +83,25 @@ namespace Persistence.Tests.Pos
         }
 
         [Fact]
+        public void OuterCommitAfterCaughtNestedFailureThrowsInsteadOfReportingSuccess()
+        {
+            database.Upgrade();
+            var sessionManager = database.Db.SessionManager;
+
+            Assert.Throws<InvalidOperationException>(() => sessionManager.RunTransacted(session =>
+            {
+                try
+                {
+                    sessionManager.RunTransacted(inner => throw new TimeoutException());
+                }
+                catch (TimeoutException)
+                {
+                }
+                Repositories.Guest.Add(session, new Guest { Name = "Irina" }).Phone = "+70000000002";
+            }));
+        }
+
+        [Fact]
         public void ClosedOrderTransactionIsFoundForExport()
         {
             database.Upgrade();
@@ -99,6 +118,83 @@ namespace Persistence.Tests.Pos
             Assert.Equal(order.Id, closed.OrderId);
             Assert.Equal(250m, closed.Sum);
             Assert.Equal("Oleg", closed.Guest.Name);
+        }
+
+        [Fact]
+        public void CancelledPayAndHoldAreNotPendingWalletPayments()
+        {
+            database.Upgrade();
+            var ids = database.Db.SessionManager.CallTransacted(session =>
+            {
+                var program = Repositories.Program.Add(session, new Program
+                {
+                    Name = "Deposit", IsActive = true, ProgramType = ProgramType.Bonus, ServiceFrom = new DateTime(2026, 1, 1),
+                });
+                var wallet = Repositories.Wallet.Add(session, new Wallet { IsActive = true, Program = program });
+                var guest = Repositories.Guest.Add(session, new Guest { Name = "Vera", Phone = "+70000000002" });
+                var hold = new HoldMoneyTransaction(guest, Guid.NewGuid(), SystemTime.NowOffset, -100m, wallet, null, 300m);
+                Repositories.Transaction.Add(session, hold);
+                Repositories.Transaction.Add(session, new CancelHoldMoneyTransaction(hold, 200m, SystemTime.NowOffset, Guid.NewGuid()));
+                var pay = new PayFromBalanceTransaction(guest, Guid.NewGuid(), SystemTime.NowOffset, wallet, -50m, 300m, null);
+                Repositories.Transaction.Add(session, pay);
+                Repositories.Transaction.Add(session, new CancelPayFromBalanceTransaction(pay, 250m, SystemTime.NowOffset, Guid.NewGuid()));
+                return Tuple.Create(guest.Id, wallet.Id);
+            });
+
+            var pending = database.Db.SessionManager.CallTransacted(session => Repositories.Transaction
+                .GetNotResetNotSentPayFromWalletTransactions(session, Repositories.Guest.GetById(session, ids.Item1), ids.Item2));
+
+            Assert.Empty(pending);
+        }
+
+        [Fact]
+        public void DiscountTransactionKeepsItsActionId()
+        {
+            database.Upgrade();
+            var actionId = Guid.NewGuid();
+            var id = database.Db.SessionManager.CallTransacted(session =>
+            {
+                var guest = Repositories.Guest.Add(session, new Guest { Name = "Ilya" });
+                return Repositories.Transaction.Add(session,
+                    new DiscountSumTransaction(SystemTime.NowOffset, guest, Guid.NewGuid(), 15m, Guid.NewGuid(), actionId, null)).Id;
+            });
+
+            var stored = database.Db.SessionManager.CallTransacted(session => Repositories.Transaction.GetById(session, id));
+
+            Assert.Equal(actionId, stored.ActionId);
+            Assert.Equal(actionId, Assert.IsType<DiscountSumTransaction>(stored).ActionId);
+        }
+
+        [Fact]
+        public void OrderResetKeepsItsCertificate()
+        {
+            database.Upgrade();
+            var certificateId = Guid.NewGuid();
+            var id = database.Db.SessionManager.CallTransacted(session =>
+            {
+                Transaction reset = new ResetOrderTransaction(new PosOrder { Id = Guid.NewGuid() }, SystemTime.NowOffset, null);
+                reset.CertificateId = certificateId;
+                return Repositories.Transaction.Add(session, reset).Id;
+            });
+
+            var stored = database.Db.SessionManager.CallTransacted(session => Repositories.Transaction.GetById(session, id));
+
+            Assert.Equal(certificateId, stored.CertificateId);
+        }
+
+        [Fact]
+        public void OrderRevisionsKeepRisingWhenEncryptionIsEnabled()
+        {
+            database.Orders.Initialize(null);
+            var order = database.Orders.Add(new PosOrder { Id = Guid.NewGuid(), Number = 7, SumAfterAllDiscounts = 90m });
+            database.Orders.Update(order);
+            database.Orders.Update(order);
+            var revisionBefore = database.Orders.GetLastRevision();
+
+            database.Orders.EnableEncryption("orders-key");
+
+            Assert.True(database.Orders.GetById(order.Id).Revision > revisionBefore);
+            Assert.Equal(90m, database.Orders.GetById(order.Id).SumAfterAllDiscounts);
         }
     }
 }

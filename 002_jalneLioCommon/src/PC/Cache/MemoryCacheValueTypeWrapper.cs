@@ -34,7 +34,8 @@ namespace jalneLio.Common.PC.Cache
 
 		public T Get(string key)
 		{
-			return (T)Cache.Get(key);
+			var cached = Cache.Get(key);
+			return cached != null ? (T)cached : default(T);
 		}
 
 		public void Set(string key, T value)
@@ -66,7 +67,11 @@ namespace jalneLio.Common.PC.Cache
 
 			var result = valueFunc();
 
-			Add(key, result);
+			// MemoryCache refuses a null value, so a null result is handed back uncached.
+			if (result != null)
+			{
+				Add(key, result);
+			}
 			
 			return result;
 		}
@@ -82,7 +87,10 @@ namespace jalneLio.Common.PC.Cache
 
 			var result = await valueFunc().ConfigureAwait(false);
 
-			Add(key, result);
+			if (result != null)
+			{
+				Add(key, result);
+			}
 
 			return result;
 		}
