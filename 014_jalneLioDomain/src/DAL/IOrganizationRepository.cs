@@ -362,7 +362,7 @@ namespace jalneLio.Domain.DAL
 		TransitionStatus GetTransitionStatusById(ISession session, Guid organizationId);
 
 		/// <summary>
-		/// см. #119768
+		/// Сохраняет признак IsHosted в организации по CrmId
 		/// </summary>
 		void SetIsHosted(ISession session, string crmId, bool isHosted);
 	}
