@@ -72,7 +72,7 @@ namespace jalneLio.Domain.BO.ScheduledTask
             }
 
             // A null FilterSet is allowed, but an empty one is rejected.
-            if ((object)FilterSet != null && !FilterSet.Filters.Any())
+            if (FilterSet != null && !FilterSet.Filters.Any())
             {
                 throw new ArgumentException(nameof(FilterSet), "FilterSet is not null but doesn't contain filters.");
             }
