@@ -67,12 +67,8 @@ namespace jalneLio.Domain.BO
         {
             get
             {
-                var json = this.SerializedCategories;
-                var res = (json == null
-                    ? null
-                    : json.FromJson<List<GuestCategoryBoInfo>>())
+                return this.SerializedCategories?.FromJson<List<GuestCategoryBoInfo>>()
                     ?? new List<GuestCategoryBoInfo>();
-                return res;
             }
             set
             {
@@ -100,10 +96,7 @@ namespace jalneLio.Domain.BO
         {
             get
             {
-                var json = this.SerializedCardNumbers;
-                var res = json == null
-                    ? null
-                    : json.FromJson<List<GuestMagnetCardBoInfo>>();
+                var res = this.SerializedCardNumbers?.FromJson<List<GuestMagnetCardBoInfo>>();
                 if (res == null)
                 {
                     res = new List<GuestMagnetCardBoInfo>(0);
@@ -155,11 +148,7 @@ namespace jalneLio.Domain.BO
         /// </summary>
         public virtual HashSet<GuestCategoryBoInfo> GetCategoriesAsHashSet()
         {
-            var json = this.SerializedCategories;
-            var res = (json == null
-                ? null
-                : json.FromJson<HashSet<GuestCategoryBoInfo>>()) ?? new HashSet<GuestCategoryBoInfo>();
-            return res;
+            return this.SerializedCategories?.FromJson<HashSet<GuestCategoryBoInfo>>() ?? new HashSet<GuestCategoryBoInfo>();
         }
         #endregion
 

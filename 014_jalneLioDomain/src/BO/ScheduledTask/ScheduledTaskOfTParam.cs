@@ -212,9 +212,8 @@ namespace jalneLio.Domain.BO.ScheduledTask
         {
             get
             {
-                string json = JsonResult;
                 // A null JSON or one that fails to parse gives a fresh TResult instead of null.
-                return ((json == null) ? null : json.FromJsonNewtonsoftOrDefault<TResult>()) ?? new TResult();
+                return JsonResult?.FromJsonNewtonsoftOrDefault<TResult>() ?? new TResult();
             }
         }
 
