@@ -375,7 +375,7 @@ namespace jalneLio.Domain.DAL
 		/// </summary>
 		public static void ResetDistributedCaches(string cacheType)
 		{
-			if (!DALs.CacheByCompanyActions.TryGetValue(cacheType, out var action))
+			if (!CacheByCompanyActions.TryGetValue(cacheType, out var action))
 			{
 				throw new ArgumentOutOfRangeException(nameof(cacheType), cacheType);
 			}
@@ -388,7 +388,7 @@ namespace jalneLio.Domain.DAL
 		/// </summary>
 		public static void Reset(string cacheType, short companyId)
 		{
-			if (!DALs.CacheByCompanyActions.TryGetValue(cacheType, out var action))
+			if (!CacheByCompanyActions.TryGetValue(cacheType, out var action))
 			{
 				throw new ArgumentOutOfRangeException(nameof(cacheType), cacheType);
 			}
