@@ -36,8 +36,8 @@ namespace jalneLio.Service.Misc.Localization
 		/// </summary>
 		private static Dictionary<string, string> GetStringOffsets() => TimeZoneInfo.GetSystemTimeZones()
 			.ToDictionary(
-				pair => pair.Id,
-				pair => GetStringOffset(pair.BaseUtcOffset));
+				zone => zone.Id,
+				zone => GetStringOffset(zone.BaseUtcOffset));
 
 		/// <summary>
 		/// TimeSpan.ToString with "hh\\:mm" writes the absolute hours and minutes with no sign, so
