@@ -107,7 +107,7 @@ namespace jalneLio.Domain.BO
 
 		/// <summary>
 		/// Осуществляет миграцию организации к указанной компании.
-		/// Такая миграция осуществляется при создании компании в рамках задачи CYFN-1314.
+		/// Такая миграция осуществляется при создании компании.
 		/// </summary>
 		/// <param name="company">Компаниия.</param>
 		public virtual void MigrateToCompany(Company company)

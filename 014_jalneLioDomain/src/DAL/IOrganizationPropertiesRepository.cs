@@ -19,7 +19,7 @@ namespace jalneLio.Domain.DAL
 		/// </summary>
 		/// <param name="session">Сессия БД.</param>
 		/// <param name="organizationId">Id организации</param>
-		/// <returns>Объект шаблона смс (для подтверждения чека в AHRKL-9335 с переходных времен)</returns>
+		/// <returns>Объект шаблона смс (для подтверждения чека с переходных времен)</returns>
 		[CanBeNull]
 		SmsTemplateInfo GetSmsTemplateById([NotNull] ISession session, Guid organizationId);
 

@@ -15,7 +15,7 @@ namespace jalneLio.Domain.BO.Counter
 		public virtual Guid SpecificLoginInfoId { get; protected set; }
 
 		[Obsolete(
-			"COR-4715: Hotfix to avoid repetitive requests to SLI table from Synchronization. Should not be used outside of synchronization")]
+			"Hotfix to avoid repetitive requests to SLI table from Synchronization. Should not be used outside of synchronization")]
 		public virtual Guid LoginEntryId { get; set; }
 
 		[UsedImplicitly]

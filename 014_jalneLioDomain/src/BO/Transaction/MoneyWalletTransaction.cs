@@ -46,13 +46,13 @@ namespace jalneLio.Domain.BO.Transaction
 		///</summary>
 		public virtual WalletNotificationType WalletNotificationType { get; set; }
 
-		//MSG-7201 #comment Не сохранять эти данные в базе сервера.
+		// Не сохранять эти данные в базе сервера.
 		[CompanyExportIgnore]
 		public virtual string WalletNotificationText { get; set; }
 
-		//MSG-7201 #comment Не сохранять эти данные в базе сервера.
+		// Не сохранять эти данные в базе сервера.
 		/// <summary>
-		/// MSG-4380 Send Push.
+		/// Send Push.
 		/// Если TRUE - значить при обработке данного события в DAL.Wallet.TransactionDAO.Save
 		/// я разошлю Push с текстом из PushText
 		/// для конкретного PushEndpointId
@@ -60,17 +60,17 @@ namespace jalneLio.Domain.BO.Transaction
 		[CompanyExportIgnore]
 		public virtual bool SendCustomPush { get; set; }
 		
-		//MSG-7201 #comment Не сохранять эти данные в базе сервера.
+		// Не сохранять эти данные в базе сервера.
 		/// <summary>
-		/// MSG-4380 Send Push.
+		/// Send Push.
 		/// Пуш текст сообщения
 		/// </summary>
 		[CompanyExportIgnore]
 		public virtual string? PushText { get; set; }
 		
-		//MSG-7201 #comment Не сохранять эти данные в базе сервера.
+		// Не сохранять эти данные в базе сервера.
 		/// <summary>
-		/// MSG-4380 Send Push.
+		/// Send Push.
 		/// Конкретное устройство для отправки сообщения
 		/// </summary>
 		[CompanyExportIgnore]
