@@ -65,14 +65,12 @@ namespace midaRex.Pos.Synchronization.Services
             {
                 if (value < UniformSynchronizeService.MinimalBatchSize)
                 {
-                    int? nullable = this.lastLoggedFailedBatchSize;
-                    int num = value;
-                    // Nullable comparison: true only when a value was logged before and it equals
-                    // the new one.
-                    if (!(nullable.GetValueOrDefault() == num & nullable.HasValue))
+                    // Nullable comparison: true when no value was logged before or the logged one
+                    // differs from the new one.
+                    if (this.lastLoggedFailedBatchSize != value)
                     {
                         UniformSynchronizeService.log.Warn(string.Format("Attempt to change {0} to {1}, changed to {2} instead.", "BatchSize", value, UniformSynchronizeService.MinimalBatchSize));
-                        this.lastLoggedFailedBatchSize = new int?(value);
+                        this.lastLoggedFailedBatchSize = value;
                     }
                     this.batchSize = UniformSynchronizeService.MinimalBatchSize;
                 }
@@ -96,34 +94,26 @@ namespace midaRex.Pos.Synchronization.Services
                 throw new InvalidOperationException("Pos settings are not specified.");
             try
             {
-                PosSyncMode? nullable1 = new PosSyncMode?();
+                PosSyncMode? mode = null;
                 int num = 1;
                 while (true)
                 {
-                    PosSyncMode? nullable2 = nullable1;
                     // The sync mode is read once and reused on later iterations. If it is still
                     // null, because no organization settings exist yet, it is read again on the
                     // next pass.
-                    PosSyncMode? nullable3 = nullable2 ?? this.TryGetPosSyncMode();
-                    nullable1 = nullable3;
-                    nullable2 = nullable3;
-                    PosSyncMode posSyncMode = PosSyncMode.Bonuses;
-                    if (nullable2.GetValueOrDefault() == posSyncMode & nullable2.HasValue)
+                    mode = mode ?? this.TryGetPosSyncMode();
+                    if (mode == PosSyncMode.Bonuses)
                         this.CreateLinksForUnsentGuests(this.BatchSize);
                     UniformSyncronizationRequestInfo requestBatchInfo;
-                    UniformSynchronizeRequest request = this.CreateSyncRequest(needRecreateDb, nullable3, out requestBatchInfo);
-                    ILogDebug ifDebug = UniformSynchronizeService.log.IfDebug;
-                    if (ifDebug != null)
-                        ifDebug.DebugFormat("Sending sync request #{0} ({1}): {2}. Settings known revision: {3}. Sent revisions: {4}", num, request.CorrelationId, request.Entities, request.Settings.MaxKnownRevision, requestBatchInfo.SentEntitiesInfo.AsString<BatchKnownEntitiesInfo>());
+                    UniformSynchronizeRequest request = this.CreateSyncRequest(needRecreateDb, mode, out requestBatchInfo);
+                    UniformSynchronizeService.log.IfDebug?.DebugFormat("Sending sync request #{0} ({1}): {2}. Settings known revision: {3}. Sent revisions: {4}", num, request.CorrelationId, request.Entities, request.Settings.MaxKnownRevision, requestBatchInfo.SentEntitiesInfo.AsString<BatchKnownEntitiesInfo>());
                     if (request.Entities.Guests.Any<Quarimex.Server.Contracts.Data.Synchronize.Guests.Guest>() && UniformSynchronizeService.log.IsDebugEnabled)
                     {
                         foreach (Quarimex.Server.Contracts.Data.Synchronize.Guests.Guest guest in request.Entities.Guests)
                             UniformSynchronizeService.log.Debug(string.Format("Guest to export: phone: {0}, posId: {1}, mainServerId: {2}", guest.Phone, guest.PosId, guest.MainServerId));
                     }
                     UniformSynchronizeResponse synchronizeResponse = apiAsyncClient.Synchronize(request);
-                    ILogDebug ifDebug1 = UniformSynchronizeService.log.IfDebug;
-                    if (ifDebug1 != null)
-                        ifDebug1.DebugFormat("Received sync response #{0} ({1}): {2}, {3}", num, request.CorrelationId, synchronizeResponse.Entities.ToLog(), synchronizeResponse.Settings.MarketingCampaignsNotNull.Count<MarketingCampaign>());
+                    UniformSynchronizeService.log.IfDebug?.DebugFormat("Received sync response #{0} ({1}): {2}, {3}", num, request.CorrelationId, synchronizeResponse.Entities.ToLog(), synchronizeResponse.Settings.MarketingCampaignsNotNull.Count<MarketingCampaign>());
                     // The export progress and the link status are written in one transaction after
                     // the server accepted the request. If the call throws, nothing is marked as
                     // sent and the same batch goes out again next time.
@@ -145,7 +135,7 @@ namespace midaRex.Pos.Synchronization.Services
                     bool allDataSent = requestBatchInfo.AllDataSent;
                     // When recreating the database, the response is not imported.
                     if (!needRecreateDb)
-                        this.ImportProcessor.ProcessResponse(synchronizeResponse, nullable3);
+                        this.ImportProcessor.ProcessResponse(synchronizeResponse, mode);
                     // Stop only when the server has no more batches to send back and this side has
                     // nothing left to export. When recreating the database, only the export side
                     // matters, because responses are not applied.
@@ -163,7 +153,7 @@ namespace midaRex.Pos.Synchronization.Services
                 if (!this.isFailedSync && this.retryErrors.Any<string>(err => ex.Message.Contains(err)))
                 {
                     this.isFailedSync = true;
-                    this.SessionManager.RunTransacted(new Action<ISession>(ExchangeStateHelper.ResetGuestImportExchangeState));
+                    this.SessionManager.RunTransacted(ExchangeStateHelper.ResetGuestImportExchangeState);
                     this.Log.Warn("Exchange state for import is reset. Retry synchronize ...");
                     this.SynchronizeInternal(needRecreateDb);
                 }
@@ -183,7 +173,7 @@ namespace midaRex.Pos.Synchronization.Services
 
         private PosSyncMode? TryGetPosSyncMode()
         {
-            return this.SessionManager.CallTransacted<OrganizationSettings>(new Func<ISession, OrganizationSettings>(OrganizationSettingsManager.TryGetSettings))?.PosSyncMode;
+            return this.SessionManager.CallTransacted<OrganizationSettings>(OrganizationSettingsManager.TryGetSettings)?.PosSyncMode;
         }
 
         /// <summary>
@@ -262,13 +252,7 @@ namespace midaRex.Pos.Synchronization.Services
             }
             catch (Exception ex)
             {
-                ILog log = this.Log;
-                string str = "Failed to sync guest: ";
-                AuthData authData1 = authData;
-                string text = authData1 != null ? authData1.ToString() : null;
-                string message = str + text;
-                Exception exception = ex;
-                log.Error(message, exception);
+                this.Log.Error("Failed to sync guest: " + authData?.ToString(), ex);
             }
             if (response == null)
             {
@@ -306,7 +290,7 @@ namespace midaRex.Pos.Synchronization.Services
             this.isFailedSync = false;
             this.posMonitoringService.LogOfflineFinish(SystemTime.UtcNow);
             this.PosServerState.SyncExchangeInfo.ApplySuccessExchange(SystemTime.Now);
-            OrganizationSettings organizationSettings = this.SessionManager.CallTransacted<OrganizationSettings>(new Func<ISession, OrganizationSettings>(OrganizationSettingsManager.GetSettings));
+            OrganizationSettings organizationSettings = this.SessionManager.CallTransacted<OrganizationSettings>(OrganizationSettingsManager.GetSettings);
             this.PosServerState.DatabaseEncryptionChanged = organizationSettings.EncryptionEnabled != organizationSettings.LocalDataEncrypted;
         }
 
@@ -317,12 +301,8 @@ namespace midaRex.Pos.Synchronization.Services
         {
             GuestsExchangeState twoWayExchangeState = Quarimex.Pos.Domain.Repositories.ExchangeState.GetOrCreateTwoWayExchangeState<GuestsExchangeState>(session);
             SettingsExchangeState exchangeState = Quarimex.Pos.Domain.Repositories.ExchangeState.GetOrCreateExchangeState<SettingsExchangeState>(session);
-            DateTime? nullable1 = new DateTime?(SystemTime.Now);
-            exchangeState.LastFailDate = nullable1;
-            twoWayExchangeState.LastFailDate = nullable1;
-            bool? nullable4 = new bool?(this.IsProblemProcessingRequest(exception));
-            exchangeState.IsProblemProcessingRequest = nullable4;
-            twoWayExchangeState.IsProblemProcessingRequest = nullable4;
+            twoWayExchangeState.LastFailDate = exchangeState.LastFailDate = SystemTime.Now;
+            twoWayExchangeState.IsProblemProcessingRequest = exchangeState.IsProblemProcessingRequest = this.IsProblemProcessingRequest(exception);
             Quarimex.Pos.Domain.Repositories.ExchangeState.Update(session, twoWayExchangeState);
             Quarimex.Pos.Domain.Repositories.ExchangeState.Update(session, exchangeState);
         }
@@ -362,7 +342,7 @@ namespace midaRex.Pos.Synchronization.Services
             TwoWayExchangeState state = (TwoWayExchangeState)ExchangeStateHelper.GetExchangeState(session, entityType);
             if (state == null)
                 throw new InvalidOperationException(string.Format("Exchange state not found for entity type '{0}'", entityType));
-            return repository.GetNotSentToMainEntities(session, state.ExportedRevision, AbstractSynchronizeService.LastModifiedHashPos, state.LastExportedEntityId, new int?(count)).ToArray<T>();
+            return repository.GetNotSentToMainEntities(session, state.ExportedRevision, AbstractSynchronizeService.LastModifiedHashPos, state.LastExportedEntityId, count).ToArray<T>();
         }
 
         /// <summary>
@@ -479,7 +459,7 @@ namespace midaRex.Pos.Synchronization.Services
             private BatchKnownEntitiesInfo GetBatchInfo(BatchedEntityType type, long revision, Guid lastId)
             {
                 if (this.EntitiesLeft <= 0)
-                    return new BatchKnownEntitiesInfo(type, revision, new Guid?(lastId));
+                    return new BatchKnownEntitiesInfo(type, revision, lastId);
                 return new BatchKnownEntitiesInfo(type, revision);
             }
 
