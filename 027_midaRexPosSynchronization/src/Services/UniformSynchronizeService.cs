@@ -106,14 +106,14 @@ namespace midaRex.Pos.Synchronization.Services
                         this.CreateLinksForUnsentGuests(this.BatchSize);
                     UniformSyncronizationRequestInfo requestBatchInfo;
                     UniformSynchronizeRequest request = this.CreateSyncRequest(needRecreateDb, mode, out requestBatchInfo);
-                    UniformSynchronizeService.log.IfDebug?.DebugFormat("Sending sync request #{0} ({1}): {2}. Settings known revision: {3}. Sent revisions: {4}", num, request.CorrelationId, request.Entities, request.Settings.MaxKnownRevision, requestBatchInfo.SentEntitiesInfo.AsString<BatchKnownEntitiesInfo>());
-                    if (request.Entities.Guests.Any<Quarimex.Server.Contracts.Data.Synchronize.Guests.Guest>() && UniformSynchronizeService.log.IsDebugEnabled)
+                    UniformSynchronizeService.log.IfDebug?.DebugFormat("Sending sync request #{0} ({1}): {2}. Settings known revision: {3}. Sent revisions: {4}", num, request.CorrelationId, request.Entities, request.Settings.MaxKnownRevision, requestBatchInfo.SentEntitiesInfo.AsString());
+                    if (request.Entities.Guests.Any() && UniformSynchronizeService.log.IsDebugEnabled)
                     {
                         foreach (Quarimex.Server.Contracts.Data.Synchronize.Guests.Guest guest in request.Entities.Guests)
                             UniformSynchronizeService.log.Debug(string.Format("Guest to export: phone: {0}, posId: {1}, mainServerId: {2}", guest.Phone, guest.PosId, guest.MainServerId));
                     }
                     UniformSynchronizeResponse synchronizeResponse = apiAsyncClient.Synchronize(request);
-                    UniformSynchronizeService.log.IfDebug?.DebugFormat("Received sync response #{0} ({1}): {2}, {3}", num, request.CorrelationId, synchronizeResponse.Entities.ToLog(), synchronizeResponse.Settings.MarketingCampaignsNotNull.Count<MarketingCampaign>());
+                    UniformSynchronizeService.log.IfDebug?.DebugFormat("Received sync response #{0} ({1}): {2}, {3}", num, request.CorrelationId, synchronizeResponse.Entities.ToLog(), synchronizeResponse.Settings.MarketingCampaignsNotNull.Count());
                     // The export progress and the link status are written in one transaction after
                     // the server accepted the request. If the call throws, nothing is marked as
                     // sent and the same batch goes out again next time.
@@ -121,11 +121,11 @@ namespace midaRex.Pos.Synchronization.Services
                     {
                         ExchangeStateHelper.UpdateExportExchangeState(session, requestBatchInfo);
                         Quarimex.Server.Contracts.Data.Synchronize.Guests.GuestToPosLink[] guestToPosLinks = request.Entities.GuestToPosLinks;
-                        if (!guestToPosLinks.Any<Quarimex.Server.Contracts.Data.Synchronize.Guests.GuestToPosLink>())
+                        if (!guestToPosLinks.Any())
                             return;
                         // Links in this request are marked reported before the confirmed ones are
                         // removed, so they are included in the removal.
-                        Quarimex.Pos.Domain.Repositories.GuestToPosLink.SetReported(session, guestToPosLinks.Select<Quarimex.Server.Contracts.Data.Synchronize.Guests.GuestToPosLink, Guid>(x => x.ServerGuestId));
+                        Quarimex.Pos.Domain.Repositories.GuestToPosLink.SetReported(session, guestToPosLinks.Select(x => x.ServerGuestId));
                         Quarimex.Pos.Domain.Repositories.GuestToPosLink.RemoveReportedConfirmed(session);
                     });
                     // A full round trip succeeded, so any batch size lowered after a timeout goes
@@ -150,7 +150,7 @@ namespace midaRex.Pos.Synchronization.Services
                 // that guests are pulled again. isFailedSync blocks a second retry until a
                 // successful sync clears it in OnSynchronizationSuccess. Any other error, or a
                 // second occurrence, is rethrown.
-                if (!this.isFailedSync && this.retryErrors.Any<string>(err => ex.Message.Contains(err)))
+                if (!this.isFailedSync && this.retryErrors.Any(err => ex.Message.Contains(err)))
                 {
                     this.isFailedSync = true;
                     this.SessionManager.RunTransacted(ExchangeStateHelper.ResetGuestImportExchangeState);
@@ -173,7 +173,7 @@ namespace midaRex.Pos.Synchronization.Services
 
         private PosSyncMode? TryGetPosSyncMode()
         {
-            return this.SessionManager.CallTransacted<OrganizationSettings>(OrganizationSettingsManager.TryGetSettings)?.PosSyncMode;
+            return this.SessionManager.CallTransacted(OrganizationSettingsManager.TryGetSettings)?.PosSyncMode;
         }
 
         /// <summary>
@@ -188,14 +188,14 @@ namespace midaRex.Pos.Synchronization.Services
             this.SessionManager.RunTransacted(session =>
             {
                 IList<Quarimex.Pos.Domain.BO.Guest> unsentGuests = Quarimex.Pos.Domain.Repositories.Guest.GetGuestsWithoutMainServerId(session, batchSizeForLinks);
-                if (unsentGuests.Any<Quarimex.Pos.Domain.BO.Guest>())
+                if (unsentGuests.Any())
                     this.Log.Debug(string.Format("Got {0} unsent guests.", unsentGuests.Count));
                 else
                 {
                     this.Log.Debug("No unsent guests found.");
                     return;
                 }
-                HashSet<Guid> hashSet = Quarimex.Pos.Domain.Repositories.GuestToPosLink.GetAll(session).Select<Quarimex.Pos.Domain.BO.GuestToPosLink, Guid>(x => x.Guest.Id).ToHashSet<Guid>();
+                HashSet<Guid> hashSet = Quarimex.Pos.Domain.Repositories.GuestToPosLink.GetAll(session).Select(x => x.Guest.Id).ToHashSet();
                 foreach (Quarimex.Pos.Domain.BO.Guest guest in unsentGuests)
                 {
                     // This guest is already linked, so it is skipped. Its id is removed from the
@@ -218,7 +218,7 @@ namespace midaRex.Pos.Synchronization.Services
         /// </summary>
         public void AddGuestToSyncQueue(AuthData authData)
         {
-            if (this.syncSingleGuestQueue.Contains<AuthData>(authData))
+            if (this.syncSingleGuestQueue.Contains(authData))
                 return;
             this.syncSingleGuestQueue.Enqueue(authData);
         }
@@ -290,7 +290,7 @@ namespace midaRex.Pos.Synchronization.Services
             this.isFailedSync = false;
             this.posMonitoringService.LogOfflineFinish(SystemTime.UtcNow);
             this.PosServerState.SyncExchangeInfo.ApplySuccessExchange(SystemTime.Now);
-            OrganizationSettings organizationSettings = this.SessionManager.CallTransacted<OrganizationSettings>(OrganizationSettingsManager.GetSettings);
+            OrganizationSettings organizationSettings = this.SessionManager.CallTransacted(OrganizationSettingsManager.GetSettings);
             this.PosServerState.DatabaseEncryptionChanged = organizationSettings.EncryptionEnabled != organizationSettings.LocalDataEncrypted;
         }
 
@@ -313,13 +313,13 @@ namespace midaRex.Pos.Synchronization.Services
         /// </summary>
         private UniformSynchronizeRequest CreateSyncRequest(bool needRecreateDb, PosSyncMode? posSyncMode, out UniformSyncronizationRequestInfo requestBatchInfo)
         {
-            ValueTuple<UniformSynchronizeRequest, UniformSyncronizationRequestInfo> result = this.SessionManager.CallTransacted<ValueTuple<UniformSynchronizeRequest, UniformSyncronizationRequestInfo>>(session =>
+            (UniformSynchronizeRequest, UniformSyncronizationRequestInfo) result = this.SessionManager.CallTransacted(session =>
             {
                 SynchronizeSettingsRequest settingsRequest = UniformSynchronizeService.CreateSettingsRequest(Quarimex.Pos.Domain.Repositories.ExchangeState.GetOrCreateExchangeState<SettingsExchangeState>(session));
                 UniformSynchronizeRequestBuilder builder = this.CreateBatchedRequestBuilder(session, needRecreateDb, posSyncMode);
                 BatchedSynchronizeRequest entities = builder.GetEntities();
                 Quarimex.Server.Contracts.Data.PosSyncMode? serverSyncMode = (Quarimex.Server.Contracts.Data.PosSyncMode?)posSyncMode;
-                return new ValueTuple<UniformSynchronizeRequest, UniformSyncronizationRequestInfo>(new UniformSynchronizeRequest(entities, settingsRequest, this.PosServerState.PosId, serverSyncMode), builder.GetRequestInfo());
+                return (new UniformSynchronizeRequest(entities, settingsRequest, this.PosServerState.PosId, serverSyncMode), builder.GetRequestInfo());
             });
             requestBatchInfo = result.Item2;
             return result.Item1;
@@ -342,7 +342,7 @@ namespace midaRex.Pos.Synchronization.Services
             TwoWayExchangeState state = (TwoWayExchangeState)ExchangeStateHelper.GetExchangeState(session, entityType);
             if (state == null)
                 throw new InvalidOperationException(string.Format("Exchange state not found for entity type '{0}'", entityType));
-            return repository.GetNotSentToMainEntities(session, state.ExportedRevision, AbstractSynchronizeService.LastModifiedHashPos, state.LastExportedEntityId, count).ToArray<T>();
+            return repository.GetNotSentToMainEntities(session, state.ExportedRevision, AbstractSynchronizeService.LastModifiedHashPos, state.LastExportedEntityId, count).ToArray();
         }
 
         /// <summary>
@@ -365,17 +365,17 @@ namespace midaRex.Pos.Synchronization.Services
             UniformSynchronizeRequestBuilder builder = new UniformSynchronizeRequestBuilder(this.BatchSize, knownEntitiesInfo);
             if (posSyncMode == PosSyncMode.Bonuses && builder.Add(UniformSynchronizeService.GetNotExportedGuestToPosLinks(session, builder.EntitiesLeft)))
                 return builder;
-            if (builder.AddGuestsWithCards(session, this.GetExportedEntities<Quarimex.Pos.Domain.BO.Guest>(session, BatchedEntityType.Guest, Quarimex.Pos.Domain.Repositories.Guest, builder.EntitiesLeft)))
+            if (builder.AddGuestsWithCards(session, this.GetExportedEntities(session, BatchedEntityType.Guest, Quarimex.Pos.Domain.Repositories.Guest, builder.EntitiesLeft)))
                 return builder;
-            if (builder.Add(this.GetExportedEntities<Quarimex.Pos.Domain.BO.MagnetCard>(session, BatchedEntityType.MagnetCard, Quarimex.Pos.Domain.Repositories.MagnetCard, builder.EntitiesLeft)))
+            if (builder.Add(this.GetExportedEntities(session, BatchedEntityType.MagnetCard, Quarimex.Pos.Domain.Repositories.MagnetCard, builder.EntitiesLeft)))
                 return builder;
-            if (builder.Add(this.GetExportedEntities<Quarimex.Pos.Domain.BO.UserWallet>(session, BatchedEntityType.UserWallet, Quarimex.Pos.Domain.Repositories.UserWallet, builder.EntitiesLeft)))
+            if (builder.Add(this.GetExportedEntities(session, BatchedEntityType.UserWallet, Quarimex.Pos.Domain.Repositories.UserWallet, builder.EntitiesLeft)))
                 return builder;
             if (builder.Add(session, Quarimex.Pos.Domain.Repositories.Transaction.GetNotExported(session, builder.EntitiesLeft)))
                 return builder;
             // Single throws unless exactly one non-deleted DBVersion row exists. Its id is used as
             // the pos id in client infos.
-            Guid posId = Quarimex.Pos.Domain.Repositories.DBVersion.GetAll(session).Single<DBVersion>(x => !x.IsDeleted).Id;
+            Guid posId = Quarimex.Pos.Domain.Repositories.DBVersion.GetAll(session).Single(x => !x.IsDeleted).Id;
             if (builder.Add(UniformSynchronizeService.GetNotExportedPosClientInfos(session, builder.EntitiesLeft), posId))
                 return builder;
             builder.AllDataSent = true;
@@ -416,7 +416,7 @@ namespace midaRex.Pos.Synchronization.Services
             public UniformSynchronizeRequestBuilder(int batchSize, IEnumerable<BatchKnownEntitiesInfo> knownEntitiesInfo)
             {
                 this.EntitiesLeft = this.batchSize = batchSize;
-                this.knownEntitiesInfo = knownEntitiesInfo.ToArray<BatchKnownEntitiesInfo>();
+                this.knownEntitiesInfo = knownEntitiesInfo.ToArray();
             }
 
             /// <summary>
@@ -426,10 +426,10 @@ namespace midaRex.Pos.Synchronization.Services
             /// </summary>
             public bool Add(ISession session, ICollection<Quarimex.Pos.Domain.BO.Transaction.Transaction> transactionsToAdd)
             {
-                if (!transactionsToAdd.Any<Quarimex.Pos.Domain.BO.Transaction.Transaction>())
+                if (!transactionsToAdd.Any())
                     return false;
                 // Each distinct order is loaded once, even when several transactions share it.
-                this.Add(transactionsToAdd.Where(t => t.OrderId.HasValue).Select(t => t.OrderId.Value).Distinct<Guid>().Select<Guid, PosOrder>(orderId => Quarimex.Pos.Domain.Repositories.Order.GetById(orderId)).ToList<PosOrder>(), session);
+                this.Add(transactionsToAdd.Where(t => t.OrderId.HasValue).Select(t => t.OrderId.Value).Distinct().Select(orderId => Quarimex.Pos.Domain.Repositories.Order.GetById(orderId)).ToList(), session);
                 this.transactions.AddRange(transactionsToAdd);
                 this.EntitiesLeft -= transactionsToAdd.Count;
                 return this.EntitiesLeft <= 0;
@@ -468,7 +468,7 @@ namespace midaRex.Pos.Synchronization.Services
             /// </summary>
             private bool UpdateGeneralStateForNonRevision<T>(ICollection<T> addedEntities, BatchedEntityType type) where T : class
             {
-                if (!addedEntities.Any<T>())
+                if (!addedEntities.Any())
                     return false;
                 this.EntitiesLeft -= addedEntities.Count;
                 // -1 marks the type as sent without a revision to advance.
@@ -483,18 +483,18 @@ namespace midaRex.Pos.Synchronization.Services
 
             public bool Add(ICollection<Quarimex.Pos.Domain.BO.UserWallet> exportedWallets)
             {
-                if (!exportedWallets.Any<Quarimex.Pos.Domain.BO.UserWallet>())
+                if (!exportedWallets.Any())
                     return false;
-                this.userWallets = exportedWallets.Select<Quarimex.Pos.Domain.BO.UserWallet, Quarimex.Server.Contracts.Data.Synchronize.Operational.UserWallet>(x => x.ToApiDto()).ToArray<Quarimex.Server.Contracts.Data.Synchronize.Operational.UserWallet>();
-                return this.UpdateGeneralState<Quarimex.Pos.Domain.BO.UserWallet>(exportedWallets, BatchedEntityType.UserWallet);
+                this.userWallets = exportedWallets.Select(x => x.ToApiDto()).ToArray();
+                return this.UpdateGeneralState(exportedWallets, BatchedEntityType.UserWallet);
             }
 
             public bool Add(ICollection<PosOrder> ordersToAdd, ISession session)
             {
-                if (!ordersToAdd.Any<PosOrder>())
+                if (!ordersToAdd.Any())
                     return false;
-                IDictionary<Guid, Guid?> dictionary = Quarimex.Pos.Domain.Repositories.Guest.GetMainServerIds(session, ordersToAdd.Where<PosOrder>(o => o.GuestId.HasValue).Select<PosOrder, Guid>(o => o.GuestId.Value).ToHashSet<Guid>());
-                this.orders = ordersToAdd.Select<PosOrder, Quarimex.Server.Contracts.Data.Synchronize.Operational.Order>(order =>
+                IDictionary<Guid, Guid?> dictionary = Quarimex.Pos.Domain.Repositories.Guest.GetMainServerIds(session, ordersToAdd.Where(o => o.GuestId.HasValue).Select(o => o.GuestId.Value).ToHashSet());
+                this.orders = ordersToAdd.Select(order =>
                 {
                     // An order without a guest, or whose guest has no main server id, is sent with
                     // a null main guest id.
@@ -502,8 +502,8 @@ namespace midaRex.Pos.Synchronization.Services
                         ? dictionary.GetValueOrDefault<Guid, Guid?>(order.GuestId.Value, null)
                         : null;
                     return order.ToApiDto(mainGuestId);
-                }).ToArray<Quarimex.Server.Contracts.Data.Synchronize.Operational.Order>();
-                return this.UpdateGeneralState<PosOrder>(ordersToAdd, BatchedEntityType.Order);
+                }).ToArray();
+                return this.UpdateGeneralState(ordersToAdd, BatchedEntityType.Order);
             }
 
             /// <summary>
@@ -513,11 +513,11 @@ namespace midaRex.Pos.Synchronization.Services
             /// </summary>
             public bool AddGuestsWithCards(ISession session, Quarimex.Pos.Domain.BO.Guest[] guestsToAdd)
             {
-                if (!guestsToAdd.Any<Quarimex.Pos.Domain.BO.Guest>())
+                if (!guestsToAdd.Any())
                     return false;
-                this.guests = guestsToAdd.Select<Quarimex.Pos.Domain.BO.Guest, Quarimex.Server.Contracts.Data.Synchronize.Guests.Guest>(g => g.ToApiDto(session)).ToArray<Quarimex.Server.Contracts.Data.Synchronize.Guests.Guest>();
-                bool flag = this.UpdateGeneralState<Quarimex.Pos.Domain.BO.Guest>(guestsToAdd, BatchedEntityType.Guest);
-                Guid[] array = guestsToAdd.Where<Quarimex.Pos.Domain.BO.Guest>(g => !g.MainServerId.HasValue).Select<Quarimex.Pos.Domain.BO.Guest, Guid>(g => g.Id).ToArray<Guid>();
+                this.guests = guestsToAdd.Select(g => g.ToApiDto(session)).ToArray();
+                bool flag = this.UpdateGeneralState(guestsToAdd, BatchedEntityType.Guest);
+                Guid[] array = guestsToAdd.Where(g => !g.MainServerId.HasValue).Select(g => g.Id).ToArray();
                 if (array.Length != 0)
                     return this.AddWithoutUpdateGeneralState(Quarimex.Pos.Domain.Repositories.MagnetCard.GetCardsForGuests(session, array));
                 return flag;
@@ -529,30 +529,30 @@ namespace midaRex.Pos.Synchronization.Services
             /// </summary>
             public bool Add(ICollection<Quarimex.Pos.Domain.BO.MagnetCard> magnetCardsToAdd)
             {
-                if (!magnetCardsToAdd.Any<Quarimex.Pos.Domain.BO.MagnetCard>())
+                if (!magnetCardsToAdd.Any())
                     return false;
                 if (this.magnetCards != null)
-                    this.magnetCards = this.magnetCards.Concat<Quarimex.Server.Contracts.Data.Synchronize.Guests.MagnetCard>(magnetCardsToAdd.Where<Quarimex.Pos.Domain.BO.MagnetCard>(c => this.magnetCards.All<Quarimex.Server.Contracts.Data.Synchronize.Guests.MagnetCard>(mc => mc.Id != c.Id)).Select<Quarimex.Pos.Domain.BO.MagnetCard, Quarimex.Server.Contracts.Data.Synchronize.Guests.MagnetCard>(c => c.ToApiDto())).ToArray<Quarimex.Server.Contracts.Data.Synchronize.Guests.MagnetCard>();
+                    this.magnetCards = this.magnetCards.Concat(magnetCardsToAdd.Where(c => this.magnetCards.All(mc => mc.Id != c.Id)).Select(c => c.ToApiDto())).ToArray();
                 else
-                    this.magnetCards = magnetCardsToAdd.Select<Quarimex.Pos.Domain.BO.MagnetCard, Quarimex.Server.Contracts.Data.Synchronize.Guests.MagnetCard>(c => c.ToApiDto()).ToArray<Quarimex.Server.Contracts.Data.Synchronize.Guests.MagnetCard>();
-                return this.UpdateGeneralState<Quarimex.Pos.Domain.BO.MagnetCard>(magnetCardsToAdd, BatchedEntityType.MagnetCard);
+                    this.magnetCards = magnetCardsToAdd.Select(c => c.ToApiDto()).ToArray();
+                return this.UpdateGeneralState(magnetCardsToAdd, BatchedEntityType.MagnetCard);
             }
 
             public bool Add(ICollection<Quarimex.Pos.Domain.BO.PosClientInfo> clientInfos, Guid posId)
             {
-                if (!clientInfos.Any<Quarimex.Pos.Domain.BO.PosClientInfo>())
+                if (!clientInfos.Any())
                     return false;
-                this.posClientInfos = clientInfos.Select<Quarimex.Pos.Domain.BO.PosClientInfo, Quarimex.Server.Contracts.Data.Synchronize.PosClientInfo>(x => x.ToApiDto(posId)).ToArray<Quarimex.Server.Contracts.Data.Synchronize.PosClientInfo>();
-                return this.UpdateGeneralStateForNonRevision<Quarimex.Pos.Domain.BO.PosClientInfo>(clientInfos, BatchedEntityType.PosClientInfo);
+                this.posClientInfos = clientInfos.Select(x => x.ToApiDto(posId)).ToArray();
+                return this.UpdateGeneralStateForNonRevision(clientInfos, BatchedEntityType.PosClientInfo);
             }
 
             public bool Add(ICollection<Quarimex.Pos.Domain.BO.GuestToPosLink> links)
             {
-                if (!links.Any<Quarimex.Pos.Domain.BO.GuestToPosLink>())
+                if (!links.Any())
                     return false;
-                this.guestToPosLinks = links.Select<Quarimex.Pos.Domain.BO.GuestToPosLink, Quarimex.Server.Contracts.Data.Synchronize.Guests.GuestToPosLink>(x => x.ToApiDto()).ToArray<Quarimex.Server.Contracts.Data.Synchronize.Guests.GuestToPosLink>();
+                this.guestToPosLinks = links.Select(x => x.ToApiDto()).ToArray();
                 // The count is taken from the converted array, which has one item per link.
-                return this.UpdateGeneralStateForNonRevision<Quarimex.Server.Contracts.Data.Synchronize.Guests.GuestToPosLink>(this.guestToPosLinks, BatchedEntityType.GuestLink);
+                return this.UpdateGeneralStateForNonRevision(this.guestToPosLinks, BatchedEntityType.GuestLink);
             }
 
             /// <summary>
@@ -561,9 +561,9 @@ namespace midaRex.Pos.Synchronization.Services
             /// </summary>
             private bool AddWithoutUpdateGeneralState(ICollection<Quarimex.Pos.Domain.BO.MagnetCard> magnetCardsToAdd)
             {
-                if (magnetCardsToAdd.Any<Quarimex.Pos.Domain.BO.MagnetCard>())
+                if (magnetCardsToAdd.Any())
                 {
-                    this.magnetCards = magnetCardsToAdd.Select<Quarimex.Pos.Domain.BO.MagnetCard, Quarimex.Server.Contracts.Data.Synchronize.Guests.MagnetCard>(c => c.ToApiDto()).ToArray<Quarimex.Server.Contracts.Data.Synchronize.Guests.MagnetCard>();
+                    this.magnetCards = magnetCardsToAdd.Select(c => c.ToApiDto()).ToArray();
                     this.EntitiesLeft -= magnetCardsToAdd.Count;
                 }
                 return this.EntitiesLeft <= 0;
