@@ -63,16 +63,16 @@ namespace midaRex.Pos.Synchronization.Services
             }
             set
             {
-                if (value < UniformSynchronizeService.MinimalBatchSize)
+                if (value < MinimalBatchSize)
                 {
                     // Nullable comparison: true when no value was logged before or the logged one
                     // differs from the new one.
                     if (this.lastLoggedFailedBatchSize != value)
                     {
-                        UniformSynchronizeService.log.Warn(string.Format("Attempt to change {0} to {1}, changed to {2} instead.", "BatchSize", value, UniformSynchronizeService.MinimalBatchSize));
+                        log.Warn(string.Format("Attempt to change {0} to {1}, changed to {2} instead.", "BatchSize", value, MinimalBatchSize));
                         this.lastLoggedFailedBatchSize = value;
                     }
-                    this.batchSize = UniformSynchronizeService.MinimalBatchSize;
+                    this.batchSize = MinimalBatchSize;
                 }
                 else
                     this.batchSize = value;
@@ -83,7 +83,7 @@ namespace midaRex.Pos.Synchronization.Services
         {
             get
             {
-                return UniformSynchronizeService.log;
+                return log;
             }
         }
 
@@ -106,14 +106,14 @@ namespace midaRex.Pos.Synchronization.Services
                         this.CreateLinksForUnsentGuests(this.BatchSize);
                     UniformSyncronizationRequestInfo requestBatchInfo;
                     UniformSynchronizeRequest request = this.CreateSyncRequest(needRecreateDb, mode, out requestBatchInfo);
-                    UniformSynchronizeService.log.IfDebug?.DebugFormat("Sending sync request #{0} ({1}): {2}. Settings known revision: {3}. Sent revisions: {4}", num, request.CorrelationId, request.Entities, request.Settings.MaxKnownRevision, requestBatchInfo.SentEntitiesInfo.AsString());
-                    if (request.Entities.Guests.Any() && UniformSynchronizeService.log.IsDebugEnabled)
+                    log.IfDebug?.DebugFormat("Sending sync request #{0} ({1}): {2}. Settings known revision: {3}. Sent revisions: {4}", num, request.CorrelationId, request.Entities, request.Settings.MaxKnownRevision, requestBatchInfo.SentEntitiesInfo.AsString());
+                    if (request.Entities.Guests.Any() && log.IsDebugEnabled)
                     {
                         foreach (Quarimex.Server.Contracts.Data.Synchronize.Guests.Guest guest in request.Entities.Guests)
-                            UniformSynchronizeService.log.Debug(string.Format("Guest to export: phone: {0}, posId: {1}, mainServerId: {2}", guest.Phone, guest.PosId, guest.MainServerId));
+                            log.Debug(string.Format("Guest to export: phone: {0}, posId: {1}, mainServerId: {2}", guest.Phone, guest.PosId, guest.MainServerId));
                     }
                     UniformSynchronizeResponse synchronizeResponse = apiAsyncClient.Synchronize(request);
-                    UniformSynchronizeService.log.IfDebug?.DebugFormat("Received sync response #{0} ({1}): {2}, {3}", num, request.CorrelationId, synchronizeResponse.Entities.ToLog(), synchronizeResponse.Settings.MarketingCampaignsNotNull.Count());
+                    log.IfDebug?.DebugFormat("Received sync response #{0} ({1}): {2}, {3}", num, request.CorrelationId, synchronizeResponse.Entities.ToLog(), synchronizeResponse.Settings.MarketingCampaignsNotNull.Count());
                     // The export progress and the link status are written in one transaction after
                     // the server accepted the request. If the call throws, nothing is marked as
                     // sent and the same batch goes out again next time.
@@ -315,7 +315,7 @@ namespace midaRex.Pos.Synchronization.Services
         {
             (UniformSynchronizeRequest, UniformSyncronizationRequestInfo) result = this.SessionManager.CallTransacted(session =>
             {
-                SynchronizeSettingsRequest settingsRequest = UniformSynchronizeService.CreateSettingsRequest(Quarimex.Pos.Domain.Repositories.ExchangeState.GetOrCreateExchangeState<SettingsExchangeState>(session));
+                SynchronizeSettingsRequest settingsRequest = CreateSettingsRequest(Quarimex.Pos.Domain.Repositories.ExchangeState.GetOrCreateExchangeState<SettingsExchangeState>(session));
                 UniformSynchronizeRequestBuilder builder = this.CreateBatchedRequestBuilder(session, needRecreateDb, posSyncMode);
                 BatchedSynchronizeRequest entities = builder.GetEntities();
                 Quarimex.Server.Contracts.Data.PosSyncMode? serverSyncMode = (Quarimex.Server.Contracts.Data.PosSyncMode?)posSyncMode;
@@ -359,11 +359,11 @@ namespace midaRex.Pos.Synchronization.Services
             IEnumerable<BatchKnownEntitiesInfo> knownEntitiesInfo = needRecreateDb
                 ? Array.Empty<BatchKnownEntitiesInfo>()
                 : Enum.GetValues(typeof(BatchedEntityType)).OfType<BatchedEntityType>()
-                    .Except(UniformSynchronizeService.OldBatchedEntityTypes)
+                    .Except(OldBatchedEntityTypes)
                     .Select(type => new { EntityType = type, State = ExchangeStateHelper.GetExchangeState(session, type) })
                     .Select(tes => new BatchKnownEntitiesInfo(tes.EntityType, tes.State.ImportedRevision, tes.State.LastImportedEntityId));
             UniformSynchronizeRequestBuilder builder = new UniformSynchronizeRequestBuilder(this.BatchSize, knownEntitiesInfo);
-            if (posSyncMode == PosSyncMode.Bonuses && builder.Add(UniformSynchronizeService.GetNotExportedGuestToPosLinks(session, builder.EntitiesLeft)))
+            if (posSyncMode == PosSyncMode.Bonuses && builder.Add(GetNotExportedGuestToPosLinks(session, builder.EntitiesLeft)))
                 return builder;
             if (builder.AddGuestsWithCards(session, this.GetExportedEntities(session, BatchedEntityType.Guest, Quarimex.Pos.Domain.Repositories.Guest, builder.EntitiesLeft)))
                 return builder;
@@ -376,7 +376,7 @@ namespace midaRex.Pos.Synchronization.Services
             // Single throws unless exactly one non-deleted DBVersion row exists. Its id is used as
             // the pos id in client infos.
             Guid posId = Quarimex.Pos.Domain.Repositories.DBVersion.GetAll(session).Single(x => !x.IsDeleted).Id;
-            if (builder.Add(UniformSynchronizeService.GetNotExportedPosClientInfos(session, builder.EntitiesLeft), posId))
+            if (builder.Add(GetNotExportedPosClientInfos(session, builder.EntitiesLeft), posId))
                 return builder;
             builder.AllDataSent = true;
             return builder;
