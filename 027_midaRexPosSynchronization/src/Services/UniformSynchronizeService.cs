@@ -95,7 +95,7 @@ namespace midaRex.Pos.Synchronization.Services
             try
             {
                 PosSyncMode? mode = null;
-                int num = 1;
+                int requestCounter = 1;
                 while (true)
                 {
                     // The sync mode is read once and reused on later iterations. If it is still
@@ -106,14 +106,14 @@ namespace midaRex.Pos.Synchronization.Services
                         this.CreateLinksForUnsentGuests(this.BatchSize);
                     UniformSyncronizationRequestInfo requestBatchInfo;
                     UniformSynchronizeRequest request = this.CreateSyncRequest(needRecreateDb, mode, out requestBatchInfo);
-                    log.IfDebug?.DebugFormat("Sending sync request #{0} ({1}): {2}. Settings known revision: {3}. Sent revisions: {4}", num, request.CorrelationId, request.Entities, request.Settings.MaxKnownRevision, requestBatchInfo.SentEntitiesInfo.AsString());
+                    log.IfDebug?.DebugFormat("Sending sync request #{0} ({1}): {2}. Settings known revision: {3}. Sent revisions: {4}", requestCounter, request.CorrelationId, request.Entities, request.Settings.MaxKnownRevision, requestBatchInfo.SentEntitiesInfo.AsString());
                     if (request.Entities.Guests.Any() && log.IsDebugEnabled)
                     {
                         foreach (Quarimex.Server.Contracts.Data.Synchronize.Guests.Guest guest in request.Entities.Guests)
                             log.Debug(string.Format("Guest to export: phone: {0}, posId: {1}, mainServerId: {2}", guest.Phone, guest.PosId, guest.MainServerId));
                     }
                     UniformSynchronizeResponse synchronizeResponse = apiAsyncClient.Synchronize(request);
-                    log.IfDebug?.DebugFormat("Received sync response #{0} ({1}): {2}, {3}", num, request.CorrelationId, synchronizeResponse.Entities.ToLog(), synchronizeResponse.Settings.MarketingCampaignsNotNull.Count());
+                    log.IfDebug?.DebugFormat("Received sync response #{0} ({1}): {2}, {3}", requestCounter, request.CorrelationId, synchronizeResponse.Entities.ToLog(), synchronizeResponse.Settings.MarketingCampaignsNotNull.Count());
                     // The export progress and the link status are written in one transaction after
                     // the server accepted the request. If the call throws, nothing is marked as
                     // sent and the same batch goes out again next time.
@@ -131,7 +131,7 @@ namespace midaRex.Pos.Synchronization.Services
                     // A full round trip succeeded, so any batch size lowered after a timeout goes
                     // back to the configured value.
                     this.BatchSize = this.posSettingsManager.GuestsBatchSize;
-                    ++num;
+                    ++requestCounter;
                     bool allDataSent = requestBatchInfo.AllDataSent;
                     // When recreating the database, the response is not imported.
                     if (!needRecreateDb)
@@ -195,13 +195,13 @@ namespace midaRex.Pos.Synchronization.Services
                     this.Log.Debug("No unsent guests found.");
                     return;
                 }
-                HashSet<Guid> hashSet = Quarimex.Pos.Domain.Repositories.GuestToPosLink.GetAll(session).Select(x => x.Guest.Id).ToHashSet();
+                HashSet<Guid> linkedGuestIds = Quarimex.Pos.Domain.Repositories.GuestToPosLink.GetAll(session).Select(x => x.Guest.Id).ToHashSet();
                 foreach (Quarimex.Pos.Domain.BO.Guest guest in unsentGuests)
                 {
                     // This guest is already linked, so it is skipped. Its id is removed from the
                     // set because each guest appears only once in unsentGuests.
-                    if (hashSet.Contains(guest.Id))
-                        hashSet.Remove(guest.Id);
+                    if (linkedGuestIds.Contains(guest.Id))
+                        linkedGuestIds.Remove(guest.Id);
                     else
                     {
                         Quarimex.Pos.Domain.Repositories.GuestToPosLink.AddLink(session, guest, GuestToPosLinkStatus.NotReported);
@@ -299,12 +299,12 @@ namespace midaRex.Pos.Synchronization.Services
         /// </summary>
         protected override void SaveFailToDB(ISession session, Exception exception)
         {
-            GuestsExchangeState twoWayExchangeState = Quarimex.Pos.Domain.Repositories.ExchangeState.GetOrCreateTwoWayExchangeState<GuestsExchangeState>(session);
-            SettingsExchangeState exchangeState = Quarimex.Pos.Domain.Repositories.ExchangeState.GetOrCreateExchangeState<SettingsExchangeState>(session);
-            twoWayExchangeState.LastFailDate = exchangeState.LastFailDate = SystemTime.Now;
-            twoWayExchangeState.IsProblemProcessingRequest = exchangeState.IsProblemProcessingRequest = this.IsProblemProcessingRequest(exception);
-            Quarimex.Pos.Domain.Repositories.ExchangeState.Update(session, twoWayExchangeState);
-            Quarimex.Pos.Domain.Repositories.ExchangeState.Update(session, exchangeState);
+            GuestsExchangeState guestsExchangeState = Quarimex.Pos.Domain.Repositories.ExchangeState.GetOrCreateTwoWayExchangeState<GuestsExchangeState>(session);
+            SettingsExchangeState settingsExchangeState = Quarimex.Pos.Domain.Repositories.ExchangeState.GetOrCreateExchangeState<SettingsExchangeState>(session);
+            guestsExchangeState.LastFailDate = settingsExchangeState.LastFailDate = SystemTime.Now;
+            guestsExchangeState.IsProblemProcessingRequest = settingsExchangeState.IsProblemProcessingRequest = this.IsProblemProcessingRequest(exception);
+            Quarimex.Pos.Domain.Repositories.ExchangeState.Update(session, guestsExchangeState);
+            Quarimex.Pos.Domain.Repositories.ExchangeState.Update(session, settingsExchangeState);
         }
 
         /// <summary>
@@ -493,13 +493,13 @@ namespace midaRex.Pos.Synchronization.Services
             {
                 if (!ordersToAdd.Any())
                     return false;
-                IDictionary<Guid, Guid?> dictionary = Quarimex.Pos.Domain.Repositories.Guest.GetMainServerIds(session, ordersToAdd.Where(o => o.GuestId.HasValue).Select(o => o.GuestId.Value).ToHashSet());
+                IDictionary<Guid, Guid?> posToMainGuestIds = Quarimex.Pos.Domain.Repositories.Guest.GetMainServerIds(session, ordersToAdd.Where(o => o.GuestId.HasValue).Select(o => o.GuestId.Value).ToHashSet());
                 this.orders = ordersToAdd.Select(order =>
                 {
                     // An order without a guest, or whose guest has no main server id, is sent with
                     // a null main guest id.
                     Guid? mainGuestId = order.GuestId.HasValue
-                        ? dictionary.GetValueOrDefault<Guid, Guid?>(order.GuestId.Value, null)
+                        ? posToMainGuestIds.GetValueOrDefault<Guid, Guid?>(order.GuestId.Value, null)
                         : null;
                     return order.ToApiDto(mainGuestId);
                 }).ToArray();
@@ -516,11 +516,11 @@ namespace midaRex.Pos.Synchronization.Services
                 if (!guestsToAdd.Any())
                     return false;
                 this.guests = guestsToAdd.Select(g => g.ToApiDto(session)).ToArray();
-                bool flag = this.UpdateGeneralState(guestsToAdd, BatchedEntityType.Guest);
-                Guid[] array = guestsToAdd.Where(g => !g.MainServerId.HasValue).Select(g => g.Id).ToArray();
-                if (array.Length != 0)
-                    return this.AddWithoutUpdateGeneralState(Quarimex.Pos.Domain.Repositories.MagnetCard.GetCardsForGuests(session, array));
-                return flag;
+                bool batchFull = this.UpdateGeneralState(guestsToAdd, BatchedEntityType.Guest);
+                Guid[] guestIdsWithoutMainServerId = guestsToAdd.Where(g => !g.MainServerId.HasValue).Select(g => g.Id).ToArray();
+                if (guestIdsWithoutMainServerId.Length != 0)
+                    return this.AddWithoutUpdateGeneralState(Quarimex.Pos.Domain.Repositories.MagnetCard.GetCardsForGuests(session, guestIdsWithoutMainServerId));
+                return batchFull;
             }
 
             /// <summary>
