@@ -331,11 +331,11 @@ namespace midaRex.Pos.Synchronization.Services {
 			posMonitoringService.LogOfflineFinish(SystemTime.UtcNow);
 			PosServerState.SyncExchangeInfo.ApplySuccessExchange(SystemTime.Now);
 
-            var settings2 = SessionManager.CallTransacted(OrganizationSettingsManager.GetSettings);
+            var organizationSettings = SessionManager.CallTransacted(OrganizationSettingsManager.GetSettings);
 
             // This flags a pending database re-encryption when the server's encryption setting
             // differs from the local data state.
-            PosServerState.DatabaseEncryptionChanged = settings2.EncryptionEnabled != settings2.LocalDataEncrypted;
+            PosServerState.DatabaseEncryptionChanged = organizationSettings.EncryptionEnabled != organizationSettings.LocalDataEncrypted;
         }
 
         protected override void SaveFailToDB(ISession session, Exception exception) {
@@ -584,14 +584,14 @@ namespace midaRex.Pos.Synchronization.Services {
                     return false;
                 }
 
-                // Despite the name, these are POS guest ids, used to look up the main server ids.
+                // The POS guest ids of the orders, used to look up the main server ids.
                 // Orders whose guest has no main server id are sent with a null guest id.
-                var mainGuestIdByPosGuestId = ordersToAdd
+                var posGuestIds = ordersToAdd
                     .Where(o => o.GuestId.HasValue)
                     .Select(o => o.GuestId.Value)
                     .ToHashSetOrEmpty();
 
-                var posToMainGuestIds = Repositories.Guest.GetMainServerIds(session, mainGuestIdByPosGuestId);
+                var posToMainGuestIds = Repositories.Guest.GetMainServerIds(session, posGuestIds);
                 
                 this.orders = ordersToAdd.Select(order => OrderConverter.ToApiDto(order, order.GuestId == null ? (Guid?)null : (posToMainGuestIds.TryGetValue(order.GuestId.Value, out var mainGuestId) ? mainGuestId : null))).ToArray();
                 return this.UpdateGeneralState(ordersToAdd, BatchedEntityType.Order);
@@ -603,7 +603,7 @@ namespace midaRex.Pos.Synchronization.Services {
                 }
 
                 this.guests = guestsToAdd.Select(g => GuestConverter.ToApiDto(g, session)).ToArray();
-                var stateUpdated = this.UpdateGeneralState(guestsToAdd, BatchedEntityType.Guest);
+                var batchFull = this.UpdateGeneralState(guestsToAdd, BatchedEntityType.Guest);
                 var guestIdsWithoutMainServerId = guestsToAdd
                     .Where(g => !g.MainServerId.HasValue)
                     .Select(g => g.Id)
@@ -611,7 +611,7 @@ namespace midaRex.Pos.Synchronization.Services {
 
                 // Cards are attached only for guests that the server does not know yet.
                 if (guestIdsWithoutMainServerId.Length == 0) {
-                    return stateUpdated;
+                    return batchFull;
                 }
 
                 var magnetCardsForGuests = Repositories.MagnetCard.GetCardsForGuests(session, guestIdsWithoutMainServerId);
