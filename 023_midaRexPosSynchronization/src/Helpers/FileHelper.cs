@@ -30,16 +30,16 @@ namespace midaRex.Pos.Synchronization.Helpers
         public static FileToSend ReadAndZip(string filePath)
         {          
             using (var fs = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (var mStream = new MemoryStream())
+            using (var memoryStream = new MemoryStream())
             {
                 // leaveOpen is true so the archive can be disposed, writing its central directory,
                 // before the memory stream is read; reading earlier gives an incomplete zip.
-                using (var arch = new ZipArchive(mStream, ZipArchiveMode.Create, true, Encoding.UTF8))
-                using (var srcStream = arch.CreateEntry(Path.GetFileName(fs.Name) ?? "").Open())
+                using (var archive = new ZipArchive(memoryStream, ZipArchiveMode.Create, true, Encoding.UTF8))
+                using (var entryStream = archive.CreateEntry(Path.GetFileName(fs.Name) ?? "").Open())
                 {
-	                fs.CopyTo(srcStream);
+	                fs.CopyTo(entryStream);
                 }
-                return new FileToSend(mStream.ToArray(), Path.GetFileName(fs.Name) + ".zip");
+                return new FileToSend(memoryStream.ToArray(), Path.GetFileName(fs.Name) + ".zip");
             }
         }
     }

@@ -30,18 +30,18 @@ namespace midaRex.Pos.Synchronization.Helpers
             // FileShare.ReadWrite lets the file be read while the logger still holds it open for
             // writing.
             using (var fileSourceStream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (var mstrm = new MemoryStream())
+            using (var memoryStream = new MemoryStream())
             {
                 // leaveOpen is true so the memory stream survives disposing the archive; the
                 // archive must be disposed before ToArray, or the zip central directory is not yet
                 // written.
-                using (var zip = new ZipArchive(mstrm, ZipArchiveMode.Create, true, Encoding.UTF8))
-                using (var zfile = zip.CreateEntry(Path.GetFileName(fileSourceStream.Name) ?? "").Open())
-                    fileSourceStream.CopyTo(zfile);
+                using (var zip = new ZipArchive(memoryStream, ZipArchiveMode.Create, true, Encoding.UTF8))
+                using (var entryStream = zip.CreateEntry(Path.GetFileName(fileSourceStream.Name) ?? "").Open())
+                    fileSourceStream.CopyTo(entryStream);
 
                 // The upload name keeps the original extension and appends ".zip", e.g.
                 // "midaRex-full.log" becomes "midaRex-full.log.zip".
-                return new FileToSend(mstrm.ToArray(), Path.GetFileName(fileSourceStream.Name) + ".zip");
+                return new FileToSend(memoryStream.ToArray(), Path.GetFileName(fileSourceStream.Name) + ".zip");
             }
         }
 
