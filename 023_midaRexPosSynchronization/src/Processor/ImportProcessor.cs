@@ -1029,9 +1029,9 @@ namespace midaRex.Pos.Synchronization.Processor
 
             if (!existingCounter)
             {
-                var boObj = new LoyaltyCounter(counter.CounterId, counter.Period);
+                var loyaltyCounter = new LoyaltyCounter(counter.CounterId, counter.Period);
 
-                Repositories.LoyaltyCounter.Add(session, boObj);
+                Repositories.LoyaltyCounter.Add(session, loyaltyCounter);
             }
         }
 

@@ -61,10 +61,10 @@ namespace midaRex.Pos.Synchronization.Helpers
                 var response = httpClient.GetAsync(uri, cancellationTokenSource.Token).Result;
                 if (response.IsSuccessStatusCode)
                 {
-                    string dateTimeString = response.Content.ReadAsStringAsync().Result;
+                    string responseContent = response.Content.ReadAsStringAsync().Result;
                     response.EnsureSuccessStatusCode();
                     // The body is a JSON number of ticks, not a date string.
-                    long ticks = dateTimeString.FromJson<long>();
+                    long ticks = responseContent.FromJson<long>();
                     return ticks;
                 }
 
