@@ -58,25 +58,25 @@ namespace Brarovo.Troubleshooter.Core.DataCollectors
         }
 
         /// <summary>
-        /// Despite its name, transactionsPath is also given the server events folder. parameters
+        /// sourcePath is the transactions folder or the server events folder. parameters
         /// and zipFile are not null-checked here.
         /// </summary>
         private void AddFiles(
             [NotNull] CollectorParameters parameters,
             [NotNull] ZipArchive zipFile,
-            [NotNull] string transactionsPath,
+            [NotNull] string sourcePath,
             [NotNull] string userName,
             [NotNull]string folderInArchive)
         {
-            if (transactionsPath == null)
-                throw new ArgumentNullException("transactionsPath");
+            if (sourcePath == null)
+                throw new ArgumentNullException("sourcePath");
             if (userName == null)
                 throw new ArgumentNullException("userName");
             if (folderInArchive == null)
                 throw new ArgumentNullException("folderInArchive");
 
             // The filter runs lazily when AddFiles enumerates the files.
-            var files = Directory.GetFiles(transactionsPath)
+            var files = Directory.GetFiles(sourcePath)
                     .Where(filePath => FileHelper.CheckFileName(parameters, filesPattern, Path.GetFileName(filePath)));
 
             var destinationPath = Path.Combine(userName, CashServerFolder, folderInArchive);
