@@ -151,14 +151,14 @@ namespace Brarovo.Troubleshooter.Core
 			Log.Info( @"Start collecting data" );
 			var usersHelper = new UsersHelper();
 			var collectorParameters = new CollectorParameters( request.FromDate, request.ToDate );
-			var collectorsToString = new List<ICollector>();
+			var selectedCollectors = new List<ICollector>();
 			var allCollectors = GetCollectors();
 			// Unknown collector ids are silently ignored.
 			foreach ( var id in request.DataCollectorsId )
 			{
 				if ( allCollectors.ContainsKey( id ) )
 				{
-					collectorsToString.Add( allCollectors[ id ] );
+					selectedCollectors.Add( allCollectors[ id ] );
 				}
 			}
 			var zipStream = new MemoryStream();
@@ -166,7 +166,7 @@ namespace Brarovo.Troubleshooter.Core
 			// writes the zip central directory, so the stream is complete only after this block.
 			using ( var zipFile = new ZipArchive( zipStream, ZipArchiveMode.Create, leaveOpen : true ) )
 			{
-				var aggregateCollector = new AggregateCollector( collectorsToString );
+				var aggregateCollector = new AggregateCollector( selectedCollectors );
 				aggregateCollector.Collect( usersHelper, collectorParameters, zipFile );
 			}
 			// Rewound so the caller reads the archive from its start.
@@ -257,9 +257,9 @@ namespace Brarovo.Troubleshooter.Core
 					var buffer = new byte[computerNameLength + 8];
 					Encoding.UTF8.GetBytes(computerName, 0, computerName.Length, buffer, 8);
 					//8-байтный буфер, первые 4 байта - адрес частной сети, вторые 4 байта - длина компьютерного имени
-					var computerInfoByte = BitConverter.GetBytes( computerNameLength );
+					var computerNameLengthBytes = BitConverter.GetBytes( computerNameLength );
 					// BitConverter uses machine byte order, which is little-endian on Windows.
-					Array.Copy( computerInfoByte, 0, buffer, 4, 4 );
+					Array.Copy( computerNameLengthBytes, 0, buffer, 4, 4 );
 					// WaitOne returns true when the event is set, which ends the loop. A timeout
 					// means another announcement is due.
 					while ( !pauseEvent.WaitOne( multicastPeriod ) )
