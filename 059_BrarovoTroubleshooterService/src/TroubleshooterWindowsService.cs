@@ -59,8 +59,8 @@ namespace Brarovo.Troubleshooter.Service
             // Only the format is checked here. A parsable number outside 0–65535 is kept as it is.
             if (configUdpPort == null || !int.TryParse(configUdpPort, out udpPortWithDefValue))
             {
-                Log.WarnFormat("Invalid AnnounceMulticastPort from current application's default configuration. Setting default value = {0}", 8511);
-                multicastPort = 8511;
+                Log.WarnFormat("Invalid AnnounceMulticastPort from current application's default configuration. Setting default value = {0}", TroubleshooterWcfService.DefaultMulticastPort);
+                multicastPort = TroubleshooterWcfService.DefaultMulticastPort;
             }
             else
             {
@@ -72,14 +72,14 @@ namespace Brarovo.Troubleshooter.Service
                 !IPAddress.TryParse(configAnnounceMulticastIpAddress, out multicastIpAddress))
             {
                 Log.WarnFormat(
-                    "Invalid AnnounceMulticastIPAddress from current application's default configuration. Setting default value = {0}", "224.7.8.9");
-                multicastIpAddress = IPAddress.Parse("224.7.8.9");
+                    "Invalid AnnounceMulticastIPAddress from current application's default configuration. Setting default value = {0}", TroubleshooterWcfService.DefaultMulticastIpAddress);
+                multicastIpAddress = IPAddress.Parse(TroubleshooterWcfService.DefaultMulticastIpAddress);
             }
             else if (!multicastIpAddress.IsMulticastIpv4())
             {
                 Log.WarnFormat(
-                    "AnnounceMulticastIPAddress from current application's default configuration not multicast ipv4 address. Setting default value = {0}", "224.7.8.9");
-                multicastIpAddress = IPAddress.Parse("224.7.8.9");
+                    "AnnounceMulticastIPAddress from current application's default configuration not multicast ipv4 address. Setting default value = {0}", TroubleshooterWcfService.DefaultMulticastIpAddress);
+                multicastIpAddress = IPAddress.Parse(TroubleshooterWcfService.DefaultMulticastIpAddress);
             }
 
             wcfServiceWorkingThread = new Thread(TroubleshooterThread);
