@@ -55,16 +55,16 @@ namespace Brarovo.Troubleshooter.Service
             }
 
             string configUdpPort = ConfigurationManager.AppSettings["AnnounceMulticastPort"];
-            int udpPortWithDefValue;
+            int parsedPort;
             // Only the format is checked here. A parsable number outside 0–65535 is kept as it is.
-            if (configUdpPort == null || !int.TryParse(configUdpPort, out udpPortWithDefValue))
+            if (configUdpPort == null || !int.TryParse(configUdpPort, out parsedPort))
             {
                 Log.WarnFormat("Invalid AnnounceMulticastPort from current application's default configuration. Setting default value = {0}", TroubleshooterWcfService.DefaultMulticastPort);
                 multicastPort = TroubleshooterWcfService.DefaultMulticastPort;
             }
             else
             {
-                multicastPort = udpPortWithDefValue;
+                multicastPort = parsedPort;
             }
 
             string configAnnounceMulticastIpAddress = ConfigurationManager.AppSettings["AnnounceMulticastIPAddress"];

@@ -39,7 +39,7 @@ namespace Brarovo.Troubleshooter.Service
         /// </remarks>
         public static void WaitForPendingOperation([NotNull] ServiceBase service, [NotNull] Task threadBody)
         {
-            DateTime now = DateTime.Now;
+            DateTime start = DateTime.Now;
 
             do
             {
@@ -53,7 +53,7 @@ namespace Brarovo.Troubleshooter.Service
                 // is pending with the service control manager.
                 service.RequestAdditionalTime((int)PendingOperationAdditionalTime.TotalMilliseconds);
 
-            } while (DateTime.Now.Subtract(now) <= PendingOperationTimeout);
+            } while (DateTime.Now.Subtract(start) <= PendingOperationTimeout);
 
             // Exits the whole process with code 1 rather than throwing, so a hung task cannot keep
             // the service stuck in a pending state.
@@ -67,21 +67,21 @@ namespace Brarovo.Troubleshooter.Service
         public static void RunAsServiceOrConsole<T>()
             where T : ServiceWithStartCancellation, new()
         {
-            string serviceLoader = typeof(T).Name;
+            string serviceTypeName = typeof(T).Name;
 
             try
             {
-                T serviceLoaderInstance = new T();
+                T service = new T();
 
                 // Mono reports UserInteractive false always; outside Windows the console is the way to run.
                 if (Environment.UserInteractive || Environment.OSVersion.Platform == PlatformID.Unix)
                 {
                     Console.Error.WriteLine();
                     Console.WriteLine();
-                    Log.InfoFormat("Start {0} as console at {1}", serviceLoader, DateTime.Now);
-                    serviceLoaderInstance.DoStart();
+                    Log.InfoFormat("Start {0} as console at {1}", serviceTypeName, DateTime.Now);
+                    service.DoStart();
 
-                    Log.InfoFormat("{0} started. Enter 'stop' to exit..", serviceLoader);
+                    Log.InfoFormat("{0} started. Enter 'stop' to exit..", serviceTypeName);
 
                     // Only the exact, case-sensitive line "stop" ends the loop. When input is
                     // closed, ReadLine returns null at once: the service goes on running and input
@@ -93,19 +93,19 @@ namespace Brarovo.Troubleshooter.Service
                             Thread.Sleep(1000);
                     }
 
-                    serviceLoaderInstance.DoStop();
+                    service.DoStop();
                 }
                 else
                 {
-                    Log.InfoFormat("Start {0} as service at {1}", serviceLoader, DateTime.Now);
-                    ServiceBase.Run(serviceLoaderInstance);
+                    Log.InfoFormat("Start {0} as service at {1}", serviceTypeName, DateTime.Now);
+                    ServiceBase.Run(service);
                 }
             }
             catch (Exception exception)
             {
                 // Any exception from construction, start or stop is caught and logged only at Info
                 // level, and the process then exits normally.
-                Log.InfoFormat("Unexpected {0} service error: {1}", serviceLoader, exception);
+                Log.InfoFormat("Unexpected {0} service error: {1}", serviceTypeName, exception);
             }
         }
     }
