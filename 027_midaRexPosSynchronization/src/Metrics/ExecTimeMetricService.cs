@@ -18,11 +18,11 @@ namespace midaRex.Pos.Synchronization.Metrics
             ExecTimeData execTimeData;
             if (!byCache)
             {
-                execTimeData = execTimeNoCache.GetOrAdd(operationName, (string on) => new ExecTimeData());
+                execTimeData = execTimeNoCache.GetOrAdd(operationName, on => new ExecTimeData());
             }
             else
             {
-                execTimeData = execTimeByCache.GetOrAdd(operationName, (string on) => new ExecTimeData());
+                execTimeData = execTimeByCache.GetOrAdd(operationName, on => new ExecTimeData());
             }
             // Count and time are two separate increments on a shared object, so a reader between
             // them can see one without the other.
