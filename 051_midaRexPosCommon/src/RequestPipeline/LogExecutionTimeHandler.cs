@@ -47,7 +47,7 @@ namespace midaRex.Pos.Common.RequestPipeline
             // The callback fires when the timing scope is disposed, so execTime is only meaningful
             // after the using block ends; it stays 0 if the inner handler throws before disposal
             // reaches it.
-            using (this.log.LogExecutionTime(this.operationName, (Action<long>)(et => execTime = et)))
+            using (this.log.LogExecutionTime(this.operationName, et => execTime = et))
                 tuple = this.innerHandler.Handle(request);
             // The metric is recorded for every call, processed or not; only the response part of
             // the tuple is returned to the caller.
@@ -59,7 +59,7 @@ namespace midaRex.Pos.Common.RequestPipeline
                 // The monitoring event is written in its own transaction on a background task, so
                 // the caller never waits for the database write and a failure there does not reach
                 // the response.
-                Task.Factory.StartLong((Action) (() => this.sessionManager.RunTransacted(session =>
+                Task.Factory.StartLong(() => this.sessionManager.RunTransacted(session =>
                 {
                     var info = new LongExecutionTimeEvent()
                     {
@@ -68,7 +68,7 @@ namespace midaRex.Pos.Common.RequestPipeline
                     };
 
                     Quarimex.Pos.Domain.Repositories.MonitoringEvent.Add(session, new MonitoringEvent(EventType.LongExecutionTimeEvent, info.ToJson()));
-                })));
+                }));
             }
             
             return tuple.response;

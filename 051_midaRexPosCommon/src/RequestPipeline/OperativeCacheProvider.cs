@@ -30,12 +30,12 @@ namespace midaRex.Pos.Common.RequestPipeline
             // One cache exists per request type and response type pair, created on first use with
             // the shared TTL; the cast assumes the stored cache was made for this TResponse, which
             // the key guarantees.
-            return ((OperativeCache<TResponse>) this.caches.GetOrAdd((typeof(TRequest), typeof(TResponse)), (Func<(Type requestType, Type responseType), IOrderDependentCache>)(_ => (IOrderDependentCache) new OperativeCache<TResponse>(this.cacheTtl)))).TryGetCachedResponse((IPosCachedRequest)request, out cachedResponse);
+            return ((OperativeCache<TResponse>) this.caches.GetOrAdd((typeof(TRequest), typeof(TResponse)), _ => new OperativeCache<TResponse>(this.cacheTtl))).TryGetCachedResponse(request, out cachedResponse);
         }
 
         public TResponse Set<TResponse, TRequest>(TRequest request, TResponse response) where TRequest : IPosCachedRequest
         {
-            ((OperativeCache<TResponse>) this.caches.GetOrAdd((typeof(TRequest), typeof(TResponse)), (Func<(Type requestType, Type responseType), IOrderDependentCache>) (_ => new OperativeCache<TResponse>(this.cacheTtl)))).Set(request, response);
+            ((OperativeCache<TResponse>) this.caches.GetOrAdd((typeof(TRequest), typeof(TResponse)), _ => new OperativeCache<TResponse>(this.cacheTtl))).Set(request, response);
             return response;
         }
 
@@ -43,7 +43,7 @@ namespace midaRex.Pos.Common.RequestPipeline
         {
             // A snapshot is taken so caches added concurrently do not disturb the enumeration;
             // every cache receives the request whatever its type pair.
-            foreach (IOrderDependentCache cache in this.caches.Values.ToArray<IOrderDependentCache>())
+            foreach (IOrderDependentCache cache in this.caches.Values.ToArray())
                 cache.Remove(request);
         }
 
@@ -111,7 +111,7 @@ namespace midaRex.Pos.Common.RequestPipeline
         {
             // Snapshot of the caches at call time; caches created during the reset are not
             // cleared.
-            Array.ForEach<IOrderDependentCache>(this.caches.Values.ToArray<IOrderDependentCache>(), (Action<IOrderDependentCache>) (x => x.Reset()));
+            Array.ForEach(this.caches.Values.ToArray(), x => x.Reset());
         }
     }
 }

@@ -63,7 +63,7 @@ namespace midaRex.Pos.Common.RequestPipeline
             // no stray space; with both missing it becomes an empty string.
             registerGuestPipeline.Handle(
                 request, 
-                string.Format("{0} {1}", (object) request.Name, (object) request.Surname).Trim(), 
+                string.Format("{0} {1}", request.Name, request.Surname).Trim(), 
                 request.PhoneNumber,
                 " ", 
                 request.Comment,
