@@ -104,11 +104,11 @@ namespace midaRex.Pos.Common
 			var customCounterSettingsOperator = new QuarimexPosCustomCounterSettingsOperator(session);
 
 			loyaltyOperatorsContainer = new LoyaltyOperatorsContainer(
-				(IWalletOperator)walletOperator,
-				(ITransactionsOperator)transactionsOperator,
-				(ICounterOperator<CounterMetric, decimal>)guestCounterOperator,
-				(ICounterOperator<Guid, decimal>)loyaltyProgramCounterOperator,
-				(ICounterOperator<CounterMetric, decimal>)userWalletCounterOperator,
+				walletOperator,
+				transactionsOperator,
+				guestCounterOperator,
+				loyaltyProgramCounterOperator,
+				userWalletCounterOperator,
 				customCounterSettingsOperator,
 				magnetCardOperator);
 

@@ -139,7 +139,7 @@ namespace Quarimex.Pos.Host
                 return null;
             }
             var certificate = Repositories.Certificate.GetById(session, order.CertificateId.Value);
-            return new LoyaltyProgramEngine.Context.Certificate(certificate.Id, certificate.Number, (Guid?)certificate.Series?.Id);
+            return new LoyaltyProgramEngine.Context.Certificate(certificate.Id, certificate.Number, certificate.Series?.Id);
         }
 
         /// <summary>

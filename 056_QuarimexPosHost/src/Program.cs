@@ -60,7 +60,7 @@ namespace Quarimex.Pos.Host
             using (var container = DiHelper.BuildContainer(RegisterAssembly))
             using (var scope = container.BeginMainScope().SetScopeLocatorProvider())
             {
-                WindowsServiceHelper.RunAsServiceOrConsole(new QuarimexService((ILifetimeScope)scope));
+                WindowsServiceHelper.RunAsServiceOrConsole(new QuarimexService(scope));
             }
         }
 

@@ -28,9 +28,9 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
         public static void UpdateActionsAndConditions(IEnumerable<MarketingCampaignCondition> conditions, IEnumerable<MarketingCampaignAction> actions)
         {
             foreach (var conditionDescription in conditions)
-                ((ICondition)GetCondition(conditionDescription)).Settings.FromString(conditionDescription.Settings);
+                GetCondition(conditionDescription).Settings.FromString(conditionDescription.Settings);
             foreach (var actionDescription in actions)
-                ((IAction)GetAction(actionDescription)).Settings.FromString(actionDescription.Settings);
+                GetAction(actionDescription).Settings.FromString(actionDescription.Settings);
         }
 
         public static IRegistrationCondition GetCondition(MarketingCampaignCondition conditionDescription)
@@ -41,8 +41,8 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
             lock (ConditionsCache)
             {
                 result = RegistrationEngineItemFactory.Instance.GetCondition(conditionDescription.Id, conditionDescription.TypeName, conditionDescription.Settings);
-                ((ICondition)result).Settings.FromString(conditionDescription.Settings);
-                ((ICondition)result).Id = conditionDescription.Id;
+                result.Settings.FromString(conditionDescription.Settings);
+                result.Id = conditionDescription.Id;
                 ConditionsCache[conditionDescription.Id] = result;
             }
             return result;
@@ -56,8 +56,8 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
             lock (ActionsCache)
             {
                 result = RegistrationEngineItemFactory.Instance.GetAction(actionDescription.Id, actionDescription.TypeName, actionDescription.Settings);
-                ((IAction)result).Settings.FromString(actionDescription.Settings);
-                ((IAction)result).Id = actionDescription.Id;
+                result.Settings.FromString(actionDescription.Settings);
+                result.Id = actionDescription.Id;
                 ActionsCache[actionDescription.Id] = result;
             }
             return result;
