@@ -521,7 +521,7 @@ namespace midaRex.Pos.Common.Services
 			}
 			// An order passes if at least one item carries the series product code; an order with
 			// no items always fails here.
-			if (order.Items.All((OrderItem x) => x.ProductCode != series.ProductCode))
+			if (order.Items.All(x => x.ProductCode != series.ProductCode))
 			{
 				throw new BusinessProcessException($"Order doesn't contain products with code {series.ProductCode} required to activate certificate {certificate}.", Resources.OrderDoesntContainProductsRequiredToActivateCertificate);
 			}

@@ -130,7 +130,7 @@ namespace midaRex.Pos.Common.Services
 
 				var protocol = ClientProtocol.Max;
 				if (!string.IsNullOrEmpty(clientProtocol)) {
-					if (!EnumUtils.TryParseAndCheck<ClientProtocol>(clientProtocol, out protocol) || protocol > CommonConstants.CurrentClientProtocol) {
+					if (!EnumUtils.TryParseAndCheck(clientProtocol, out protocol) || protocol > CommonConstants.CurrentClientProtocol) {
 						throw new ApiException($"Wrong client protocol version [{clientProtocol}]. Highest supported version is [{CommonConstants.CurrentClientProtocol}].", HttpStatusCode.ExpectationFailed);
 					}
 				}
@@ -235,7 +235,7 @@ namespace midaRex.Pos.Common.Services
 
 		private static PosClientType GetPosClientType(string clientType) {
 			var result = PosClientType.Unknown;
-			if (!string.IsNullOrEmpty(clientType) && !EnumUtils.TryParseAndCheck<PosClientType>(clientType, out result)) {
+			if (!string.IsNullOrEmpty(clientType) && !EnumUtils.TryParseAndCheck(clientType, out result)) {
 				Log.Warn("Wrong client type (" + clientType + ") specified in request.");
 			}
 			return result;
