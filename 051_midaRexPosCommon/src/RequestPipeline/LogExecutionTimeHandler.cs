@@ -52,9 +52,8 @@ namespace midaRex.Pos.Common.RequestPipeline
             // The metric is recorded for every call, processed or not; only the response part of
             // the tuple is returned to the caller.
             this.execTimeMetricService.AddExecTimeMetric(this.operationName, execTime, tuple.operationProcessed);
-            // Calls taking 3000 ms or more also produce a monitoring event; the literal matches
-            // LongCallTimeThreshold, so both must change together.
-            if (execTime >= 3000L)
+            // Calls taking LongCallTimeThreshold (3000 ms) or more also produce a monitoring event.
+            if (execTime >= LongCallTimeThreshold)
             {
                 // The monitoring event is written in its own transaction on a background task, so
                 // the caller never waits for the database write and a failure there does not reach
