@@ -73,8 +73,8 @@ namespace Quarimex.Pos.Host
                 var endpoint = request.Properties[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
                 string clientAddress = endpoint?.Address ?? "undefined";
                 var clientUserAgent = httpRequestProperties.Headers[HttpRequestHeader.UserAgent];
-                PosAmbientContext.SetIfHasValue("clientAddress", clientAddress);
-                PosAmbientContext.SetIfHasValue("clientUserAgent", clientUserAgent);
+                PosAmbientContext.SetIfHasValue(PosAmbientContext.ClientAddressPropertyName, clientAddress);
+                PosAmbientContext.SetIfHasValue(PosAmbientContext.ClientUserAgentPropertyName, clientUserAgent);
                 // The return value becomes the correlation state passed to BeforeSendReply. That
                 // method ignores it, so the empty string here and the token below have no effect
                 // on the reply.
@@ -101,7 +101,7 @@ namespace Quarimex.Pos.Host
 
             // Later code on this thread reads the caller's terminal from here. The value is
             // overwritten on every authorized call.
-            PosAmbientContext.SetValue("terminalId", acTkn.TerminalId);
+            PosAmbientContext.SetValue(PosAmbientContext.TerminalIdPropertyName, acTkn.TerminalId);
 
             return accessToken;
         }

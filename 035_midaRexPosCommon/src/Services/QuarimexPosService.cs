@@ -196,14 +196,14 @@ namespace midaRex.Pos.Common.Services
 		/// one built from the client address, or the user name, plus the hash of the user agent.
 		/// </summary>
 		private static string CreateTerminalId(string terminalId, PosClientType type, string userName) {
-			var clientUserAgent = ThreadLocalCollection.GetValueOrDefault("clientUserAgent");
+			var clientUserAgent = ThreadLocalCollection.GetValueOrDefault(ThreadLocalCollection.ClientUserAgentPropertyName);
 			if (type == PosClientType.BraratroOffice) {
 				if (terminalId == null) {
 					throw new ApiException("Unrecognized or empty braratroOffice terminalId.", HttpStatusCode.ExpectationFailed);
 				}
 
 				var terminal = Uri.UnescapeDataString(terminalId).FromBase64();
-				ThreadLocalCollection.SetValue("clientUserAgent", terminal);
+				ThreadLocalCollection.SetValue(ThreadLocalCollection.ClientUserAgentPropertyName, terminal);
 
 				if (clientUserAgent != null) {
 					Log.Warn("BraratroOffice terminal sent non-empty UserAgent value: " + clientUserAgent + ", terminal: " + terminal + ".");
@@ -212,7 +212,7 @@ namespace midaRex.Pos.Common.Services
 			}
 
 			else if (string.IsNullOrWhiteSpace(terminalId)) {
-				var address = ThreadLocalCollection.GetValueOrDefault("clientAddress") ?? userName;
+				var address = ThreadLocalCollection.GetValueOrDefault(ThreadLocalCollection.ClientAddressPropertyName) ?? userName;
 				terminalId = (address + ' ' + clientUserAgent?.GetHashCode()).Trim();
 			}
 			return terminalId;
@@ -220,8 +220,8 @@ namespace midaRex.Pos.Common.Services
 
 		private static void UpdatePosClientInfo(ISession session, string terminalId, ClientProtocol protocol, PosClientType clientType, string machineName, string rmsVersion) {
 			var clientInfo = Repositories.PosClientInfo.TryGetByTerminal(session, terminalId);
-			var address = ThreadLocalCollection.GetValueOrDefault("clientAddress") ?? terminalId;
-			var userAgent = ThreadLocalCollection.GetValueOrDefault("clientUserAgent");
+			var address = ThreadLocalCollection.GetValueOrDefault(ThreadLocalCollection.ClientAddressPropertyName) ?? terminalId;
+			var userAgent = ThreadLocalCollection.GetValueOrDefault(ThreadLocalCollection.ClientUserAgentPropertyName);
 			if (clientInfo == null) {
 				clientInfo = new PosClientInfo(terminalId, protocol, clientType, machineName, rmsVersion, address, userAgent);
 				Repositories.PosClientInfo.Add(session, clientInfo);

@@ -157,7 +157,7 @@ namespace midaRex.Pos.Common.Services
 			if (guestWithPhone == null)
 			{
 				// Создаем гостя с регистрацией
-				var organization = PosAmbientContext.GetValueOrDefault("terminalGroupId", null);
+				var organization = PosAmbientContext.GetValueOrDefault(PosAmbientContext.TerminalGroupIdPropertyName, null);
 				guestWithPhone = GuestSaveManager.CreateGuestWithRegistration(
 					session,
 					request.PhoneNumber,
@@ -353,7 +353,7 @@ namespace midaRex.Pos.Common.Services
 		{
 			Lazy<Guest> newGuest = new Lazy<Guest>(() =>
 			{
-				var organization = PosAmbientContext.GetValueOrDefault("terminalGroupId", null);
+				var organization = PosAmbientContext.GetValueOrDefault(PosAmbientContext.TerminalGroupIdPropertyName, null);
 
 				return GuestSaveManager.CreateGuestWithRegistration(session,
 					request.PhoneNumber,

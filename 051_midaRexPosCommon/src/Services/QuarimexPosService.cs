@@ -305,7 +305,7 @@ namespace midaRex.Pos.Common.Services
         /// </summary>
         private static String CreateTerminalId(String terminalId, PosClientType type, String userName)
         {
-            var clientUserAgent = PosAmbientContext.GetValueOrDefault("clientUserAgent", null);
+            var clientUserAgent = PosAmbientContext.GetValueOrDefault(PosAmbientContext.ClientUserAgentPropertyName, null);
 
             if (type == PosClientType.BraratroOffice)
             {
@@ -320,7 +320,7 @@ namespace midaRex.Pos.Common.Services
                 // The id may arrive URL-escaped, so it is unescaped before Base64 decoding;
                 // invalid Base64 throws here.
                 var decodedTerminalId = Uri.UnescapeDataString(terminalId).FromBase64();
-                PosAmbientContext.SetValue("clientUserAgent", decodedTerminalId);
+                PosAmbientContext.SetValue(PosAmbientContext.ClientUserAgentPropertyName, decodedTerminalId);
                 if (clientUserAgent != null)
                     Log.Warn("BraratroOffice terminal sent non-empty UserAgent value: " + clientUserAgent + ", terminal: " + decodedTerminalId + ".");
                 // string.GetHashCode is not guaranteed to be stable across processes or runtimes,
@@ -337,7 +337,7 @@ namespace midaRex.Pos.Common.Services
 
                 // With no client address, the user name is used, so clients without an address
                 // that share a login also share a terminal id.
-                var clientIpAddress = PosAmbientContext.GetValueOrDefault("clientAddress", null) ?? userName;
+                var clientIpAddress = PosAmbientContext.GetValueOrDefault(PosAmbientContext.ClientAddressPropertyName, null) ?? userName;
                 // A null user agent adds only a trailing space, which Trim removes, leaving just
                 // the address.
                 terminalId = (clientIpAddress + ' ' + clientUserAgent?.GetHashCode()).Trim();
@@ -354,8 +354,8 @@ namespace midaRex.Pos.Common.Services
         {
             // Falls back to the terminal id so the address is never null when a request has no
             // client address.
-            var address = PosAmbientContext.GetValueOrDefault("clientAddress", null) ?? terminalId;
-            var details = PosAmbientContext.GetValueOrDefault("clientUserAgent", null);
+            var address = PosAmbientContext.GetValueOrDefault(PosAmbientContext.ClientAddressPropertyName, null) ?? terminalId;
+            var details = PosAmbientContext.GetValueOrDefault(PosAmbientContext.ClientUserAgentPropertyName, null);
             var clientInfo = Repositories.PosClientInfo.TryGetByTerminal(session, terminalId);
             if (clientInfo == null)
             {
