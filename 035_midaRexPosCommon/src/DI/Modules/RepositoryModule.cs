@@ -4,6 +4,7 @@ using Autofac;
 using Quarimex.Pos.Dal.Hibernate;
 using Quarimex.Pos.Domain.Dal;
 using jalneLio.Common;
+using midaRex.Pos.Common.Config;
 
 namespace midaRex.Pos.Common.DI.Modules
 {
@@ -11,8 +12,8 @@ namespace midaRex.Pos.Common.DI.Modules
 	{
 		protected override void Load(ContainerBuilder builder)
 		{
-			var ordersLiteDbFolderName = SettingsProvider.GetStringValue("db.liteDbFolderName");
-			var isTestEnvironment = SettingsProvider.GetBoolValue("IsTestEnvironment"); 
+			var ordersLiteDbFolderName = SettingsProvider.GetStringValue(ConfigProperties.DBFolder);
+			var isTestEnvironment = SettingsProvider.GetBoolValue(ConfigProperties.IsTestEnvironment); 
 			// In test runs the folder gets the drive letter as a suffix, so copies on different
 			// drives don't share a database. Example: "orders" on D:\ gives "orders_d".
 			if (isTestEnvironment)

@@ -15,6 +15,7 @@ using Quarimex.Pos.Upgrades;
 using Quarimex.Pos.Dal.Hibernate;
 using Quarimex.Pos.Domain.Dal;
 using jalneLio.Common;
+using midaRex.Pos.Common.Config;
 
 namespace midaRex.Pos.Common.DI.Modules
 {
@@ -24,9 +25,9 @@ namespace midaRex.Pos.Common.DI.Modules
         {
             // Returns null when the setting is absent; that null goes straight to
             // LiteDbOrderRepository.
-            string ordersLiteDbFolderName = SettingsProvider.GetStringValue("db.liteDbFolderName", null);
+            string ordersLiteDbFolderName = SettingsProvider.GetStringValue(ConfigProperties.DBFolder, null);
 
-            if (SettingsProvider.GetBoolValue("IsTestEnvironment"))
+            if (SettingsProvider.GetBoolValue(ConfigProperties.IsTestEnvironment))
             {
                 // In test environments each drive gets its own folder, for example a working
                 // directory on D:\ gives name_d.
@@ -55,7 +56,7 @@ namespace midaRex.Pos.Common.DI.Modules
             builder.Register(c =>
                 {
                     var settings = c.Resolve<DatabaseSettings>();
-                    var isTestEnvironment = SettingsProvider.GetBoolValue("IsTestEnvironment");
+                    var isTestEnvironment = SettingsProvider.GetBoolValue(ConfigProperties.IsTestEnvironment);
                     var factory = new VendorSpecificFactoryResolver(settings.DbType, new List<IVendorSpecificFactory>
                     {
                         new SqliteSpecificFactory(settings.ToConfigContainer(), isTestEnvironment),
@@ -97,8 +98,8 @@ namespace midaRex.Pos.Common.DI.Modules
             builder.Register<IIndexDefragmentationWorker>(c =>
                 {
                     var sessionManagers = new SessionManagerProvider(new Dictionary<SessionType, ISessionManager> { { SessionType.Default, c.Resolve<ISessionManager>() } });
-                    var minThreshold = SettingsProvider.GetFloatValue("FragmentationMinThreshold");
-                    var rebuildThreshold = SettingsProvider.GetFloatValue("FragmentationRebuildThreshold");
+                    var minThreshold = SettingsProvider.GetFloatValue(ConfigProperties.FragmentationMinThreshold);
+                    var rebuildThreshold = SettingsProvider.GetFloatValue(ConfigProperties.FragmentationRebuildThreshold);
                     return c.Resolve<DatabaseSettings>().DbType == DbTypes.Sqlite
                         ? (IIndexDefragmentationWorker)new SqliteIndexDefragmentationWorker(sessionManagers, new SqliteIndexInfoCollector(), null, minThreshold, rebuildThreshold)
                         : new MsSqlIndexDefragmentationWorker(sessionManagers, new MsSqlIndexInfoCollector(), null, minThreshold, rebuildThreshold,

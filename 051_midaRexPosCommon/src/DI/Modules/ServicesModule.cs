@@ -7,6 +7,7 @@ using LoyaltyProgramEngine.Razor;
 using LoyaltyProgramEngine.Razor.Placeholders;
 using evreRia.LoyaltyProgramEngine.GuestRegistration;
 using evreRia.LoyaltyProgramEngine.Orders;
+using midaRex.Pos.Common.Config;
 using midaRex.Pos.Common.Jobs;
 using midaRex.Pos.Common.Loyalty;
 using midaRex.Pos.Common.RequestPipeline;
@@ -61,15 +62,15 @@ namespace midaRex.Pos.Common.DI.Modules
             {
                 return new PosSettingsManager
                 {
-                    GuestsBatchSize = SettingsProvider.GetIntValue("GuestsBatchSize"),
-                    OfflineThreshold = SettingsProvider.GetTimeSpanValue("OfflineThreshold"),
-                    SynchronizeTimeout = SettingsProvider.GetIntValue("SynchronizeTimeout"),
-                    SingleGuestSynchronizeTimeout = SettingsProvider.GetIntValue("SingleGuestSynchronizeTimeout"),
-                    SynchronizeTtl = SettingsProvider.GetIntValue("SynchronizeTtl"),
-                    SentDataExpirationPeriod = SettingsProvider.GetTimeSpanValue("SentDataExpirationPeriod"),
-                    TimeSynchronizeTimeout = SettingsProvider.GetIntValue("TimeSynchronizeTimeout"),
-                    SingleGuestSynchronizeTtl = SettingsProvider.GetIntValue("SingleGuestSynchronizeTtl"),
-                    OfflinePeriod = SettingsProvider.GetTimeSpanValue("OfflinePeriod"),
+                    GuestsBatchSize = SettingsProvider.GetIntValue(ConfigProperties.GuestsBatchSize),
+                    OfflineThreshold = SettingsProvider.GetTimeSpanValue(ConfigProperties.OfflineThreshold),
+                    SynchronizeTimeout = SettingsProvider.GetIntValue(ConfigProperties.SynchronizeTimeout),
+                    SingleGuestSynchronizeTimeout = SettingsProvider.GetIntValue(ConfigProperties.SingleGuestSynchronizeTimeout),
+                    SynchronizeTtl = SettingsProvider.GetIntValue(ConfigProperties.SynchronizeTtl),
+                    SentDataExpirationPeriod = SettingsProvider.GetTimeSpanValue(ConfigProperties.SentDataExpirationPeriod),
+                    TimeSynchronizeTimeout = SettingsProvider.GetIntValue(ConfigProperties.TimeSynchronizeTimeout),
+                    SingleGuestSynchronizeTtl = SettingsProvider.GetIntValue(ConfigProperties.SingleGuestSynchronizeTtl),
+                    OfflinePeriod = SettingsProvider.GetTimeSpanValue(ConfigProperties.OfflinePeriod),
                 };
             }).AsSelf().SingleInstanceForMainScope();
 
@@ -94,7 +95,7 @@ namespace midaRex.Pos.Common.DI.Modules
             // IsLoyaltyTraceEnabled is read here and again for QuarimexPosService, so both services
             // get the same trace flag.
             builder.Register(c => new QuarimexPosLoyaltyService(c.Resolve<ILoyaltyEnginePrintService>(),
-                SettingsProvider.GetBoolValue("IsLoyaltyTraceEnabled"), c.Resolve<OrderLoyaltyEngine>())).AsSelf().SingleInstanceForMainScope();
+                SettingsProvider.GetBoolValue(ConfigProperties.IsLoyaltyTraceEnabled), c.Resolve<OrderLoyaltyEngine>())).AsSelf().SingleInstanceForMainScope();
 
             // Host is left null, and the factory also takes IPropertiesProvider (here the
             // PosServerState registration), so the broker address is not fixed at startup.
@@ -103,12 +104,12 @@ namespace midaRex.Pos.Common.DI.Modules
             builder.Register(c => new RabbitMqConnectionFactory(
                 new RabbitMqConnectionSettings(
                     uriString: null,
-                    connectionTimeoutInMs: SettingsProvider.GetIntValue("RabbitMqConnectionTimeout"),
-                    networkRecoveryIntervalInMs: SettingsProvider.GetIntValue("RabbitMqNetworkRecoveryInterval"),
-                    useBackgroundThreadsForIo: SettingsProvider.GetBoolValue("RabbitMqUseBackgroundThreadsForIO"),
-                    continuationTimeoutInMs: SettingsProvider.GetIntValue("RabbitMqContinuationTimeout"),
-                    persistentChannelsQuantity: SettingsProvider.GetShortValue("RabbitMQPersistentChannelsQuantity"),
-                    operationsLoggingEnabled: SettingsProvider.GetBoolValue("RabbitMQOperationsLoggingEnabled"),
+                    connectionTimeoutInMs: SettingsProvider.GetIntValue(ConfigProperties.RmqConnectionTimeout),
+                    networkRecoveryIntervalInMs: SettingsProvider.GetIntValue(ConfigProperties.RmqNetworkRecoveryInterval),
+                    useBackgroundThreadsForIo: SettingsProvider.GetBoolValue(ConfigProperties.RmqUseBackgroundThreadsForIo),
+                    continuationTimeoutInMs: SettingsProvider.GetIntValue(ConfigProperties.RmqContinuationTimeout),
+                    persistentChannelsQuantity: SettingsProvider.GetShortValue(ConfigProperties.RmqPersistentChannelsQuantity),
+                    operationsLoggingEnabled: SettingsProvider.GetBoolValue(ConfigProperties.RmqOperationsLoggingEnabled),
                     sslProtocol: SslProtocols.None,
                     recoveryBackoffMaxIntervalInMs: SettingsProvider.GetIntValue("RabbitMqRecoveryBackoffMaxInterval"),
                     recoveryBackoffMaxJitterInMs: SettingsProvider.GetIntValue("RabbitMqRecoveryBackoffMaxJitter")),
@@ -131,7 +132,7 @@ namespace midaRex.Pos.Common.DI.Modules
                 c.Resolve<PosServerState>(),
                 c.Resolve<CommandsProcessor>(),
                 c.Resolve<PosResponseSignatureVerifier>(),
-                SettingsProvider.GetIntValue("RabbitMqListenerSelfCheckIntervalMs")))
+                SettingsProvider.GetIntValue(ConfigProperties.RmqListenerSelfCheckIntervalMs)))
                 .AsSelf().As<AbstractRabbitMqListener>().SingleInstanceForMainScope();
 
             builder.RegisterType<RabbitMqListenerHoster>().AsSelf().SingleInstanceForMainScope();
@@ -181,8 +182,8 @@ namespace midaRex.Pos.Common.DI.Modules
                     c.Resolve<ISessionManager>(),
                     c.Resolve<IOfflineStatusChecker>(),
                     GetMaxSyncAgeForResetWithoutBackup(),
-                    SettingsProvider.GetStringValue("RabbitMqDefaultProtocol"),
-                    SettingsProvider.GetIntValue("RabbitMqDefaultPort")))
+                    SettingsProvider.GetStringValue(ConfigProperties.RmqDefaultProtocol),
+                    SettingsProvider.GetIntValue(ConfigProperties.RmqDefaultPort)))
                 .SingleInstanceForMainScope()
                 .As<IPosSettingsService>();
 
@@ -204,7 +205,7 @@ namespace midaRex.Pos.Common.DI.Modules
 
             builder.Register(c => new OperativeCacheProvider(
                 c.Resolve<ISessionManager>(),
-                SettingsProvider.GetTimeSpanValue("CacheTtl")
+                SettingsProvider.GetTimeSpanValue(ConfigProperties.CacheTtl)
             )).SingleInstanceForMainScope().As<ISharedCacheProvider>();
 
             builder.RegisterType<PipelinedQuarimexPosService>().SingleInstanceForMainScope()
@@ -228,7 +229,7 @@ namespace midaRex.Pos.Common.DI.Modules
                     c.Resolve<ILoyaltyEnginePrintService>(),
                     c.Resolve<OrderLoyaltyEngine>(),
                     c.Resolve<PosMonitoringService>(),
-                    SettingsProvider.GetBoolValue("IsLoyaltyTraceEnabled"),
+                    SettingsProvider.GetBoolValue(ConfigProperties.IsLoyaltyTraceEnabled),
                     c.Resolve<PosSettingsManager>(),
                     c.Resolve<PosServerState>())).AsSelf();
 
@@ -261,8 +262,8 @@ namespace midaRex.Pos.Common.DI.Modules
             // first resolved. Changing them needs a restart.
             builder.Register(c => new PosAccessTokenCredentialsProvider(
                 c.Resolve<ISessionManager>(),
-                SettingsProvider.GetStringValue("AccessTokenPassword"),
-                SettingsProvider.GetStringValue("AccessTokenSalt")))
+                SettingsProvider.GetStringValue(ConfigProperties.AccessTokenPassword),
+                SettingsProvider.GetStringValue(ConfigProperties.AccessTokenSalt)))
                 .SingleInstanceForMainScope().As<IAccessTokenCredentialsProvider>();
 
             // Rate-limit settings are passed as null and the last argument as an empty string, so
@@ -331,7 +332,7 @@ namespace midaRex.Pos.Common.DI.Modules
                 .AsSelf().SingleInstanceForMainScope();
 
             // Signed POS installers are run by the Troubleshooter service over its pipe.
-            builder.Register(c => new TroubleshooterCaller(SettingsProvider.GetStringValue("troubleshooterPipeName")))
+            builder.Register(c => new TroubleshooterCaller(SettingsProvider.GetStringValue(ConfigProperties.TroubleshooterPipeName)))
                 .As<ITroubleshooterCaller>();
 
             // The Quartz jobs of the POS; each runs every <name>JobInterval seconds.
