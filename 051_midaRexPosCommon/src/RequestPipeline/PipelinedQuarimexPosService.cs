@@ -212,8 +212,8 @@ public class PipelinedQuarimexPosService : IQuarimexPosService
     {
         // Two steps: the external request is first turned into an ordinary RefundRequest, which
         // then goes through the regular refund pipeline, so both wrappers run.
-        RefundRequest request2 = refundExternalPipeline.Handle(request);
-        return refundPipeline.Handle(request2);
+        RefundRequest refundRequest = refundExternalPipeline.Handle(request);
+        return refundPipeline.Handle(refundRequest);
     }
 
     public void Reset(ResetRequest request)
