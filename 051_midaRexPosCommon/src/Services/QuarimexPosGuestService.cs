@@ -99,9 +99,9 @@ namespace midaRex.Pos.Common.Services
 
 			authData = RegisterGuestInternal(session, request, posSyncMode);
 
-			var useWaitingSyncInean = posSyncMode == PosSyncMode.FullSync;
+			var useWaitingSync = posSyncMode == PosSyncMode.FullSync;
 
-			if (useWaitingSyncInean && authData != null)
+			if (useWaitingSync && authData != null)
 			{
 				//In case batch sync freezed new authData already (for previous sync request).
 				//Blocking sync for extended data
@@ -157,7 +157,7 @@ namespace midaRex.Pos.Common.Services
 			if (guestWithPhone == null)
 			{
 				// Создаем гостя с регистрацией
-				var organization = PosAmbientContext.GetValueOrDefault(PosAmbientContext.TerminalGroupIdPropertyName, null);
+				var terminalGroupId = PosAmbientContext.GetValueOrDefault(PosAmbientContext.TerminalGroupIdPropertyName, null);
 				guestWithPhone = GuestSaveManager.CreateGuestWithRegistration(
 					session,
 					request.PhoneNumber,
@@ -168,7 +168,7 @@ namespace midaRex.Pos.Common.Services
 					null,
 					Sex.Unknown,
 					null,
-					organization.TryParseGuid(),
+					terminalGroupId.TryParseGuid(),
 					PersonalDataConsentStatus.NotSet);
 			}
 			else if (guestWithPhone.IsDeleted)
@@ -207,13 +207,13 @@ namespace midaRex.Pos.Common.Services
 			var posSyncMode = organizationSettings.PosSyncMode;
 
 			var guest = GuestsHelper.AuthorizeGuest(session, request.AuthData, ignoreScopeForAuth, posSyncMode != PosSyncMode.ClientOnly, uniformSynchronizeService).Guest;
-			var userBarcodes = walletOperator.GetUserWallets(guest.Id, false);
+			var userWallets = walletOperator.GetUserWallets(guest.Id, false);
 			var referrer = guest.ReferrerId.HasValue
 														? Repositories.Guest.GetById(session, guest.ReferrerId.Value)
 														: null;
 			var result =
 				new UserWalletsResult(UserDataConverter.ToDto(guest, referrer),
-									  userBarcodes.Select(uw => UserWalletConverter.ToDto(uw)));
+									  userWallets.Select(uw => UserWalletConverter.ToDto(uw)));
 			Log.InfoFormat("GetUserWallets, {0} ({1}): {2}", request.AuthData.Credential, request.AuthData.SearchScope, result);
 			return result;
 		}
@@ -353,7 +353,7 @@ namespace midaRex.Pos.Common.Services
 		{
 			Lazy<Guest> newGuest = new Lazy<Guest>(() =>
 			{
-				var organization = PosAmbientContext.GetValueOrDefault(PosAmbientContext.TerminalGroupIdPropertyName, null);
+				var terminalGroupId = PosAmbientContext.GetValueOrDefault(PosAmbientContext.TerminalGroupIdPropertyName, null);
 
 				return GuestSaveManager.CreateGuestWithRegistration(session,
 					request.PhoneNumber,
@@ -364,7 +364,7 @@ namespace midaRex.Pos.Common.Services
 					request.Birthday,
 					PosToEngineConverter.ConvertSex(request.Sex),
 					request.ReferrerId,
-					organization.TryParseGuid(),
+					terminalGroupId.TryParseGuid(),
 					PersonalDataConsentStatusConverter.ToBo(request.PersonalDataConsent));
 			});
 
@@ -385,7 +385,7 @@ namespace midaRex.Pos.Common.Services
 				Repositories.MagnetCard.Add(session, magnetCard);
 			}
 
-			AuthData userData = null;
+			AuthData authData = null;
 			if (posSyncMode == PosSyncMode.FullSync)
 			{
 				//link newly created guest to server as full sync disabled in slaves
@@ -393,8 +393,8 @@ namespace midaRex.Pos.Common.Services
 
 				//If answer received we could sync guest in blocking manner getting
 				//new guest data from master server (e.g. guest was created from event from evreRia4) and adding automatic discounts to guest.
-				userData = TryCreateAuthData(newGuest.Value, magnetCard);
-				if(userData == null)
+				authData = TryCreateAuthData(newGuest.Value, magnetCard);
+				if(authData == null)
 				{
 					Log.Debug($"Failed to create auth data for single guest sync. Guest: {newGuest.Value}");
 				}
@@ -402,7 +402,7 @@ namespace midaRex.Pos.Common.Services
 
 			var _ = newGuest.Value;
 
-			return userData;
+			return authData;
 		}
 
 		private static AuthData TryCreateAuthData(Guest newGuest, MagnetCard magnetCard)
@@ -464,14 +464,14 @@ namespace midaRex.Pos.Common.Services
 			Log.Debug($"Try find guest, authData {authData.Credential} (searchScope {authData.SearchScope}, " +
 				$"ignoreScope: {ignoreScopeForAuth}, searchOnMain: {posSyncMode != PosSyncMode.ClientOnly}) {TerminalIdForLog}");
 
-			var guest = GuestsHelper.AuthorizeGuest(session, authData, ignoreScopeForAuth, posSyncMode != PosSyncMode.ClientOnly, uniformSynchronizeService);
+			var authGuestResult = GuestsHelper.AuthorizeGuest(session, authData, ignoreScopeForAuth, posSyncMode != PosSyncMode.ClientOnly, uniformSynchronizeService);
 
-			if (guest.Success)
+			if (authGuestResult.Success)
 			{
-				Log.Debug($"Guest {authData.Credential} was found by {guest.AuthType}.");
+				Log.Debug($"Guest {authData.Credential} was found by {authGuestResult.AuthType}.");
 			}
 
-			return guest;
+			return authGuestResult;
 		}
 
 		private ReferrerInfo SetReferrerInternal(CallContext context, SetReferrerRequest request)
