@@ -143,11 +143,11 @@ namespace midaRex.Pos.Common.Services
 			QuarimexPosWalletOperator quarimexPosWalletOperator = new QuarimexPosWalletOperator(session);
 			OrganizationSettings settings = OrganizationSettingsManager.GetSettings(session);
 			// With OnlyMainServer set, the requested search scope is ignored during authorization.
-			bool hasFlag = settings.GuestsCheckinMode.HasFlag(GuestsCheckinMode.OnlyMainServer);
-			BaseQuarimexPosService.Log.DebugFormat("GetUserWallets, {0} ({1}, ignoreScope: {3}){2}", request.AuthData.Credential, request.AuthData.SearchScope, BaseQuarimexPosService.TerminalIdForLog, hasFlag);
+			bool ignoreScopeForAuth = settings.GuestsCheckinMode.HasFlag(GuestsCheckinMode.OnlyMainServer);
+			BaseQuarimexPosService.Log.DebugFormat("GetUserWallets, {0} ({1}, ignoreScope: {3}){2}", request.AuthData.Credential, request.AuthData.SearchScope, BaseQuarimexPosService.TerminalIdForLog, ignoreScopeForAuth);
 			// Throws through AuthorizeGuest when no guest is found, so guest is assumed non-null
 			// below.
-			Quarimex.Pos.Domain.BO.Guest guest = GuestsHelper.AuthorizeGuest(session, request.AuthData, hasFlag, settings.PosSyncMode != PosSyncMode.Disabled, syncService).Guest;
+			Quarimex.Pos.Domain.BO.Guest guest = GuestsHelper.AuthorizeGuest(session, request.AuthData, ignoreScopeForAuth, settings.PosSyncMode != PosSyncMode.Disabled, syncService).Guest;
 			IList<IPaymentBalanceInfo> userWallets = quarimexPosWalletOperator.GetUserWallets(guest.Id);
 			Quarimex.Pos.Domain.BO.Guest referrer = (guest.ReferrerId.HasValue ? Quarimex.Pos.Domain.Repositories.Guest.GetById(session, guest.ReferrerId.Value) : null);
 			UserWalletsResult userWalletsResult = new UserWalletsResult(UserDataConverter.ToDto(guest, referrer), from uw in userWallets
@@ -233,44 +233,44 @@ namespace midaRex.Pos.Common.Services
 			// Neither card nor phone matched, so a new guest is created with the card attached.
 			if (guest == null && !guestId.HasValue)
 			{
-				Quarimex.Pos.Domain.BO.Guest guest2 = GuestSaveManager.CreateGuestWithRegistration(session, request.PhoneNumber, request.Name, request.Surname, request.Email, request.Comment, request.Birthday, request.Sex.ConvertSex(), request.ReferrerId);
+				Quarimex.Pos.Domain.BO.Guest newGuest = GuestSaveManager.CreateGuestWithRegistration(session, request.PhoneNumber, request.Name, request.Surname, request.Email, request.Comment, request.Birthday, request.Sex.ConvertSex(), request.ReferrerId);
 				MagnetCard magnetCard = null;
 				if (!request.CardNumber.IsNullOrWhiteSpace())
 				{
-					magnetCard = new MagnetCard(request.CardNumber, request.CardNumber, guest2);
+					magnetCard = new MagnetCard(request.CardNumber, request.CardNumber, newGuest);
 					Quarimex.Pos.Domain.Repositories.MagnetCard.Add(session, magnetCard);
 				}
 				// Only Synchronized mode links the guest and queues it; other non-disabled modes
 				// still trigger the queue drain in RegisterGuest.
 				if (posSyncMode == PosSyncMode.Synchronized)
 				{
-					Quarimex.Pos.Domain.Repositories.GuestToPosLink.AddLink(session, guest2);
-					AuthData authData = TryCreateAuthData(guest2, magnetCard);
+					Quarimex.Pos.Domain.Repositories.GuestToPosLink.AddLink(session, newGuest);
+					AuthData authData = TryCreateAuthData(newGuest, magnetCard);
 					if (authData != null)
 					{
 						syncService.AddGuestToSyncQueue(authData);
 					}
 					else
 					{
-						BaseQuarimexPosService.Log.Debug($"Failed to create auth data for single guest sync. Guest: {guest2}");
+						BaseQuarimexPosService.Log.Debug($"Failed to create auth data for single guest sync. Guest: {newGuest}");
 					}
 				}
 				return;
 			}
 			// An existing guest is only renamed here; email, comment, birthday, sex, referrer and
 			// a new card number from the request are not applied.
-			Quarimex.Pos.Domain.BO.Guest guest3 = (guestId.HasValue ? Quarimex.Pos.Domain.Repositories.Guest.GetById(session, guestId.Value) : guest);
-			if (guest3.IsDeleted)
+			Quarimex.Pos.Domain.BO.Guest existingGuest = (guestId.HasValue ? Quarimex.Pos.Domain.Repositories.Guest.GetById(session, guestId.Value) : guest);
+			if (existingGuest.IsDeleted)
 			{
-				throw new JalneLioException("Guest with phone '" + guest3.Phone + "' is deleted)", string.Format(Resources.GuestIsDeleted, guest3.Phone), JalneLioFaultReason.GuestIsDeleted);
+				throw new JalneLioException("Guest with phone '" + existingGuest.Phone + "' is deleted)", string.Format(Resources.GuestIsDeleted, existingGuest.Phone), JalneLioFaultReason.GuestIsDeleted);
 			}
 			// Comparison is exact, so a differing case or a null versus empty name still triggers
 			// an update.
-			if (request.Name != guest3.Name || request.Surname != guest3.LastName)
+			if (request.Name != existingGuest.Name || request.Surname != existingGuest.LastName)
 			{
-				Quarimex.Pos.Domain.Repositories.Guest.UpdateGuestName(session, guest3, request.Name, request.Surname);
+				Quarimex.Pos.Domain.Repositories.Guest.UpdateGuestName(session, existingGuest, request.Name, request.Surname);
 			}
-			BaseQuarimexPosService.Log.DebugFormat("Guest {0} already exists with id {1} (MainServerId {2}).", request.PhoneNumber, guest3.Id, guest3.MainServerId);
+			BaseQuarimexPosService.Log.DebugFormat("Guest {0} already exists with id {1} (MainServerId {2}).", request.PhoneNumber, existingGuest.Id, existingGuest.MainServerId);
 		}
 
 		/// <summary>
@@ -315,10 +315,10 @@ namespace midaRex.Pos.Common.Services
 				throw new ArgumentNullException("authData");
 			}
 			OrganizationSettings settings = OrganizationSettingsManager.GetSettings(session);
-			bool hasFlag = settings.GuestsCheckinMode.HasFlag(GuestsCheckinMode.OnlyMainServer);
-			bool value = settings.PosSyncMode != PosSyncMode.Disabled;
-			BaseQuarimexPosService.Log.Debug($"Try find guest, authData {authData.Credential} (searchScope {authData.SearchScope}, ignoreScope: {hasFlag}, searchOnMain: {value}) {BaseQuarimexPosService.TerminalIdForLog}");
-			AuthGuestResult authGuestResult = GuestsHelper.AuthorizeGuest(session, authData, hasFlag, value, syncService);
+			bool ignoreScopeForAuth = settings.GuestsCheckinMode.HasFlag(GuestsCheckinMode.OnlyMainServer);
+			bool searchOnMain = settings.PosSyncMode != PosSyncMode.Disabled;
+			BaseQuarimexPosService.Log.Debug($"Try find guest, authData {authData.Credential} (searchScope {authData.SearchScope}, ignoreScope: {ignoreScopeForAuth}, searchOnMain: {searchOnMain}) {BaseQuarimexPosService.TerminalIdForLog}");
+			AuthGuestResult authGuestResult = GuestsHelper.AuthorizeGuest(session, authData, ignoreScopeForAuth, searchOnMain, syncService);
 			if (authGuestResult.Success)
 			{
 				BaseQuarimexPosService.Log.Debug($"Guest {authData.Credential} was found by {authGuestResult.AuthType}.");
@@ -357,49 +357,49 @@ namespace midaRex.Pos.Common.Services
 			{
 				// ReferrerId is matched against MainServerId, not the local Id; an unknown id
 				// returns null without changing the guest.
-				Quarimex.Pos.Domain.BO.Guest guest = Quarimex.Pos.Domain.Repositories.Guest.TryGetByMainServerId(context.Session, request.ReferrerId.Value);
-				if (guest != null)
+				Quarimex.Pos.Domain.BO.Guest referrer = Quarimex.Pos.Domain.Repositories.Guest.TryGetByMainServerId(context.Session, request.ReferrerId.Value);
+				if (referrer != null)
 				{
 					// Unlike the other branches, this path assigns the referrer without calling
 					// Guest.Update, so persisting it depends on the session flushing the tracked
 					// entity.
-					authGuestResult.Guest.ReferrerId = guest.Id;
-					return new ReferrerInfo(guest.Name + " " + guest.LastName, guest.Phone, guest.Email);
+					authGuestResult.Guest.ReferrerId = referrer.Id;
+					return new ReferrerInfo(referrer.Name + " " + referrer.LastName, referrer.Phone, referrer.Email);
 				}
 				return null;
 			}
-			AuthGuestResult authGuestResult2 = null;
+			AuthGuestResult referrerAuthResult = null;
 			// Tries each credential in order and stops at the first match; an empty list leaves
 			// the result null and is reported as not found below.
-			foreach (AuthData referrerAuthDatum in request.ReferrerAuthData)
+			foreach (AuthData referrerAuthData in request.ReferrerAuthData)
 			{
-				authGuestResult2 = GuestsHelper.TryAuthorizeGuest(context.Session, referrerAuthDatum, ignoreScope: false);
-				if (authGuestResult2.Success)
+				referrerAuthResult = GuestsHelper.TryAuthorizeGuest(context.Session, referrerAuthData, ignoreScope: false);
+				if (referrerAuthResult.Success)
 				{
 					break;
 				}
 			}
-			if (authGuestResult2 == null || !authGuestResult2.Success)
+			if (referrerAuthResult == null || !referrerAuthResult.Success)
 			{
 				throw new BusinessProcessException("Referrer was not found by '" + request.ReferrerAuthData.AsString() + "'", authGuestResult.ErrorMessage);
 			}
-			Quarimex.Pos.Domain.BO.Guest guest2 = authGuestResult.Guest;
+			Quarimex.Pos.Domain.BO.Guest guest = authGuestResult.Guest;
 			// Comparing before the self-check means a guest whose referrer already equals itself
 			// falls through to the no-change branch instead of throwing.
-			if (guest2.ReferrerId != authGuestResult2.Guest.Id)
+			if (guest.ReferrerId != referrerAuthResult.Guest.Id)
 			{
-				if (guest2.Id == authGuestResult2.Guest.Id)
+				if (guest.Id == referrerAuthResult.Guest.Id)
 				{
 					throw new BusinessProcessException("Guest can't be own referrer", Resources.GuestCannotBeOwnReferrer);
 				}
-				guest2.ReferrerId = authGuestResult2.Guest.Id;
-				Quarimex.Pos.Domain.Repositories.Guest.Update(context.Session, guest2);
+				guest.ReferrerId = referrerAuthResult.Guest.Id;
+				Quarimex.Pos.Domain.Repositories.Guest.Update(context.Session, guest);
 			}
 			else
 			{
 				BaseQuarimexPosService.Log.Info("Referrer id is already set to the same value.");
 			}
-			return new ReferrerInfo(authGuestResult2.Guest.Name + " " + authGuestResult2.Guest.LastName, authGuestResult2.Guest.Phone, authGuestResult2.Guest.Email);
+			return new ReferrerInfo(referrerAuthResult.Guest.Name + " " + referrerAuthResult.Guest.LastName, referrerAuthResult.Guest.Phone, referrerAuthResult.Guest.Email);
 		}
 
 		private static ReferrerInfo GetReferrerInfoInternal(CallContext context, AuthData authData)
@@ -456,8 +456,7 @@ namespace midaRex.Pos.Common.Services
 			PosOrder posOrder = null;
 			if (request.OrderId.HasValue)
 			{
-				Guid value = request.OrderId.Value;
-				posOrder = GetAndValidateOrderForCeritificateActivation(value, certificate);
+				posOrder = GetAndValidateOrderForCeritificateActivation(request.OrderId.Value, certificate);
 				ValidateCertificateSeriesForActivation(session, certificate, posOrder);
 				posOrder.CertificateId = certificate.Id;
 				// Order is updated before the certificate, and the activation transaction is
