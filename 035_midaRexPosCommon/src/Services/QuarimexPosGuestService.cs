@@ -100,7 +100,7 @@ namespace midaRex.Pos.Common.Services
 			// both use the same form.
 			request.PhoneNumber = PhoneUtils.Normalize(request.PhoneNumber);
 			string cardNumber = request.CardNumber;
-			BaseQuarimexPosService.Log.DebugFormat("BindCardToPhone, {0}, {1}{2}", cardNumber, request.PhoneNumber, BaseQuarimexPosService.TerminalIdForLog);
+			Log.DebugFormat("BindCardToPhone, {0}, {1}{2}", cardNumber, request.PhoneNumber, TerminalIdForLog);
 			// Both track and number are checked against the same string because the card is stored
 			// with that string as both values.
 			GuestIdWithCard guestIdWithCard = Quarimex.Pos.Domain.Repositories.MagnetCard.TryGetGuestIdByTrack(session, cardNumber);
@@ -144,7 +144,7 @@ namespace midaRex.Pos.Common.Services
 			OrganizationSettings settings = OrganizationSettingsManager.GetSettings(session);
 			// With OnlyMainServer set, the requested search scope is ignored during authorization.
 			bool ignoreScopeForAuth = settings.GuestsCheckinMode.HasFlag(GuestsCheckinMode.OnlyMainServer);
-			BaseQuarimexPosService.Log.DebugFormat("GetUserWallets, {0} ({1}, ignoreScope: {3}){2}", request.AuthData.Credential, request.AuthData.SearchScope, BaseQuarimexPosService.TerminalIdForLog, ignoreScopeForAuth);
+			Log.DebugFormat("GetUserWallets, {0} ({1}, ignoreScope: {3}){2}", request.AuthData.Credential, request.AuthData.SearchScope, TerminalIdForLog, ignoreScopeForAuth);
 			// Throws through AuthorizeGuest when no guest is found, so guest is assumed non-null
 			// below.
 			Quarimex.Pos.Domain.BO.Guest guest = GuestsHelper.AuthorizeGuest(session, request.AuthData, ignoreScopeForAuth, settings.PosSyncMode != PosSyncMode.Disabled, syncService).Guest;
@@ -152,7 +152,7 @@ namespace midaRex.Pos.Common.Services
 			Quarimex.Pos.Domain.BO.Guest referrer = (guest.ReferrerId.HasValue ? Quarimex.Pos.Domain.Repositories.Guest.GetById(session, guest.ReferrerId.Value) : null);
 			UserWalletsResult userWalletsResult = new UserWalletsResult(UserDataConverter.ToDto(guest, referrer), from uw in userWallets
 				select UserWalletConverter.ToDto(uw));
-			BaseQuarimexPosService.Log.InfoFormat("GetUserWallets, {0} ({1}): {2}", request.AuthData.Credential, request.AuthData.SearchScope, userWalletsResult);
+			Log.InfoFormat("GetUserWallets, {0} ({1}): {2}", request.AuthData.Credential, request.AuthData.SearchScope, userWalletsResult);
 			return userWalletsResult;
 		}
 
@@ -166,7 +166,7 @@ namespace midaRex.Pos.Common.Services
 			{
 				throw new ArgumentNullException("request");
 			}
-			BaseQuarimexPosService.Log.Debug("GetCertificateInfoInternal, " + request.Number + BaseQuarimexPosService.TerminalIdForLog);
+			Log.Debug("GetCertificateInfoInternal, " + request.Number + TerminalIdForLog);
 			// Looks up the guest owning the certificate; a miss is not an error and leaves guest
 			// null.
 			AuthData authData = new AuthData(request.Number, UserSearchScope.Certificate);
@@ -180,14 +180,14 @@ namespace midaRex.Pos.Common.Services
 			// Returns null rather than throwing when the number is unknown.
 			if (certificate == null)
 			{
-				BaseQuarimexPosService.Log.Info("GetCertificateInfoInternal, " + request.Number + ": certificate not found");
+				Log.Info("GetCertificateInfoInternal, " + request.Number + ": certificate not found");
 				return null;
 			}
 			// With no guest, both parts are null, concatenation gives " " and Trim yields an empty
 			// owner name.
 			CardDataExternal certificateExternal = CardDataExternalConverter.ToCardDataExternalDto(certificate, ((guest?.LastName + " " + guest?.Name) ?? "").Trim());
 			CertificateInfoResult certificateInfoResult = new CertificateInfoResult((guest != null) ? UserDataConverter.ToDto(guest) : null, certificate.Balance, certificateExternal);
-			BaseQuarimexPosService.Log.Info($"GetCertificateInfoInternal, {request.Number}: {certificateInfoResult}");
+			Log.Info($"GetCertificateInfoInternal, {request.Number}: {certificateInfoResult}");
 			return certificateInfoResult;
 		}
 
@@ -214,7 +214,7 @@ namespace midaRex.Pos.Common.Services
 				request.PhoneNumber = PhoneUtils.Normalize(request.PhoneNumber);
 			}
 			request.Email = EmailHelper.ValidateAndGetEmailOrNull(request.Email);
-			BaseQuarimexPosService.Log.DebugFormat("RegisterGuest, {0}, Phone={1}, CardNumber={2}, Email={3}, Comment={4}, Birthday={5}, Sex={6}{7}", (request.Name + " " + request.Surname).Trim(), request.PhoneNumber, request.CardNumber, request.Email, request.Comment, request.Birthday?.ToString(), request.Sex, BaseQuarimexPosService.TerminalIdForLog);
+			Log.DebugFormat("RegisterGuest, {0}, Phone={1}, CardNumber={2}, Email={3}, Comment={4}, Birthday={5}, Sex={6}{7}", (request.Name + " " + request.Surname).Trim(), request.PhoneNumber, request.CardNumber, request.Email, request.Comment, request.Birthday?.ToString(), request.Sex, TerminalIdForLog);
 			Quarimex.Pos.Domain.BO.Guest guest = null;
 			Guid? guestId = null;
 			if (!request.CardNumber.IsNullOrWhiteSpace())
@@ -252,7 +252,7 @@ namespace midaRex.Pos.Common.Services
 					}
 					else
 					{
-						BaseQuarimexPosService.Log.Debug($"Failed to create auth data for single guest sync. Guest: {newGuest}");
+						Log.Debug($"Failed to create auth data for single guest sync. Guest: {newGuest}");
 					}
 				}
 				return;
@@ -270,7 +270,7 @@ namespace midaRex.Pos.Common.Services
 			{
 				Quarimex.Pos.Domain.Repositories.Guest.UpdateGuestName(session, existingGuest, request.Name, request.Surname);
 			}
-			BaseQuarimexPosService.Log.DebugFormat("Guest {0} already exists with id {1} (MainServerId {2}).", request.PhoneNumber, existingGuest.Id, existingGuest.MainServerId);
+			Log.DebugFormat("Guest {0} already exists with id {1} (MainServerId {2}).", request.PhoneNumber, existingGuest.Id, existingGuest.MainServerId);
 		}
 
 		/// <summary>
@@ -317,11 +317,11 @@ namespace midaRex.Pos.Common.Services
 			OrganizationSettings settings = OrganizationSettingsManager.GetSettings(session);
 			bool ignoreScopeForAuth = settings.GuestsCheckinMode.HasFlag(GuestsCheckinMode.OnlyMainServer);
 			bool searchOnMain = settings.PosSyncMode != PosSyncMode.Disabled;
-			BaseQuarimexPosService.Log.Debug($"Try find guest, authData {authData.Credential} (searchScope {authData.SearchScope}, ignoreScope: {ignoreScopeForAuth}, searchOnMain: {searchOnMain}) {BaseQuarimexPosService.TerminalIdForLog}");
+			Log.Debug($"Try find guest, authData {authData.Credential} (searchScope {authData.SearchScope}, ignoreScope: {ignoreScopeForAuth}, searchOnMain: {searchOnMain}) {TerminalIdForLog}");
 			AuthGuestResult authGuestResult = GuestsHelper.AuthorizeGuest(session, authData, ignoreScopeForAuth, searchOnMain, syncService);
 			if (authGuestResult.Success)
 			{
-				BaseQuarimexPosService.Log.Debug($"Guest {authData.Credential} was found by {authGuestResult.AuthType}.");
+				Log.Debug($"Guest {authData.Credential} was found by {authGuestResult.AuthType}.");
 			}
 			return authGuestResult;
 		}
@@ -336,7 +336,7 @@ namespace midaRex.Pos.Common.Services
 			{
 				throw new ArgumentNullException("request");
 			}
-			BaseQuarimexPosService.Log.DebugFormat("{0}, {1}, {2}{3}", "SetReferrerInternal", request.GuestAuthData, (request.ReferrerAuthData != null) ? string.Join(",", request.ReferrerAuthData) : string.Empty, BaseQuarimexPosService.TerminalIdForLog);
+			Log.DebugFormat("{0}, {1}, {2}{3}", "SetReferrerInternal", request.GuestAuthData, (request.ReferrerAuthData != null) ? string.Join(",", request.ReferrerAuthData) : string.Empty, TerminalIdForLog);
 			// Caches are reset before any lookup, so even a request that later fails still clears
 			// them.
 			cacheProvider.ResetCaches();
@@ -397,14 +397,14 @@ namespace midaRex.Pos.Common.Services
 			}
 			else
 			{
-				BaseQuarimexPosService.Log.Info("Referrer id is already set to the same value.");
+				Log.Info("Referrer id is already set to the same value.");
 			}
 			return new ReferrerInfo(referrerAuthResult.Guest.Name + " " + referrerAuthResult.Guest.LastName, referrerAuthResult.Guest.Phone, referrerAuthResult.Guest.Email);
 		}
 
 		private static ReferrerInfo GetReferrerInfoInternal(CallContext context, AuthData authData)
 		{
-			BaseQuarimexPosService.Log.Debug("GetReferrerInfo requested" + BaseQuarimexPosService.TerminalIdForLog + ".");
+			Log.Debug("GetReferrerInfo requested" + TerminalIdForLog + ".");
 			AuthGuestResult authGuestResult = GuestsHelper.TryAuthorizeGuest(context.Session, authData, context.OrganizationSettings.GuestsCheckinMode.HasFlag(GuestsCheckinMode.OnlyMainServer));
 			if (!authGuestResult.Success)
 			{
@@ -445,7 +445,7 @@ namespace midaRex.Pos.Common.Services
 				}
 				guest = authGuestResult.Guest;
 			}
-			BaseQuarimexPosService.Log.Debug($"Activate certificate {request.CertificateNumber} and bind to guest '{guest}' in order '{request.OrderId}'{BaseQuarimexPosService.TerminalIdForLog}.");
+			Log.Debug($"Activate certificate {request.CertificateNumber} and bind to guest '{guest}' in order '{request.OrderId}'{TerminalIdForLog}.");
 			Quarimex.Pos.Domain.BO.Certificate.Certificate certificate = GetAndValidateCertificateForActivation(session, request.CertificateNumber);
 			// Activation fields are set before the order checks, but nothing is saved until
 			// Update, so a failing order check leaves the certificate unchanged in storage.
