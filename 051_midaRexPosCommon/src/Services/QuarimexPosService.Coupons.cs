@@ -34,9 +34,9 @@ namespace midaRex.Pos.Common.Services
 
             foreach (var number in coupons)
             {
-                var validationResult = Repositories.Coupon.TryGetByNumber(context.Session, number);
+                var coupon = Repositories.Coupon.TryGetByNumber(context.Session, number);
                 // проверка валидности купона
-                if (validationResult == null)
+                if (coupon == null)
                 {
                     validatedCoupons.Add(number, new CouponValidationStatus(QuarimexFaultReason.CouponNotFound));
                     continue;
@@ -46,22 +46,22 @@ namespace midaRex.Pos.Common.Services
                 // as present in the child.
                 if (mapIdToCouponNumber != null)
                 {
-                    mapIdToCouponNumber[validationResult.Id] = validationResult.Number;
+                    mapIdToCouponNumber[coupon.Id] = coupon.Number;
                 }
 
-                if (validationResult.IsDeleted)
+                if (coupon.IsDeleted)
                 {
                     validatedCoupons.Add(number, new CouponValidationStatus(QuarimexFaultReason.CouponIsDeleted));
                     continue;
                 }
 
-                if (validationResult.WhenActivated.HasValue)
+                if (coupon.WhenActivated.HasValue)
                 {
                     validatedCoupons.Add(number, new CouponValidationStatus(QuarimexFaultReason.CouponWasAlreadyActivated));
                     continue;
                 }
 
-                if (!validationResult.Reusable &&  Repositories.Order.IsCouponUsedExceptOfSpecificOrder(validationResult.Id, order.Id))
+                if (!coupon.Reusable &&  Repositories.Order.IsCouponUsedExceptOfSpecificOrder(coupon.Id, order.Id))
                 {
                     validatedCoupons.Add(number, new CouponValidationStatus(QuarimexFaultReason.CouponIsUsedInAnotherOrder));
                     continue;
@@ -320,8 +320,8 @@ namespace midaRex.Pos.Common.Services
             foreach (var coupon in Repositories.Coupon.GetByIds(session, order.CouponIds, true))
             {
                 var currentGuest = order.GuestId.HasValue ? Repositories.Guest.GetById(session, order.GuestId.Value) : null;
-                var coupondeactivationtransaction = new CouponDeactivationTransaction(coupon, order.Id, currentGuest, SystemTime.Now, order.TerminalGroupId);
-                Repositories.Transaction.Add(session, coupondeactivationtransaction);
+                var couponDeactivationTransaction = new CouponDeactivationTransaction(coupon, order.Id, currentGuest, SystemTime.Now, order.TerminalGroupId);
+                Repositories.Transaction.Add(session, couponDeactivationTransaction);
                 coupon.WhenActivated = null;
                 Repositories.Coupon.Update(session, coupon);
             }
