@@ -670,14 +670,14 @@ namespace midaRex.Pos.Common.Services
 		}
 
 		private decimal GetComboPriceInternal(CallContext ctx, GetComboPriceRequest request) {
-			return GetComboAction(ctx, request).Price;
+			return CalculateComboPrice(ctx, request).Price;
 		}
 
 		private CalculateComboPriceResult CheckAndGetComboPriceInternal(CallContext ctx, GetComboPriceRequest request) {
-			return LoyaltyResultConverter.ToDto(GetComboAction(ctx, request));
+			return LoyaltyResultConverter.ToDto(CalculateComboPrice(ctx, request));
 		}
 
-		private EngineCalculateComboPriceResult GetComboAction(CallContext ctx, GetComboPriceRequest request) {
+		private EngineCalculateComboPriceResult CalculateComboPrice(CallContext ctx, GetComboPriceRequest request) {
 			if (ctx == null)
 				throw new ArgumentNullException(nameof(ctx));
 
@@ -950,7 +950,7 @@ namespace midaRex.Pos.Common.Services
 			}
 			
 			// return result
-			var opc = checkedActionGroupByProgramId.Select(binding =>
+			var programCombos = checkedActionGroupByProgramId.Select(binding =>
 			{
 				return new OptimalProgramCombosResult
 				{
@@ -960,20 +960,20 @@ namespace midaRex.Pos.Common.Services
 				};
 			}).ToArray();
 
-			return new OptimalCombosResult(opc, comboPickResult.IsOptimal);
+			return new OptimalCombosResult(programCombos, comboPickResult.IsOptimal);
 		}
 
-		private ComboSpecification[] GetCampaignSpecifications(HashSet<Guid> campaignActionsId, List<ComboAction> comboSpecificationsByActionId)
+		private ComboSpecification[] GetCampaignSpecifications(HashSet<Guid> campaignActionsId, List<ComboAction> comboActions)
 		{
-			return comboSpecificationsByActionId
+			return comboActions
 				.Where(x => campaignActionsId.Contains(x.Id))
 				.Select(ConvertActionToSpecification)
 				.ToArray();
 		}
 		
-		private AvailableCombo[] GetComboCombinations(HashSet<Guid> campaignActionsId, List<AssembledCombo> availableComboByActionId)
+		private AvailableCombo[] GetComboCombinations(HashSet<Guid> campaignActionsId, List<AssembledCombo> assembledCombos)
 		{
-			return availableComboByActionId
+			return assembledCombos
 				.Where(x => campaignActionsId.Contains(x.ActionId))
 				.Select(ConvertAssembledToAvailable)
 				.ToArray();

@@ -912,15 +912,15 @@ namespace midaRex.Pos.Common.Services
 
         private decimal GetComboPriceInternal(CallContext ctx, GetComboPriceRequest request)
         {
-            return GetComboAction(ctx, request).Price;
+            return CalculateComboPrice(ctx, request).Price;
         }
 
         private CalculateComboPriceResult CheckAndGetComboPriceInternal(CallContext ctx, GetComboPriceRequest request)
         {
-            return GetComboAction(ctx, request).ToDto();
+            return CalculateComboPrice(ctx, request).ToDto();
         }
 
-        private LoyaltyProgramEngine.Operations.CalculateComboPriceResult GetComboAction(CallContext ctx, GetComboPriceRequest request)
+        private LoyaltyProgramEngine.Operations.CalculateComboPriceResult CalculateComboPrice(CallContext ctx, GetComboPriceRequest request)
         {
             if (ctx == null)
             {
@@ -1381,16 +1381,16 @@ namespace midaRex.Pos.Common.Services
             return new ComboData(groupedBindings, actionsIdsByPrograms, allComboActions);
         }
 
-        private static ComboSpecification[] GetCampaignSpecifications(ICollection<Guid> campaignActionsId, IEnumerable<IComboAction> comboSpecificationsByActionId, Guid marketingCampaignId)
+        private static ComboSpecification[] GetCampaignSpecifications(ICollection<Guid> campaignActionsId, IEnumerable<IComboAction> comboActions, Guid marketingCampaignId)
         {
-            return comboSpecificationsByActionId.Where(x => campaignActionsId.Contains(x.Id))
+            return comboActions.Where(x => campaignActionsId.Contains(x.Id))
                                                 .Select(a => ConvertActionToSpecification(a, marketingCampaignId))
                                                 .ToArray();
         }
 
-        private static AvailableCombo[] GetComboCombinations(ICollection<Guid> campaignActionsId, IEnumerable<AssembledCombo> availableComboByActionId)
+        private static AvailableCombo[] GetComboCombinations(ICollection<Guid> campaignActionsId, IEnumerable<AssembledCombo> assembledCombos)
         {
-            return availableComboByActionId.Where(x => campaignActionsId.Contains(x.ActionId))
+            return assembledCombos.Where(x => campaignActionsId.Contains(x.ActionId))
                                            .Select(ConvertAssembledToAvailable)
                                            .ToArray();
         }
