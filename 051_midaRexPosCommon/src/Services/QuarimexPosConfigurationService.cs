@@ -327,17 +327,17 @@ namespace midaRex.Pos.Common.Services
         {
             return GetSessionManager().CallTransacted( session =>
             {
-                var cs = offlineStatusChecker.GetOfflineStatus( session );
+                var offlineStatus = offlineStatusChecker.GetOfflineStatus( session );
 
 				return new PingResult(
-                    cs.IsOffline,
-                    cs.LastExchangeDate,
-                    cs.IsOfflineNotSupported,
-                    cs.NoExchangePeriod,
-                    cs.IsProblemProcessingRequest,
+                    offlineStatus.IsOffline,
+                    offlineStatus.LastExchangeDate,
+                    offlineStatus.IsOfflineNotSupported,
+                    offlineStatus.NoExchangePeriod,
+                    offlineStatus.IsProblemProcessingRequest,
 					posServerState.IsRabbitMqAvailable,
 					posServerState.IsLastVersion,
-                    cs.IsPosSettingsAbsent,
+                    offlineStatus.IsPosSettingsAbsent,
 					lastSyncError: posServerState.SyncExchangeInfo.LastErrorExchangeMessage,
 					isStandaloneMode: posServerState.IsStandaloneMode
 				);
