@@ -153,13 +153,13 @@ namespace Quarimex.Pos.Host
                 {
                     session.CreateSQLQuery($@"USE midaRexPOS;
 EXEC sp_addrolemember N'db_owner', {QuoteLiteral(userName)}").ExecuteUpdate();
-                    var str = "GrantAccess successfully completed for userName " + userName;
+                    var successMessage = "GrantAccess successfully completed for userName " + userName;
                     success = true;
                     // The success text replaces any errors from the earlier steps, so the caller
                     // sees only the success message.
                     message.Clear();
-                    message.AppendLine(str);
-                    Log.Info(str);
+                    message.AppendLine(successMessage);
+                    Log.Info(successMessage);
                 });
             }
             catch (Exception e)
