@@ -205,15 +205,15 @@ namespace Quarimex.Pos.Host
 
             // Data-access and business errors carry their own end-user text, which is added under
             // the main message.
-            if (e is DataAccessException a)
+            if (e is DataAccessException dataAccessException)
             {
                 log.Error("DataAccessException while calling to POS API", e);
-                return CreateFaultException(e.Message, mainFrontMessage, a.EndUserMessage, e);
+                return CreateFaultException(e.Message, mainFrontMessage, dataAccessException.EndUserMessage, e);
             }
 
-            if (e is BusinessProcessException b)
+            if (e is BusinessProcessException businessProcessException)
             {
-                return CreateFaultException(e.Message, mainFrontMessage, b.EndUserMessage, e);
+                return CreateFaultException(e.Message, mainFrontMessage, businessProcessException.EndUserMessage, e);
             }
 
             // WCF and API exceptions are rethrown as they are, so their own status and fault shape
