@@ -412,9 +412,9 @@ namespace Quarimex.Pos.Host.Loyalty
                 }
 
                 // Транзакции по удалению категорий.
-                foreach (var setGuestCategoryTransaction in transactions.OfType<RemoveGuestCategoryTransaction>())
+                foreach (var removeGuestCategoryTransaction in transactions.OfType<RemoveGuestCategoryTransaction>())
                 {
-                    ResetTransaction(session, setGuestCategoryTransaction);
+                    ResetTransaction(session, removeGuestCategoryTransaction);
                 }
             }
         }
