@@ -142,13 +142,13 @@ namespace midaRex.Pos.Common
             {
                 var sum = requestedPayment.Sum;
 
-                var blnc = walletPayments.Keys
+                var requestedBalance = walletPayments.Keys
                     .SingleOrDefault(blnc => blnc.Wallet.Id == requestedPayment.WalletId);
 
-                if (blnc is null)
+                if (requestedBalance is null)
                     throw new InvalidOperationException($"Loyalty result contains no payment from wallet {requestedPayment.WalletId} operations.");
 
-                var balancePayments = walletPayments[blnc];
+                var balancePayments = walletPayments[requestedBalance];
 
                 var applyHold = false;
 
@@ -200,7 +200,7 @@ namespace midaRex.Pos.Common
                             request.TransactionId,
                             payment,
                             sum,
-                            blnc.Wallet.ProgramType,
+                            requestedBalance.Wallet.ProgramType,
                             false,
                             simulatePay);
 
@@ -226,7 +226,7 @@ namespace midaRex.Pos.Common
                         request.TransactionId,
                         holdPayments[0],
                         sum,
-                        blnc.Wallet.ProgramType,
+                        requestedBalance.Wallet.ProgramType,
                         true,
                         simulatePay);
 
