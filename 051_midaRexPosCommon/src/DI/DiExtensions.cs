@@ -48,8 +48,7 @@ namespace midaRex.Pos.Common.DI
         {
             var csl = new AutofacServiceLocator(scope);
             // The locator is created once, so every provider call returns the same instance.
-            IServiceLocator Locator() => csl;
-            ServiceLocator.SetLocatorProvider(() => Locator());
+            ServiceLocator.SetLocatorProvider(() => csl);
 
             return scope;
         }
