@@ -23,34 +23,34 @@ namespace jalneLio.Common.Security
             {
                 return string.Empty;
             }
-            var str1 = Convert.ToBase64String(input);
-            var srcLength = str1.Length;
+            var base64 = Convert.ToBase64String(input);
+            var srcLength = base64.Length;
             while (srcLength > 0)
             {
-                if (str1[srcLength - 1] != '=')
+                if (base64[srcLength - 1] != '=')
                     break;
                 srcLength--;
             }
-            char[] chArray = new char[srcLength + 1];
+            char[] tokenChars = new char[srcLength + 1];
             // The count is 0, 1 or 2, stored as '0', '1' or '2'. Example: "QQ==" becomes "QQ2".
-            chArray[srcLength] = (char)(48 + str1.Length - srcLength);
+            tokenChars[srcLength] = (char)(48 + base64.Length - srcLength);
             for (var index = 0; index < srcLength; ++index)
             {
-                            var ch = str1[index];
+                            var ch = base64[index];
                             switch (ch)
                             {
                                 case '+':
-                                    chArray[index] = '-';
+                                    tokenChars[index] = '-';
                                     continue;
                                 case '/':
-                                    chArray[index] = '_';
+                                    tokenChars[index] = '_';
                                     continue;
                                 default:
-                                    chArray[index] = ch;
+                                    tokenChars[index] = ch;
                                     continue;
                             }
                         }
-            return new string(chArray);
+            return new string(tokenChars);
         }
 
         public static byte[] Decode(string input)
@@ -76,28 +76,28 @@ namespace jalneLio.Common.Security
             }
 
             // The buffer is the body plus the restored '=' padding. Example: "QQ2" gives "QQ==".
-            char[] chArray = new char[(length - 1) + numPadChars];
+            char[] base64Chars = new char[(length - 1) + numPadChars];
             for (var index = 0; index < (length - 1); ++index)
             {
                 var ch = input[index];
                 switch (ch)
                 {
                     case '-':
-                        chArray[index] = '+';
+                        base64Chars[index] = '+';
                         continue;
                     case '_':
-                        chArray[index] = '/';
+                        base64Chars[index] = '/';
                         continue;
                     default:
-                        chArray[index] = ch;
+                        base64Chars[index] = ch;
                         continue;
                 }
             }
-            for (var index = (length - 1); index < chArray.Length; ++index)
+            for (var index = (length - 1); index < base64Chars.Length; ++index)
             {
-                chArray[index] = '=';
+                base64Chars[index] = '=';
             }
-            return Convert.FromBase64CharArray(chArray, 0, chArray.Length);
+            return Convert.FromBase64CharArray(base64Chars, 0, base64Chars.Length);
         }
     }
 }
