@@ -69,7 +69,7 @@ namespace jalneLio.Common
         public static bool IsLatinLetter(this char symbol)
         {
             // Only A-Z (65-90) and a-z (97-122) count; accented letters do not.
-            return symbol >= 65 && symbol <= 90 || (symbol >= 97 && symbol <= 122);
+            return symbol >= 'A' && symbol <= 'Z' || (symbol >= 'a' && symbol <= 'z');
         }
         /// <summary>
         /// Returns the first control character in the line; when there is none, the output is '\0'

@@ -310,7 +310,7 @@ namespace jalneLio.Common
 		/// <returns>Исправленный символ</returns>
 		private static char FixCharacter(char ch)
 		{
-			if (ch == (char)0)
+			if (ch == '\0')
 			{
 				return ' ';
 			}

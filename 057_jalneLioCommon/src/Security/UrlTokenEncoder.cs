@@ -33,7 +33,7 @@ namespace jalneLio.Common.Security
             }
             char[] tokenChars = new char[srcLength + 1];
             // The count is 0, 1 or 2, stored as '0', '1' or '2'. Example: "QQ==" becomes "QQ2".
-            tokenChars[srcLength] = (char)(48 + base64.Length - srcLength);
+            tokenChars[srcLength] = (char)('0' + base64.Length - srcLength);
             for (var index = 0; index < srcLength; ++index)
             {
                             var ch = base64[index];
@@ -69,7 +69,7 @@ namespace jalneLio.Common.Security
 
             // The last character holds the padding count. A value outside 0..10 returns null
             // instead of throwing. Other bad text fails inside FromBase64CharArray.
-            var numPadChars = (int)input[length - 1] - 48;
+            var numPadChars = input[length - 1] - '0';
             if (numPadChars < 0 || numPadChars > 10)
             {
                 return null;
