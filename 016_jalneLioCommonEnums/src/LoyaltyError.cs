@@ -9,7 +9,7 @@ namespace jalneLio.Common.Enums
 	/// fixed, so they must not be reused.
 	/// </summary>
 	[ErrorCodesContainer("Workflow")]
-	[Obsolete("COR-5733: Use jalneLio.Common.Exceptions.ErrorCodes instead")]
+	[Obsolete("Use jalneLio.Common.Exceptions.ErrorCodes instead")]
 	public enum LoyaltyError
 	{
 		#region Workflow

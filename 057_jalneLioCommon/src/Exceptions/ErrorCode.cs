@@ -15,7 +15,7 @@ namespace jalneLio.Common.Exceptions
     /// <summary>
     /// Any use of these constants raises a compiler warning that points to ErrorCodes.
     /// </summary>
-    [Obsolete("COR-5733: Коды ошибок перенесены в jalneLio.Common.Exceptions.ErrorCodes")]
+    [Obsolete("Коды ошибок перенесены в jalneLio.Common.Exceptions.ErrorCodes")]
     public struct ErrorCode
     {
         /// <summary>
