@@ -62,17 +62,17 @@ namespace jalneLio.Common.Http
 			// the send delegate still receives the relative uri.
 			var fullUri = new Uri(client.BaseAddress, uri);
 
-			var parseQueryString = HttpUtility.ParseQueryString(fullUri.Query);
+			var queryParameters = HttpUtility.ParseQueryString(fullUri.Query);
 
 			// The access key is masked before anything is logged, so it never reaches the log in
 			// clear form.
-			if (parseQueryString["key"] != null)
+			if (queryParameters["key"] != null)
 			{
-				parseQueryString.Set("key", "fakeKey");
+				queryParameters.Set("key", "fakeKey");
 			}
 
 			string jsonForLog = json?.Cut(HttpBodyInLogSize) ?? "null";
-			string queryFakeKey = parseQueryString.ToString().Cut(MaxLogLength);
+			string queryFakeKey = queryParameters.ToString().Cut(MaxLogLength);
 			// Decoded after cutting, so a percent escape split at the cut stays as raw text.
 			string queryDecode = HttpUtility.UrlDecode(queryFakeKey);
 
@@ -80,15 +80,15 @@ namespace jalneLio.Common.Http
 			
 			var stopwatch = System.Diagnostics.Stopwatch.StartNew();
 			
-			string content2;
+			string responseText;
 			try
 			{
 				var response = send(client, uri, content);
 
 				// Read before the status check so that error bodies are logged too; blocking on
 				// Result can deadlock under a synchronization context.
-				content2 = response.Content.ReadAsStringAsync().Result;
-				Log.InfoFormat("Request with id={0} completed for {4:g}. HttpCode={1}({2}), ResponseText={3} .", requestId, response.StatusCode, (int)response.StatusCode, content2.Cut(MaxLogLength), stopwatch.Elapsed);
+				responseText = response.Content.ReadAsStringAsync().Result;
+				Log.InfoFormat("Request with id={0} completed for {4:g}. HttpCode={1}({2}), ResponseText={3} .", requestId, response.StatusCode, (int)response.StatusCode, responseText.Cut(MaxLogLength), stopwatch.Elapsed);
 
 				// Throws after logging, so a failed status is logged as completed and then wrapped
 				// by the catch below.
@@ -103,7 +103,7 @@ namespace jalneLio.Common.Http
 				throw new HttpRequestException(string.Format("Request with id={0} completed for {1:g} with error.", requestId, stopwatch.Elapsed), ex);
 			}
 
-			return content2;
+			return responseText;
 		}
 
 		#endregion
