@@ -11,8 +11,8 @@ namespace jalneLio.Common
 		public static string Send(this HttpClient client, Guid requestId, string uri, HttpContent content, Func<HttpClient, string, HttpContent, HttpResponseMessage> send)
 		{
 			// Only used for logging; send receives the original relative uri.
-			var uriBuilder = new Uri(client.BaseAddress, uri);
-			var queryParameters = HttpUtility.ParseQueryString(uriBuilder.Query);
+			var fullUri = new Uri(client.BaseAddress, uri);
+			var queryParameters = HttpUtility.ParseQueryString(fullUri.Query);
 			if (queryParameters["key"] != null)
 			{
 				// Masks the key only in the logged query; the sent address is unchanged.
@@ -21,7 +21,7 @@ namespace jalneLio.Common
 
 			Log.InfoFormat("Request with id={0} started. URI={1}?{2} .",
 				requestId,
-				uriBuilder.AbsolutePath,
+				fullUri.AbsolutePath,
 				HttpUtility.UrlDecode(queryParameters.ToString().Cut(MaxLogLength)));
 
 			string responseText;
