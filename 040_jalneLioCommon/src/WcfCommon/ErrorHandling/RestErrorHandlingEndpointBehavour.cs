@@ -62,9 +62,9 @@ namespace jalneLio.Common.WcfCommon.ErrorHandling
 				return true;
 			if (error is WebFaultException || (error.GetType().IsGenericType && error.GetType().GetGenericTypeDefinition() == GenericWebFaultExceptionDefinition))
 				return true;
-			var wcfException = error.InnerException as HttpListenerException;
+			var listenerException = error.InnerException as HttpListenerException;
 			// Code 995 on an inner HttpListenerException is logged only as a warning.
-			if (wcfException != null && wcfException.ErrorCode == IOOperationAbortedExceptionCode)
+			if (listenerException != null && listenerException.ErrorCode == IOOperationAbortedExceptionCode)
 			{
 				Log.Warn(error.Message);
 				return true;
@@ -111,26 +111,26 @@ namespace jalneLio.Common.WcfCommon.ErrorHandling
 			fault = Message.CreateMessage(version, "", errorInfo, new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(ErrorInfo)));
 			// Tells the web encoder to write the body as JSON rather than XML.
 			fault.Properties.Add("WebBodyFormatMessageProperty", new WebBodyFormatMessageProperty(WebContentFormat.Json));
-			var suppressEntityBody = new HttpResponseMessageProperty
+			var httpResponseProperty = new HttpResponseMessageProperty
 			                         {
 				                         Headers =
 				                         {
 					                         [HttpResponseHeader.ContentType] = ContentTypeApplicationJson
 				                         }
 			                         };
-			fault.Properties.Add(HttpResponseMessageProperty.Name, suppressEntityBody);
+			fault.Properties.Add(HttpResponseMessageProperty.Name, httpResponseProperty);
 			WebOperationContext.Current?.OutgoingResponse.AddErrorInfoToHeaders(errorInfo);
 			WebOperationContext.Current?.OutgoingResponse.Headers.Add("Content-Type", ContentTypeApplicationJson);
 
 			// SerializationException gives 400, ApiException its own Status, and anything else
 			// 500.
-			suppressEntityBody.StatusCode = exception is System.Runtime.Serialization.SerializationException
+			httpResponseProperty.StatusCode = exception is System.Runtime.Serialization.SerializationException
 				? HttpStatusCode.BadRequest
 				: (exception is ApiException ae ? ae.Status : HttpStatusCode.InternalServerError);
 
 			// The status goes on both the message property and the current web context, when there
 			// is one.
-			if (WebOperationContext.Current != null) { WebOperationContext.Current.OutgoingResponse.StatusCode = suppressEntityBody.StatusCode; }
+			if (WebOperationContext.Current != null) { WebOperationContext.Current.OutgoingResponse.StatusCode = httpResponseProperty.StatusCode; }
 		}
 
 		#endregion Implementation of IErrorHandler
