@@ -12,12 +12,12 @@ namespace jalneLio.Common
 		/// </summary>
 		public Guid ValidateAndGet(string guid, string fieldName = null)
 		{
-			if (!Guid.TryParse(guid, out var guid1))
+			if (!Guid.TryParse(guid, out var parsedGuid))
 			{
 				throw new ApiException(string.Format("Invalid format for GUID: '{0}' {1}", guid, fieldName != null ? string.Format("({0})", fieldName) : string.Empty),
 					HttpStatusCode.BadRequest);
 			}
-			return guid1;
+			return parsedGuid;
 		}
 
 		public static Guid? ValidateAndGetNullable(string guid, string fieldName = null)
@@ -27,12 +27,12 @@ namespace jalneLio.Common
 			if (guid == null)
 				return null;
 
-			if (!Guid.TryParse(guid, out var guid1))
+			if (!Guid.TryParse(guid, out var parsedGuid))
 			{
 				throw new ApiException(string.Format("Invalid format for GUID: '{0}' {1}", guid, fieldName != null ? string.Format("({0})", fieldName) : string.Empty),
 					HttpStatusCode.BadRequest);
 			}
-			return guid1;
+			return parsedGuid;
 		}
 	}
 }
