@@ -467,7 +467,7 @@ namespace jalneLio.Common.Logging
 			var startOperationTime = System.Diagnostics.Stopwatch.GetTimestamp();
 			// The timing covers only a normal return. If operationFunc throws, the exception
 			// passes through and nothing is logged.
-			var s = operationFunc.Invoke();
+			var result = operationFunc.Invoke();
 			var operationDurationTicks = System.Diagnostics.Stopwatch.GetTimestamp() - startOperationTime;
 			// Compares raw Stopwatch ticks against the limit in seconds times Frequency. For
 			// example, a 2 s limit at a Frequency of 10,000,000 allows up to 20,000,000 ticks.
@@ -479,14 +479,14 @@ namespace jalneLio.Common.Logging
 				log.Warn("{area} {executionTime} {message}", LogSlowOperationArea, operationDuration,
 					$"LogSlowOperation: ({operationDescriptionFunc.Invoke()}) took too long ({operationDuration} ms.) ");
 			}
-			return s;
+			return result;
 		}
 
 		public static TResult LogSlowOperation<TState, TResult>(
 			this ILog log, TState state, Func<TState, TResult> operationFunc, Func<TState, string> operationDescriptionFunc, TimeSpan limitTimeSpan)
 		{
 			var startOperationTime = System.Diagnostics.Stopwatch.GetTimestamp();
-			var s = operationFunc.Invoke(state);
+			var result = operationFunc.Invoke(state);
 			var operationDurationTicks = System.Diagnostics.Stopwatch.GetTimestamp() - startOperationTime;
 			if (operationDurationTicks > limitTimeSpan.TotalSeconds * System.Diagnostics.Stopwatch.Frequency)
 			{
@@ -494,7 +494,7 @@ namespace jalneLio.Common.Logging
 				log.Warn("{area} {executionTime} {message}", LogSlowOperationArea, operationDuration,
 					$"LogSlowOperation: ({operationDescriptionFunc.Invoke(state)}) took too long ({operationDuration} ms.) ");
 			}
-			return s;
+			return result;
 		}
 
 
