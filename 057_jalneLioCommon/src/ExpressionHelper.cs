@@ -53,8 +53,8 @@ namespace jalneLio.Common
             var property = declaringType.GetProperty(fieldName,
                 BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
             var fieldExp = Expression.Property(null, property);
-            var cInfo = Expression.Lambda<Func<TResult>>(fieldExp, new ParameterExpression[0]);
-            return cInfo.Compile();
+            var lambdaExp = Expression.Lambda<Func<TResult>>(fieldExp, new ParameterExpression[0]);
+            return lambdaExp.Compile();
         }
 
         public static MethodInfo GetMethodInfo(this Delegate d)
