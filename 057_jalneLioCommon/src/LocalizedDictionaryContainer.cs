@@ -22,12 +22,12 @@ namespace jalneLio.Common
 		public static string GetLocalizedValue(T enumValue, Func<T, string> getLocalizedValue)
 		{
 			var dictionary = GetLocalizedDictionary(getLocalizedValue);
-			if (!dictionary.TryGetValue(enumValue, out var str))
+			if (!dictionary.TryGetValue(enumValue, out var localizedValue))
 			{
 				return enumValue.ToString();
 			}
 
-			return str;
+			return localizedValue;
 		}
 
 		public static IReadOnlyDictionary<T, string> GetLocalizedDictionary(Func<T, string> getLocalizedValue)
@@ -44,7 +44,7 @@ namespace jalneLio.Common
 		private static IReadOnlyDictionary<T, string> GetDescriptions(Func<T, string> getLocalizedValue)
 		{
 			var values = EnumUtils<T>.GetValues();
-			return values.ToDictionary(type => type, type => RetrieveValue(type, getLocalizedValue));
+			return values.ToDictionary(value => value, value => RetrieveValue(value, getLocalizedValue));
 		}
 	}
 }
