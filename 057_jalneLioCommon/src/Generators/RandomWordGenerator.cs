@@ -14,7 +14,7 @@ namespace jalneLio.Common.Generators
 		/// </summary>
 		private static readonly char[] CharsDigitsAndLetters = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789".ToArray();
 
-		private readonly char[] charArray;
+		private readonly char[] alphabet;
 		private readonly RandomNumberGenerator random = RandomNumberGenerator.Create();
 
 		public RandomWordGenerator(CouponSymbolsType symbolsType)
@@ -22,13 +22,13 @@ namespace jalneLio.Common.Generators
 			switch (symbolsType)
 			{
 				case CouponSymbolsType.DigitsOnly:
-					charArray = CharsDigits;
+					alphabet = CharsDigits;
 					break;
 				case CouponSymbolsType.LettersOnly:
-					charArray = CharsLetters;
+					alphabet = CharsLetters;
 					break;
 				case CouponSymbolsType.DigitsAndLetters:
-					charArray = CharsDigitsAndLetters;
+					alphabet = CharsDigitsAndLetters;
 					break;
 				default:
 					throw new ArgumentOutOfRangeException(symbolsType.ToString());
@@ -39,7 +39,7 @@ namespace jalneLio.Common.Generators
 		/// The number of possible symbols per position; a word of length n has AlphabetPower^n
 		/// values.
 		/// </summary>
-		public int AlphabetPower => charArray.Length;
+		public int AlphabetPower => alphabet.Length;
 
 		public string GetRandomWord(int length)
 		{
@@ -47,8 +47,8 @@ namespace jalneLio.Common.Generators
 			// A length of zero or less gives an empty string.
 			for (var i = 0; i < length; i++)
 			{
-				var charIndex = GetRandomIndex(charArray.Length);
-				stringBuilder.Append(charArray[charIndex]);
+				var charIndex = GetRandomIndex(alphabet.Length);
+				stringBuilder.Append(alphabet[charIndex]);
 			}
 
 			return stringBuilder.ToString();
