@@ -58,11 +58,11 @@ namespace jalneLio.Common
             foreach (var file in Directory.GetFiles(rootDirectory, "*." + extension))
             {
                 var fileNameWithoutExt = Path.GetFileNameWithoutExtension(file);
-                var dateVal = filePattern.Match(fileNameWithoutExt);
-                var dateText = dateVal.Groups["month"].Success
-                    ? $"{dateVal.Groups["year"].Value}-{dateVal.Groups["month"].Value}-{dateVal.Groups["day"].Value}"
-                    : dateVal.Value;
-                if (dateVal.Success && DateTime.TryParse(dateText, out var date))
+                var dateMatch = filePattern.Match(fileNameWithoutExt);
+                var dateText = dateMatch.Groups["month"].Success
+                    ? $"{dateMatch.Groups["year"].Value}-{dateMatch.Groups["month"].Value}-{dateMatch.Groups["day"].Value}"
+                    : dateMatch.Value;
+                if (dateMatch.Success && DateTime.TryParse(dateText, out var date))
                 {
                     // Days truncates toward zero, so 2.9 days counts as 2.
                     if ((SystemTime.Now - date).Days >= days)
