@@ -71,8 +71,8 @@ namespace jalneLio.Common {
             if (sourceKBytes is long l)
                 return FormatKBytes(l);
             string s = sourceKBytes.ToString();
-            if (long.TryParse(s, out long bytes))
-                return FormatKBytes(bytes);
+            if (long.TryParse(s, out long kBytes))
+                return FormatKBytes(kBytes);
             return s + " KB";
         }
     }
