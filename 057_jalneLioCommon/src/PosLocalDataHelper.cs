@@ -253,16 +253,16 @@ namespace jalneLio.Common
         /// <param name="posDataPath">Путь к директории с локальными данными POS</param>
         private static void MigrateUpdateVersionExecutableFile(string legacyPath, string posDataPath)
         {
-            var updateResponsePath = Path.Combine(posDataPath, UpdateVersionExecutableFileName);
+            var updateExecutablePath = Path.Combine(posDataPath, UpdateVersionExecutableFileName);
 
             if (!File.Exists(legacyPath)
                 // если файл уже есть - то выходим
-                || File.Exists(updateResponsePath))
+                || File.Exists(updateExecutablePath))
             {
                 return;
             }
 
-            File.Move(legacyPath, updateResponsePath);
+            File.Move(legacyPath, updateExecutablePath);
         }
 
         /// <summary>
