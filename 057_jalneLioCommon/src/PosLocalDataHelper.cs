@@ -19,8 +19,7 @@ namespace jalneLio.Common
         /// <returns></returns>
         public static string GetLogsPath()
         {
-            // Uses the literal "Logs", the same value as LogsDirectoryName.
-            return Path.Combine(EnsureAppDataPath(), "Logs");
+            return Path.Combine(EnsureAppDataPath(), LogsDirectoryName);
         }
 
         /// <summary>

@@ -476,7 +476,7 @@ namespace jalneLio.Common.Logging
 				// Whole milliseconds, truncated. For example, 25,000,000 ticks at 10 MHz gives
 				// 2500 ms.
 				var operationDuration = operationDurationTicks * 1000 / System.Diagnostics.Stopwatch.Frequency;
-				log.Warn("{area} {executionTime} {message}", LogSlowOperationArea, operationDuration,
+				log.Warn(LogSlowOperationTemplate, LogSlowOperationArea, operationDuration,
 					$"LogSlowOperation: ({operationDescriptionFunc.Invoke()}) took too long ({operationDuration} ms.) ");
 			}
 			return result;
@@ -491,7 +491,7 @@ namespace jalneLio.Common.Logging
 			if (operationDurationTicks > limitTimeSpan.TotalSeconds * System.Diagnostics.Stopwatch.Frequency)
 			{
 				var operationDuration = operationDurationTicks * 1000 / System.Diagnostics.Stopwatch.Frequency;
-				log.Warn("{area} {executionTime} {message}", LogSlowOperationArea, operationDuration,
+				log.Warn(LogSlowOperationTemplate, LogSlowOperationArea, operationDuration,
 					$"LogSlowOperation: ({operationDescriptionFunc.Invoke(state)}) took too long ({operationDuration} ms.) ");
 			}
 			return result;
