@@ -53,16 +53,12 @@ namespace jalneLio.Common.ExceptionAnalyzer
         private void UpdateRules()
         {
             var currentId = exceptionRulesProvider.CacheId;
-            var id1 = currentId;
-            var id2 = lastKnownCachedId;
-            if (id1 == id2) return;
+            if (currentId == lastKnownCachedId) return;
 
             lock (lockObj)
             {
                 currentId = exceptionRulesProvider.CacheId;
-                id1 = currentId;
-                id2 = lastKnownCachedId;
-                if (id1 == id2) return;
+                if (currentId == lastKnownCachedId) return;
 
                 var rules = exceptionRulesProvider.GetAllRules();
                 // Builds a new dictionary and swaps the reference, so readers see either the old

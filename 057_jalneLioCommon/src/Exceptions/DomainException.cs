@@ -106,9 +106,7 @@ namespace jalneLio.Common.Exceptions
 		{
 			get
 			{
-				var value = ErrorCodeValue;
-
-				return value == null ? null : EnumUtils.GetErrorCode(value);
+				return ErrorCodeValue == null ? null : EnumUtils.GetErrorCode(ErrorCodeValue);
 			}
 		}
 
