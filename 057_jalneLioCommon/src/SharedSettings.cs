@@ -16,7 +16,7 @@ namespace jalneLio.Common {
             Value = startingValue;
             // The setter has run by now, but with no handlers attached, so the starting value
             // raises no event.
-            log = DaldeZaLogManager.GetLogger(GetType(), (string)null);
+            log = DaldeZaLogManager.GetLogger(GetType(), null);
         }
 
         public SharedSettings(string key, T startingValue) : this(startingValue) {

@@ -46,7 +46,7 @@ namespace jalneLio.Common {
             const long gb = scale * megs;
             if (kBytes >= gb)
             {
-                return $"{(kBytes / (double)scale / (double)megs).ToString("F2")} TB";
+                return $"{(kBytes / (double)scale / megs).ToString("F2")} TB";
             }
             else if (kBytes >= megs)
             {

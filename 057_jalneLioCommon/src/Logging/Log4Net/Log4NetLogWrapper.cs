@@ -177,9 +177,9 @@ namespace jalneLio.Common.Logging.Log4Net
 		/// Returns null when the level is off, so callers can write IfDebug?.Debug(...) and skip
 		/// building the message.
 		/// </summary>
-		public ILogDebug IfDebug => IsDebugEnabled ? (ILogDebug) this : null;
+		public ILogDebug IfDebug => IsDebugEnabled ? this : null;
 
-		public ILogInfo IfInfo => IsInfoEnabled ? (ILogInfo) this : null;
+		public ILogInfo IfInfo => IsInfoEnabled ? this : null;
 
 		public bool IsTraceEnabled => log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
