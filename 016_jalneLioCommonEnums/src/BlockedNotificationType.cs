@@ -18,7 +18,7 @@ namespace jalneLio.Common.Enums
         TransactionSms = 1 << 11,
         DeliverySms = 1 << 14,
         SystemSms = 1 << 15,
-        All = BlockedNotificationType.PushAll | BlockedNotificationType.SmsAll,
+        All = PushAll | SmsAll,
 
         // Names used by jalneLio.Domain.
         Undefined = None,
