@@ -28,36 +28,36 @@ namespace jalneLio.Common
         /// Unlike string.Trim, this also strips control characters and the invisible characters
         /// listed above; null or empty input is returned unchanged.
         /// </summary>
-        public static string Trim(string email)
+        public static string Trim(string text)
         {
-            if (string.IsNullOrEmpty(email))
-                return email;
+            if (string.IsNullOrEmpty(text))
+                return text;
 
             var firstNonWhiteSpaceCharIndex = 0;
-            for (var i = 0; i < email.Length; i++)
+            for (var i = 0; i < text.Length; i++)
             {
-                if (!IsWhiteSpace(email[i], UnicodeWhiteSpaces))
+                if (!IsWhiteSpace(text[i], UnicodeWhiteSpaces))
                     break;
 
                 firstNonWhiteSpaceCharIndex = i + 1;
             }
 
             // The input consisted only of whitespace, so the second scan is skipped.
-            if (firstNonWhiteSpaceCharIndex == email.Length)
+            if (firstNonWhiteSpaceCharIndex == text.Length)
                 return string.Empty;
 
-            var lastNonWhiteSpaceCharIndex = email.Length;
+            var lastNonWhiteSpaceCharIndex = text.Length;
             // The loop stops above the first kept character, so at least one character always
             // remains.
             for (var i = lastNonWhiteSpaceCharIndex - 1; i > firstNonWhiteSpaceCharIndex; i--)
             {
-                if (!IsWhiteSpace(email[i], UnicodeWhiteSpaces))
+                if (!IsWhiteSpace(text[i], UnicodeWhiteSpaces))
                     break;
 
                 lastNonWhiteSpaceCharIndex = i;
             }
 
-            return email.Substring(firstNonWhiteSpaceCharIndex, lastNonWhiteSpaceCharIndex - firstNonWhiteSpaceCharIndex);
+            return text.Substring(firstNonWhiteSpaceCharIndex, lastNonWhiteSpaceCharIndex - firstNonWhiteSpaceCharIndex);
         }
 
         public static bool CheckASCIIEncoding(string text)

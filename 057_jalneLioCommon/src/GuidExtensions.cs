@@ -12,10 +12,10 @@ namespace jalneLio.Common
             return !guid.HasValue || guid.Value == Guid.Empty;
         }
 
-        public static Guid? TryParseGuid(this string messageIdInternal)
+        public static Guid? TryParseGuid(this string value)
         {
             // Null or malformed input gives null instead of throwing.
-            return Guid.TryParse(messageIdInternal, out var guid)
+            return Guid.TryParse(value, out var guid)
                 ? guid
                 : (Guid?)null;
         }
