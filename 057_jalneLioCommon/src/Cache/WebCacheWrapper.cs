@@ -7,7 +7,7 @@ namespace jalneLio.Common.Cache
   using Cache = System.Web.Caching.Cache;
   public class WebCacheWrapper<TKey, TValue> : IKeyValue<TKey, TValue> where TValue : class
   {
-    private readonly string cacheKey;
+    private readonly string keyPrefix;
     private string revisionKey;
     /// <summary>
     /// A null key maps to the empty string, so it shares one slot per prefix and revision.
@@ -18,7 +18,7 @@ namespace jalneLio.Common.Cache
     {
       // Example: prefix "A_", key 5 and revision g give "A_5_g"; the revision suffix separates
       // this instance from others.
-      return cacheKey + keyAdapter(key) + "_" + revisionKey;
+      return keyPrefix + keyAdapter(key) + "_" + revisionKey;
     }
 
     public WebCacheWrapper(string prefixKey)
@@ -30,13 +30,13 @@ namespace jalneLio.Common.Cache
     {
       // The default prefix is the runtime type name, so two instances of one subclass differ only
       // by revision.
-      cacheKey = GetType() + "_";
+      keyPrefix = GetType() + "_";
       Reset();
     }
 
     WebCacheWrapper(string prefixKey, Func<TKey, string> keyAdapter)
     {
-      cacheKey = prefixKey ?? string.Empty;
+      keyPrefix = prefixKey ?? string.Empty;
       this.keyAdapter = keyAdapter ?? this.keyAdapter;
       Reset();
     }
@@ -53,14 +53,14 @@ namespace jalneLio.Common.Cache
 
     public virtual void Insert(TKey key, TValue data, DateTime? absoluteExpiration, TimeSpan? slidingExpiration, CacheItemPriority cacheItemPriority = CacheItemPriority.Normal)
     {
-      var index = GetKey(key);
-      HttpRuntime.Cache.Insert(index, data, null, absoluteExpiration ?? Cache.NoAbsoluteExpiration, slidingExpiration ?? Cache.NoSlidingExpiration, cacheItemPriority, null);
+      var fullKey = GetKey(key);
+      HttpRuntime.Cache.Insert(fullKey, data, null, absoluteExpiration ?? Cache.NoAbsoluteExpiration, slidingExpiration ?? Cache.NoSlidingExpiration, cacheItemPriority, null);
     }
 
     public void Remove(TKey key)
     {
-      var index = GetKey(key);
-      HttpRuntime.Cache.Remove(index);
+      var fullKey = GetKey(key);
+      HttpRuntime.Cache.Remove(fullKey);
     }
 
     public void Reset()
