@@ -15,9 +15,9 @@ namespace jalneLio.Common
 			using (var sr = new StreamReader(jsonFilePath))
 			{
 				var jsonContent = sr.ReadToEnd();
-				var o = JsonConvert.DeserializeObject<T>(jsonContent);
+				var result = JsonConvert.DeserializeObject<T>(jsonContent);
 				sr.Close();
-				return o;
+				return result;
 			}
 		}
 
