@@ -121,8 +121,8 @@ namespace jalneLio.Common {
             using (var cryptoServiceProvider = new RSACryptoServiceProvider()) {
                 cryptoServiceProvider.FromXmlString(privateRsaKey);
                 // The whole file is read into memory before signing.
-                byte[] response = cryptoServiceProvider.SignData(System.IO.File.ReadAllBytes(fileName), Algorithm, Padding);
-                var signature = Convert.ToBase64String(response);
+                byte[] signatureBytes = cryptoServiceProvider.SignData(System.IO.File.ReadAllBytes(fileName), Algorithm, Padding);
+                var signature = Convert.ToBase64String(signatureBytes);
                 return signature;
             }
         }
