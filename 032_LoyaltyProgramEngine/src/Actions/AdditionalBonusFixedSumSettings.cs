@@ -22,10 +22,10 @@ namespace LoyaltyProgramEngine.Actions
         public decimal BonusValue { get; set; }
 
         /// <summary>
-        /// COR-674. Left for compatibility with old POS-servers.
+        /// Left for compatibility with old POS-servers.
         /// Now actions use marketing campaign's wallet (through CorporateNutritionOrganization).
         /// </summary>
-        [Obsolete("COR-674. Left for compatibility with old POS-servers. " +
+        [Obsolete("Left for compatibility with old POS-servers. " +
                   "Now actions use marketing campaign's wallet (through CorporateNutritionOrganization).")]
         public Guid WalletId { get; set; }
 

@@ -32,7 +32,7 @@ namespace LoyaltyProgramEngine.Actions
 		/// <summary>
 		/// Kept only for deserialization; the wallet now comes from the marketing campaign.
 		/// </summary>
-		[Obsolete("COR-674. Left for compatibility with old POS-servers. Now actions use marketing campaign's wallet (through CorporateNutritionOrganization).")]
+		[Obsolete("Left for compatibility with old POS-servers. Now actions use marketing campaign's wallet (through CorporateNutritionOrganization).")]
 		public Guid? WalletId { get; set; }
 
 		public decimal? DayLimit { get; set; }

@@ -16,7 +16,7 @@ namespace LoyaltyProgramEngine.Actions
         /// <summary>
         /// Kept only for serialization compatibility and not read by the action.
         /// </summary>
-        [Obsolete("COR-674. Left for compatibility with old POS-servers. Now actions use marketing campaign's wallet (through CorporateNutritionOrganization).")]
+        [Obsolete("Left for compatibility with old POS-servers. Now actions use marketing campaign's wallet (through CorporateNutritionOrganization).")]
         public Guid WalletId { get; set; }
 
         public string ChequeText { get; set; }
