@@ -42,23 +42,22 @@ namespace LoyaltyProgramEngine.Razor
 
         private static IChequeModel GetChequeModel(IChequeAction action, IOrderActionContext engineContext, ICollection<BaseOperation> appliedOperations)
         {
-            // Every model formats money in the organization's currency, so the context must also
-            // implement ILoyaltyContext. Otherwise the cast throws.
-            ConvertContext convertContext = new ConvertContext(((ILoyaltyContext)engineContext).Organization.Currency);
+            // Every model formats money in the organization's currency.
+            ConvertContext convertContext = new ConvertContext(engineContext.Organization.Currency);
             // The order of the cases matters only if an action type matches more than one pattern.
             // The first matching case wins.
             switch (action)
             {
                 case RefillWalletPercentAction refillWalletPercentAction1:
-                    return (IChequeModel)GetChequeModel((RefillWalletPercentAction)refillWalletPercentAction1, (IOrderActionContext)engineContext, convertContext, appliedOperations);
+                    return GetChequeModel(refillWalletPercentAction1, engineContext, convertContext, appliedOperations);
                 case PaymentAction paymentAction:
-                    return (IChequeModel)GetChequeModel(paymentAction, (IOrderActionContext)engineContext, convertContext, (IEnumerable<BaseOperation>)appliedOperations);
+                    return GetChequeModel(paymentAction, engineContext, convertContext, appliedOperations);
                 case CertificatePaymentAction certificatePaymentAction:
-                    return (IChequeModel)GetChequeModel(certificatePaymentAction, (IOrderActionContext)engineContext, convertContext, (IEnumerable<BaseOperation>)appliedOperations);
+                    return GetChequeModel(certificatePaymentAction, engineContext, convertContext, appliedOperations);
                 case AdditionalBonusFixedSumAction bonusFixedSumAction:
-                    return (IChequeModel)GetChequeModel(bonusFixedSumAction, (IOrderActionContext)engineContext, convertContext, appliedOperations);
+                    return GetChequeModel(bonusFixedSumAction, engineContext, convertContext, appliedOperations);
                 case PrintChequeAction printChequeAction:
-                    return (IChequeModel)GetChequeModel(printChequeAction, (IOrderActionContext)engineContext, convertContext, appliedOperations);
+                    return GetChequeModel(printChequeAction, engineContext, convertContext, appliedOperations);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(action), action.GetType().Name, "Unexpected action type.");
             }
@@ -66,14 +65,14 @@ namespace LoyaltyProgramEngine.Razor
         
         public string GetUpsellingSuggestion(IOrderActionContext engineContext, string template)
         {
-            ConvertContext convertContext = new ConvertContext(((ILoyaltyContext)engineContext).Organization.Currency);
+            ConvertContext convertContext = new ConvertContext(engineContext.Organization.Currency);
             UpsellingTipSuggestion upsellingTipSuggestion = UpsellingTipSuggestion.Create(engineContext, convertContext, template);
             return printService.RunTemplateSafe(upsellingTipSuggestion, upsellingTipSuggestion.Template);
         }
         
         public string GetPrintChequeActionText(IOrderActionContext engineContext, string template)
         {
-            ConvertContext convertContext = new ConvertContext(((ILoyaltyContext)engineContext).Organization.Currency);
+            ConvertContext convertContext = new ConvertContext(engineContext.Organization.Currency);
             PrintChequeActionCheque printChequeActionCheque = PrintChequeActionCheque.Create(engineContext, convertContext, template);
             return printService.RunTemplateSafe(printChequeActionCheque, printChequeActionCheque.Template);
         }
@@ -87,7 +86,7 @@ namespace LoyaltyProgramEngine.Razor
                 throw new ArgumentNullException(nameof(operation.SmsTemplate));
             }
 
-            ConvertContext convertContext = new ConvertContext(((ILoyaltyContext)engineContext).Organization.Currency);
+            ConvertContext convertContext = new ConvertContext(engineContext.Organization.Currency);
             PaymentActionNotification paymentActionNotification = PaymentActionNotification.Create(engineContext, convertContext, operation, operation.SmsTemplate);
             // Renders with the operation's SMS template passed directly, the same one given to the
             // model.
@@ -96,18 +95,16 @@ namespace LoyaltyProgramEngine.Razor
         
         public string GetSmsText(IOrderActionContext engineContext, string template)
         {
-            // The context must implement all of the loyalty, counter, engine and order interfaces,
-            // or one of these casts throws. Balance infos are requested with true, as in the
-            // preview sample.
+            // Balance infos are requested with true, as in the preview sample.
             NotificationActionRazorModel notificationActionRazorModel = new NotificationActionRazorModel(
-                new ConvertContext(((ILoyaltyContext)engineContext).Organization.Currency), 
-                (ICounterContext)engineContext, 
-                (ILoyaltyOrganization)((ILoyaltyContext)engineContext).Organization, 
-                ((ILoyaltyEngineContext)engineContext).Guest, 
-                ((ILoyaltyEngineContext)engineContext).GetMagnetCards(), 
-                ((ILoyaltyEngineContext)engineContext).GetBalanceInfos(true), 
-                ((IBaseOrderContext)engineContext).Order, 
-                ((ILoyaltyEngineContext)engineContext).Certificate, 
+                new ConvertContext(engineContext.Organization.Currency), 
+                engineContext, 
+                engineContext.Organization, 
+                engineContext.Guest, 
+                engineContext.GetMagnetCards(), 
+                engineContext.GetBalanceInfos(true), 
+                engineContext.Order, 
+                engineContext.Certificate, 
                 template);
             return printService.RunTemplateSafe(notificationActionRazorModel, notificationActionRazorModel.Template);
         }
@@ -151,7 +148,7 @@ namespace LoyaltyProgramEngine.Razor
                     throw new ArgumentOutOfRangeException(nameof(action), action.GetType().Name, "Unexpected action type.");
             }
 
-            return printService.RunTemplateSafe((ChequeAndNotificationBase)cheque, cheque.Template);
+            return printService.RunTemplateSafe(cheque, cheque.Template);
         }
         
         public string GetSmsText(IGuestCounterLoyaltyContext engineContext, ILoyaltyOrganization loyaltyOrganization, Guest guest, ICollection<MagnetCard> magnetCards, ICollection<IPaymentBalanceInfo> userWallets, string template)
@@ -164,8 +161,8 @@ namespace LoyaltyProgramEngine.Razor
                 guest, 
                 magnetCards, 
                 userWallets, 
-                (Order)null, 
-                (Certificate)null, 
+                null, 
+                null, 
                 template);
             return printService.RunTemplateSafe(notificationActionRazorModel, notificationActionRazorModel.Template);
         }
@@ -178,7 +175,7 @@ namespace LoyaltyProgramEngine.Razor
                 throw new ArgumentNullException(nameof(operation.PushTemplate));
             }
 
-            ConvertContext convertContext = new ConvertContext(((ILoyaltyContext)engineContext).Organization.Currency);
+            ConvertContext convertContext = new ConvertContext(engineContext.Organization.Currency);
             PaymentActionNotification paymentActionNotification = PaymentActionNotification.Create(engineContext, convertContext, operation, operation.PushTemplate);
             return printService.RunTemplateSafe(paymentActionNotification, operation.PushTemplate);
         }
@@ -186,14 +183,14 @@ namespace LoyaltyProgramEngine.Razor
         public string GetWebHookText(IOrderActionContext engineContext, string template)
         {
             NotificationActionRazorModel notificationActionRazorModel = new NotificationActionRazorModel(
-                new ConvertContext(((ILoyaltyContext)engineContext).Organization.Currency), 
-                (ICounterContext)engineContext,
-                (ILoyaltyOrganization)((ILoyaltyContext)engineContext).Organization,
-                ((ILoyaltyEngineContext)engineContext).Guest,
-                ((ILoyaltyEngineContext)engineContext).GetMagnetCards(),
-                ((ILoyaltyEngineContext)engineContext).GetBalanceInfos(true),
-                ((IBaseOrderContext)engineContext).Order,
-                ((ILoyaltyEngineContext)engineContext).Certificate,
+                new ConvertContext(engineContext.Organization.Currency), 
+                engineContext,
+                engineContext.Organization,
+                engineContext.Guest,
+                engineContext.GetMagnetCards(),
+                engineContext.GetBalanceInfos(true),
+                engineContext.Order,
+                engineContext.Certificate,
                 template);
             return printService.RunTemplateSafe(notificationActionRazorModel, notificationActionRazorModel.Template);
         }
@@ -234,7 +231,7 @@ namespace LoyaltyProgramEngine.Razor
                     throw new ArgumentOutOfRangeException(nameof(action), action.GetType().Name, "Unexpected action type.");
             }
 
-            return printService.RunTemplateSafe((ChequeAndNotificationBase)cheque, cheque.Template);
+            return printService.RunTemplateSafe(cheque, cheque.Template);
         }
 
         public string GetWebHookText(IGuestCounterLoyaltyContext engineContext, ILoyaltyOrganization loyaltyOrganization, Guest guest, ICollection<MagnetCard> magnetCards,
@@ -247,8 +244,8 @@ namespace LoyaltyProgramEngine.Razor
                 guest, 
                 magnetCards, 
                 userWallets, 
-                (Order)null, 
-                (Certificate)null, 
+                null, 
+                null, 
                 template);
             return printService.RunTemplateSafe(notificationActionRazorModel, notificationActionRazorModel.Template);
         }
@@ -398,7 +395,7 @@ namespace LoyaltyProgramEngine.Razor
 
             // Anonymous and fiscal anonymous cheques get no wallet insert, because the top-up
             // belongs to a guest. In those modes this returns null, and nothing is printed.
-            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.Anonymous, ChequeGenerationMode.FiscalAnonymous))
+            if (engineContext.ChequeGenerationMode.In(ChequeGenerationMode.Anonymous, ChequeGenerationMode.FiscalAnonymous))
             {
                 return null;
             }
@@ -412,7 +409,7 @@ namespace LoyaltyProgramEngine.Razor
             // types that were found.
             if (operation == null)
             {
-                throw new NotSupportedException($"Not supported operation types {String.Join(",", appliedOperations.Select<BaseOperation, string>(o => ((object)o).GetType().Name))} when generating cheque comment for {nameof(RefillWalletPercentAction)}.");
+                throw new NotSupportedException($"Not supported operation types {String.Join(",", appliedOperations.Select(o => o.GetType().Name))} when generating cheque comment for {nameof(RefillWalletPercentAction)}.");
             }
 
             return RefillWalletPercentActionCheque.Create(engineContext, convertContext, operation.Sum, settings.RefillPercent, operation.Wallet, template);
@@ -466,7 +463,7 @@ namespace LoyaltyProgramEngine.Razor
                 return null;
             }
 
-            if (((ILoyaltyEngineContext)engineContext).ChequeGenerationMode.In(ChequeGenerationMode.Anonymous, ChequeGenerationMode.FiscalAnonymous))
+            if (engineContext.ChequeGenerationMode.In(ChequeGenerationMode.Anonymous, ChequeGenerationMode.FiscalAnonymous))
             {
                 return null;
             }
@@ -477,7 +474,7 @@ namespace LoyaltyProgramEngine.Razor
 
             if (operation == null)
             {
-                throw new NotSupportedException($"Not supported operation types {String.Join(",", appliedOperations.Select<BaseOperation, string>(o => ((object)o).GetType().Name))} when generating cheque comment for {nameof(AdditionalBonusFixedSumAction)}.");
+                throw new NotSupportedException($"Not supported operation types {String.Join(",", appliedOperations.Select(o => o.GetType().Name))} when generating cheque comment for {nameof(AdditionalBonusFixedSumAction)}.");
             }
 
             return AdditionalBonusFixedSumActionCheque.Create(engineContext, convertContext, operation.Sum, operation.Wallet, template);
@@ -494,7 +491,7 @@ namespace LoyaltyProgramEngine.Razor
 
             // The template depends on whether the context has a guest. When either template is
             // empty, the result is null and nothing is printed.
-            String template = ((ILoyaltyEngineContext)engineContext).Guest != null ? action.GetGuestChequeTemplate() : action.GetAnonymousChequeTemplate();
+            String template = engineContext.Guest != null ? action.GetGuestChequeTemplate() : action.GetAnonymousChequeTemplate();
             return !template.IsNullOrEmpty() ? PrintChequeActionCheque.Create(engineContext, convertContext, template) : null;
         }
 
@@ -531,21 +528,21 @@ namespace LoyaltyProgramEngine.Razor
             // Preview has no real wallet, so a fresh Guid asks the preview context for a wallet
             // info. The operation is also added to that context, so templates that read the
             // context's operations see the same sample top-up as the cheque model.
-            WalletInfo walletInfo = ((IGuestContext)previewContext).GetWalletInfo(Guid.NewGuid());
+            WalletInfo walletInfo = previewContext.GetWalletInfo(Guid.NewGuid());
             // The sum comes from the preview context's wallet transactions for this program type
             // and wallet id, and the out value is discarded. This reads the preview guest's Id, so
             // the preview context needs a guest even when withGuest is false.
-            AddMoneyInWalletOperation walletOperationForPreview = new AddMoneyInWalletOperation(previewContext.GetPayFromWalletTransactionsSumOrCount(programType, walletInfo.Id, true, out decimal _), ((ILoyaltyEngineContext)previewContext).Guest.Id, Guid.NewGuid(), false, walletInfo, false, WalletNotificationType.None, null, false, null, null);
-            previewContext.AddOperation((BaseOperation)walletOperationForPreview);
+            AddMoneyInWalletOperation walletOperationForPreview = new AddMoneyInWalletOperation(previewContext.GetPayFromWalletTransactionsSumOrCount(programType, walletInfo.Id, true, out decimal _), previewContext.Guest.Id, Guid.NewGuid(), false, walletInfo, false, WalletNotificationType.None, null, false, null, null);
+            previewContext.AddOperation(walletOperationForPreview);
             return walletOperationForPreview;
         }
 
         private static BaseOperation GetCanPayFromBalanceOperationForPreview(IOrderActionContext previewContext)
         {
-            WalletInfo walletInfo = ((IGuestContext)previewContext).GetWalletInfo(Guid.NewGuid());
+            WalletInfo walletInfo = previewContext.GetWalletInfo(Guid.NewGuid());
             // First() throws if the preview context returns no balance infos, so the preview
             // context must always supply at least one wallet balance.
-            var balance = ((ILoyaltyEngineContext)previewContext).GetBalanceInfos(true).First().Balance;
+            var balance = previewContext.GetBalanceInfos(true).First().Balance;
             // A fixed sample payment limit is built over the preview order items, so the rendered
             // text shows a non-zero limit value.
             PaymentLimit paymentLimitForPreview = PaymentLimit.CreateSimpleLimit(1234.56M, previewContext.OrderItems);
