@@ -371,14 +371,13 @@ namespace LoyaltyProgramEngine.Razor
         {
             // Settings must be the typed campaign wrapper. Any other settings object, or a missing
             // CurrentSettings, fails here before the template is even read.
-            RefillWalletPercentSettings walletPercentSettings = (action.Settings as CampaignItemSettings<RefillWalletPercentSettings>)?.CurrentSettings;
+            RefillWalletPercentSettings settings = (action.Settings as CampaignItemSettings<RefillWalletPercentSettings>)?.CurrentSettings;
 
-            if (walletPercentSettings == null)
+            if (settings == null)
             {
                 throw new ArgumentNullException(nameof(action.Settings));
             }
 
-            RefillWalletPercentSettings settings = walletPercentSettings;
             string template = action.GetGuestChequeTemplate();
 
             if (template.IsNullOrEmpty())
@@ -432,15 +431,12 @@ namespace LoyaltyProgramEngine.Razor
 
             // Settings are checked only after a template exists, so a payment action with no
             // cheque text never throws for bad settings.
-            PaymentActionSettings paymentActionSettings = (action.Settings as CampaignItemSettings<PaymentActionSettings>)?.CurrentSettings;
+            PaymentActionSettings settings = (action.Settings as CampaignItemSettings<PaymentActionSettings>)?.CurrentSettings;
 
-            if (paymentActionSettings == null)
+            if (settings == null)
             {
                 throw new ArgumentNullException(nameof(action.Settings));
             }
-
-            
-            PaymentActionSettings settings = paymentActionSettings;
 
             // The day, week and month limits from the settings go into the model so the cheque can
             // show the remaining allowance.
@@ -506,15 +502,13 @@ namespace LoyaltyProgramEngine.Razor
             if (balanceOperation == null)
                 return null;
 
-            CertificatePaymentActionSettings certificatePaymentActionSettings = (action.Settings as CampaignItemSettings<CertificatePaymentActionSettings>)?.CurrentSettings;
+            CertificatePaymentActionSettings settings = (action.Settings as CampaignItemSettings<CertificatePaymentActionSettings>)?.CurrentSettings;
 
-            if (certificatePaymentActionSettings == null)
+            if (settings == null)
             {
                 throw new ArgumentNullException(nameof(action.Settings));
             }
 
-            
-            CertificatePaymentActionSettings settings = certificatePaymentActionSettings;
             string template = settings.ChequeText;
 
             if (template.IsNullOrEmpty())
