@@ -48,8 +48,8 @@ namespace LoyaltyProgramEngine.Razor
             // The first matching case wins.
             switch (action)
             {
-                case RefillWalletPercentAction refillWalletPercentAction1:
-                    return GetChequeModel(refillWalletPercentAction1, engineContext, convertContext, appliedOperations);
+                case RefillWalletPercentAction refillWalletPercentAction:
+                    return GetChequeModel(refillWalletPercentAction, engineContext, convertContext, appliedOperations);
                 case PaymentAction paymentAction:
                     return GetChequeModel(paymentAction, engineContext, convertContext, appliedOperations);
                 case CertificatePaymentAction certificatePaymentAction:
@@ -117,11 +117,11 @@ namespace LoyaltyProgramEngine.Razor
             if (action == null)
                 throw new ArgumentNullException(nameof(action));
 
-            string webHookTemplate = action.GetSmsTemplate();
+            string smsTemplate = action.GetSmsTemplate();
 
             // With no template, there is no SMS, and null is returned before the operation is
             // cast.
-            if (String.IsNullOrEmpty(webHookTemplate))
+            if (String.IsNullOrEmpty(smsTemplate))
                 return null;
 
             var convertContext = new ConvertContext(engineContext.Organization.Currency);
@@ -131,18 +131,18 @@ namespace LoyaltyProgramEngine.Razor
             switch (action)
             {
                 case AdditionalBonusFixedSumAction _:
-                    cheque = AdditionalBonusFixedSumActionNotification.Create(engineContext, convertContext, (ICustomSmsOperation)operation, webHookTemplate);
+                    cheque = AdditionalBonusFixedSumActionNotification.Create(engineContext, convertContext, (ICustomSmsOperation)operation, smsTemplate);
                     break;
                 case PaymentAction paymentAction:
                     // The operation's runtime type must match the action: payment needs
                     // CanPayFromBalanceOperation, and the others need ICustomSmsOperation. A
                     // mismatch throws InvalidCastException.
-                    cheque = PaymentActionNotification.Create(engineContext, convertContext, (CanPayFromBalanceOperation)operation, webHookTemplate);
+                    cheque = PaymentActionNotification.Create(engineContext, convertContext, (CanPayFromBalanceOperation)operation, smsTemplate);
                     break;
                 case RefillWalletPercentAction refillAction:
                     // The refill percent is read from the action, not from the operation, so the
                     // text shows the configured rate.
-                    cheque = RefillWalletPercentActionNotification.Create(engineContext, convertContext, (ICustomSmsOperation)operation, refillAction.GetRefillPercent(), webHookTemplate);
+                    cheque = RefillWalletPercentActionNotification.Create(engineContext, convertContext, (ICustomSmsOperation)operation, refillAction.GetRefillPercent(), smsTemplate);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(action), action.GetType().Name, "Unexpected action type.");
