@@ -24,20 +24,20 @@ namespace LoyaltyProgramEngine.Conditions
 			if (context.Order == null)
 				throw new LoyaltyProgramEngineException("Order is null for ProductInOrderCondition {0}", Id);
 			OrderItemCountConditionSettings currentSettings = settings.CurrentSettings;
-			CompareOperationTypeWithMultiply valueOrDefault = currentSettings.CheckedType.GetValueOrDefault();
+			CompareOperationTypeWithMultiply checkedType = currentSettings.CheckedType.GetValueOrDefault();
 
 			// A missing CheckedType is written back into the settings as the default, so later
 			// reads, including CheckSum below, always see a value.
 			if (!currentSettings.CheckedType.HasValue)
 			{
-				valueOrDefault = OrderItemCountConditionSettings.DefaultCheckedTypeValue;
-				currentSettings.CheckedType = valueOrDefault;
+				checkedType = OrderItemCountConditionSettings.DefaultCheckedTypeValue;
+				currentSettings.CheckedType = checkedType;
 			}
-			IEnumerable<LoyaltyOrderItem> enumerable = context.OrderItems.AsEnumerable();
+			IEnumerable<LoyaltyOrderItem> orderItems = context.OrderItems.AsEnumerable();
 			List<WildcardWithSizeItem> wildcardItems = currentSettings.MaskItems;
 			// A null or empty mask list counts every order item.
 			if (!wildcardItems.IsNullOrEmpty())
-				enumerable = enumerable.Where(delegate (LoyaltyOrderItem orderItem)
+				orderItems = orderItems.Where(delegate (LoyaltyOrderItem orderItem)
 				{
 					return wildcardItems.Any(delegate (WildcardWithSizeItem wi)
 					{
@@ -51,7 +51,7 @@ namespace LoyaltyProgramEngine.Conditions
 				decimal sumPaid = sumPaidFromCampaignWallet;
 				// Lines sharing a SourceItemId are merged, then sorted by payable price per unit,
 				// descending, so wallet money covers the dearest products first.
-				foreach (var itemGroup in (from g in enumerable.GroupBy(delegate (LoyaltyOrderItem oi)
+				foreach (var itemGroup in (from g in orderItems.GroupBy(delegate (LoyaltyOrderItem oi)
 											{
 												return oi.SourceItemId;
 											})
@@ -89,7 +89,7 @@ namespace LoyaltyProgramEngine.Conditions
 			}
 			else
 			{
-				sum = enumerable.Sum((LoyaltyOrderItem i) => i.Amount);
+				sum = orderItems.Sum((LoyaltyOrderItem i) => i.Amount);
 			}
 			return CheckSum(sum, currentSettings.ItemsCount, currentSettings.CheckedType.Value, currentSettings.MultiplicityEnabled, nameof(ProductInOrderCondition));
 		}
