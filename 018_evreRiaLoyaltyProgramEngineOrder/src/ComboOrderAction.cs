@@ -16,12 +16,12 @@ namespace evreRia.LoyaltyProgramEngine.Orders
         {
             // The casts pick which base overload runs; the same context serves as item context
             // here and as order context below.
-            var result = base.GetOperations((IOrderItemActionContext)context, factory);
-            var result2 = base.GetOperations((IOrderActionContext)context, factory);
+            var itemOperations = base.GetOperations((IOrderItemActionContext)context, factory);
+            var orderOperations = base.GetOperations((IOrderActionContext)context, factory);
 
             // Union drops operations that are equal under their default equality, so an operation
             // produced by both overloads appears once.
-            return result.Union(result2);
+            return itemOperations.Union(orderOperations);
         }
     }
 }

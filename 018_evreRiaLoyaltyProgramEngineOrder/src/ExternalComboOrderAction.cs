@@ -16,12 +16,12 @@ namespace evreRia.LoyaltyProgramEngine.Orders
         {
             // Each cast selects a different base overload; dropping either one loses the
             // operations only that view produces.
-            var result = base.GetOperations((IOrderItemActionContext)context, factory);
-            var result2 = base.GetOperations((IOrderActionContext)context, factory);
+            var itemOperations = base.GetOperations((IOrderItemActionContext)context, factory);
+            var orderOperations = base.GetOperations((IOrderActionContext)context, factory);
 
             // Union removes duplicates by default equality, so operations produced by both calls
             // are kept only once.
-            return result.Union(result2);
+            return itemOperations.Union(orderOperations);
         }
     }
 }
