@@ -238,9 +238,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders
             {
                 var amountForConvert = calcModifierAmount(modifier, parent.SourceItem, portionAmount);
                 var priceAfterDiscountPerOne = modifier.SumAfterDiscount / modifier.Amount;
-                // Despite its name, this value is based on SumForPayment and is passed on as the
-                // paid sum.
-                var paidInPointsPerOne = modifier.SumForPayment / modifier.Amount;
+                var sumForPaymentPerOne = modifier.SumForPayment / modifier.Amount;
                 var bonusesPaidPerOne = modifier.SumPaidByBonuses / modifier.Amount;
                 var moneyWalletPaidPerOne = modifier.SumPaidByMoneyWallet / modifier.Amount;
 
@@ -250,7 +248,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                 {
                     res.Add(
                         new LoyaltyOrderItem(modifier, parent.Id, parent.PrintTime, decimal.One,
-                            priceRounder.RoundNext(priceAfterDiscountPerOne), priceRounderGive.RoundNext(paidInPointsPerOne),
+                            priceRounder.RoundNext(priceAfterDiscountPerOne), priceRounderGive.RoundNext(sumForPaymentPerOne),
                             priceRounderPointGain.RoundNext(bonusesPaidPerOne), priceRounderMoneyGain.RoundNext(moneyWalletPaidPerOne)));
                 }
 
@@ -260,7 +258,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                     res.Add(
                         new LoyaltyOrderItem(modifier, parent.Id, parent.PrintTime, lastPartitionAmount,
                             priceRounder.RoundNext(priceAfterDiscountPerOne * lastPartitionAmount),
-                            priceRounderGive.RoundNext(paidInPointsPerOne * lastPartitionAmount),
+                            priceRounderGive.RoundNext(sumForPaymentPerOne * lastPartitionAmount),
                             priceRounderPointGain.RoundNext(bonusesPaidPerOne * lastPartitionAmount),
                             priceRounderMoneyGain.RoundNext(moneyWalletPaidPerOne * lastPartitionAmount)));
                 }
