@@ -215,13 +215,12 @@ namespace LoyaltyProgramEngine.Context.Counter
             {
                 return true;
             }
-            // The name says last day, but the value is the earliest instant still inside the
-            // period. Anything at or after it counts as in the period, and later dates are not
-            // capped by now.
-            var lastDayOfPeriod = GetStartOfPeriod(now, period);
+            // The value is the earliest instant still inside the period. Anything at or after it
+            // counts as in the period, and later dates are not capped by now.
+            var startOfPeriod = GetStartOfPeriod(now, period);
             // The comparison is inclusive, so a date exactly at the period's starting midnight is
             // inside.
-            return dateTime.CompareTo(lastDayOfPeriod) >= 0;
+            return dateTime.CompareTo(startOfPeriod) >= 0;
         }
 
         public static bool IsDateTimeInPeriod(DateTimeOffset dateTime, DateTimeOffset now, CounterPeriodsMask period)
@@ -231,8 +230,8 @@ namespace LoyaltyProgramEngine.Context.Counter
             {
                 return true;
             }
-            var lastDayOfPeriod = GetStartOfPeriod(now, period);
-            return dateTime.CompareTo(lastDayOfPeriod) >= 0;
+            var startOfPeriod = GetStartOfPeriod(now, period);
+            return dateTime.CompareTo(startOfPeriod) >= 0;
         }
 
         /// <summary>
@@ -241,8 +240,8 @@ namespace LoyaltyProgramEngine.Context.Counter
         /// </summary>
         public static bool IsDateTimeInPeriod(DateTimeOffset dateTime, DateTimeOffset now, int periodDays)
         {
-            var lastDayOfPeriod = GetStartOfPeriod(now, periodDays);
-            return dateTime.CompareTo(lastDayOfPeriod) >= 0;
+            var startOfPeriod = GetStartOfPeriod(now, periodDays);
+            return dateTime.CompareTo(startOfPeriod) >= 0;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
