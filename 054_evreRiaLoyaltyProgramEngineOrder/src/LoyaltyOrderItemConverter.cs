@@ -35,9 +35,9 @@ namespace evreRia.LoyaltyProgramEngine.Orders
             // Each sum has its own rounder shared by all units of all lines, so the rounding
             // remainder of one unit carries into the next instead of being lost.
             var roundDiscAmount = new PriceRounder(minDenominat, decimal.Zero);
-            var roundWoutDiscAmount = new PriceRounder(minDenominat, decimal.Zero);
-            var roundAmountForPayment = new PriceRounder(minDenominat, decimal.Zero);
-            var roundPaidByBonus = new PriceRounder(minDenominat, decimal.Zero);
+            var roundForPayment = new PriceRounder(minDenominat, decimal.Zero);
+            var roundPaidByBonuses = new PriceRounder(minDenominat, decimal.Zero);
+            var roundPaidByMoneyWallet = new PriceRounder(minDenominat, decimal.Zero);
 
             // делим каждую продажу на количество 1, условно
             // поэтому цена после скидки и цена для оплаты на одну 1 единицу считается как priceAfterDisc / Amount
@@ -71,9 +71,9 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                         orderItem.PrintTime,
                         portionAmount,
                         roundDiscAmount.RoundNext(discountedPriceForPieceUnrounded),
-                        roundWoutDiscAmount.RoundNext(paymentPriceForPieceUnrounded),
-                        roundAmountForPayment.RoundNext(bonusPriceForPieceUnrounded),
-                        roundPaidByBonus.RoundNext(cashlessPriceForPieceUnrounded));
+                        roundForPayment.RoundNext(paymentPriceForPieceUnrounded),
+                        roundPaidByBonuses.RoundNext(bonusPriceForPieceUnrounded),
+                        roundPaidByMoneyWallet.RoundNext(cashlessPriceForPieceUnrounded));
                     loyaltyOrderItems.Add(item);
 
                     loyaltyOrderItems.AddRange(ConvertModifiers(item, individualModifierItems, portionAmount, CalcModifierAmount, minDenominat));
@@ -84,17 +84,17 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                 if (orderItem.Amount * portionsPerUnit % decimal.One > decimal.Zero)
                 {
                     var retainParentId = GetParentIdForItem(orderItem, mapParentIdsByOrigId, -1);
-                    var lastModifierAmount = orderItem.Amount % portionAmount;
+                    var lastPartitionAmount = orderItem.Amount % portionAmount;
 
                     var lastItem = new LoyaltyOrderItem(
                         orderItem,
                         retainParentId,
                         orderItem.PrintTime,
-                        lastModifierAmount,
-                        roundDiscAmount.RoundNext(orderItem.SumAfterDiscount / orderItem.Amount * lastModifierAmount),
-                        roundWoutDiscAmount.RoundNext(orderItem.SumForPayment / orderItem.Amount * lastModifierAmount),
-                        roundAmountForPayment.RoundNext(orderItem.SumPaidByBonuses / orderItem.Amount * lastModifierAmount),
-                        roundPaidByBonus.RoundNext(orderItem.SumPaidByMoneyWallet / orderItem.Amount * lastModifierAmount));
+                        lastPartitionAmount,
+                        roundDiscAmount.RoundNext(orderItem.SumAfterDiscount / orderItem.Amount * lastPartitionAmount),
+                        roundForPayment.RoundNext(orderItem.SumForPayment / orderItem.Amount * lastPartitionAmount),
+                        roundPaidByBonuses.RoundNext(orderItem.SumPaidByBonuses / orderItem.Amount * lastPartitionAmount),
+                        roundPaidByMoneyWallet.RoundNext(orderItem.SumPaidByMoneyWallet / orderItem.Amount * lastPartitionAmount));
                     loyaltyOrderItems.Add(lastItem);
 
                     // Remainder modifiers use CalcModifierLast instead of the proportional share
@@ -157,9 +157,9 @@ namespace evreRia.LoyaltyProgramEngine.Orders
             // These rounders are new on every call, so modifier rounding remainders carry only
             // between the modifiers of one parent unit.
             var roundDiscAmount = new PriceRounder(minDenominat, decimal.Zero);
-            var roundWoutDiscAmount = new PriceRounder(minDenominat, decimal.Zero);
-            var roundAmountForPayment = new PriceRounder(minDenominat, decimal.Zero);
-            var roundPaidByBonus = new PriceRounder(minDenominat, decimal.Zero);
+            var roundForPayment = new PriceRounder(minDenominat, decimal.Zero);
+            var roundPaidByBonuses = new PriceRounder(minDenominat, decimal.Zero);
+            var roundPaidByMoneyWallet = new PriceRounder(minDenominat, decimal.Zero);
 
             foreach (OrderItem modifier in modifiers)
             {
@@ -183,9 +183,9 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                         parent.PrintTime,
                         decimal.One,
                         roundDiscAmount.RoundNext(discountedPriceForPieceUnrounded),
-                        roundWoutDiscAmount.RoundNext(paymentPriceForPieceUnrounded),
-                        roundAmountForPayment.RoundNext(amountPaidByBonusesForPiece),
-                        roundPaidByBonus.RoundNext(amountPaidByMoneyWalletForPiece)
+                        roundForPayment.RoundNext(paymentPriceForPieceUnrounded),
+                        roundPaidByBonuses.RoundNext(amountPaidByBonusesForPiece),
+                        roundPaidByMoneyWallet.RoundNext(amountPaidByMoneyWalletForPiece)
                     ));
                 }
 
@@ -199,9 +199,9 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                         parent.PrintTime,
                         lastModifierAmount,
                         roundDiscAmount.RoundNext(discountedPriceForPieceUnrounded * lastModifierAmount),
-                        roundWoutDiscAmount.RoundNext(paymentPriceForPieceUnrounded * lastModifierAmount),
-                        roundAmountForPayment.RoundNext(amountPaidByBonusesForPiece * lastModifierAmount),
-                        roundPaidByBonus.RoundNext(amountPaidByMoneyWalletForPiece * lastModifierAmount)
+                        roundForPayment.RoundNext(paymentPriceForPieceUnrounded * lastModifierAmount),
+                        roundPaidByBonuses.RoundNext(amountPaidByBonusesForPiece * lastModifierAmount),
+                        roundPaidByMoneyWallet.RoundNext(amountPaidByMoneyWalletForPiece * lastModifierAmount)
                     ));
                 }
             }
