@@ -232,7 +232,7 @@ namespace evreRia.LoyaltyProgramEngine.Orders
                 // Counts the non-modifier lines with the same parent; modifiers do not change the
                 // share.
                 var count = items.Count(i => i.ParentId == orderItem.ParentId && !i.IsModifier);
-                return 1.0m / (decimal)count;
+                return 1.0m / count;
             }
             else
             {
