@@ -29,11 +29,11 @@ namespace evreRia.LoyaltyProgramEngine.Orders
             if (this.settings.CurrentSettings.IgnoreFreeItems && campaignInfo.WalletId != null &&
                 context.GetWalletInfo((Guid)campaignInfo.WalletId).ProgramType == ProgramType.Product)
             {
-                decimal paidSumCount;
+                decimal holdSum;
                 // Negated so the base check receives a positive amount when the recorded payment
-                // sum is negative; the out count is not used.
+                // sum is negative; the out hold sum is not used.
                 return -context.GetPayFromWalletTransactionsSumOrCount(programType: null, walletId: campaignInfo.WalletId,
-                    includeHoldSum: true, holdSum: out paidSumCount);
+                    includeHoldSum: true, holdSum: out holdSum);
 
             }
 
