@@ -119,8 +119,8 @@ namespace LoyaltyProgramEngine.Razor {
 				return RunTemplateInternal(model, template);
 			} catch (TemplateCompilationException) {
 				return null;
-			} catch (TemplateExecutionException imcompleteImplException) {
-				log.Warn("TemplateExecutionException in RunTemplate", imcompleteImplException);
+			} catch (TemplateExecutionException templateExecutionException) {
+				log.Warn("TemplateExecutionException in RunTemplate", templateExecutionException);
 				return null;
 			}
 		}
