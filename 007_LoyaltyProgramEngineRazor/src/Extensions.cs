@@ -25,8 +25,7 @@ namespace LoyaltyProgramEngine.Razor
 
             // Each call builds a fresh template instance, so no model or output carries over
             // between runs.
-            var templateType = Activator.CreateInstance((Type)value);
-            var razorTemplate = (IRazorEngineTemplate)templateType;
+            var razorTemplate = (IRazorEngineTemplate)Activator.CreateInstance((Type)value);
 
             razorTemplate.Model = model;
 
