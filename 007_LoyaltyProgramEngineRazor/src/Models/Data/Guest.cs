@@ -74,7 +74,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Data
                 decimal totalBalance = 0;
                 foreach (UserWallet userWallet in UserWallets)
                 {
-                    totalBalance += Convert.ToDecimal(userWallet.Balance);
+                    totalBalance += userWallet.Balance;
                 }
                 return totalBalance;
             }
@@ -95,7 +95,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Data
                     // integer wallet and 100.5 in a money wallet give 3.
                     if (userWallet.Wallet.IsInteger)
                     {
-                        totalProductBalance += Convert.ToDecimal(userWallet.Balance);
+                        totalProductBalance += userWallet.Balance;
                     }
                 }
 
@@ -114,7 +114,7 @@ namespace LoyaltyProgramEngine.Razor.Models.Data
             // true. An empty list gives false, and a null argument matches only a null Name.
             foreach (GuestCategory guestCategory in Categories)
             {
-                if (Convert.ToString(guestCategory.Name) == category)
+                if (guestCategory.Name == category)
                 {
                     return true;
                 }
