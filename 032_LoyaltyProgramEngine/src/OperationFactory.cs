@@ -266,7 +266,7 @@ namespace LoyaltyProgramEngine
 			if ((maxSupplementsPerDay != null) && (maxSupplementsPerDay != 0))
 			{
 				if (context == null) throw new ArgumentNullException(nameof(context));
-				var paymentBalanceInfo = context.GetBalanceInfo(new Guid?(affectedGuestId.Value), WalletId.Value);
+				var paymentBalanceInfo = context.GetBalanceInfo(affectedGuestId, WalletId.Value);
 				// Without an existing balance the cap is not checked and the refill goes ahead.
 				if (paymentBalanceInfo != null)
 				{
