@@ -54,16 +54,16 @@ namespace LoyaltyProgramEngine.Context.Counter
 
         #region Statics
 
-        public static bool operator ==(LoyaltyCounter metric1, LoyaltyCounter metric2)
+        public static bool operator ==(LoyaltyCounter counter1, LoyaltyCounter counter2)
         {
             // EqualityComparer<T>.Default checks for null by reference before calling Equals, so
             // the "other != null" test in Equals does not recurse back into this operator.
-            return EqualityComparer<LoyaltyCounter>.Default.Equals(metric1, metric2);
+            return EqualityComparer<LoyaltyCounter>.Default.Equals(counter1, counter2);
         }
 
-        public static bool operator !=(LoyaltyCounter metric1, LoyaltyCounter metric2)
+        public static bool operator !=(LoyaltyCounter counter1, LoyaltyCounter counter2)
         {
-            return !(metric1 == metric2);
+            return !(counter1 == counter2);
         }
 
         #endregion
