@@ -161,9 +161,9 @@ namespace LoyaltyProgramEngine.Actions
             IList<LoyaltyOrderItem> orderItems = context.OrderItems;
             // Only items not yet in a combo and not split off are candidates for forming a new
             // combo.
-            HashSet<OrderItem> hashSetOrEmpty =
+            HashSet<OrderItem> candidateItems =
 	            orderItems.Where(oi => !oi.IsSplitBill).Select(oi => oi.SourceItem).Where(x => x.ComboInformation == null).ToHashSetOrEmpty<OrderItem>();
-            List<CountedOrderUnit> orderUnitsQuantity = OrderUnitConverter.ConvertToOrderUnits(hashSetOrEmpty);
+            List<CountedOrderUnit> orderUnitsQuantity = OrderUnitConverter.ConvertToOrderUnits(candidateItems);
             if (this.InternalSettings.CurrentSettings.SizeScale != null)
             {
 	            // Each size is tried separately with the same unit counts, so one order can yield
