@@ -158,11 +158,10 @@ namespace LoyaltyProgramEngine.Actions
             if (!this.InternalSettings.CurrentSettings.Groups.Any(g => g.IsMainGroup))
                 yield break;
 
-            IList<LoyaltyOrderItem> orderItems = context.OrderItems;
             // Only items not yet in a combo and not split off are candidates for forming a new
             // combo.
             HashSet<OrderItem> candidateItems =
-	            orderItems.Where(oi => !oi.IsSplitBill).Select(oi => oi.SourceItem).Where(x => x.ComboInformation == null).ToHashSetOrEmpty<OrderItem>();
+	            context.OrderItems.Where(oi => !oi.IsSplitBill).Select(oi => oi.SourceItem).Where(x => x.ComboInformation == null).ToHashSetOrEmpty();
             List<CountedOrderUnit> orderUnitsQuantity = OrderUnitConverter.ConvertToOrderUnits(candidateItems);
             if (this.InternalSettings.CurrentSettings.SizeScale != null)
             {
