@@ -75,11 +75,11 @@ namespace LoyaltyProgramEngine.Actions
                 SubscriptionId = settings.Push?.SubscriptionId
             };
                 
-            // The top-up never forces an expiry update, and it always asks for marketing campaign
-            // balance info to be sent.
-            const bool forceExpiryUpdate = false;
-            const bool sendMarketingCampaignBalanceInfo = true;
-            var addMoneyOperation = factory.CreateAddMoneyInWalletOperation(sum, settings.MaxSupplementsPerDay, notifications, push, forceExpiryUpdate, sendMarketingCampaignBalanceInfo);
+            // The top-up never nullifies the balance before the refill, and it always applies the
+            // binding multiplier.
+            const bool nullifyBeforeRefill = false;
+            const bool useMultiplier = true;
+            var addMoneyOperation = factory.CreateAddMoneyInWalletOperation(sum, settings.MaxSupplementsPerDay, notifications, push, nullifyBeforeRefill, useMultiplier);
             if (addMoneyOperation == null)
             {
                 return NoOperations;
