@@ -38,10 +38,10 @@ namespace LoyaltyProgramEngine.Actions.Payment.SimplePaymentLimit
 			return PaymentLimit.CreateSimpleLimit(Math.Min(allowedProductsSum, Sum), allowedItems);
 		}
 
-		public static SimpleSumPaymentLimit GetLimit(decimal count)
+		public static SimpleSumPaymentLimit GetLimit(decimal sum)
 		{
 			// A negative sum collapses to Zero, and exactly int.MaxValue maps to Max.
-			return count <= 0 ? Zero : count == int.MaxValue ? Max : new SimpleSumPaymentLimit(count);
+			return sum <= 0 ? Zero : sum == int.MaxValue ? Max : new SimpleSumPaymentLimit(sum);
 		}
 	}
 }
