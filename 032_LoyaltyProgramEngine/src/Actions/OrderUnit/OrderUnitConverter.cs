@@ -27,8 +27,8 @@ namespace LoyaltyProgramEngine.Actions.OrderUnit
                 // a non-null list.
                 modifiers.TryGetValue(orderItem.Id, out mods);
 
-                var mdf = mods?.ToList() ?? new List<OrderItem>();
-                var simpleOrderUnit = new SimpleOrderUnit(orderItem, mdf);
+                var unitModifiers = mods?.ToList() ?? new List<OrderItem>();
+                var simpleOrderUnit = new SimpleOrderUnit(orderItem, unitModifiers);
                 rv.Add(new CountedOrderUnit(simpleOrderUnit, quantity));
             }
 
@@ -44,18 +44,18 @@ namespace LoyaltyProgramEngine.Actions.OrderUnit
                     continue;
                 }
 
-                var mdf = new List<OrderItem>();
+                var unitModifiers = new List<OrderItem>();
                 foreach (var orderItem in compound)
                 {
                     // Modifiers are gathered from every component of the group, matching the rule
                     // that each modifier references one of the unit's items.
                     if (modifiers.ContainsKey(orderItem.Id))
                     {
-                        mdf.AddRange(modifiers[orderItem.Id]);
+                        unitModifiers.AddRange(modifiers[orderItem.Id]);
                     }
                 }
 
-                var compoundOrderUnit = new CompoundOrderUnit(compound.ToList(), mdf);
+                var compoundOrderUnit = new CompoundOrderUnit(compound.ToList(), unitModifiers);
                 rv.Add(new CountedOrderUnit(compoundOrderUnit, quantity));
             }
 
