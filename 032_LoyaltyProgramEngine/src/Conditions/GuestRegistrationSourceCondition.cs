@@ -13,11 +13,11 @@ namespace LoyaltyProgramEngine.Conditions
         /// <summary>
         /// A null list prints as "none" so log messages stay readable.
         /// </summary>
-        protected static string JoinConditionCategories(List<SourceOfChange> conditionCategories)
+        protected static string JoinSources(List<SourceOfChange> sources)
         {
-            return conditionCategories == null
+            return sources == null
                 ? "none"
-                : string.Join(", ", conditionCategories.Select(e => e.ToString("G")));
+                : string.Join(", ", sources.Select(e => e.ToString("G")));
         }
     }
 
@@ -53,7 +53,7 @@ namespace LoyaltyProgramEngine.Conditions
             {
                 return ConditionCheckResult.GetNotSatisfied(
                     $"Guest's registration source  {context.RegistrationSource} " +
-                    $"is not on the list of accepted sources: {JoinConditionCategories(acceptedSources)}");
+                    $"is not on the list of accepted sources: {JoinSources(acceptedSources)}");
             }
             return ConditionCheckResult.GetSatisfied();
         }
