@@ -56,23 +56,23 @@ namespace LoyaltyProgramEngine.EngineBase
 			// iterating it.
 			var result = new List<CheckedActionConditionsBinding<TAction, TCondition>>();
 			IOrderActionContext orderActionContext = context as IOrderActionContext;
-			foreach (var setting in bindings)
+			foreach (var binding in bindings)
 			{
-				var conditionResults = CheckBindingConditions(context, setting);
+				var conditionResults = CheckBindingConditions(context, binding);
 
 				// Source actions are reused only when asked and the context is not an order
 				// context; otherwise a new filtered list is made.
-				var actions = reuseSourceActions && orderActionContext == null ? setting.Actions :  FilterActions(setting, orderActionContext);
+				var actions = reuseSourceActions && orderActionContext == null ? binding.Actions :  FilterActions(binding, orderActionContext);
 
 				result.Add(new CheckedActionConditionsBinding<TAction, TCondition>(
-					setting.Id,
-					setting.CampaignInfo,
+					binding.Id,
+					binding.CampaignInfo,
 					actions,
 					GetConditionMultiplier(conditionResults.Values),
 					conditionResults));
 				// A stopping binding ends the scan only when all its checked conditions are
 				// satisfied; the stopping binding itself is still included.
-				if (setting.StopFurtherExecution && AreAllSatisfied(conditionResults))
+				if (binding.StopFurtherExecution && AreAllSatisfied(conditionResults))
 				{
 					break;
 				}
