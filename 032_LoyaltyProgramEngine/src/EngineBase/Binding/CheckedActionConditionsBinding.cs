@@ -162,9 +162,9 @@ namespace LoyaltyProgramEngine.EngineBase.Binding
 			acceptedCoupons = null;
 
 			var areAllSatisfied = true;
-			foreach(var con in checkResults)
+			foreach(var checkResult in checkResults)
 			{
-				if(con.Value is IHappyHourConditionCheckOrderItemsResult hh)
+				if(checkResult.Value is IHappyHourConditionCheckOrderItemsResult happyHourResult)
 				{
 					// A binding allows at most one happy-hour order item result, and a second one
 					// throws ArgumentException.
@@ -173,17 +173,17 @@ namespace LoyaltyProgramEngine.EngineBase.Binding
 						throw new ArgumentException($"Marketing campaign can not contains more than one \"happy hour\" condition check order items results:\n{this}");
 					}
 
-					happyHourCheckOrderItemsResult = hh;
+					happyHourCheckOrderItemsResult = happyHourResult;
 				}
 
 				// Every ManualCondition key is recorded, whether or not its own check was
 				// satisfied.
-				if(con.Key is ManualCondition)
+				if(checkResult.Key is ManualCondition)
 				{
-					(activatedManualConditionsIds ?? (activatedManualConditionsIds = new List<Guid>())).Add(con.Key.Id);
+					(activatedManualConditionsIds ?? (activatedManualConditionsIds = new List<Guid>())).Add(checkResult.Key.Id);
 				}
 
-				if(con.Value is CouponConditionCheckResult result)
+				if(checkResult.Value is CouponConditionCheckResult result)
 				{
 					// Coupons count only from satisfied coupon checks, and a null coupon list adds
 					// nothing. Coupon keeps reference equality, so the set drops repeated
@@ -200,7 +200,7 @@ namespace LoyaltyProgramEngine.EngineBase.Binding
 
 				// The non-short-circuit &= keeps the loop going after a failure, so happy-hour,
 				// manual and coupon data are still gathered from every result.
-				areAllSatisfied &= con.Value.IsSatisfied;
+				areAllSatisfied &= checkResult.Value.IsSatisfied;
 			}
 
 			if(activatedManualConditionsIds == null)
