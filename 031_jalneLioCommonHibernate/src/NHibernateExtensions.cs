@@ -26,7 +26,7 @@ namespace jalneLio.Common.Hibernate
 		public static IQuery CreateTopNSQLQuery(this ISession session, string sql, int? batchSize)
 		{
 			return batchSize is null
-				   ? session.CreateSQLQuery( string.Format( sql, arg0: string.Empty ) )
+				   ? session.CreateSQLQuery( string.Format( sql, string.Empty ) )
 				   : session.CreateSQLQuery( string.Format( sql, "TOP(:topN) " ) )
 						 .SetInt32( name: "topN", val: batchSize.Value );
 		}
@@ -39,8 +39,8 @@ namespace jalneLio.Common.Hibernate
 			// sql needs a {0} placeholder at the end of the statement, where " LIMIT :limitN"
 			// goes. A null batchSize removes it.
 			return batchSize is null
-				   ? session.CreateSQLQuery( string.Format( sql, arg0: string.Empty ) )
-				   : session.CreateSQLQuery( string.Format( sql, arg0: " LIMIT :limitN" ) )
+				   ? session.CreateSQLQuery( string.Format( sql, string.Empty ) )
+				   : session.CreateSQLQuery( string.Format( sql, " LIMIT :limitN" ) )
 						 .SetInt32( name: "limitN", val: batchSize.Value );
 		}
 
@@ -53,13 +53,13 @@ namespace jalneLio.Common.Hibernate
 		{
 			if ( batchSize is null )
 			{
-				return session.CreateSQLQuery( string.Format( sql, arg0: string.Empty, arg1: string.Empty ) );
+				return session.CreateSQLQuery( string.Format( sql, string.Empty, string.Empty ) );
 			}
 
 			var helper = HibernateUtil.GetSqlQueryHelper();
 			var top = helper.GetTop( topCountParameterName: ":topLimitN" );
 			var limit = helper.GetLimit( limitCountParameterName: ":topLimitN" );
-			return session.CreateSQLQuery( string.Format( sql, arg0: top, arg1: limit ) )
+			return session.CreateSQLQuery( string.Format( sql, top, limit ) )
 						  .SetInt32( name: "topLimitN", val: batchSize.Value );
 		}
 
