@@ -26,7 +26,7 @@ namespace jalneLio.Common.Hibernate
 			}
 			// A null date is still bound with an explicit DateTime type, because an untyped null
 			// parameter would leave the type unknown.
-			return query.SetParameter(paramName, (object)null, (IType)NHibernateUtil.DateTime);
+			return query.SetParameter(paramName, null, NHibernateUtil.DateTime);
 		}
 
 		public static IQuery IfTrue(this IQuery query, bool condition, Func<IQuery, IQuery> func)
@@ -110,22 +110,22 @@ namespace jalneLio.Common.Hibernate
 		/// </summary>
 		public static IQueryOver<T1, T2> FilterByRevision<T1, T2>(this IQueryOver<T1, T2> query, long revision) where T1 : IRevisionEntity where T2 : IRevisionEntity
 		{
-			return query.Where(Restrictions.Gt(RevisionProperty, (object)revision));
+			return query.Where(Restrictions.Gt(RevisionProperty, revision));
 		}
 
 		public static QueryOver<T1, T2> FilterByRevision<T1, T2>(this QueryOver<T1, T2> query, long revision) where T1 : IRevisionEntity where T2 : IRevisionEntity
 		{
-			return query.Where(Restrictions.Gt(RevisionProperty, (object)revision));
+			return query.Where(Restrictions.Gt(RevisionProperty, revision));
 		}
 
 		public static IQueryOver<T1, T2> FilterById<T1, T2>(this IQueryOver<T1, T2> query, Guid id) where T1 : IEntity where T2 : IEntity
 		{
-			return query.Where(Restrictions.Eq(IdProperty, (object)id));
+			return query.Where(Restrictions.Eq(IdProperty, id));
 		}
 
 		public static QueryOver<T1, T2> FilterById<T1, T2>(this QueryOver<T1, T2> query, Guid id) where T1 : IEntity where T2 : IEntity
 		{
-			return query.Where(Restrictions.Eq(IdProperty, (object)id));
+			return query.Where(Restrictions.Eq(IdProperty, id));
 		}
 
 		/// <summary>
@@ -138,7 +138,7 @@ namespace jalneLio.Common.Hibernate
 			{
 				return query;
 			}
-			return query.Where(Restrictions.Gt(IdProperty, (object)lastKnownId));
+			return query.Where(Restrictions.Gt(IdProperty, lastKnownId));
 		}
 
 		public static QueryOver<T1, T2> FilterByLastKnownId<T1, T2>(this QueryOver<T1, T2> query, Guid? lastKnownId) where T1 : IEntity where T2 : IEntity
@@ -147,7 +147,7 @@ namespace jalneLio.Common.Hibernate
 			{
 				return query;
 			}
-			return query.Where(Restrictions.Gt(IdProperty, (object)lastKnownId));
+			return query.Where(Restrictions.Gt(IdProperty, lastKnownId));
 		}
 
 		/// <summary>
@@ -164,7 +164,7 @@ namespace jalneLio.Common.Hibernate
 			// revision with a greater id, plus every row of a later revision. With revision 5 and
 			// last id X, (5, id > X) and (6, any id) match, but (5, X) does not. This only pages
 			// without gaps when the query is also ordered by OrderByRevisionAndId.
-			AbstractCriterion expression = Restrictions.Or(Restrictions.And(Restrictions.Eq(RevisionProperty, (object)revision), Restrictions.Gt(IdProperty, (object)lastKnownId)), Restrictions.Gt(RevisionProperty, (object)revision));
+			AbstractCriterion expression = Restrictions.Or(Restrictions.And(Restrictions.Eq(RevisionProperty, revision), Restrictions.Gt(IdProperty, lastKnownId)), Restrictions.Gt(RevisionProperty, revision));
 			return query.Where(expression);
 		}
 
@@ -177,9 +177,9 @@ namespace jalneLio.Common.Hibernate
 		{
 			if (revision.HasValue)
 			{
-				return query.Where(Restrictions.And((ICriterion)Restrictions.Eq(RevisionProperty, (object)revision), (ICriterion)Restrictions.Gt(IdProperty, (object)lastKnownId)));
+				return query.Where(Restrictions.And(Restrictions.Eq(RevisionProperty, revision), Restrictions.Gt(IdProperty, lastKnownId)));
 			}
-			return query.Where(Restrictions.Gt(IdProperty, (object)lastKnownId));
+			return query.Where(Restrictions.Gt(IdProperty, lastKnownId));
 		}
 
 		public static QueryOver<T1, T2> FilterByRevision<T1, T2>(this QueryOver<T1, T2> query, long revision, Guid? lastKnownId) where T1 : IRevisionEntity where T2 : IRevisionEntity
@@ -188,7 +188,7 @@ namespace jalneLio.Common.Hibernate
 			{
 				return query.FilterByRevision(revision);
 			}
-			AbstractCriterion expression = Restrictions.Or(Restrictions.And(Restrictions.Eq(RevisionProperty, (object)revision), Restrictions.Gt(IdProperty, (object)lastKnownId)), Restrictions.Gt(RevisionProperty, (object)revision));
+			AbstractCriterion expression = Restrictions.Or(Restrictions.And(Restrictions.Eq(RevisionProperty, revision), Restrictions.Gt(IdProperty, lastKnownId)), Restrictions.Gt(RevisionProperty, revision));
 			return query.Where(expression);
 		}
 
@@ -196,9 +196,9 @@ namespace jalneLio.Common.Hibernate
 		{
 			if (revision.HasValue)
 			{
-				return query.Where(Restrictions.And((ICriterion)Restrictions.Eq(RevisionProperty, (object)revision), (ICriterion)Restrictions.Gt(IdProperty, (object)lastKnownId)));
+				return query.Where(Restrictions.And(Restrictions.Eq(RevisionProperty, revision), Restrictions.Gt(IdProperty, lastKnownId)));
 			}
-			return query.Where(Restrictions.Gt(IdProperty, (object)lastKnownId));
+			return query.Where(Restrictions.Gt(IdProperty, lastKnownId));
 		}
 
 		/// <summary>
@@ -267,20 +267,20 @@ namespace jalneLio.Common.Hibernate
 			// column. Only PostgreSQL compares lower(column) with the lowercased value.
 			if (string.IsNullOrWhiteSpace(value) || !HibernateUtil.IsPostgres())
 			{
-				return query.Where(Restrictions.Eq(entityPropertyProjection, (object)value));
+				return query.Where(Restrictions.Eq(entityPropertyProjection, value));
 			}
-			IProjection expression = Projections.SqlFunction("lower", (IType)NHibernateUtil.String, entityPropertyProjection);
-			return query.Where(Restrictions.Eq(expression, (object)value.ToLowerInvariant()));
+			IProjection expression = Projections.SqlFunction("lower", NHibernateUtil.String, entityPropertyProjection);
+			return query.Where(Restrictions.Eq(expression, value.ToLowerInvariant()));
 		}
 
 		public static QueryOver<T1, T2> FilterByCaseInsensitiveString<T1, T2>(this QueryOver<T1, T2> query, IProjection entityPropertyProjection, string value)
 		{
 			if (string.IsNullOrWhiteSpace(value) || !HibernateUtil.IsPostgres())
 			{
-				return query.Where(Restrictions.Eq(entityPropertyProjection, (object)value));
+				return query.Where(Restrictions.Eq(entityPropertyProjection, value));
 			}
-			IProjection expression = Projections.SqlFunction("lower", (IType)NHibernateUtil.String, entityPropertyProjection);
-			return query.Where(Restrictions.Eq(expression, (object)value.ToLowerInvariant()));
+			IProjection expression = Projections.SqlFunction("lower", NHibernateUtil.String, entityPropertyProjection);
+			return query.Where(Restrictions.Eq(expression, value.ToLowerInvariant()));
 		}
 
 		public static IQuery SetLowerCaseIfNeeded(this IQuery query, string name, string value)
@@ -304,7 +304,7 @@ namespace jalneLio.Common.Hibernate
 			{
 				return propertyProjection;
 			}
-			return Projections.SqlFunction("lower", (IType)NHibernateUtil.String, propertyProjection);
+			return Projections.SqlFunction("lower", NHibernateUtil.String, propertyProjection);
 		}
 
 		public static IQueryOver<T> ApplyPaging<T>(this IQueryOver<T, T> query, int pageNumber, int pageSize)
@@ -347,9 +347,9 @@ namespace jalneLio.Common.Hibernate
 					{
 						// NULL columns are kept explicitly. A plain NOT on a NULL comparison is
 						// not true in SQL, so without the IsNull branch those rows would drop out.
-						return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Exact))));
+						return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), Restrictions.Not(Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Exact))));
 					}
-					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.Eq(property, filter.Value))));
+					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), Restrictions.Not(Restrictions.Eq(property, filter.Value))));
 				case FilterOperator.IsGreaterThanOrEqualTo:
 					return criteria.Add(Restrictions.Ge(property, filter.Value));
 				case FilterOperator.IsGreaterThan:
@@ -407,11 +407,11 @@ namespace jalneLio.Common.Hibernate
 				case FilterOperator.IsNotSet:
 					return criteria.Add(Restrictions.IsNull(property));
 				case FilterOperator.NotStartsWith:
-					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Start))));
+					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), Restrictions.Not(Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Start))));
 				case FilterOperator.NotContains:
-					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Anywhere))));
+					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), Restrictions.Not(Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.Anywhere))));
 				case FilterOperator.NotEndsWith:
-					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.End))));
+					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), Restrictions.Not(Restrictions.InsensitiveLike(property, filter.Value?.ToString(), MatchMode.End))));
 				default:
 					// Any operator not listed here throws, so a new FilterOperator value needs its
 					// own case.
@@ -428,7 +428,7 @@ namespace jalneLio.Common.Hibernate
 			{
 				if (nullable)
 				{
-					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), (ICriterion)Restrictions.Not((ICriterion)func(property, filter.Value))));
+					return criteria.Add(Restrictions.Or(Restrictions.IsNull(property), Restrictions.Not(func(property, filter.Value))));
 				}
 				return criteria.Add(func(property, filter.Value));
 			}
