@@ -42,9 +42,9 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 			{
 				if (!IsExclusive)
 				{
-					return "lock";
+					return ReadLock;
 				}
-				return "exclusive lock";
+				return WriteLock;
 			}
 		}
 
