@@ -14,7 +14,7 @@ namespace jalneLio.Common.Hibernate.Helpers
 		public static void ValidateName(this string name)
 		{
 			// Letters here include any Unicode letter, not only ASCII; an empty name passes.
-			if (!name.All((char ch) => char.IsLetterOrDigit(ch) || ch == '_'))
+			if (!name.All(ch => char.IsLetterOrDigit(ch) || ch == '_'))
 			{
 				throw new ArgumentException("Database object name can contain only alphanumeric and undescore symbols.");
 			}

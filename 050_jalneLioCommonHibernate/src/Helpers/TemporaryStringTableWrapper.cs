@@ -38,7 +38,7 @@ namespace jalneLio.Common.Hibernate.Helpers
 					break;
 				}
 				// Example: 3 values give "(:val_0), (:val_1), (:val_2)".
-				string valuesSqlString = values.Select((string row, int i) => $"(:val_{i})").JoinWithComma();
+				string valuesSqlString = values.Select((row, i) => $"(:val_{i})").JoinWithComma();
 				string sql = string.Format(RowsInsertTemplate, TableName, IdColumn, valuesSqlString);
 				ISQLQuery sQLQuery = session.CreateSQLQuery(sql);
 				int num = 0;

@@ -89,7 +89,7 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 
 		public void Execute(ISlimJobExecutionContext context)
 		{
-			JobLogHelper.LogJob(Log, GetType(), delegate(JobLogger jobLogger)
+			JobLogHelper.LogJob(Log, GetType(), jobLogger =>
 			{
 				// When the lock is not acquired, ExitReadOrWriteLock must not run, so this path
 				// stays outside the try/finally.

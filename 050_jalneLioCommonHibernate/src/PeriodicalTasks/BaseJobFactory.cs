@@ -26,7 +26,7 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 			{
 				string name = bundle.JobDetail.JobType.Name;
 				// Counts by job type name, so jobs of the same type share one counter.
-				executions.AddOrUpdate(name, (string newKey) => 1, (string existingKey, int existingValue) => existingValue + 1);
+				executions.AddOrUpdate(name, newKey => 1, (existingKey, existingValue) => existingValue + 1);
 			}
 
 			public string GetStaticsAndClear()
@@ -37,7 +37,7 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 				executions.Clear();
 				StringBuilder stringBuilder = new StringBuilder();
 				// Sorted by call count, highest first, in fixed-width columns.
-				KeyValuePair<string, int>[] array2 = array.OrderByDescending((KeyValuePair<string, int> kvp) => kvp.Value).ToArray();
+				KeyValuePair<string, int>[] array2 = array.OrderByDescending(kvp => kvp.Value).ToArray();
 				foreach (KeyValuePair<string, int> keyValuePair in array2)
 				{
 					stringBuilder.AppendFormat("{0, -45}{1, 5}{2}", keyValuePair.Key, keyValuePair.Value, Environment.NewLine);
