@@ -68,7 +68,6 @@ namespace jalneLio.Common.Hibernate
 
 			foreach(var id in values)
 			{
-				object idAsObject = id;
 				if(!first)
 				{
 					sb.Append(delimiter);
@@ -76,7 +75,7 @@ namespace jalneLio.Common.Hibernate
 
 				// Each value is wrapped in single quotes with no escaping, using its ToString
 				// form. For example, {1,2} with "," gives '1','2'.
-				sb.Append("'").Append(idAsObject).Append("'");
+				sb.Append("'").Append(id).Append("'");
 
 				first = false;
 			}

@@ -60,12 +60,11 @@ namespace jalneLio.Common.Hibernate
 			bool first = true;
 			foreach(T predicate    in    values)
 			{
-                var obijectPredicate = (object)predicate;
 				if (!first)
 					list.Append(delimiter);
 				// Each value is wrapped in single quotes as written, with no escaping of quotes
 				// inside the value. An empty sequence returns an empty string.
-				list.Append("'").Append(obijectPredicate).Append("'");
+				list.Append("'").Append(predicate).Append("'");
 
 				first = false;
 			}

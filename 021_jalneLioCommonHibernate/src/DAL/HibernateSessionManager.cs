@@ -535,8 +535,7 @@ namespace jalneLio.Common.Hibernate.DAL
                     var q = session.CreateSQLQuery(query);
                     action?.Invoke(q);
 
-                    var executor = q.UniqueResult<T>();
-                    return executor;
+                    return q.UniqueResult<T>();
                 });
         }
 

@@ -216,8 +216,7 @@ namespace jalneLio.Common.Hibernate.DAL
         {
             if (obj is Guid)
             {
-                var guid = (Guid)obj;
-                id = guid;
+                id = (Guid)obj;
                 return true;
             }
 

@@ -37,8 +37,7 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 				executions.Clear();
 				StringBuilder stringBuilder = new StringBuilder();
 				// Sorted by call count, highest first, in fixed-width columns.
-				KeyValuePair<string, int>[] array2 = array.OrderByDescending(kvp => kvp.Value).ToArray();
-				foreach (KeyValuePair<string, int> keyValuePair in array2)
+				foreach (KeyValuePair<string, int> keyValuePair in array.OrderByDescending(kvp => kvp.Value))
 				{
 					stringBuilder.AppendFormat("{0, -45}{1, 5}{2}", keyValuePair.Key, keyValuePair.Value, Environment.NewLine);
 				}

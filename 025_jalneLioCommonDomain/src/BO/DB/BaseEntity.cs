@@ -24,9 +24,8 @@ namespace jalneLio.Common.Domain.BO.DB
         /// <inheritdoc />
         public override void GenerateIdIfEmpty()
         {
-            var empty = Guid.Empty;
             // Only an empty Guid is replaced; an existing ID is kept.
-            if (empty.Equals(this.Id))
+            if (Guid.Empty.Equals(this.Id))
             {
                 this.Id = this.GetNewId();
             }
