@@ -336,10 +336,10 @@ namespace jalneLio.Common.Hibernate
                 {
                     throw;
                 }
-                var initSetting = getter(session);
-                if (initSetting != null)
+                var existing = getter(session);
+                if (existing != null)
                 {
-                    return initSetting;
+                    return existing;
                 }
                 throw;
             }

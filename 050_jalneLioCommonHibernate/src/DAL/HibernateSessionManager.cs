@@ -410,14 +410,14 @@ namespace jalneLio.Common.Hibernate.DAL
 
         private void OnInterceptorSet(IInterceptor interceptor)
         {
-            var roActivityInterceptor = interceptor as ReadWriteEntitiesInterceptor;
-            if (roActivityInterceptor == null)
+            var rwInterceptor = interceptor as ReadWriteEntitiesInterceptor;
+            if (rwInterceptor == null)
                 return;
 
 
             // Only listeners that also implement ITransactionNotificationListener get commit and
             // rollback callbacks.
-            listeners = roActivityInterceptor.Listeners
+            listeners = rwInterceptor.Listeners
                 .Where(l => l is ITransactionNotificationListener).Cast<ITransactionNotificationListener>().ToArray();
         }
     }

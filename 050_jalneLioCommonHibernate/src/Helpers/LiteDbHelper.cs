@@ -36,12 +36,12 @@ namespace jalneLio.Common.Hibernate.Helpers
 			// File.Copy throws if the file already exists in the target folder.
 			Directory.CreateDirectory(path);
 			string[] files = Directory.GetFiles(databaseDirectory);
-			foreach (string text in files)
+			foreach (string filePath in files)
 			{
 				// An empty filter matches every .litedb file; the comparison is case-sensitive.
-				if (Path.GetExtension(text) == ".litedb" && Path.GetFileNameWithoutExtension(text).Contains(nameFilter))
+				if (Path.GetExtension(filePath) == ".litedb" && Path.GetFileNameWithoutExtension(filePath).Contains(nameFilter))
 				{
-					string fileName = Path.GetFileName(text);
+					string fileName = Path.GetFileName(filePath);
 					File.Copy(Path.Combine(databaseDirectory, fileName), Path.Combine(path, fileName));
 				}
 			}

@@ -17,7 +17,7 @@ namespace jalneLio.Common.Hibernate.Helpers
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			bool filtersAreOred = filterSet.FiltersAreOred;
-			string text = (filtersAreOred ? " OR " : " AND ");
+			string separator = (filtersAreOred ? " OR " : " AND ");
 			for (int i = 0; i < filterSet.Filters.Count; i++)
 			{
 				FilterElement filterElement = filterSet.Filters[i];
@@ -31,7 +31,7 @@ namespace jalneLio.Common.Hibernate.Helpers
 				}
 				if (stringBuilder.Length > 0)
 				{
-					stringBuilder.Append(text);
+					stringBuilder.Append(separator);
 				}
 				stringBuilder.Append("(").Append(condition)
 					.AppendLine(")");

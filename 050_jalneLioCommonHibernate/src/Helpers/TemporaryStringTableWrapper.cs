@@ -40,13 +40,13 @@ namespace jalneLio.Common.Hibernate.Helpers
 				// Example: 3 values give "(:val_0), (:val_1), (:val_2)".
 				string valuesSqlString = values.Select((row, i) => $"(:val_{i})").JoinWithComma();
 				string sql = string.Format(RowsInsertTemplate, TableName, IdColumn, valuesSqlString);
-				ISQLQuery sQLQuery = session.CreateSQLQuery(sql);
-				int num = 0;
+				ISQLQuery query = session.CreateSQLQuery(sql);
+				int valueIndex = 0;
 				foreach (string item in values)
 				{
-					sQLQuery.SetString($"val_{num++}", item);
+					query.SetString($"val_{valueIndex++}", item);
 				}
-				sQLQuery.ExecuteUpdate();
+				query.ExecuteUpdate();
 				batchIndex++;
 			}
 		}

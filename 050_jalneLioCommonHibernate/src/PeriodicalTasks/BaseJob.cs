@@ -55,11 +55,11 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 			get
 			{
 				// Jobs without an entry in JobSettings run by default.
-				if (!(JobSettings != null) || !JobSettings.TryGetValue(GetType(), out var value))
+				if (!(JobSettings != null) || !JobSettings.TryGetValue(GetType(), out var settings))
 				{
 					return true;
 				}
-				return value.Value;
+				return settings.Value;
 			}
 		}
 
@@ -160,14 +160,14 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 			}
 			stopWatch.Start();
 			// NoRecursion: a thread already holding the lock that enters again gets an exception.
-			bool flag = IsExclusive ? LockSlim.TryEnterWriteLock(WaitLockTimeout) : LockSlim.TryEnterReadLock(WaitLockTimeout);
+			bool lockTaken = IsExclusive ? LockSlim.TryEnterWriteLock(WaitLockTimeout) : LockSlim.TryEnterReadLock(WaitLockTimeout);
 			if (Log.IsDebugEnabled && stopWatch.Elapsed > LogTimeSpan)
 			{
 				Log.DebugFormat("{0} has been acquiring {1} for {2}.", Name, LockType, stopWatch.Elapsed);
 			}
 			// Restarted so it measures how long the lock is held.
 			stopWatch.Restart();
-			return flag;
+			return lockTaken;
 		}
 
 		private void ExitReadOrWriteLock()

@@ -33,11 +33,11 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 			{
 				// Snapshot then clear: increments landing between the two calls are lost from the
 				// statistics.
-				KeyValuePair<string, int>[] array = executions.ToArray();
+				KeyValuePair<string, int>[] snapshot = executions.ToArray();
 				executions.Clear();
 				StringBuilder stringBuilder = new StringBuilder();
 				// Sorted by call count, highest first, in fixed-width columns.
-				foreach (KeyValuePair<string, int> keyValuePair in array.OrderByDescending(kvp => kvp.Value))
+				foreach (KeyValuePair<string, int> keyValuePair in snapshot.OrderByDescending(kvp => kvp.Value))
 				{
 					stringBuilder.AppendFormat("{0, -45}{1, 5}{2}", keyValuePair.Key, keyValuePair.Value, Environment.NewLine);
 				}
@@ -100,12 +100,12 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 		private void PrintStatistics()
 		{
 			DateTime now = SystemTime.Now;
-			TimeSpan timeSpan = now - lastPrintStatisics;
+			TimeSpan elapsed = now - lastPrintStatisics;
 			// Fields here are not synchronized; concurrent NewJob calls may print twice.
-			if (!(timeSpan < printStatisticsPeriod))
+			if (!(elapsed < printStatisticsPeriod))
 			{
 				string staticsAndClear = statistics.GetStaticsAndClear();
-				Log.Debug("Quartz job calls for " + timeSpan + Environment.NewLine + staticsAndClear);
+				Log.Debug("Quartz job calls for " + elapsed + Environment.NewLine + staticsAndClear);
 				lastPrintStatisics = now;
 			}
 		}

@@ -38,13 +38,13 @@ namespace jalneLio.Common.Hibernate.SqlLogging
 			}
 			// TickCount wraps about every 24.9 days, but the int subtraction still gives the right
 			// elapsed time across one wrap.
-			int num = Environment.TickCount - context.StartTick;
-			if (num > longSqlThresholdMs)
+			int execPeriod = Environment.TickCount - context.StartTick;
+			if (execPeriod > longSqlThresholdMs)
 			{
 				// With thresholds 500 and 5000, a 6000 ms command is logged with a stack trace and
 				// a 700 ms one without.
-				bool includeStackTrace = veryLongSqlThresholdMs > 0 ? num > veryLongSqlThresholdMs : false;
-				LogInfo(cmd, num, context.StartAt, log, includeStackTrace, LoggedParamsMax);
+				bool includeStackTrace = veryLongSqlThresholdMs > 0 ? execPeriod > veryLongSqlThresholdMs : false;
+				LogInfo(cmd, execPeriod, context.StartAt, log, includeStackTrace, LoggedParamsMax);
 			}
 		}
 
@@ -52,16 +52,16 @@ namespace jalneLio.Common.Hibernate.SqlLogging
 		{
 			StringBuilder stringBuilder = new StringBuilder();
 			stringBuilder.Append("Long task took ").Append(execPeriod).AppendLine(" ms:").AppendLine(cmd.CommandText.TrimWithEllipsis(2000));
-			int num = 0;
+			int paramIndex = 0;
 			foreach (IDataParameter parameter in cmd.Parameters)
 			{
 				// Parameters are named by position (@p0, @p1...), not by their real names; null
 				// values append nothing.
-				stringBuilder.Append("@p").Append(num++).Append(" = ")
+				stringBuilder.Append("@p").Append(paramIndex++).Append(" = ")
 					.Append(parameter.Value?.ToString().TrimWithEllipsis(1000))
 					.Append(", ");
 				// At most 30 parameters are written; a command with more ends in "...".
-				if (num >= loggedParamsMax)
+				if (paramIndex >= loggedParamsMax)
 				{
 					stringBuilder.Append("...");
 					break;

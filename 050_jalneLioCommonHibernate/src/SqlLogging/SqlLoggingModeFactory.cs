@@ -35,9 +35,9 @@ namespace jalneLio.Common.Hibernate.SqlLogging
 			if (SqlLoggingMode.Context.Value == null)
 			{
 				// With no settings for this id, the thread stays without a context.
-				if (settingsByOrgOrNetId.TryGetValue(orgOrNetId, out var value))
+				if (settingsByOrgOrNetId.TryGetValue(orgOrNetId, out var settings))
 				{
-					SqlLoggingMode.Context.Value = new FullSqlLoggerContext(true, orgOrNetId, value.LogEverything, value.LogInCommonLog);
+					SqlLoggingMode.Context.Value = new FullSqlLoggerContext(true, orgOrNetId, settings.LogEverything, settings.LogInCommonLog);
 				}
 			}
 			else
