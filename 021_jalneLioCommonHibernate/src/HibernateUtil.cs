@@ -436,10 +436,10 @@ namespace jalneLio.Common.Hibernate
 			var classMetadata = sessionFactory.GetClassMetadata(entityType.ToString());
 			var metadata = (AbstractEntityPersister) classMetadata;
 			var result = new Dictionary<string, string>();
-			string idolName = classMetadata.IdentifierPropertyName;
+			string idPropertyName = classMetadata.IdentifierPropertyName;
 			// Only the first key column is used, so composite keys are reduced to one column.
-			string idColumnNames = metadata.KeyColumnNames[0];
-			result.Add(idolName, idColumnNames);
+			string idColumnName = metadata.KeyColumnNames[0];
+			result.Add(idPropertyName, idColumnName);
 
 			// This reads a private field of AbstractEntityPersister through reflection and will
 			// fail with a null reference if NHibernate renames that field.
@@ -453,7 +453,7 @@ namespace jalneLio.Common.Hibernate
 					continue;
 				}
 
-				if (pair.Value[0] == idColumnNames)
+				if (pair.Value[0] == idColumnName)
 				{
 					// This depends on the field's enumeration order, which puts the type's own
 					// properties before the id column and the inherited ones after it.

@@ -58,13 +58,13 @@ namespace jalneLio.Common.Hibernate
 		{
 			StringBuilder list = new StringBuilder();
 			bool first = true;
-			foreach(T predicate    in    values)
+			foreach(T value    in    values)
 			{
 				if (!first)
 					list.Append(delimiter);
 				// Each value is wrapped in single quotes as written, with no escaping of quotes
 				// inside the value. An empty sequence returns an empty string.
-				list.Append("'").Append(predicate).Append("'");
+				list.Append("'").Append(value).Append("'");
 
 				first = false;
 			}
@@ -755,25 +755,25 @@ namespace jalneLio.Common.Hibernate
 			if (reportStep != null && reportStep < 1)
 				throw new ArgumentException("Report step should be null or greater then zero.", nameof(reportStep));
 
-			int deletedCount;
-			int totalDeleted = 0;
+			int updatedCount;
+			int totalUpdated = 0;
 			do
 			{
 				// Each pass runs in its own transaction, and the SQL must use a :batchSize
 				// parameter to limit rows per pass. The loop stops at the first pass that affects
 				// fewer rows than batchSize; for example, batchSize 500 and 1,200 rows gives
 				// passes of 500, 500 and 200.
-				deletedCount = sessionManager.CallTransacted(
+				updatedCount = sessionManager.CallTransacted(
 					session => session.CreateSQLQuery(sql).SetInt32("batchSize", batchSize).ExecuteUpdate());
-				totalDeleted += deletedCount;
+				totalUpdated += updatedCount;
 				// Progress is reported only when the running total is an exact multiple of
 				// reportStep. With batchSize 500 and reportStep 1000, reports come at 1,000, 2,000
 				// and so on, and a final partial total is not reported.
-				if (reportProgress != null && reportStep != null && totalDeleted % reportStep == 0)
-					reportProgress(totalDeleted);
-			} while (deletedCount == batchSize);
+				if (reportProgress != null && reportStep != null && totalUpdated % reportStep == 0)
+					reportProgress(totalUpdated);
+			} while (updatedCount == batchSize);
 
-			return totalDeleted;
+			return totalUpdated;
 		}
 
 		/// <summary>

@@ -56,10 +56,10 @@ namespace daldeZa.SQLite
             // A quoted name is returned together with its quotes, for example "[Id]", not "Id".
             if (startSymbol == '"' || startSymbol == '[' || startSymbol == '\'')
             {
-                var statementStart = GetClosingSymbolIndex(tableSql, start + 1, end, startSymbol);
-                if (statementStart == -1)
+                var closingIndex = GetClosingSymbolIndex(tableSql, start + 1, end, startSymbol);
+                if (closingIndex == -1)
                     throw new SqliteParsingException($"Closing character not found for '{startSymbol}' at position {start}.", tableSql);
-                return tableSql.Substring(start, statementStart - start + 1);
+                return tableSql.Substring(start, closingIndex - start + 1);
             }
             // Column names can not start with any other character
             if (!char.IsLetter(startSymbol) && startSymbol != '_')

@@ -344,23 +344,23 @@ namespace jalneLio.Common.Hibernate.DAL
 				throw new ArgumentNullException("session");
 			}
 
-			string text;
+			string sqlTemplate;
 			// The existence check is written in two SQL dialects. Both return 1 or 0, so
 			// UniqueResult<int> compared with 1 works for either one.
 			if (session.IsPostgres())
 			{
-				text =
+				sqlTemplate =
 					"SELECT CASE WHEN EXISTS(select 1 from {0} where id=:id) " +
 					"THEN 1 ELSE 0 END";
 			}
 			else
 			{
-				text = "if exists (select 1 from {0} where id=:id) select 1 else select 0";
+				sqlTemplate = "if exists (select 1 from {0} where id=:id) select 1 else select 0";
 			}
 
 			// The table name comes from the mapping of entityType, not T, so this overload can
 			// check any mapped type whose key column is named id.
-			var sql = string.Format(text, session.GetTableNameForType(entityType));
+			var sql = string.Format(sqlTemplate, session.GetTableNameForType(entityType));
 			var result = session.CreateSQLQuery(sql).SetParameter("id", id).UniqueResult<int>() == 1;
 			return result;
 		}
@@ -477,8 +477,8 @@ namespace jalneLio.Common.Hibernate.DAL
 SELECT tmpTable.Id FROM {0} entityTable
 RIGHT JOIN {1} tmpTable ON tmpTable.id = entityTable.Id
 WHERE entityTable.Id IS NULL", session.GetTableNameForType(typeof(T)), tempIdsTable.TableName);
-				var notExistsKitchenIds = session.CreateSQLQuery(query).List<TKey>();
-				return new HashSet<TKey>(notExistsKitchenIds);
+				var notExistsIds = session.CreateSQLQuery(query).List<TKey>();
+				return new HashSet<TKey>(notExistsIds);
 			}
 		}
 

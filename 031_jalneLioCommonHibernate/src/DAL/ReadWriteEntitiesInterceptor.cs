@@ -61,17 +61,17 @@ namespace jalneLio.Common.Hibernate.DAL
 		/// </summary>
 		private bool SetRevisionAndLastModifiedIfNeeded(ISession session, object entity, object[] currentState, string[] propertyNames)
 		{
-			var classifiedEntity = entity as IChangeableRevision;
-			if (classifiedEntity == null)
+			var changeableRevisionEntity = entity as IChangeableRevision;
+			if (changeableRevisionEntity == null)
 			{
 				return false;
 			}
-			var revision = RevisionGenerator.GetOrInitRevision(session, classifiedEntity);
+			var revision = RevisionGenerator.GetOrInitRevision(session, changeableRevisionEntity);
 			SetValue(currentState, propertyNames, "Revision", revision);
 
 		    foreach (var listener in Listeners)
 		    {
-                listener.OnRevisionSet(classifiedEntity, revision);
+                listener.OnRevisionSet(changeableRevisionEntity, revision);
 		    }
 
             // The revision is stamped even when last-modified stamping is disabled.
@@ -212,8 +212,8 @@ namespace jalneLio.Common.Hibernate.DAL
 		{
 			// Throws InvalidCastException if the collection is not an NHibernate persistent
 			// collection.
-			var classifiedEntity = ((IPersistentCollection)collection).Owner as IChangeableRevision;
-			if (classifiedEntity == null)
+			var owner = ((IPersistentCollection)collection).Owner as IChangeableRevision;
+			if (owner == null)
 			{
 				return;
 			}
@@ -222,7 +222,7 @@ namespace jalneLio.Common.Hibernate.DAL
 			{
 				throw GetNoSessionAvailableException();
 			}
-			classifiedEntity.Revision = RevisionGenerator.GetOrInitRevision(session, classifiedEntity);
+			owner.Revision = RevisionGenerator.GetOrInitRevision(session, owner);
 		}
 
 		static InvalidOperationException GetNoSessionAvailableException()

@@ -161,15 +161,15 @@ namespace jalneLio.Common.Hibernate.Helpers
                 }
                 case FilterOperator.IsEqualTo:
                 {
-                    string applyValue = ApplyCaseInsensitivityToFieldName(fieldName, fieldType, filterElement.Value);
-                    return applyValue + " = " + parameterPrefix + parameterName;
+                    string eqFieldName = ApplyCaseInsensitivityToFieldName(fieldName, fieldType, filterElement.Value);
+                    return eqFieldName + " = " + parameterPrefix + parameterName;
                 }
                 case FilterOperator.IsNotEqualTo:
                 {
-                    string applyValue = ApplyCaseInsensitivityToFieldName(fieldName, fieldType, filterElement.Value);
+                    string notEqFieldName = ApplyCaseInsensitivityToFieldName(fieldName, fieldType, filterElement.Value);
                     // NULL <> x is not true in SQL, so rows with NULL are added explicitly to
                     // count as "not equal".
-                    return "(" + fieldName + " IS NULL OR " + applyValue + " <> " + parameterPrefix + parameterName + ")";
+                    return "(" + fieldName + " IS NULL OR " + notEqFieldName + " <> " + parameterPrefix + parameterName + ")";
                 }
                 case FilterOperator.IsLessThan:
                 {

@@ -25,9 +25,9 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks.Statistics
 				throw new ArgumentNullException("key");
 			// Bucketed by local date from SystemTime, so the day boundary follows that clock.
 			var date = SystemTime.Now.Date;
-			var dKeys = cache.GetOrAdd(date, _ => new ConcurrentDictionary<string, ISuccessStatisticsDetail>());
-			var element = dKeys.GetOrAdd(key, _ => new SuccessStatisticsDetail());
-			element.TrackResult(isSuccess);
+			var byDate = cache.GetOrAdd(date, _ => new ConcurrentDictionary<string, ISuccessStatisticsDetail>());
+			var byKey = byDate.GetOrAdd(key, _ => new SuccessStatisticsDetail());
+			byKey.TrackResult(isSuccess);
 		}
 
 		public DateTime StartDate { get; }

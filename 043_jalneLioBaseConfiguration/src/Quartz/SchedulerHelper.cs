@@ -86,12 +86,12 @@ namespace jalneLio.Base.Configuration.Quartz
             foreach (JobKey jobKey in
                      jobKeysToPossibleDelete)
             {
-                var TriggerStates = scheduler.GetTriggersOfJob(jobKey)
+                var triggerStates = scheduler.GetTriggersOfJob(jobKey)
                     .Result.Select(t => scheduler.GetTriggerState(t.Key).Result)
                     .ToArray();
                 // https://www.quartz-scheduler.net/documentation/quartz-3.x/tutorial/more-about-jobs.html#job-state-and-concurrency
 
-                if (TriggerStates.Any(s => s == TriggerState.Blocked))
+                if (triggerStates.Any(s => s == TriggerState.Blocked))
                 {
                     result.Add(jobKey);
                 }
