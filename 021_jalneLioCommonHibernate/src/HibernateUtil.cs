@@ -214,7 +214,7 @@ namespace jalneLio.Common.Hibernate
 		{
 			// The first session seen fills the cache for each type; later calls do not touch the
 			// session at all.
-			return QuotedTableNamesCache.GetOrAdd(type, _ => GetSqlQueryHelper().GetSqlTableName(HibernateUtil.GetTableNameForType(session, type)));
+			return QuotedTableNamesCache.GetOrAdd(type, _ => GetSqlQueryHelper().GetSqlTableName(GetTableNameForType(session, type)));
 		}
 
 		/// <summary>
@@ -587,7 +587,7 @@ namespace jalneLio.Common.Hibernate
 
 			}
 
-			using (var tempTable = new TempTableWrapper<TKey>(session, HibernateUtil.GetTableNameForType(session, typeof (TSource)), new HashSet<TKey>(ids)))
+			using (var tempTable = new TempTableWrapper<TKey>(session, GetTableNameForType(session, typeof (TSource)), new HashSet<TKey>(ids)))
 			{
 				var condition = Expression.Sql(string.Format("exists (SELECT 1 FROM {0} t WHERE t.id = this_.{1})",
 					tempTable.TableName, columnName));

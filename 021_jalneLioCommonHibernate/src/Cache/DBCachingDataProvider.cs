@@ -52,7 +52,7 @@ namespace jalneLio.Common.Hibernate.Cache
 	        // Counts database round trips and logs every hundredth one.
 	        Interlocked.Increment(ref totalCounter);
 	        if (totalCounter > 0 && totalCounter % 100 == 0)
-	            DBCachingDataProvider<TKey, TValue>.Log.InfoFormat("{0}: Total number of queries {1}.", this.GetType(), totalCounter);
+	            Log.InfoFormat("{0}: Total number of queries {1}.", this.GetType(), totalCounter);
 
 	        // Null results are not cached, so a missing key hits the database on every call.
 	        if (dbValue != null) {
@@ -83,7 +83,7 @@ namespace jalneLio.Common.Hibernate.Cache
 
             Interlocked.Increment(ref totalCounter);
             if (totalCounter > 0 && totalCounter % 100 == 0)
-                DBCachingDataProvider<TKey, TValue>.Log.InfoFormat("{0}: Total number of queries {1}.", this.GetType(), totalCounter);
+                Log.InfoFormat("{0}: Total number of queries {1}.", this.GetType(), totalCounter);
 
             foreach (var dbValue in dbValues)
             {
