@@ -374,7 +374,7 @@ namespace daldeZa.SQLite
                 {
                     // A ';' before the closer means the statement ended unbalanced, so -1 is
                     // returned.
-                    if ((char?)searchChar == searchContext.TerminatorChar)
+                    if (searchChar == searchContext.TerminatorChar)
                     {
                         // We expect closing character
                         return -1;

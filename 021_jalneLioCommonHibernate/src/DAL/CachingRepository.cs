@@ -127,7 +127,7 @@ namespace jalneLio.Common.Hibernate.DAL
 		{
 			InitCache(session);
 			var idsSet = new HashSet<Guid>(ids);
-			var cachedEntitiesData = ((IEnumerable<T>)CachedEntities.Values).AsEnumerable(); 
+			var cachedEntitiesData = CachedEntities.Values.AsEnumerable(); 
 			if (entityImplementsIDeletable && !includeDeleted)
 			{
 				cachedEntitiesData = cachedEntitiesData.Where(e => !((ILogicallyDeletable)e).IsDeleted);

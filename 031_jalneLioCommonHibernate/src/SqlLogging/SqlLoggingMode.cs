@@ -9,7 +9,7 @@ namespace jalneLio.Common.Hibernate.SqlLogging
 		/// Holds per-thread state only. Each value is cleared by disposing the SqlLoggingMode
 		/// returned from SetSqlLoggingMode.
 		/// </summary>
-		public static readonly ThreadLocal<FullSqlLoggerContext> Context = new ThreadLocal<FullSqlLoggerContext>(() => null as FullSqlLoggerContext);
+		public static readonly ThreadLocal<FullSqlLoggerContext> Context = new ThreadLocal<FullSqlLoggerContext>(() => null);
 
 		public void Dispose()
 		{
