@@ -500,7 +500,7 @@ namespace jalneLio.Common.Hibernate
 			// parameter limit.
 			if (ids.Count < MaxSqlParametersCount)
 			{
-				AbstractCriterion criterion = Restrictions.On(referenceProperty).IsIn(ids.ToArrayIfRequired<TKey>());
+				AbstractCriterion criterion = Restrictions.On(referenceProperty).IsIn(ids.ToArrayIfRequired());
 				if (!existsCondition)
 					criterion = Restrictions.Not(criterion);
 
@@ -539,7 +539,7 @@ namespace jalneLio.Common.Hibernate
 
 			if (ids.Count < MaxSqlParametersCount)
 			{
-				AbstractCriterion criterion = Restrictions.On(referenceProperty).IsIn(ids.ToArrayIfRequired<TKey>());
+				AbstractCriterion criterion = Restrictions.On(referenceProperty).IsIn(ids.ToArrayIfRequired());
 				if (!existsCondition)
 					criterion = Restrictions.Not(criterion);
 
@@ -598,7 +598,7 @@ namespace jalneLio.Common.Hibernate
 			// There is no empty-list shortcut here: zero ids go into the IN branch.
 			if (ids.Count < MaxSqlParametersCount)
 			{
-				return query.Where(Restrictions.On(referenceProperty).IsIn(ids.ToArrayIfRequired<TKey>())).RowCount();
+				return query.Where(Restrictions.On(referenceProperty).IsIn(ids.ToArrayIfRequired())).RowCount();
 			}
 
 			using (var tempTable = new TempTableWrapper<TKey>(session, GetTableNameForType(session, typeof(TSource)), ids))

@@ -296,7 +296,7 @@ namespace jalneLio.Common.Hibernate.DAL
         {
             if (session == null) throw new ArgumentNullException("session");
 
-            return HibernateUtil.AtLeastOneExists<T, T>(session.QueryOver<T>().Where(Restrictions.Eq(IdProperty, id)));
+            return HibernateUtil.AtLeastOneExists(session.QueryOver<T>().Where(Restrictions.Eq(IdProperty, id)));
         }
 
         public virtual IList<T> GetByIds(ISession session, IEnumerable<TKey> ids, bool includeDeleted)
@@ -400,7 +400,7 @@ WHERE entityTable.Id IS NULL";
 
         public bool AtLeastOneExists(ISession session)
         {
-            return HibernateUtil.AtLeastOneExists<T, T>(session.QueryOver<T>());
+            return HibernateUtil.AtLeastOneExists(session.QueryOver<T>());
         }
 
         /// <summary>
