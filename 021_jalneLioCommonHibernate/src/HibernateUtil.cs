@@ -170,9 +170,8 @@ namespace jalneLio.Common.Hibernate
 
 			// Some drivers return flags as int, so any positive value counts as true. A null cell
 			// gives false, and other types throw on the cast.
-			if(value is int)
+			if(value is int intValue)
 			{
-				var intValue = (int)value;
 				return intValue > 0;
 			}
 

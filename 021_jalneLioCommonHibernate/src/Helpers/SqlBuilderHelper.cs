@@ -82,8 +82,7 @@ namespace jalneLio.Common.Hibernate.Helpers
         {
             switch (value)
             {
-                case DateTime _:
-                    var dateTimeValue = (DateTime)value;
+                case DateTime dateTimeValue:
                     // DateTime values are bound as a date-time offset.
                     return query.SetDateTimeOffset(parameterName, dateTimeValue);
                 case string strValue:
