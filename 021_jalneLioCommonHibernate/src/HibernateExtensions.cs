@@ -143,10 +143,10 @@ namespace jalneLio.Common.Hibernate
 			if(string.IsNullOrWhiteSpace(value) || !HibernateUtil.IsPostgres())
 				return query.Where(Restrictions.Eq(entityPropertyProjection, value));
 
-			var feature = Projections.SqlFunction("lower", NHibernateUtil.String, entityPropertyProjection);
+			var lowerProjection = Projections.SqlFunction("lower", NHibernateUtil.String, entityPropertyProjection);
 			// Only the column is wrapped in lower(); the value is lowered on the client, so both
 			// sides compare in lower case.
-			return query.Where(Restrictions.Eq(feature, value.ToLowerInvariant()));
+			return query.Where(Restrictions.Eq(lowerProjection, value.ToLowerInvariant()));
 		}
 
 		public static IQuery SetLowerCaseIfNeeded(this IQuery query, String name, String value)
@@ -166,9 +166,9 @@ namespace jalneLio.Common.Hibernate
 				return propertyProjection;
 			}
 
-			var feature = Projections.SqlFunction("lower", NHibernateUtil.String, propertyProjection);
+			var lowerProjection = Projections.SqlFunction("lower", NHibernateUtil.String, propertyProjection);
 
-			return feature;
+			return lowerProjection;
 		}
 	}
 }
