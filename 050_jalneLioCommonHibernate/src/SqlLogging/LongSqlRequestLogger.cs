@@ -34,7 +34,7 @@ namespace jalneLio.Common.Hibernate.SqlLogging
 			// The null-conditional skips formatting completely when info level is disabled.
 			Log.IfInfo?.Info(
 				MessageTemplate,
-				base.Area,
+				Area,
 				executionTime,
 				RequestLogger.GetFormattedDate(startAt),
 				message);

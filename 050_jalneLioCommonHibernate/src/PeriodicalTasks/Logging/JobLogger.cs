@@ -17,12 +17,12 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks.Logging
 		protected override object[] GetPropertyValues(long executionTime, string status)
 		{
 			// Order must match MessageTemplate.
-			return new object[6]
+			return new object[]
 			{
-				base.Area,
+				Area,
 				executionTime,
-				base.Method,
-				base.StartAt,
+				Method,
+				StartAt,
 				status,
 				GetLoggedMethodParamsAsStr()
 			};
