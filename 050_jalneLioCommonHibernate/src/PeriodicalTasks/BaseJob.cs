@@ -55,7 +55,7 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 			get
 			{
 				// Jobs without an entry in JobSettings run by default.
-				if (!(JobSettings != null) || !JobSettings.TryGetValue(GetType(), out var settings))
+				if (JobSettings == null || !JobSettings.TryGetValue(GetType(), out var settings))
 				{
 					return true;
 				}

@@ -102,7 +102,7 @@ namespace jalneLio.Common.Hibernate.PeriodicalTasks
 			DateTime now = SystemTime.Now;
 			TimeSpan elapsed = now - lastPrintStatisics;
 			// Fields here are not synchronized; concurrent NewJob calls may print twice.
-			if (!(elapsed < printStatisticsPeriod))
+			if (elapsed >= printStatisticsPeriod)
 			{
 				string staticsAndClear = statistics.GetStaticsAndClear();
 				Log.Debug("Quartz job calls for " + elapsed + Environment.NewLine + staticsAndClear);

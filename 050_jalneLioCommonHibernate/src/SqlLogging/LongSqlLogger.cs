@@ -43,7 +43,7 @@ namespace jalneLio.Common.Hibernate.SqlLogging
 			{
 				// With thresholds 500 and 5000, a 6000 ms command is logged with a stack trace and
 				// a 700 ms one without.
-				bool includeStackTrace = veryLongSqlThresholdMs > 0 ? execPeriod > veryLongSqlThresholdMs : false;
+				bool includeStackTrace = veryLongSqlThresholdMs > 0 && execPeriod > veryLongSqlThresholdMs;
 				LogInfo(cmd, execPeriod, context.StartAt, log, includeStackTrace, LoggedParamsMax);
 			}
 		}
