@@ -1,17 +1,31 @@
+using System;
+using System.Collections.Generic;
 using Quarimex.Pos.Domain.BO.Certificate;
 using jalneLio.Common.Domain.DAL;
+using NHibernate;
 
 namespace Quarimex.Pos.Domain.Dal
 {
-	/// <summary>
-	/// Certificates are keyed by their string number, which the caller assigns.
-	/// </summary>
-	public interface ICertificateRepository : IManualIdAssignedRepository<string, Certificate>
-	{
-		/// <summary>
-		/// The generated number starts with the series prefix and fills out totalNumberLength
-		/// characters.
-		/// </summary>
-		string GenerateCertificateNumber(string seriesPrefix, int totalNumberLength);
-	}
+    /// <summary>
+    /// Certificate storage. The TryGet methods return null when nothing matches.
+    /// </summary>
+    public interface ICertificateRepository : IRepository<Certificate, Guid>
+    {
+        /// <summary>
+	    /// Поиск сертификата по номеру
+	    /// </summary>
+	    /// <param name="session">Сессия</param>
+	    /// <param name="number">Номер</param>
+	    Certificate TryGetByNumber(ISession session, String number);
+
+        /// <summary>
+        /// Returns a certificate by id only if it is usable.
+        /// </summary>
+        Certificate TryGetUsableById(ISession session, Guid id);
+
+        /// <summary>
+        /// Получить сертификаты с незаполненным локальным гостем
+        /// </summary>
+        IList<Certificate> GetAllWithNotFilledLocalGuest(ISession session);
+    }
 }
