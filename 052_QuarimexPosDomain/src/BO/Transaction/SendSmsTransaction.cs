@@ -3,7 +3,7 @@ using jalneLio.Common.Domain.BO.DB;
 
 namespace Quarimex.Pos.Domain.BO.Transaction
 {
-	[Obsolete("COR-6541. Kept for back compatibility")]
+	[Obsolete("Kept for back compatibility")]
 	public class SendSmsTransaction : Transaction
 	{
 		protected SendSmsTransaction()
