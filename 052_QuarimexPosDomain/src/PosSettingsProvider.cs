@@ -23,12 +23,12 @@ namespace Quarimex.Pos.Domain
 		{
 			// GetSingleton is the strict read. TryGetPosSettings is the variant for callers that
 			// must cope with no settings row.
-			return sessionManager.CallTransacted((Func<NHibernate.ISession, PosSettings>)((NHibernate.ISession session) => session.GetSingleton<PosSettings>()));
+			return sessionManager.CallTransacted(session => session.GetSingleton<PosSettings>());
 		}
 
 		public PosSettings TryGetPosSettings()
 		{
-			return sessionManager.CallTransacted((Func<NHibernate.ISession, PosSettings>)((NHibernate.ISession session) => session.TryGetSingleton<PosSettings>()));
+			return sessionManager.CallTransacted(session => session.TryGetSingleton<PosSettings>());
 		}
 
 		/// <summary>
@@ -38,7 +38,7 @@ namespace Quarimex.Pos.Domain
 		/// </summary>
 		public PosSettings TryGetPosSettingsWithBoundedWait()
 		{
-			return sessionManager.CallTransacted((Func<NHibernate.ISession, PosSettings>)delegate(NHibernate.ISession session)
+			return sessionManager.CallTransacted(delegate(NHibernate.ISession session)
 			{
 				using (PosSettingsDatabaseWaitScope posSettingsDatabaseWaitScope = new PosSettingsDatabaseWaitScope(session))
 				{

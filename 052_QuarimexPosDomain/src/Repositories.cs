@@ -22,7 +22,7 @@ namespace Quarimex.Pos.Domain
 		/// The factory is fetched lazily from CommonServiceLocator on first use. The service
 		/// locator must be configured before any property here is touched.
 		/// </summary>
-		private static readonly ResetLazyServiceLocator<IPosRepositoryFactory> Instance = new ResetLazyServiceLocator<IPosRepositoryFactory>((Func<CommonServiceLocator.IServiceLocator, IPosRepositoryFactory>)((CommonServiceLocator.IServiceLocator l) => l.GetInstance<IPosRepositoryFactory>()));
+		private static readonly ResetLazyServiceLocator<IPosRepositoryFactory> Instance = new ResetLazyServiceLocator<IPosRepositoryFactory>(l => l.GetInstance<IPosRepositoryFactory>());
 
 		public static IRepository<DBVersion> DBVersion => Instance.Value.DBVersion;
 
