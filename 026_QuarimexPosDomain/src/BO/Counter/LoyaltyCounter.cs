@@ -26,12 +26,12 @@ namespace Quarimex.Pos.Domain.BO.Counter
 
         public override bool Equals(object obj)
         {
-            var metric2 = obj as LoyaltyCounter;
+            var other = obj as LoyaltyCounter;
 
-            if(null != metric2)
+            if(null != other)
             {
-                return Id.Equals(metric2.Id)
-                    && Period == metric2.Period;
+                return Id.Equals(other.Id)
+                    && Period == other.Period;
             }
 
             return false;
@@ -46,17 +46,17 @@ namespace Quarimex.Pos.Domain.BO.Counter
             return Id.GetHashCode();
         }
 
-        public static bool operator ==(LoyaltyCounter metric1, LoyaltyCounter metric2)
+        public static bool operator ==(LoyaltyCounter left, LoyaltyCounter right)
         {
             // Routes through Equals, so two nulls compare equal and a null never equals an
             // instance.
-            return EqualityComparer<LoyaltyCounter>.Default.Equals(metric1, metric2);
+            return EqualityComparer<LoyaltyCounter>.Default.Equals(left, right);
         }
 
 
-        public static bool operator !=(LoyaltyCounter metric1, LoyaltyCounter metric2)
+        public static bool operator !=(LoyaltyCounter left, LoyaltyCounter right)
         {
-            return !(metric1 == metric2);
+            return !(left == right);
         }
     }
 }

@@ -54,14 +54,14 @@ namespace Quarimex.Pos.Domain.BO.Counter
 		/// <summary>
 		/// Goes through EqualityComparer, so null on either side is handled without throwing.
 		/// </summary>
-		public static Boolean operator ==(LoyaltyCounter metric1, LoyaltyCounter metric2)
+		public static Boolean operator ==(LoyaltyCounter left, LoyaltyCounter right)
 		{
-			return EqualityComparer<LoyaltyCounter>.Default.Equals(metric1, metric2);
+			return EqualityComparer<LoyaltyCounter>.Default.Equals(left, right);
 		}
 
-		public static Boolean operator !=(LoyaltyCounter metric1, LoyaltyCounter metric2)
+		public static Boolean operator !=(LoyaltyCounter left, LoyaltyCounter right)
 		{
-			return !(metric1 == metric2);
+			return !(left == right);
 		}
 
 	}
