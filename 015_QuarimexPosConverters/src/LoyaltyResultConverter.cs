@@ -90,14 +90,14 @@ namespace Quarimex.Pos.Converters
                     {
                         // Only product discounts carry an order item and amount; for discounts on
                         // the whole order both stay null.
-                        var op2 = op as AbstractProductDiscountOperation;
+                        var productDiscountOperation = op as AbstractProductDiscountOperation;
                         return new LoyaltyOperation
                                {
                                    Code = op.Code,
-                                   OrderItemId = op2?.OrderItemId,
+                                   OrderItemId = productDiscountOperation?.OrderItemId,
                                    DiscountSum = op.DiscountSum,
                                    Comment = op.Comment,
-                                   Amount = op2?.Amount
+                                   Amount = productDiscountOperation?.Amount
                                };
                     })
                 .ToArray(),

@@ -48,7 +48,7 @@ namespace Quarimex.Pos.Dal.Hibernate
 			if (transaction == null) throw new ArgumentNullException(nameof(transaction));
 
 			var state = session.QueryOver<TransactionExchangeState>()
-				.Where(state1 => state1.Transaction.Id == transaction.Id)
+				.Where(s => s.Transaction.Id == transaction.Id)
 				.SingleOrDefault();
 
 			if (state == null)
