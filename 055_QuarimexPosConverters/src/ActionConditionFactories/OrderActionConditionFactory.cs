@@ -33,12 +33,12 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
    {
     // GetCondition creates and caches the object if the id is new, so after this loop every listed
     // id is cached.
-    var condition = (ICondition)GetCondition(conditionDescription);
+    var condition = GetCondition(conditionDescription);
     condition.Settings.FromString(conditionDescription.Settings);
    }
    foreach (var actionDescription in actions)
    {
-    var action = (IAction)GetAction(actionDescription);
+    var action = GetAction(actionDescription);
     action.Settings.FromString(actionDescription.Settings);
    }
   }
@@ -56,9 +56,9 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
     // Two callers missing the same id both create an object and the later insert replaces the
     // earlier one in the cache.
     result = OrderFactory.GetCondition(conditionDescription.Id, conditionDescription.TypeName, conditionDescription.Settings);
-    ((ICondition)result).Settings.FromString(conditionDescription.Settings);
-    ((ICondition)result).Id = conditionDescription.Id;
-    ConditionsCache[((ICondition)result).Id] = result; 
+    result.Settings.FromString(conditionDescription.Settings);
+    result.Id = conditionDescription.Id;
+    ConditionsCache[result.Id] = result; 
    }
    return result;
   }
@@ -72,9 +72,9 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
    lock (ActionsCache)
    {
     result = OrderFactory.GetAction(actionDescription.Id, actionDescription.TypeName, actionDescription.Settings);
-    ((IAction)result).Settings.FromString(actionDescription.Settings);
-    ((IAction)result).Id = actionDescription.Id;
-    ActionsCache[((IAction)result).Id] = result; 
+    result.Settings.FromString(actionDescription.Settings);
+    result.Id = actionDescription.Id;
+    ActionsCache[result.Id] = result; 
    }
    return result;
   }
