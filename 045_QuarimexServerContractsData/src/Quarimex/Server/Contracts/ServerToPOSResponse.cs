@@ -130,26 +130,26 @@ namespace Quarimex.Server.Contracts
                 // returning.
                 options.Security.DepthStep(ref reader);
                 IFormatterResolver formatterResolver = options.Resolver;
-                int num = reader.ReadArrayHeader();
-                ServerToPOSResponse serverToPOSResponse = new ServerToPOSResponse();
+                int length = reader.ReadArrayHeader();
+                ServerToPOSResponse result = new ServerToPOSResponse();
                 // Arrays shorter than four leave the missing members at their defaults. Extra
                 // elements are skipped, so newer writers stay readable.
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < length; i++)
                 {
                     switch (i)
                     {
                         case 0:
-                            serverToPOSResponse.ErrorText = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
+                            result.ErrorText = formatterResolver.GetFormatterWithVerify<string>().Deserialize(ref reader, options);
                             continue;
                         case 1:
                             // A nil byte array reads back as null.
-                            serverToPOSResponse.BodyRaw = CodeGenHelpers.GetArrayFromNullableSequence(reader.ReadBytes());
+                            result.BodyRaw = CodeGenHelpers.GetArrayFromNullableSequence(reader.ReadBytes());
                             continue;
                         case 2:
-                            serverToPOSResponse.Status = formatterResolver.GetFormatterWithVerify<ResponseStatus>().Deserialize(ref reader, options);
+                            result.Status = formatterResolver.GetFormatterWithVerify<ResponseStatus>().Deserialize(ref reader, options);
                             continue;
                         case 3:
-                            serverToPOSResponse.ErrorDetails = formatterResolver.GetFormatterWithVerify<ErrorDetails>().Deserialize(ref reader, options);
+                            result.ErrorDetails = formatterResolver.GetFormatterWithVerify<ErrorDetails>().Deserialize(ref reader, options);
                             continue;
                     }
 
@@ -157,7 +157,7 @@ namespace Quarimex.Server.Contracts
                 }
 
                 reader.Depth--;
-                return serverToPOSResponse;
+                return result;
             }
         }
     }
