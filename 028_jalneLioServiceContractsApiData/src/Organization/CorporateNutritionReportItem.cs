@@ -42,14 +42,14 @@ namespace jalneLio.Service.Contracts.Api.Data.Organization
         /// <summary>
         /// Текущее постоянное состояние кошелька пользователя [1]
         /// </summary>
-        [Obsolete("Unneccessary according COR-1568")]
+        [Obsolete("Unneccessary")]
         [DataMember(Name = "balanceOnPeriodStart", IsRequired = true)]
         public decimal BalanceOnPeriodStart { get; set; }
 
         /// <summary>
         /// Постоянное состояние кошелька пользователя на конец периода отчета [2]
         /// </summary>
-        [Obsolete("Unneccessary according COR-1568")]
+        [Obsolete("Unneccessary")]
         [DataMember(Name = "balanceOnPeriodEnd", IsRequired = true)]
         public decimal BalanceOnPeriodEnd { get; set; }
 

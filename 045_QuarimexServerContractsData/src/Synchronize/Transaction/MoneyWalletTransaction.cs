@@ -28,7 +28,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Transaction
         /// This member is kept on the wire for compatibility, and new code should set
         /// WalletNotificationType instead.
         /// </summary>
-        [DataMember(Name = "sendCustomSms"), Obsolete("COR-6541. Use WalletNotificationType")]
+        [DataMember(Name = "sendCustomSms"), Obsolete("Use WalletNotificationType")]
         public bool SendCustomSms { get; set; }
 
         [DataMember(Name = "WalletNotificationType")]
