@@ -57,7 +57,7 @@ namespace jalneLio.Service.Contracts.Common
             {
                 // Regex.IsMatch throws ArgumentNullException on a null value, so a null name fails
                 // here before the pattern check runs.
-                if (!Regex.IsMatch(value, FilterElement.FieldNamePattern))
+                if (!Regex.IsMatch(value, FieldNamePattern))
                 {
                     throw new System.ArgumentException("Filter element name contains illegal symbols.", "Name");
                 }

@@ -133,14 +133,14 @@ namespace jalneLio.Service.Contracts.Common
         /// one filter matches no enum value, meaning nothing can match. Under Or such a filter is
         /// skipped and left in place.
         /// </summary>
-        public static bool TryConvertEnumFilters<T>(this FilterSet filterSet, string propertyName, Func<FilterElement, IEnumerable<T>> getEnumValues, FilterSetHelper.EnumConvertType convertType)
+        public static bool TryConvertEnumFilters<T>(this FilterSet filterSet, string propertyName, Func<FilterElement, IEnumerable<T>> getEnumValues, EnumConvertType convertType)
         {
             if (filterSet == null || string.IsNullOrEmpty(propertyName))
             {
                 return true;
             }
 
-            var filters = FilterSetHelper.GetFilters(filterSet, propertyName);
+            var filters = GetFilters(filterSet, propertyName);
 
             if (!filters.Any())
             {
@@ -164,7 +164,7 @@ namespace jalneLio.Service.Contracts.Common
                     return false;
                 }
 
-                FilterSetHelper.RemoveFilter(filterSet, filter);
+                RemoveFilter(filterSet, filter);
 
                 FilterOperator filterOperator;
                 object filterValue;
@@ -206,16 +206,16 @@ namespace jalneLio.Service.Contracts.Common
                     }
                 }
 
-                FilterSetHelper.AddFilter(filterSet, new FilterElement(propertyName, filterOperator, filterValue));
+                AddFilter(filterSet, new FilterElement(propertyName, filterOperator, filterValue));
             }
 
             return true;
         }
 
-        public static bool TryConvertEnumFilters<T>(this FilterSet filterSet, string propertyName, IDictionary<T, string> enumDictionary, FilterSetHelper.EnumConvertType convertType)
+        public static bool TryConvertEnumFilters<T>(this FilterSet filterSet, string propertyName, IDictionary<T, string> enumDictionary, EnumConvertType convertType)
         {
             Func<FilterElement, IEnumerable<T>> getEnumValues = filter => filter.GetEnumValues(enumDictionary);
-            return FilterSetHelper.TryConvertEnumFilters(filterSet, propertyName, getEnumValues, convertType);
+            return TryConvertEnumFilters(filterSet, propertyName, getEnumValues, convertType);
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace jalneLio.Service.Contracts.Common
                 return true;
             }
 
-            var filters = FilterSetHelper.GetFilters(filterSet, propertyName);
+            var filters = GetFilters(filterSet, propertyName);
 
             if (!filters.Any())
             {
