@@ -53,7 +53,7 @@ namespace jalneLio.Service.Contracts.Common
 			string name)
 		{
 			// Never returns null; a null set gives an empty list.
-			return (filterSet != null ? filterSet.Filters.Where(x => x.Name == name).ToList() : null) ?? new List<FilterElement>();
+			return filterSet?.Filters.Where(x => x.Name == name).ToList() ?? new List<FilterElement>();
 		}
 
 		public static IList<FilterElement> GetFilters(this FilterSet filterSet, params string[] names)
@@ -76,7 +76,7 @@ namespace jalneLio.Service.Contracts.Common
 
 		private static IList<FilterElement> GetFilters(this FilterSet filterSet, HashSet<string> names)
 		{
-			return (filterSet != null ? filterSet.Filters.Where(x => names.Contains(x.Name)).ToList() : null) ?? new List<FilterElement>();
+			return filterSet?.Filters.Where(x => names.Contains(x.Name)).ToList() ?? new List<FilterElement>();
 		}
 
 		public static IList<FilterElement> GetAndRemoveFilters(this FilterSet filterSet, string name)
