@@ -11,7 +11,7 @@ namespace jalneLio.Service.Contracts.Data
 	public class TimetableSettings
 	{
 		[DataMember]
-		public TimetableSettings.TimetableMode Mode { get; set; }
+		public TimetableMode Mode { get; set; }
 
 		[DataMember]
 		public int SelectedDayOfMonth { get; set; }
@@ -33,7 +33,7 @@ namespace jalneLio.Service.Contracts.Data
 		/// Arguments are stored as given, with no check that the day and month fields fit the
 		/// chosen mode.
 		/// </summary>
-		public TimetableSettings(TimetableSettings.TimetableMode mode, DaysOfWeek daysOfWeek, int dayOfMonth, int annuallyDay, int annuallyMonth)
+		public TimetableSettings(TimetableMode mode, DaysOfWeek daysOfWeek, int dayOfMonth, int annuallyDay, int annuallyMonth)
 		{
 			this.Mode = mode;
 			this.DaysOfWeek = daysOfWeek;
