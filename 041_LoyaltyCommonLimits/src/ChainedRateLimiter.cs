@@ -162,7 +162,7 @@ public class ChainedRateLimiter
 		return new ResiliencePipelineBuilder()
 			.AddRateLimiter(new RateLimiterStrategyOptions
 			{
-				RateLimiter = context => chainedLimiter.AcquireAsync(context.Context, 1, context.Context.CancellationToken),
+				RateLimiter = args => chainedLimiter.AcquireAsync(args.Context, 1, args.Context.CancellationToken),
 				OnRejected = args =>
 				{
 					var resilienceContext = args.Context;
