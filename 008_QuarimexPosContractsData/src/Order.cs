@@ -42,12 +42,12 @@ namespace Quarimex.Pos.Contracts.Data
         {
             // The format and the parse both use the invariant culture, so these fixed digits
             // round-trip.
-            get { return OpenTime.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
+            get { return OpenTime.ToString(CommonConstants.DateTimeSerializationFormat, CultureInfo.InvariantCulture); }
             set
             {
                 if (value != null)
                 {
-                    OpenTime = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                    OpenTime = DateTime.ParseExact(value, CommonConstants.DateTimeSerializationFormat, CultureInfo.InvariantCulture);
                 }
             }
         }
@@ -61,12 +61,12 @@ namespace Quarimex.Pos.Contracts.Data
         [DataMember(Name = "closeTimeString",IsRequired = false)]
         public string CloseTimeString
         {
-            get { return CloseTime?.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
+            get { return CloseTime?.ToString(CommonConstants.DateTimeSerializationFormat, CultureInfo.InvariantCulture); }
             set
             {
                 if (value != null)
                 {
-                    CloseTime = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                    CloseTime = DateTime.ParseExact(value, CommonConstants.DateTimeSerializationFormat, CultureInfo.InvariantCulture);
                 }
             }
         }

@@ -53,12 +53,12 @@ namespace Quarimex.Pos.Contracts.Data
         [DataMember(Name = "printTimeString", IsRequired = false)]
         public string PrintTimeString
         {
-            get { return PrintTime?.ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
+            get { return PrintTime?.ToString(CommonConstants.DateTimeSerializationFormat, CultureInfo.InvariantCulture); }
             set
             {
                 if (value != null)
                 {
-                    PrintTime = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                    PrintTime = DateTime.ParseExact(value, CommonConstants.DateTimeSerializationFormat, CultureInfo.InvariantCulture);
                 }
             }
         }
