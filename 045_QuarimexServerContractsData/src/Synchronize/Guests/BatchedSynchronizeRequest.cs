@@ -85,47 +85,47 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 
 			if (Guests.Any())
 			{
-				result.Append(value: $"{Guests.Length} guests, ");
+				result.Append($"{Guests.Length} guests, ");
 			}
 
 			if (MagnetCards.Any())
 			{
-				result.Append(value: $"{MagnetCards.Length} cards, ");
+				result.Append($"{MagnetCards.Length} cards, ");
 			}
 
 			if (Orders.Any())
 			{
-				result.Append(value: $"{Orders.Length} orders, ");
+				result.Append($"{Orders.Length} orders, ");
 			}
 
 			if (Transactions.Any())
 			{
-				result.Append(value: $"{Transactions.Length} transactions, ");
+				result.Append($"{Transactions.Length} transactions, ");
 			}
 
 			if (UserWallets.Any())
 			{
-				result.Append(value: $"{UserWallets.Length} user wallets, ");
+				result.Append($"{UserWallets.Length} user wallets, ");
 			}
 
 			if (PosClientInfos.Any())
 			{
-				result.Append(value: $"{PosClientInfos.Length} terminal infos, ");
+				result.Append($"{PosClientInfos.Length} terminal infos, ");
 			}
 
 			if (GuestToPosLinks.Any())
 			{
-				result.Append(value: $"{GuestToPosLinks.Length} guest to POS links, ");
+				result.Append($"{GuestToPosLinks.Length} guest to POS links, ");
 			}
 
 			// if empty
 			if (result.Length == 0)
 			{
 				// Keeps the summary readable when no entity array has items.
-				result.Append(value: "0 entities, ");
+				result.Append("0 entities, ");
 			}
 
-			result.Append(value: "known revisions: " + string.Join(separator: "; ", KnownEntitiesInfo.Select(ki => ki.ToString())) + ",");
+			result.Append("known revisions: " + string.Join("; ", KnownEntitiesInfo.Select(ki => ki.ToString())) + ",");
 
 			return result.ToString();
 		}

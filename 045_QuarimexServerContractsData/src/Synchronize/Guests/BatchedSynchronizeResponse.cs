@@ -82,7 +82,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		/// <summary>
 		/// Ignored in the binary form and sent only through the data contract.
 		/// </summary>
-		[Obsolete(message: "unknown")]
+		[Obsolete("unknown")]
 		[IgnoreMember]
 		[DataMember(Name = "categoryBindings", IsRequired = true)]
 		public GuestCategoryBindings[] CategoryBindingOld { get; internal set; }
@@ -98,7 +98,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		/// <summary>
 		/// Ignored in the binary form; only the V2 counters at keys 7 and 8 travel in MessagePack.
 		/// </summary>
-		[Obsolete(message: "unknown")]
+		[Obsolete("unknown")]
 		[IgnoreMember]
 		[DataMember(Name = "guestCountersNum", IsRequired = true)]
 		public GuestCounterNum[] GuestCounter { get; internal set; }
@@ -106,7 +106,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		/// <summary>
 		/// Same as GuestCounter: data contract only.
 		/// </summary>
-		[Obsolete(message: "unknown")]
+		[Obsolete("unknown")]
 		[IgnoreMember]
 		[DataMember(Name = "guestWalletCountersNum", IsRequired = true)]
 		public UserWalletCounterNum[] UserWalletCounter { get; internal set; }
@@ -170,7 +170,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Guests
 		/// <summary>
 		/// Still carried in binary at key 16 alongside the V2 list at key 17.
 		/// </summary>
-		[Obsolete(message: "Use V2 instead")]
+		[Obsolete("Use V2 instead")]
 		[Key(16)]
 		[DataMember(Name = "guestReferrers", IsRequired = true)]
 		public GuestReferrer[] GuestReferrers { get; internal set; }

@@ -87,7 +87,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Operational
 		/// </summary>
 		public override string ToString()
 		{
-			return string.Format(format: "{0}: {1:F2}", WalletId, Balance);
+			return string.Format("{0}: {1:F2}", WalletId, Balance);
 		}
 
 		/// <summary>
@@ -105,7 +105,7 @@ namespace Quarimex.Server.Contracts.Data.Synchronize.Operational
 		/// </summary>
 		[IgnoreMember]
 		[IgnoreDataMember]
-		public Guid MainServerGuestIdOrThrow => MainServerGuestId ?? throw new NullReferenceException(message: "MainServerGuestId is not defined.");
+		public Guid MainServerGuestIdOrThrow => MainServerGuestId ?? throw new NullReferenceException("MainServerGuestId is not defined.");
 
 		/// <summary>
 		/// Hand-written formatter; the array order must match the Key indices 0 to 5, so a new
