@@ -97,19 +97,19 @@ namespace jalneLio.Service.Contracts.Data
                 return result;
             }
 
-            var strs = val.Split('-');
+            var parts = val.Split('-');
             // Anything other than exactly one '-' leaves the entry empty, which also covers
             // negative or malformed ranges.
-            if (strs.Length != 2) return result;
+            if (parts.Length != 2) return result;
 
             TimeSpan time;
-            if (TimeSpan.TryParseExact(strs[0], TimeFormat, CultureInfo.InvariantCulture, out time))
+            if (TimeSpan.TryParseExact(parts[0], TimeFormat, CultureInfo.InvariantCulture, out time))
                 result.From = time;
             else return result;
 
             // If the end time fails to parse, From is cleared as well, so an entry never has From
             // without To.
-            if (TimeSpan.TryParseExact(strs[1], TimeFormat, CultureInfo.InvariantCulture, out time))
+            if (TimeSpan.TryParseExact(parts[1], TimeFormat, CultureInfo.InvariantCulture, out time))
                 result.To = time;
             else result.From = null;
             return result;
