@@ -85,7 +85,7 @@ namespace jalneLio.Service.Contracts.Data.ScheduledTask
 		/// </summary>
 		[DataMember(IsRequired = true)]
 		[ProtoIgnore]
-		public DateTimeOffset CreatedOn { get => createdOn?.ToDateTimeOffset() ?? default; set => this.createdOn = (GrpcDateTimeOffset)value; }
+		public DateTimeOffset CreatedOn { get => createdOn?.ToDateTimeOffset() ?? default; set => this.createdOn = value; }
 
 		[DataMember(IsRequired = true)]
 		[ProtoMember(5, IsRequired = true)]
