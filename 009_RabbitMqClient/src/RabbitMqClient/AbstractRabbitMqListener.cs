@@ -119,7 +119,7 @@ namespace RabbitMqClient
         /// Ensures that at most one background reconnect task is queued at a time.
         /// </summary>
         private int reconnectWorkerScheduled;
-        private readonly CancellationTokenSource rabbitMqCancellationToken = new CancellationTokenSource();
+        private readonly CancellationTokenSource rabbitMqCancellationTokenSource = new CancellationTokenSource();
         /// <summary>
         /// Lets a connection reset cut short the retry delay in ConnectCore when
         /// WakeConnectionRetryOnConnectionReset is true.
@@ -147,7 +147,7 @@ namespace RabbitMqClient
         {
             this.rabbitMqConnectionContainer = rabbitMqConnectionContainer;
             this.concurrencyLimit = concurrencyLimit;
-            listenerCancellationToken = rabbitMqCancellationToken.Token;
+            listenerCancellationToken = rabbitMqCancellationTokenSource.Token;
             semaphoreDispatcher = new SemaphoreRabbitMqDispatcher(this);
             concurrencyLimit.OnValueChanged += OnConcurrencyLimitChanged;
             // Example: a configured 5000 becomes 15000, 0 or -1 leaves self-check disabled, and
@@ -316,7 +316,7 @@ namespace RabbitMqClient
             }
             // Connecting runs on its own long-lived thread because ConnectCore blocks and retries
             // until it succeeds or is cancelled.
-            rabbitMqTask = Task.Factory.StartLongSeparateThread(StartListenRabbitMq, rabbitMqCancellationToken.Token, TaskScheduler.Current);
+            rabbitMqTask = Task.Factory.StartLongSeparateThread(StartListenRabbitMq, rabbitMqCancellationTokenSource.Token, TaskScheduler.Current);
         }
 
         private void ClearConsumerTags()
@@ -348,7 +348,7 @@ namespace RabbitMqClient
 
             // Cancelling first ends retry waits and makes ConnectCore and reconnect passes exit
             // before any resources are torn down.
-            rabbitMqCancellationToken.Cancel();
+            rabbitMqCancellationTokenSource.Cancel();
             lock (dispatchStrategyLock)
             {
                 // Releases receive callbacks that are paused for a dispatch switch, so they see
@@ -395,7 +395,7 @@ namespace RabbitMqClient
             }
             // The token source and wake handle are disposed only after the worker threads have
             // been waited for. Late users catch ObjectDisposedException.
-            rabbitMqCancellationToken.Dispose();
+            rabbitMqCancellationTokenSource.Dispose();
             connectionRetryWake.Dispose();
             channel = null;
             selfCheckChannel?.Dispose();
@@ -620,7 +620,7 @@ namespace RabbitMqClient
         /// </summary>
         private void ConnectCore()
         {
-            while (!rabbitMqCancellationToken.IsCancellationRequested)
+            while (!rabbitMqCancellationTokenSource.IsCancellationRequested)
             {
                 try
                 {
@@ -785,14 +785,14 @@ namespace RabbitMqClient
                             // whichever comes first, or when the retry delay expires.
                             WaitHandle.WaitAny(new WaitHandle[]
                                  {
-                                     rabbitMqCancellationToken.Token.WaitHandle,
+                                     rabbitMqCancellationTokenSource.Token.WaitHandle,
                                      connectionRetryWake
                                  },
                                  retryDelayMs);
                         }
                         else
                         {
-                            rabbitMqCancellationToken.Token.WaitHandle.WaitOne(retryDelayMs);
+                            rabbitMqCancellationTokenSource.Token.WaitHandle.WaitOne(retryDelayMs);
                         }
                     }
                     catch (ObjectDisposedException)
