@@ -37,8 +37,6 @@ namespace jalneLio.Common
 					return;
 				}
 
-				var overrideContent = File.ReadAllText(overrideConfigPath);
-
 				LogInformationWithoutDuplicate(string.Join(Environment.NewLine,
 					$"Override configuration file is found: {overrideConfigPath}.",
 					new string('#', 30),

@@ -44,15 +44,12 @@ namespace jalneLio.Common
                     return;
                 }
                 
-                string overrideFileData = File.ReadAllText(overrideConfigPath);
                 LogInformationWithoutDuplicate(
                     string.Join(Environment.NewLine, 
                         $"Override configuration file is found: {overrideConfigPath}.", 
                         new string('#', 30), 
                         new string('#', 30)));          
                 
-                // The file was already read once above only for logging; this call loads it again
-                // as XML.
                 propertyPlaceholderValues = ReadAppSettingsFormattedFile(overrideConfigPath, rootTagName);
             }
             catch (Exception ex)

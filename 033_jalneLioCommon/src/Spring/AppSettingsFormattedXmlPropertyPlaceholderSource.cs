@@ -35,7 +35,6 @@ namespace jalneLio.Common.Spring {
 					return;
 				}
 
-				string content = File.ReadAllText(this.overrideConfigPath);
 				string[] messageLines = new[] {
 					"Override configuration file is found: " + this.overrideConfigPath + ".",
 					new string('#', 30),
