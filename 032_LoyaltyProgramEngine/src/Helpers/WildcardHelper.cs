@@ -77,13 +77,7 @@ namespace LoyaltyProgramEngine.Helpers
                 System.Text.StringBuilder sb = new System.Text.StringBuilder("^" + searchPhrase.Replace(".", "\\.").Replace("*", ".*").Replace("?", "(.{1,1})") + "$");
                 var result = System.Text.RegularExpressions.Regex.IsMatch(stringToSearch, sb.ToString(), rOpt);
                 // The pattern is anchored at both ends, so a trailing '?' matches exactly one
-                // character and the second match below cannot reject the input.
-                // For example, "A?" matches "AB" but not "ABC".
-                if (searchPhrase.LastIndexOf('?') > searchPhrase.LastIndexOf('*') & result)
-                {
-                    result = !System.Text.RegularExpressions.Regex.IsMatch(stringToSearch, sb.Append("(.{1,1})").ToString());
-                }
-
+                // character: "A?" matches "AB" but not "ABC".
                 return result;
             }
 
