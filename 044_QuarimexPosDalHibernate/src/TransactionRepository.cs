@@ -41,13 +41,6 @@ namespace Quarimex.Pos.Dal.Hibernate
             Projections.Property<TransactionExchangeState>(t => t.Transaction.Id);
 
         /// <summary>
-        /// Counts every row of the mapped Transaction table. The table name is resolved once for
-        /// the dialect in use.
-        /// </summary>
-        private static readonly string SelectCountSql =
-            "select cast(count(1) as integer) from " + HibernateUtil.GetSqlQueryHelper().GetSqlTableName("Transaction") + ";";
-
-        /// <summary>
         /// Matches the four pay and refill transaction kinds and their cancels by exact
         /// discriminator.
         /// </summary>
