@@ -23,7 +23,7 @@ namespace jalneLio.Common.Logging
 		/// form 20240131 match.
 		/// </summary>
 		internal static readonly Regex DateFilePattern = new Regex(
-			@"(?=(?<compactDate>\d{8})?)(?<year>\d{4})(?:-(?<month>\d{2})-(?<day>\d{2})|(?<month>\d{2})(?<day>\d{2}))?",
+			@"(?<year>\d{4})(?:-(?<month>\d{2})-(?<day>\d{2})|(?<month>\d{2})(?<day>\d{2}))?",
 			RegexOptions.Compiled);
 
 		public static void CompressLogs()
