@@ -4,6 +4,7 @@ using jalneLio.Common;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
 using jalneLio.Common.Hibernate.DAL.SchemaUpgrade;
+using NHibernate;
 using NHibernate.Linq;
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
@@ -18,6 +19,15 @@ namespace Persistence.Tests.Pos
         private readonly PosDatabase database = new PosDatabase();
 
         public void Dispose() => database.Dispose();
+
+        private static Wallet AddActiveBonusWallet(ISession session, string programName)
+        {
+            var program = Repositories.Program.Add(session, new Program
+            {
+                Name = programName, IsActive = true, ProgramType = ProgramType.Bonus, ServiceFrom = new DateTime(2026, 1, 1),
+            });
+            return Repositories.Wallet.Add(session, new Wallet { IsActive = true, Program = program });
+        }
 
         [Fact]
         public void NewDatabaseGetsPosSchemaAndScriptsVersion()
@@ -57,11 +67,7 @@ namespace Persistence.Tests.Pos
             database.Upgrade();
             var guestId = database.Db.SessionManager.CallTransacted(session =>
             {
-                var program = Repositories.Program.Add(session, new Program
-                {
-                    Name = "Bonuses", IsActive = true, ProgramType = ProgramType.Bonus, ServiceFrom = new DateTime(2026, 1, 1),
-                });
-                var wallet = Repositories.Wallet.Add(session, new Wallet { IsActive = true, Program = program });
+                var wallet = AddActiveBonusWallet(session, "Bonuses");
                 var guest = Repositories.Guest.Add(session, new Guest { Name = "Anna", Phone = "+70000000001" });
                 Repositories.MagnetCard.Add(session, new MagnetCard("track-1001", "1001", guest));
                 Repositories.UserWallet.GetOrCreateOrRestore(session, guest, wallet);
@@ -126,11 +132,7 @@ namespace Persistence.Tests.Pos
             database.Upgrade();
             var ids = database.Db.SessionManager.CallTransacted(session =>
             {
-                var program = Repositories.Program.Add(session, new Program
-                {
-                    Name = "Deposit", IsActive = true, ProgramType = ProgramType.Bonus, ServiceFrom = new DateTime(2026, 1, 1),
-                });
-                var wallet = Repositories.Wallet.Add(session, new Wallet { IsActive = true, Program = program });
+                var wallet = AddActiveBonusWallet(session, "Deposit");
                 var guest = Repositories.Guest.Add(session, new Guest { Name = "Vera", Phone = "+70000000002" });
                 var hold = new HoldMoneyTransaction(guest, Guid.NewGuid(), SystemTime.NowOffset, -100m, wallet, null, 300m);
                 Repositories.Transaction.Add(session, hold);
