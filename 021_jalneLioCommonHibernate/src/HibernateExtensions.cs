@@ -72,9 +72,7 @@ namespace jalneLio.Common.Hibernate
 		/// </summary>
 		public static IQueryOver<T1> TakeOptional<T1, T2>(this IQueryOver<T1, T2> query, int? batchSize)
 		{
-			// Any value is applied, including zero or negative, despite the summary's "> 0"; only
-			// null leaves the query unchanged.
-			return batchSize.HasValue ? query.Take(batchSize.Value) : query;
+			return batchSize > 0 ? query.Take(batchSize.Value) : query;
 		}
 
 		/// <summary>

@@ -85,11 +85,11 @@ namespace jalneLio.Common.Hibernate
 		}
 
 		/// <summary>
-		/// A null batch size leaves the query without a row limit.
+		/// A null, zero or negative batch size leaves the query without a row limit.
 		/// </summary>
 		public static IQueryOver<T1> TakeOptional<T1, T2>(this IQueryOver<T1, T2> query, int? batchSize)
 		{
-			if (batchSize.HasValue)
+			if (batchSize > 0)
 			{
 				return query.Take(batchSize.Value);
 			}
@@ -98,7 +98,7 @@ namespace jalneLio.Common.Hibernate
 
 		public static QueryOver<T1> TakeOptional<T1, T2>(this QueryOver<T1, T2> query, int? batchSize)
 		{
-			if (batchSize.HasValue)
+			if (batchSize > 0)
 			{
 				return query.Take(batchSize.Value);
 			}

@@ -3,6 +3,7 @@ using System.Linq;
 using jalneLio.Common;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
+using jalneLio.Common.Hibernate;
 using jalneLio.Common.Hibernate.DAL.SchemaUpgrade;
 using NHibernate;
 using NHibernate.Linq;
@@ -182,6 +183,17 @@ namespace Persistence.Tests.Pos
             var stored = database.Db.SessionManager.CallTransacted(session => Repositories.Transaction.GetById(session, id));
 
             Assert.Equal(certificateId, stored.CertificateId);
+        }
+
+        [Fact]
+        public void ZeroBatchSizeLeavesQueryWithoutLimit()
+        {
+            database.Upgrade();
+            database.Db.SessionManager.RunTransacted(session => Repositories.Guest.Add(session, new Guest { Name = "Lev" }));
+
+            var guests = database.Db.SessionManager.CallTransacted(session => session.QueryOver<Guest>().TakeOptional(0).List());
+
+            Assert.Equal("Lev", Assert.Single(guests).Name);
         }
 
         [Fact]
