@@ -390,8 +390,9 @@ namespace jalneLio.Common.Hibernate
 					throw;
 				}
 
-				// The same session is used again after the failed insert; if the getter still
-				// finds nothing, the original exception is rethrown.
+				// The failed insert is cleared from the session before the getter reads the row
+				// the other writer inserted; if it still finds nothing, the original exception is rethrown.
+				session.Clear();
 				var item = getter(session);
 				if(item != null)
 				{

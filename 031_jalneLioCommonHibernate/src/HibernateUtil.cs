@@ -344,6 +344,8 @@ namespace jalneLio.Common.Hibernate
 				// A uniqueness conflict is taken to mean that another thread or process created
 				// the row first, so reading it again usually returns that row. If getter still
 				// finds nothing, the original exception is rethrown and isCreated stays false.
+				// The failed insert is cleared from the session first, so the getter doesn't flush it again.
+				session.Clear();
 				TEntity result = getter(session);
 				if (result != null)
 					return result;
@@ -386,6 +388,7 @@ namespace jalneLio.Common.Hibernate
 				if (!IsUniqueConstraintViolation(adoException))
 					throw;
 
+				session.Clear();
 				TEntity result = getter(session);
 				if (result != null)
 					return result;
