@@ -22,7 +22,7 @@ namespace jalneLio.Common.Hibernate.DAL
         /// Order matters: listeners come first, then dalGeneratedListeners, and callbacks run in
         /// that order. Any element that isn't an ISessionNotificationListener makes the cast throw.
         /// </summary>
-        public ReadWriteEntitiesInterceptor(IEnumerable listeners, IEnumerable dalGeneratedListeners)
+        public ReadWriteEntitiesInterceptor(IEnumerable listeners, IEnumerable dalGeneratedListeners, HibernateSessionManager sessionManager)
         {
             if (listeners != null)
             {
@@ -35,6 +35,8 @@ namespace jalneLio.Common.Hibernate.DAL
                     .Concat(dalGeneratedListeners.Cast<ISessionNotificationListener>())
                     .ToArray();
             }
+
+            SessionManager = sessionManager;
         }
 
         /// <summary>
@@ -103,8 +105,7 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 foreach (var listener in Listeners)
                 {
-                    // Uses SessionManager, which is never assigned here, to fetch the session for
-                    // listeners.
+                    // Listeners get the session of this thread from the manager given to the constructor.
                     listener.OnSaveOrUpdate(SessionManager.GetOrCreateSession(), entity, entityId, currentState, previousState, propertyNames, types);
                 }
             }
