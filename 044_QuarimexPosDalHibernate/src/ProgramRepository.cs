@@ -63,7 +63,7 @@ namespace Quarimex.Pos.Dal.Hibernate
 			// Children are removed before parents, conditions and actions before bindings,
 			// bindings before campaigns, campaigns before programs, so each delete finds its
 			// referenced rows still present. The ids are collected into a temporary table first so
-			// every step works on the same set.
+			// every step works on the same set, and dropped at the end so the next call can create it again.
 			return $@"select Id into #programIds from Program where TemplateType = {(int)TemplateType.External} {dateWhere}
 
 delete c from MarketingCampaignCondition c
@@ -84,7 +84,9 @@ delete mc from MarketingCampaign mc
 where mc.ProgramId in (select Id from #programIds)
 
 delete from Program where Id in (select Id from #programIds)
-select @@ROWCOUNT";
+select @@ROWCOUNT
+
+drop table #programIds";
 		}
 	}
 }
