@@ -336,6 +336,7 @@ namespace jalneLio.Common.Hibernate
                 {
                     throw;
                 }
+                session.Clear();
                 var existing = getter(session);
                 if (existing != null)
                 {
