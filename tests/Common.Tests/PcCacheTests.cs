@@ -51,5 +51,15 @@ namespace Common.Tests
             Assert.Equal("A", cache.GetOrAdd("a", Factory));
             Assert.Equal(2, calls);
         }
+
+        [Fact]
+        public void ThreadSafeValueTypeCacheRunsTheFactoryForAMissingKey()
+        {
+            var cache = new ThreadSafeMemoryCache<int>();
+
+            Assert.Equal(5, cache.GetOrAdd("a", key => 5));
+            Assert.Equal(5, cache.GetOrAdd("a", key => 6));
+            Assert.False(cache.Contains("b"));
+        }
     }
 }

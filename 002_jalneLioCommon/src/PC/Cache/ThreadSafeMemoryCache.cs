@@ -45,7 +45,7 @@ namespace jalneLio.Common.PC.Cache
 			try
 			{
 				var item = cache.Get(key);
-				if (item != null)
+				if (cache.Contains(key))
 				{
 					return item;
 				}
@@ -62,7 +62,7 @@ namespace jalneLio.Common.PC.Cache
 			try
 			{
 				var item = cache.Get(key);
-				if (item != null)
+				if (cache.Contains(key))
 				{
 					return item;
 				}
@@ -86,7 +86,7 @@ namespace jalneLio.Common.PC.Cache
 
 		public bool Contains(string key)
 		{
-			return Get(key) != null;
+			return cache.Contains(key);
 		}
 
 		public void Remove(string key)

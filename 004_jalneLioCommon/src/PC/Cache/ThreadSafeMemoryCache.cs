@@ -38,10 +38,9 @@ namespace jalneLio.Common.PC.Cache
             try
             {
                 var cached = cache.Get(key);
-                if (cached != null)
+                // Contains tells a stored entry from a missing one, also for a value-type T.
+                if (cache.Contains(key))
                 {
-                    // With a value-type T the check against null is always true, so a stored
-                    // default value also counts as a hit.
                     return cached;
                 }
 
@@ -51,7 +50,7 @@ namespace jalneLio.Common.PC.Cache
                 try
                 {
                     cached = cache.Get(key);
-                    if (cached != null)
+                    if (cache.Contains(key))
                     {
                         return cached;
                     }
