@@ -21,8 +21,8 @@ namespace RabbitMqClient
 			this.connection = connection;
 			this.queueArgs = queueArgs;
 			channel = connection.CreateChannel(false);
-			subscription = new Subscription(channel.Model, queueName);
 			channel.QueueDeclare(queueName, queueDurable, false, false, queueArgs, null);
+			subscription = new Subscription(channel.Model, queueName);
 			log.Debug("RabbitMQ: Inited listener for queue " + queueName);
 		}
 
