@@ -59,10 +59,10 @@ namespace Quarimex.Pos.Host.Web.Middleware
             if (address == null)
                 return false;
 
+            address = Normalize(address);
+
             if (IPAddress.IsLoopback(address))
                 return true;
-
-            address = Normalize(address);
 
             return Array.Exists(this.ownIpAddresses, ownIp => ownIp.Equals(address));
         }
