@@ -24,8 +24,9 @@ namespace Quarimex.Pos.Contracts.Data
         [DataMember(Name = "serviceFrom")]
         public string ServiceFrom
         {
-            // The output format carries no offset or Z marker.
-            get { return ServiceFromDate.ToString(CommonConstants.DateTimeAtomSerializationFormat, CultureInfo.InvariantCulture); }
+            // The output format carries no offset or Z marker, so the UTC value is written as local
+            // time, the way the setter reads it back.
+            get { return ServiceFromDate.ToLocalTime().ToString(CommonConstants.DateTimeAtomSerializationFormat, CultureInfo.InvariantCulture); }
             // The value is parsed with invariant culture and converted to UTC, and a string
             // without an offset is taken as local time. A null value leaves the date unchanged.
             set { if (value != null) ServiceFromDate = DateTime.Parse(value, CultureInfo.InvariantCulture).ToUniversalTime(); }
@@ -37,7 +38,7 @@ namespace Quarimex.Pos.Contracts.Data
         public string ServiceTo
         {
             // A null ServiceToDate serializes as null.
-            get { return ServiceToDate?.ToString(CommonConstants.DateTimeAtomSerializationFormat, CultureInfo.InvariantCulture); }
+            get { return ServiceToDate?.ToLocalTime().ToString(CommonConstants.DateTimeAtomSerializationFormat, CultureInfo.InvariantCulture); }
             set { if (value != null) ServiceToDate = DateTime.Parse(value, CultureInfo.InvariantCulture).ToUniversalTime(); }
         }
 

@@ -8,6 +8,7 @@ using jalneLio.Service.Contracts.Data;
 using jalneLio.Service.Contracts.Data.AdminActions;
 using jalneLio.Service.Contracts.Data.RequestsValidation;
 using Xunit;
+using PosProgram = Quarimex.Pos.Contracts.Data.Program;
 
 namespace Contracts.Tests
 {
@@ -66,6 +67,28 @@ namespace Contracts.Tests
             Assert.Equal("Happy hour", campaign.GetPropertyValue("Name"));
             Assert.Equal(7L, campaign.GetPropertyValue("Revision"));
             Assert.Throws<ArgumentOutOfRangeException>(() => campaign.GetPropertyValue("Unknown"));
+        }
+
+        [Fact]
+        public void PosProgramServiceFromReadsBackUnchangedInANonUtcZone()
+        {
+            // Mono reads TZ again once the cached local zone is cleared.
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Yekaterinburg");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var program = new PosProgram { ServiceFrom = "2024-01-01T00:00:00" };
+                var again = new PosProgram { ServiceFrom = program.ServiceFrom };
+
+                Assert.Equal("2024-01-01T00:00:00", program.ServiceFrom);
+                Assert.Equal(program.ServiceFromDate, again.ServiceFromDate);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]
