@@ -1,7 +1,13 @@
 using System;
+using System.Collections.Specialized;
 using System.Net;
+using System.Threading;
+using jalneLio.Common;
+using midaRex.Pos.Synchronization.Jobs;
 using Quarimex.Pos.Contracts.Data;
 using Quarimex.Pos.Domain;
+using Quartz;
+using Quartz.Impl;
 using Xunit;
 
 namespace Host.Tests
@@ -83,6 +89,24 @@ namespace Host.Tests
             Assert.Equal(2, Repositories.Order.GetById(order.Id).Items.Count);
         }
 
+        [Fact]
+        public void JobFailingBelowItsRefireCountIsRefired()
+        {
+            var scheduler = new StdSchedulerFactory(new NameValueCollection { ["quartz.scheduler.instanceName"] = "RefireTest" }).GetScheduler().Result;
+            scheduler.Start().Wait();
+            try
+            {
+                scheduler.ScheduleJob(JobBuilder.Create<FailingOnceJob>().Build(), TriggerBuilder.Create().StartNow().Build()).Wait();
+
+                SpinWait.SpinUntil(() => FailingOnceJob.Runs >= 2, TimeSpan.FromSeconds(10));
+                Assert.Equal(2, FailingOnceJob.Runs);
+            }
+            finally
+            {
+                scheduler.Shutdown(true).Wait();
+            }
+        }
+
         private static CheckinRequest CheckinRequest(Order order) => new CheckinRequest
         {
             AuthData = new AuthData(PosHost.GuestCardTrack, UserSearchScope.Card),
@@ -99,5 +123,21 @@ namespace Host.Tests
             Number = 1,
             OpenTime = DateTimeOffset.Now,
         };
+
+        public sealed class FailingOnceJob : BaseJob
+        {
+            public static int Runs;
+
+            public FailingOnceJob()
+            {
+                RefireCount = 1;
+            }
+
+            protected override void ExecuteInternal(ISlimJobExecutionContext context, IJobExceptionHandler exceptionHandler)
+            {
+                if (Interlocked.Increment(ref Runs) == 1)
+                    throw new InvalidOperationException("The first run fails.");
+            }
+        }
     }
 }

@@ -292,7 +292,7 @@ namespace midaRex.Pos.Synchronization.Jobs
 			if (context.RefireCount < RefireCount)
 			{
 				Log.Warn($"Try to repeat job {Name} with attempt = {context.RefireCount}/{RefireCount} due exception:{Environment.NewLine}{exceptionHandler.LastException}");
-				throw new JobExecutionException { RefireImmediately = true };
+				throw new Quartz.JobExecutionException { RefireImmediately = true };
 			}
 		}
 
@@ -301,7 +301,7 @@ namespace midaRex.Pos.Synchronization.Jobs
 			if (context.RefireCount < RefireCount)
 			{
 				Log.Warn($"Try to repeat job {Name} with attempt = {context.RefireCount}/{RefireCount} due reason: {reason}");
-				throw new JobExecutionException { RefireImmediately = true };
+				throw new Quartz.JobExecutionException { RefireImmediately = true };
 			}
 		}
 	}

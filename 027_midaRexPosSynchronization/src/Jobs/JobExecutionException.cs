@@ -3,7 +3,7 @@ using System;
 namespace midaRex.Pos.Synchronization.Jobs
 {
     /// <summary>
-    /// Thrown by BaseJob to ask for the job to run again at once.
+    /// Local type, not the Quartz one: the scheduler refires only on Quartz.JobExecutionException.
     /// </summary>
     public class JobExecutionException : Exception
     {
