@@ -2,7 +2,10 @@ using System;
 using System.Collections.Specialized;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using jalneLio.Common;
+using jalneLio.Common.Logging;
+using midaRex.Pos.Common.RequestPipeline;
 using midaRex.Pos.Synchronization.Jobs;
 using Quarimex.Pos.Contracts.Data;
 using Quarimex.Pos.Domain;
@@ -107,6 +110,35 @@ namespace Host.Tests
             }
         }
 
+        [Fact]
+        public void RequestForAnOrderDropsTheResultCachedWhileItWaitedForTheOrder()
+        {
+            var cache = new OperativeCacheProvider(null, TimeSpan.FromMinutes(1));
+            var orderId = Guid.NewGuid();
+            var first = new OrderRequest { RequestId = orderId, OrderId = orderId };
+            var second = new OrderRequest { RequestId = Guid.NewGuid(), OrderId = orderId };
+            var firstInside = new ManualResetEventSlim();
+            var releaseFirst = new ManualResetEventSlim();
+            var handler = new CachingHandler<OrderRequest, string>(new OrderHandler(request =>
+            {
+                if (request == first)
+                {
+                    firstInside.Set();
+                    releaseFirst.Wait();
+                }
+                return "result";
+            }), DaldeZaLogManager.GetLogger(typeof(PosHostTests)), cache, "Test");
+
+            var firstCall = Task.Run(() => handler.Handle(first));
+            firstInside.Wait();
+            var secondCall = Task.Run(() => handler.Handle(second));
+            Thread.Sleep(500);
+            releaseFirst.Set();
+            Task.WaitAll(firstCall, secondCall);
+
+            Assert.False(cache.TryGet(first, out string _));
+        }
+
         private static CheckinRequest CheckinRequest(Order order) => new CheckinRequest
         {
             AuthData = new AuthData(PosHost.GuestCardTrack, UserSearchScope.Card),
@@ -138,6 +170,25 @@ namespace Host.Tests
                 if (Interlocked.Increment(ref Runs) == 1)
                     throw new InvalidOperationException("The first run fails.");
             }
+        }
+
+        private sealed class OrderRequest : IPosCachedRequest, IOrderDependentPosCacheRequest
+        {
+            public Guid RequestId { get; set; }
+
+            public Guid OrderId { get; set; }
+        }
+
+        private sealed class OrderHandler : IPosApiHandler<OrderRequest, string>
+        {
+            private readonly Func<OrderRequest, string> handle;
+
+            public OrderHandler(Func<OrderRequest, string> handle)
+            {
+                this.handle = handle;
+            }
+
+            public string Handle(OrderRequest request, params object[] p) => handle(request);
         }
     }
 }

@@ -43,15 +43,15 @@ namespace midaRex.Pos.Common.RequestPipeline
                 return new ValueTuple<TResponse, bool>(result, true);
             }
 
-            // Cached entries for the order are dropped before the lock is taken, so later reads
-            // for that order cannot hit stale results.
+            // Cached entries for the order are dropped under the lock, so a result that another
+            // request for that order writes while this one waits cannot survive as a stale one.
             if (request is IOrderDependentPosCacheRequest order)
             {
-                cache.RemoveOrderFromCaches(order);
                 // The inner call and the cache write happen under the per-order lock, so requests
                 // for the same order run one at a time.
                 using (cache.LockOrder(order))
                 {
+                    cache.RemoveOrderFromCaches(order);
                     return new ValueTuple<TResponse, bool>(
                         cache.Set(request, innerHandler.Handle(request)),
                         false);
