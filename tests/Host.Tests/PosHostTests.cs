@@ -1,7 +1,16 @@
 using System;
+using System.Collections.Specialized;
 using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using jalneLio.Common;
+using jalneLio.Common.Logging;
+using midaRex.Pos.Common.RequestPipeline;
+using midaRex.Pos.Synchronization.Jobs;
 using Quarimex.Pos.Contracts.Data;
 using Quarimex.Pos.Domain;
+using Quartz;
+using Quartz.Impl;
 using Xunit;
 
 namespace Host.Tests
@@ -83,6 +92,53 @@ namespace Host.Tests
             Assert.Equal(2, Repositories.Order.GetById(order.Id).Items.Count);
         }
 
+        [Fact]
+        public void JobFailingBelowItsRefireCountIsRefired()
+        {
+            var scheduler = new StdSchedulerFactory(new NameValueCollection { ["quartz.scheduler.instanceName"] = "RefireTest" }).GetScheduler().Result;
+            scheduler.Start().Wait();
+            try
+            {
+                scheduler.ScheduleJob(JobBuilder.Create<FailingOnceJob>().Build(), TriggerBuilder.Create().StartNow().Build()).Wait();
+
+                SpinWait.SpinUntil(() => FailingOnceJob.Runs >= 2, TimeSpan.FromSeconds(10));
+                Assert.Equal(2, FailingOnceJob.Runs);
+            }
+            finally
+            {
+                scheduler.Shutdown(true).Wait();
+            }
+        }
+
+        [Fact]
+        public void RequestForAnOrderDropsTheResultCachedWhileItWaitedForTheOrder()
+        {
+            var cache = new OperativeCacheProvider(null, TimeSpan.FromMinutes(1));
+            var orderId = Guid.NewGuid();
+            var first = new OrderRequest { RequestId = orderId, OrderId = orderId };
+            var second = new OrderRequest { RequestId = Guid.NewGuid(), OrderId = orderId };
+            var firstInside = new ManualResetEventSlim();
+            var releaseFirst = new ManualResetEventSlim();
+            var handler = new CachingHandler<OrderRequest, string>(new OrderHandler(request =>
+            {
+                if (request == first)
+                {
+                    firstInside.Set();
+                    releaseFirst.Wait();
+                }
+                return "result";
+            }), DaldeZaLogManager.GetLogger(typeof(PosHostTests)), cache, "Test");
+
+            var firstCall = Task.Run(() => handler.Handle(first));
+            firstInside.Wait();
+            var secondCall = Task.Run(() => handler.Handle(second));
+            Thread.Sleep(500);
+            releaseFirst.Set();
+            Task.WaitAll(firstCall, secondCall);
+
+            Assert.False(cache.TryGet(first, out string _));
+        }
+
         private static CheckinRequest CheckinRequest(Order order) => new CheckinRequest
         {
             AuthData = new AuthData(PosHost.GuestCardTrack, UserSearchScope.Card),
@@ -99,5 +155,40 @@ namespace Host.Tests
             Number = 1,
             OpenTime = DateTimeOffset.Now,
         };
+
+        public sealed class FailingOnceJob : BaseJob
+        {
+            public static int Runs;
+
+            public FailingOnceJob()
+            {
+                RefireCount = 1;
+            }
+
+            protected override void ExecuteInternal(ISlimJobExecutionContext context, IJobExceptionHandler exceptionHandler)
+            {
+                if (Interlocked.Increment(ref Runs) == 1)
+                    throw new InvalidOperationException("The first run fails.");
+            }
+        }
+
+        private sealed class OrderRequest : IPosCachedRequest, IOrderDependentPosCacheRequest
+        {
+            public Guid RequestId { get; set; }
+
+            public Guid OrderId { get; set; }
+        }
+
+        private sealed class OrderHandler : IPosApiHandler<OrderRequest, string>
+        {
+            private readonly Func<OrderRequest, string> handle;
+
+            public OrderHandler(Func<OrderRequest, string> handle)
+            {
+                this.handle = handle;
+            }
+
+            public string Handle(OrderRequest request, params object[] p) => handle(request);
+        }
     }
 }
