@@ -26,13 +26,13 @@ namespace jalneLio.Domain.BO.Transaction
 		public CancelPayFromWalletTransaction(PayFromWalletTransaction parent, decimal balanceBefore, DateTimeOffset? createdOn = null, Guid? terminalGroupId = null)
 			: base(parent, balanceBefore, createdOn, terminalGroupId)
 		{
+			// Count is stored negated, so a parent Count of -2 becomes 2, and a null parent Count
+			// stays null.
+			Count = -parent.Count;
 			if (Sum < 0 || Count < 0)
 			{
 				throw new ArgumentException("Sum and Count cannot be less than zero.");
 			}
-			// Count is stored negated, so a parent Count of 2 becomes -2, and a null parent Count
-			// stays null.
-			Count = -parent.Count;
 		}
 
 		public virtual int? Count { get; set; }
