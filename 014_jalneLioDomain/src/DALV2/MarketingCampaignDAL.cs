@@ -124,7 +124,7 @@ namespace jalneLio.Domain.DALV2 {
 			// Each organization lookup takes its own read lock, so the combined result is not one
 			// consistent snapshot.
 			var allCampaigns = allCorpNutOrgs.SelectMany(cno => GetAllByCorporateNutritionOrganizationId(cno.Id));
-			return FilterActive(allCampaigns, getInactive, checkServicePeriod);
+			return FilterActive(allCampaigns, getInactive, checkServicePeriod, dateToCheck);
 		} // GetAllByCompanyId
 
 
@@ -136,22 +136,21 @@ namespace jalneLio.Domain.DALV2 {
 			foreach (var cno in allCorpNutOrgs) {
 				allCampaigns.AddRange(await GetAllByCorporateNutritionOrganizationIdAsync(cno.Id));
 			}
-			return FilterActive(allCampaigns, getInactive, checkServicePeriod);
+			return FilterActive(allCampaigns, getInactive, checkServicePeriod, dateToCheck);
 		} // GetAllByCompanyIdAsync
 
 		/// <summary>
 		/// getInactive returns everything unfiltered. Otherwise only active campaigns remain, and
-		/// with checkServicePeriod only those whose period contains the current time.
+		/// with checkServicePeriod only those whose period contains dateToCheck (by default the current time).
 		/// </summary>
-		private static ICollection<IMarketingCampaign> FilterActive(IEnumerable<CachedMarketingCampaign> mcs, bool getInactive, bool checkServicePeriod) {
+		private static ICollection<IMarketingCampaign> FilterActive(IEnumerable<CachedMarketingCampaign> mcs, bool getInactive, bool checkServicePeriod, DateTime? dateToCheck) {
 			if (getInactive) {
 				return mcs.ToList<IMarketingCampaign>();
 			}
 			mcs = mcs.Where(mc => mc.IsActive);
 			if (checkServicePeriod) {
-				// Uses the current time, not the dateToCheck passed to GetAllByCompanyId, so
-				// organization and campaign checks may use different moments.
-				mcs = mcs.Where(mc => SystemTime.Now.IsDateInPeriod(mc.PeriodFrom, mc.PeriodTo));
+				// The same moment as the organization check in GetAllByCompanyId.
+				mcs = mcs.Where(mc => (dateToCheck ?? SystemTime.Now).IsDateInPeriod(mc.PeriodFrom, mc.PeriodTo));
 			}
 			return mcs.ToList<IMarketingCampaign>();
 		} // FilterActive
