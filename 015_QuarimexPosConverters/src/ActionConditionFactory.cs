@@ -65,17 +65,15 @@ namespace Quarimex.Pos.Converters
         public static ICondition GetCondition(MarketingCampaignCondition conditionDescription)
         {
             ICondition condition;
-            // A cached instance is returned without reapplying its stored settings;
-            // UpdateActionsAndConditions does that.
-            if (ConditionsCache.TryGetValue(conditionDescription.Id, out condition))
-                return condition;
             lock (ConditionsCache)
             {
+                // A cached instance is returned without reapplying its stored settings;
+                // UpdateActionsAndConditions does that.
+                if (ConditionsCache.TryGetValue(conditionDescription.Id, out condition))
+                    return condition;
                 condition = CreateNew<ICondition>(conditionDescription.TypeName);
                 condition.Settings.FromString(conditionDescription.Settings);
                 condition.Id = conditionDescription.Id;
-                // Indexer assignment, not Add, so a second thread creating the same Id replaces
-                // the earlier instance instead of throwing.
                 ConditionsCache[condition.Id] = condition;
             }
             return condition;
@@ -85,10 +83,10 @@ namespace Quarimex.Pos.Converters
         public static IAction GetAction(MarketingCampaignAction actionDescription)
         {
             IAction action;
-            if (ActionsCache.TryGetValue(actionDescription.Id, out action))
-                return action;
             lock (ActionsCache)
             {
+                if (ActionsCache.TryGetValue(actionDescription.Id, out action))
+                    return action;
                 action = CreateNew<IAction>(actionDescription.TypeName);
                 action.Settings.FromString(actionDescription.Settings);
                 action.Id = actionDescription.Id;

@@ -47,14 +47,11 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
   public static IOrderRelatedCondition GetCondition(MarketingCampaignCondition conditionDescription)
   {
    IOrderRelatedCondition result;
-   // The cache is read without the lock; only creation and insertion run under it.
-   if (ConditionsCache.TryGetValue(conditionDescription.Id, out result))
-    return result;
-
+   // The cache is read and filled under the lock, so callers missing the same id get one object.
    lock (ConditionsCache)
    {
-    // Two callers missing the same id both create an object and the later insert replaces the
-    // earlier one in the cache.
+    if (ConditionsCache.TryGetValue(conditionDescription.Id, out result))
+     return result;
     result = OrderFactory.GetCondition(conditionDescription.Id, conditionDescription.TypeName, conditionDescription.Settings);
     result.Settings.FromString(conditionDescription.Settings);
     result.Id = conditionDescription.Id;
@@ -66,11 +63,10 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
   public static IOrderRelatedAction GetAction(MarketingCampaignAction actionDescription)
   {
    IOrderRelatedAction result;
-   if (ActionsCache.TryGetValue(actionDescription.Id, out result))
-    return result;
-
    lock (ActionsCache)
    {
+    if (ActionsCache.TryGetValue(actionDescription.Id, out result))
+     return result;
     result = OrderFactory.GetAction(actionDescription.Id, actionDescription.TypeName, actionDescription.Settings);
     result.Settings.FromString(actionDescription.Settings);
     result.Id = actionDescription.Id;
