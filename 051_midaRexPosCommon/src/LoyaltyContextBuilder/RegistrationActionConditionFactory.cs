@@ -35,11 +35,11 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
 
         public static IRegistrationCondition GetCondition(MarketingCampaignCondition conditionDescription)
         {
-            if (ConditionsCache.TryGetValue(conditionDescription.Id, out var result))
-                return result;
-
+            IRegistrationCondition result;
             lock (ConditionsCache)
             {
+                if (ConditionsCache.TryGetValue(conditionDescription.Id, out result))
+                    return result;
                 result = RegistrationEngineItemFactory.Instance.GetCondition(conditionDescription.Id, conditionDescription.TypeName, conditionDescription.Settings);
                 result.Settings.FromString(conditionDescription.Settings);
                 result.Id = conditionDescription.Id;
@@ -50,11 +50,11 @@ namespace Quarimex.Pos.Converters.ActionConditionFactories
 
         public static IRegistrationAction GetAction(MarketingCampaignAction actionDescription)
         {
-            if (ActionsCache.TryGetValue(actionDescription.Id, out var result))
-                return result;
-
+            IRegistrationAction result;
             lock (ActionsCache)
             {
+                if (ActionsCache.TryGetValue(actionDescription.Id, out result))
+                    return result;
                 result = RegistrationEngineItemFactory.Instance.GetAction(actionDescription.Id, actionDescription.TypeName, actionDescription.Settings);
                 result.Settings.FromString(actionDescription.Settings);
                 result.Id = actionDescription.Id;
