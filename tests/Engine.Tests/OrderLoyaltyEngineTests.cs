@@ -6,6 +6,7 @@ using LoyaltyProgramEngine.Actions;
 using LoyaltyProgramEngine.Conditions;
 using LoyaltyProgramEngine.Context;
 using LoyaltyProgramEngine.Operations;
+using LoyaltyProgramEngine.Razor;
 using LoyaltyProgramEngine.WalletOperations;
 using Xunit;
 
@@ -79,6 +80,21 @@ namespace Engine.Tests
             var balanceOperation = Assert.IsType<RefillWalletInfo>(Assert.Single(result.BalanceOperations));
             Assert.Equal(wallet.Id, balanceOperation.BalanceInfo.Wallet.Id);
             Assert.Equal(50m, balanceOperation.Sum);
+        }
+
+        [Fact]
+        public void BonusActionSendsItsWebHookWithoutANotificationText()
+        {
+            var wallet = new WalletInfo(Guid.NewGuid(), "Bonuses", ProgramType.Bonus, true, RefillType.FullSum);
+            pos.Wallets[wallet.Id] = wallet;
+            var binding = PosData.Binding(PosData.Campaign("10 for a visit", wallet.Id),
+                (typeof(AdditionalBonusFixedSumAction), "{\"BonusValue\":10,\"Notifications\":{\"Text\":\"\"},\"Push\":{\"UseCustom\":true,\"Text\":\"Ten bonuses\"}}"));
+            var printService = new LoyaltyEnginePrintService(new RazorPrintService());
+
+            var (result, _) = new OrderLoyaltyEngine().GetLoyaltyResultWithContext(
+                () => pos.Context(PosData.NewOrder(PosData.Item("soup", 300)), PosData.NewGuest(), printService, binding), _ => { });
+
+            Assert.Equal("Ten bonuses", Assert.Single(result.Operations.OfType<SendWebHookOperation>()).NotificationText);
         }
 
         [Fact]

@@ -34,13 +34,13 @@ namespace LoyaltyProgramEngine.Actions
 		}
 		
 		/// <summary>
-		/// Same gating as the notification variant. The payload goes to the action's own
-		/// SubscriptionId.
+		/// Same gating as the notification variant, on the webhook text. The payload goes to the
+		/// action's own SubscriptionId.
 		/// </summary>
 		public static SendWebHookOperation GetSendCustomWebHookOperation(this ICustomWebHookAction action, IOrderActionContext context, 
 			OperationFactory factory, ISendNotificationSettings sendNotificationSettings, BaseOperation operation)
 		{
-			if (string.IsNullOrEmpty(sendNotificationSettings.Notifications?.Text))
+			if (string.IsNullOrEmpty(sendNotificationSettings.Push?.Text))
 			{
 				return null;
 			}
