@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using evreRia.LoyaltyProgramEngine.Orders;
 using jalneLio.Common.Enums;
@@ -113,6 +114,21 @@ namespace Engine.Tests
 
             Assert.Single(result.Operations.OfType<FreeProductOperation>());
             Assert.Equal(-100m, Assert.Single(result.Operations.OfType<AddMoneyInWalletOperation>()).Sum);
+        }
+
+        [Fact]
+        public void SizedComboRefusesAnItemWithAForbiddenModifier()
+        {
+            var group = Guid.NewGuid();
+            var combo = new ExternalComboAction();
+            combo.FromString("{\"Name\":\"Tea combo\",\"PriceModificationType\":\"FixedPrice\",\"PriceModificationQuantity\":50,\"SizeScale\":{\"Sizes\":[\"L\"]},"
+                + "\"Groups\":[{\"Id\":\"" + group + "\",\"Products\":[{\"Type\":\"Product\",\"Mask\":\"tea\",\"ForbiddenModifiers\":\"sugar\"}]}]}");
+            var tea = PosData.Item("tea", 100);
+            var sugar = new OrderItem(OrderItem.OrderItemType.Modifier, Guid.NewGuid(), tea.Id, null, "sugar", "sugar", "Food", null, 1, 0, null, null, 0, 0, 0, false);
+
+            var result = combo.CalculateComboPrice(new Dictionary<Guid, OrderItem[]> { [group] = new[] { tea, sugar } }, 0.01m, 2, false, "L");
+
+            Assert.Equal(group, Assert.Single(result.IncorrectlyFilledGroups));
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace LoyaltyProgramEngine.Actions
             }
             if (SizeMap.IsNullOrEmpty() && comboSize != null)
             {
-                return true;
+                return string.IsNullOrWhiteSpace(ForbiddenModifiers) || CheckForbiddenModifiers(modifiers);
             }
             // A combo size with no mappings for it accepts any item size; otherwise the item size
             // must match one mapping, ignoring case.
@@ -33,12 +33,11 @@ namespace LoyaltyProgramEngine.Actions
                 var mappings = SizeMap.Where(map => map.ComboSize == comboSize).ToArray();
                 if (mappings.Length == 0)
                 {
-                    return true;
+                    return string.IsNullOrWhiteSpace(ForbiddenModifiers) || CheckForbiddenModifiers(modifiers);
                 }
-                return mappings.Any(mapping => string.Equals(mapping.ProductSize, item.Size, StringComparison.OrdinalIgnoreCase));
+                return mappings.Any(mapping => string.Equals(mapping.ProductSize, item.Size, StringComparison.OrdinalIgnoreCase))
+                    && (string.IsNullOrWhiteSpace(ForbiddenModifiers) || CheckForbiddenModifiers(modifiers));
             }
-            // Forbidden modifiers are only checked when no combo size is given; once a size is
-            // given the result is decided above.
             return string.IsNullOrWhiteSpace(ForbiddenModifiers) || CheckForbiddenModifiers(modifiers);
         }
     }
