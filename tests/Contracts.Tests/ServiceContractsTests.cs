@@ -6,6 +6,7 @@ using jalneLio.Service.Contracts.CompanyExport;
 using jalneLio.Service.Contracts.CompanyExport.Data;
 using jalneLio.Service.Contracts.Data;
 using jalneLio.Service.Contracts.Data.AdminActions;
+using jalneLio.Service.Contracts.Data.DeliveryIntegration;
 using jalneLio.Service.Contracts.Data.RequestsValidation;
 using Xunit;
 using PosProgram = Quarimex.Pos.Contracts.Data.Program;
@@ -44,6 +45,22 @@ namespace Contracts.Tests
                 Assert.Equal("moved", update.Message);
                 Assert.Equal(uocId, update.UocId);
             }
+        }
+
+        [Fact]
+        public void DeliveryPaymentTypeKeepsItsCodeOverProtobuf()
+        {
+            var data = new DeliveryIntegrationApiData(new OrderType[0], new[] { new PaymentType("Cash", "CASH", null) },
+                new MenuFolder[0], new DeliveryTerminal[0]);
+
+            using (var stream = new MemoryStream())
+            {
+                ProtoBuf.Serializer.Serialize(stream, data);
+                stream.Position = 0;
+                data = ProtoBuf.Serializer.Deserialize<DeliveryIntegrationApiData>(stream);
+            }
+
+            Assert.Equal("CASH", data.PaymentTypes.Single().Code);
         }
 
         [Fact]

@@ -16,11 +16,8 @@ namespace jalneLio.Service.Contracts.Data.DeliveryIntegration {
 			Code = code;
 		}
 
-		/// <summary>
-		/// Code has a DataMember but no ProtoMember, so only the data contract serializer carries
-		/// it.
-		/// </summary>
 		[DataMember(IsRequired = true)]
+		[ProtoMember(1, IsRequired = true)]
         public string Code { get; set; }
 	}
 }
