@@ -637,10 +637,9 @@ namespace jalneLio.Common
 
                     var seq = sequence[i].ToUpper();
 
-                    // Substring throws ArgumentOutOfRangeException when the next word runs past
-                    // the end of the string. It is not clipped to endAt, so a word may extend
-                    // beyond endAt as long as it starts before it.
-                    if (source.Substring(expectedEnd, seq.Length).Equals(seq, StringComparison.Ordinal))
+                    // A word running past the end of the string doesn't match. It is not clipped
+                    // to endAt, so a word may extend beyond endAt as long as it starts before it.
+                    if (string.CompareOrdinal(source, expectedEnd, seq, 0, seq.Length) == 0)
                         expectedEnd += sequence[i].Length;
                     else
                         expectedEnd = -1;

@@ -40,5 +40,17 @@ namespace Persistence.Tests
 				Assert.True(sessionManager.CallTransacted(s => db.Factory.GetMetaTablesHelper().IndexExistsForTable(s, "IX_Item_Code", "Item")));
 			}
 		}
+
+		[Fact]
+		public void CheckConstraintExists_IsFalseWhenTheTableEndsBeforeTheName()
+		{
+			using (var db = new SqliteTestDatabase())
+			{
+				var sessionManager = db.SessionManager;
+				sessionManager.ExecuteNativeUpdate("CREATE TABLE Item (Id INTEGER PRIMARY KEY, CK_Item_Amount_Note TEXT, Code TEXT CONSTRAINT U UNIQUE)");
+
+				Assert.False(sessionManager.CallTransacted(s => db.Factory.GetMetaTablesHelper().CheckConstraintExists(s, "CK_Item_Amount")));
+			}
+		}
 	}
 }
