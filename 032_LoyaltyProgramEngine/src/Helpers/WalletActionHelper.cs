@@ -21,8 +21,8 @@ namespace LoyaltyProgramEngine.Helpers
 			this IOrderActionContext context,
 			Guid userWalletId)
 		{
-			// Refills not yet sent are added to the stored all-time monetary counter, so pending
-			// refills on this order count too.
+			// Refills not yet sent are added to the stored daily refill count, so pending refills
+			// on this order count too.
 			var notSendSupplementDone = context.GetNotSentRefillCount(userWalletId);
 			return notSendSupplementDone
 				+ context.GetDecimalCounterValue(
