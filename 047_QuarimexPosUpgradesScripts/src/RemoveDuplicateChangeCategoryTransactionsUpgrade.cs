@@ -10,7 +10,7 @@ namespace Quarimex.Pos.Upgrades.Scripts
 
         /// <summary>
         /// Marks every unexported SetGuestCategory or RemoveGuestCategory transaction beyond the
-        /// first per type and category as exported, so it is never sent.
+        /// first per type, guest and category as exported, so it is never sent.
         /// </summary>
         protected override void UpgradeAfterSchemaUpdated()
         {
@@ -19,7 +19,7 @@ namespace Quarimex.Pos.Upgrades.Scripts
             CurrentSessionManager.ExecuteNativeUpdate(@"
 update TransactionExchangeState set IsExported = 1
 where Id in (select Id from(
-    select t.Id, row_number() over(partition by dtype, GuestCategoryId order by(select null)) row_num
+    select t.Id, row_number() over(partition by dtype, GuestId, GuestCategoryId order by(select null)) row_num
 from[Transaction] t
     join TransactionExchangeState tes on tes.Id = t.Id AND tes.IsExported = 0
 where t.dtype = 'SetGuestCategory' or t.dtype = 'RemoveGuestCategory'

@@ -128,6 +128,28 @@ namespace Persistence.Tests.Pos
         }
 
         [Fact]
+        public void DuplicateCategoryUpgradeKeepsSameCategoryOfTwoGuestsUnexported()
+        {
+            database.Upgrade();
+            var categoryId = Guid.NewGuid();
+            database.Db.SessionManager.RunTransacted(session =>
+            {
+                foreach (var name in new[] { "Nina", "Pavel" })
+                {
+                    var guest = Repositories.Guest.Add(session, new Guest { Name = name });
+                    Repositories.Transaction.Add(session, new SetGuestCategoryTransaction(guest, categoryId, null, SystemTime.NowOffset, null, null, null, null));
+                }
+            });
+            var code = new UpgradesRegistry().UpgradeScripts.Single(s => s.GetType().Name == "RemoveDuplicateChangeCategoryTransactionsUpgrade").Code;
+            database.Db.SessionManager.RunTransacted(session =>
+                session.CreateSQLQuery("delete from ExecutedScripts where Script = :code").SetString("code", code).ExecuteUpdate());
+
+            database.Upgrade();
+
+            Assert.Equal(2, database.Db.SessionManager.CallTransacted(session => Repositories.Transaction.GetNotExported(session, 10)).Count);
+        }
+
+        [Fact]
         public void CancelledPayAndHoldAreNotPendingWalletPayments()
         {
             database.Upgrade();
