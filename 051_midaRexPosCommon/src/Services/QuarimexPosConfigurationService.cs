@@ -215,7 +215,6 @@ namespace midaRex.Pos.Common.Services
 										databaseCleaner.CleanDb( vendorSpecificFactory.GetDbInitializer(), DatabaseBackupMode.Skip );
 										lastResetFailedAt = null;
 										consecutiveBackupFailures = 0;
-										return;
 									}
 									else
 									{
