@@ -393,9 +393,9 @@ namespace jalneLio.Common.Hibernate
 				case FilterOperator.DateIsEqual:
 					return AddNullableCriterion(criteria, Restrictions.Eq, property, filter, nullable: false);
 				case FilterOperator.DateIsGreaterThanOrEqualTo:
-					return AddNullableCriterion(criteria, Restrictions.Ge, property, filter, nullable: true);
+					return AddNullableCriterion(criteria, Restrictions.Ge, property, filter, nullable: false);
 				case FilterOperator.DateIsLessThan:
-					return AddNullableCriterion(criteria, Restrictions.Lt, property, filter, nullable: true);
+					return AddNullableCriterion(criteria, Restrictions.Lt, property, filter, nullable: false);
 				case FilterOperator.IsNull:
 					return criteria.Add(Restrictions.IsNull(property));
 				case FilterOperator.BitwiseMultiplyNotZero:
