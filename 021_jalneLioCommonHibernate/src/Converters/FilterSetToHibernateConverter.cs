@@ -111,9 +111,9 @@ namespace jalneLio.Common.Hibernate.Converters {
 			Guid parsedGuid;
 			object value;
 			if(type == typeof(Guid)) {
-				value = Guid.TryParse(filter.Value.ToString(), out parsedGuid) ? parsedGuid : filter.Value.ToString();
+				value = Guid.TryParse(filter.Value?.ToString(), out parsedGuid) ? parsedGuid : filter.Value?.ToString();
 			} else {
-				value = type == null ? filter.Value : Convert.ChangeType(filter.Value, type);
+				value = type == null || filter.Value == null ? filter.Value : Convert.ChangeType(filter.Value, type);
 			}
 
 			// Only IsNull and IsNotNull accept a null value.
