@@ -259,10 +259,10 @@ namespace jalneLio.Common.Hibernate.Converters
 								name, FilterOperator.Equal));
 					}
 					var dateTimeValue = (DateTime)value;
-					// Example: 2020-05-10 00:00 gives rows earlier than the 10th or from the 11th
-					// on, which excludes that whole calendar day.
+					// Example: 2020-05-10 00:00 gives rows from the 10th up to, not including, the
+					// 11th, which is that whole calendar day.
 					return
-						Restrictions.Or(Restrictions.Lt(name, dateTimeValue), Restrictions.Ge(name, dateTimeValue.AddDays(1)));
+						Restrictions.And(Restrictions.Ge(name, dateTimeValue), Restrictions.Lt(name, dateTimeValue.AddDays(1)));
 				}
 				case FilterOperator.Unequal:
 				{
@@ -274,7 +274,7 @@ namespace jalneLio.Common.Hibernate.Converters
 					}
 					var dateTimeValue = (DateTime)value;
 					return
-						Restrictions.And(Restrictions.Ge(name, dateTimeValue), Restrictions.Lt(name, dateTimeValue.AddDays(1)));
+						Restrictions.Or(Restrictions.Lt(name, dateTimeValue), Restrictions.Ge(name, dateTimeValue.AddDays(1)));
 				}
 				case FilterOperator.Earlierthan:
 				{
