@@ -718,8 +718,12 @@ namespace jalneLio.Common.Hibernate.DAL
             }
 
             // The interceptor is read when each session opens, so a new value affects only
-            // sessions opened afterwards.
-            return SessionFactory.WithOptions().Interceptor(EntitiesInterceptor).OpenSession();
+            // sessions opened afterwards. A read-write one is copied for each session, as it
+            // keeps the session NHibernate gives it.
+            var interceptor = EntitiesInterceptor is ReadWriteEntitiesInterceptor readWrite
+                ? new ReadWriteEntitiesInterceptor(readWrite.Listeners, null, this)
+                : EntitiesInterceptor;
+            return SessionFactory.WithOptions().Interceptor(interceptor).OpenSession();
         }
         #endregion Methods
 
@@ -763,6 +767,17 @@ namespace jalneLio.Common.Hibernate.DAL
 
         private HibernateSessionManager SessionManager { get; set; }
 
+        /// <summary>
+        /// The session this copy was opened for, which is the one being flushed; a session opened
+        /// by CallInNewTransaction is not the current session of the manager.
+        /// </summary>
+        private ISession session;
+
+        public override void SetSession(ISession session)
+        {
+            this.session = session;
+        }
+
         public static void SetLastModifiedChangeDisabled(bool value)
         {
             lastModifiedChangeDisabled = value;
@@ -802,7 +817,7 @@ namespace jalneLio.Common.Hibernate.DAL
 
             // All entities changed in one transaction get the same revision until
             // AfterTransactionCompletion resets it.
-            long revision = RevisionGenerator.GetOrInitRevision(this.SessionManager.GetOrCreateSession(), changeableRevisionEntity);
+            long revision = RevisionGenerator.GetOrInitRevision(this.session, changeableRevisionEntity);
             // Writing into the state array is what NHibernate persists; returning true tells it
             // the state was modified.
             SetValue(currentState, propertyNames, "Revision", revision);
@@ -829,9 +844,9 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 foreach (ISessionNotificationListener listener in Listeners)
                 {
-                    // Listeners get the current session of this async flow from the manager, which
-                    // may open one if none is current. Only entities with Guid ids are reported.
-                    listener.OnSaveOrUpdate(this.SessionManager.GetOrCreateSession(), entity, entityId, currentState,
+                    // Listeners get the session being flushed. Only entities with Guid ids are
+                    // reported.
+                    listener.OnSaveOrUpdate(this.session, entity, entityId, currentState,
                         previousState, propertyNames, types);
                 }
             }
@@ -845,7 +860,7 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 foreach (ISessionNotificationListener listener in Listeners)
                 {
-                    listener.OnSaveOrUpdate(this.SessionManager.GetOrCreateSession(), entity, entityId, state, null, propertyNames,
+                    listener.OnSaveOrUpdate(this.session, entity, entityId, state, null, propertyNames,
                         types);
                 }
             }
@@ -864,7 +879,7 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 foreach (ISessionNotificationListener listener in Listeners)
                 {
-                    listener.OnDelete(this.SessionManager.GetOrCreateSession(), entity, entityId);
+                    listener.OnDelete(this.session, entity, entityId);
                 }
             }
         }
@@ -928,7 +943,7 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 // When a collection changes, its owner gets the transaction's revision even if
                 // none of the owner's own columns changed.
-                owner.Revision = RevisionGenerator.GetOrInitRevision(this.SessionManager.GetOrCreateSession(), owner);
+                owner.Revision = RevisionGenerator.GetOrInitRevision(this.session, owner);
             }
         }
 

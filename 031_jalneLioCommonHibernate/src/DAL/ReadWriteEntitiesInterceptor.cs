@@ -27,6 +27,17 @@ namespace jalneLio.Common.Hibernate.DAL
 		
 		private ISessionManager SessionManager { get; set; }
 
+		/// <summary>
+		/// The session this copy was opened for, which is the one being flushed; a session opened
+		/// by CallInNewTransaction is not the current session of the manager.
+		/// </summary>
+		private ISession session;
+
+		public override void SetSession(ISession session)
+		{
+			this.session = session;
+		}
+
 		public static readonly int LastModifiedHash;
 
 		/// <summary>
@@ -84,8 +95,8 @@ namespace jalneLio.Common.Hibernate.DAL
 
 		public override bool OnFlushDirty(object entity, object id, object[] currentState, object[] previousState, string[] propertyNames, Type[] types)
 		{
-			ISession session;
-			if (!SessionManager.TryGetCurrentSession(out session))
+			ISession session = this.session;
+			if (session == null)
 			{
 				throw GetNoSessionAvailableException(entity, id);
 			}
@@ -106,8 +117,8 @@ namespace jalneLio.Common.Hibernate.DAL
 
         public override bool OnSave(object entity, object id, object[] state, string[] propertyNames, Type[] types)
 		{
-			ISession session;
-			if (!SessionManager.TryGetCurrentSession(out session))
+			ISession session = this.session;
+			if (session == null)
 			{
 				throw GetNoSessionAvailableException();
 			}
@@ -141,8 +152,8 @@ namespace jalneLio.Common.Hibernate.DAL
 		        return;
 		    }
 
-	        ISession session;
-			if (!SessionManager.TryGetCurrentSession(out session))
+	        ISession session = this.session;
+			if (session == null)
 			{
 				throw GetNoSessionAvailableException();
 			}
@@ -217,8 +228,8 @@ namespace jalneLio.Common.Hibernate.DAL
 			{
 				return;
 			}
-			ISession session;
-			if (!SessionManager.TryGetCurrentSession(out session))
+			ISession session = this.session;
+			if (session == null)
 			{
 				throw GetNoSessionAvailableException();
 			}

@@ -112,6 +112,20 @@ namespace jalneLio.Common.Hibernate.DAL
         }
 
         /// <summary>
+        /// A read-write interceptor is copied for each session, as it keeps the session NHibernate
+        /// gives it.
+        /// </summary>
+        private IInterceptor SessionInterceptor
+        {
+            get
+            {
+                return EntitiesInterceptor is ReadWriteEntitiesInterceptor readWrite
+                    ? new ReadWriteEntitiesInterceptor(readWrite.Listeners, null, this)
+                    : EntitiesInterceptor;
+            }
+        }
+
+        /// <summary>
         /// Returns the thread's existing session even if it was opened with a different interceptor
         /// than the current one.
         /// </summary>
@@ -123,7 +137,7 @@ namespace jalneLio.Common.Hibernate.DAL
             }
 
             var localSession = EntitiesInterceptor != null ?
-                SessionFactory.WithOptions().Interceptor(EntitiesInterceptor).OpenSession() :
+                SessionFactory.WithOptions().Interceptor(SessionInterceptor).OpenSession() :
                 SessionFactory.OpenSession();
 
             // Changes reach the database only on commit or an explicit Flush, so a rolled-back
@@ -259,7 +273,7 @@ namespace jalneLio.Common.Hibernate.DAL
         public TResult CallInNewTransaction<TResult>(Func<ISession, TResult> func)
         {
             var localSession = EntitiesInterceptor != null ?
-                SessionFactory.WithOptions().Interceptor(EntitiesInterceptor).OpenSession() :
+                SessionFactory.WithOptions().Interceptor(SessionInterceptor).OpenSession() :
                 SessionFactory.OpenSession();
 
             localSession.BeginTransaction();

@@ -45,6 +45,17 @@ namespace jalneLio.Common.Hibernate.DAL
         public static readonly int LastModifiedHash;
 
         private HibernateSessionManager SessionManager { get; set; }
+
+        /// <summary>
+        /// The session this copy was opened for, which is the one being flushed; a session opened
+        /// by CallInNewTransaction is not the current session of the manager.
+        /// </summary>
+        private ISession session;
+
+        public override void SetSession(ISession session)
+        {
+            this.session = session;
+        }
             
         /// <summary>
         /// Per-thread flag, so disabling LastModifiedHash updates on one thread has no effect on
@@ -105,8 +116,8 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 foreach (var listener in Listeners)
                 {
-                    // Listeners get the session of this thread from the manager given to the constructor.
-                    listener.OnSaveOrUpdate(SessionManager.GetOrCreateSession(), entity, entityId, currentState, previousState, propertyNames, types);
+                    // Listeners get the session being flushed.
+                    listener.OnSaveOrUpdate(session, entity, entityId, currentState, previousState, propertyNames, types);
                 }
             }
 
@@ -125,7 +136,7 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 foreach (var listener in Listeners)
                 {
-                    listener.OnSaveOrUpdate(SessionManager.GetOrCreateSession(), entity, entityId, state, null, propertyNames, types);
+                    listener.OnSaveOrUpdate(session, entity, entityId, state, null, propertyNames, types);
                 }
             }
 
@@ -148,7 +159,7 @@ namespace jalneLio.Common.Hibernate.DAL
             {
                 foreach (var listener in Listeners)
                 {
-                    listener.OnDelete(SessionManager.GetOrCreateSession(), entity, entityId);
+                    listener.OnDelete(session, entity, entityId);
                 }
             }
         }

@@ -4,9 +4,11 @@ using jalneLio.Common;
 using jalneLio.Common.Domain.BO.DB;
 using jalneLio.Common.Enums;
 using jalneLio.Common.Hibernate;
+using jalneLio.Common.Hibernate.DAL;
 using jalneLio.Common.Hibernate.DAL.SchemaUpgrade;
 using NHibernate;
 using NHibernate.Linq;
+using NHibernate.Type;
 using Quarimex.Pos.Domain;
 using Quarimex.Pos.Domain.BO;
 using Quarimex.Pos.Domain.BO.Transaction;
@@ -106,6 +108,33 @@ namespace Persistence.Tests.Pos
                 }
                 Repositories.Guest.Add(session, new Guest { Name = "Irina" }).Phone = "+70000000002";
             }));
+        }
+
+        private sealed class SessionRecordingListener : EmptySessionNotificationListener
+        {
+            public ISession Session;
+
+            public override void OnSaveOrUpdate(ISession session, object entity, Guid id, object[] currentState, object[] previousState, string[] propertyNames, IType[] types)
+                => Session = session;
+        }
+
+        [Fact]
+        public void FlushInNewTransactionTellsListenersItsOwnSession()
+        {
+            database.Upgrade();
+            var sessionManager = database.Db.SessionManager;
+            var listener = new SessionRecordingListener();
+            sessionManager.EntitiesInterceptor = new ReadWriteEntitiesInterceptor(new[] { listener }, null, sessionManager);
+
+            var flushed = sessionManager.CallInNewTransaction(session =>
+            {
+                Repositories.Guest.Add(session, new Guest { Name = "Nina" });
+                session.Flush();
+                return session;
+            });
+
+            Assert.Same(flushed, listener.Session);
+            Assert.False(sessionManager.TryGetCurrentSession(out _));
         }
 
         [Fact]
