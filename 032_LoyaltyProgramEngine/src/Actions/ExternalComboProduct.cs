@@ -22,21 +22,15 @@ namespace LoyaltyProgramEngine.Actions
             {
                 return false;
             }
-            if (SizeMap.IsNullOrEmpty() && comboSize != null)
-            {
-                return string.IsNullOrWhiteSpace(ForbiddenModifiers) || CheckForbiddenModifiers(modifiers);
-            }
             // A combo size with no mappings for it accepts any item size; otherwise the item size
             // must match one mapping, ignoring case.
-            if (comboSize != null)
+            if (comboSize != null && !SizeMap.IsNullOrEmpty())
             {
                 var mappings = SizeMap.Where(map => map.ComboSize == comboSize).ToArray();
-                if (mappings.Length == 0)
+                if (mappings.Length > 0 && !mappings.Any(mapping => string.Equals(mapping.ProductSize, item.Size, StringComparison.OrdinalIgnoreCase)))
                 {
-                    return string.IsNullOrWhiteSpace(ForbiddenModifiers) || CheckForbiddenModifiers(modifiers);
+                    return false;
                 }
-                return mappings.Any(mapping => string.Equals(mapping.ProductSize, item.Size, StringComparison.OrdinalIgnoreCase))
-                    && (string.IsNullOrWhiteSpace(ForbiddenModifiers) || CheckForbiddenModifiers(modifiers));
             }
             return string.IsNullOrWhiteSpace(ForbiddenModifiers) || CheckForbiddenModifiers(modifiers);
         }
